@@ -1,0 +1,162 @@
+////////////////////////////////////////////////////////////////////////////////////////
+// FSMSystem class represents the Finite State Machine class. 
+//  It has a List with the States the NPC has and methods to add,
+//  delete a state, and to change the current state the Machine is on.
+////////////////////////////////////////////////////////////////////////////////////////
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Only one state can be current, and states are found by unique ID.
+/// </summary>
+public class FSMSystem
+{
+    private List<FSMState> states;
+
+    // The only way one can change the state of the FSM is by performing a transition
+    // Don't change the CurrentState directly
+    private StateID currentStateID;
+    public StateID CurrentStateID { get { return currentStateID; } }
+    private FSMState currentState;
+
+    public FSMState CurrentState { get { return currentState; } }
+
+    public FSMSystem()
+    {
+        states = new List<FSMState>();
+    }
+
+    /// <summary>
+    /// This method places new states inside the FSM,
+    /// or prints an ERROR message if the state was already inside the List.
+	/// First state added is also the initial state.
+    /// </summary>
+    public void AddState(FSMState s)
+    {
+        // Check for Null reference before adding
+        if (s == null)
+        {
+            Debug.LogError("FSM ERROR: Null reference is not allowed");
+            return;
+        }
+		
+		// First State inserted is also the Initial state,
+		//   the state the machine is in when the simulation begins
+		if (states.Count == 0)
+		{
+			states.Add(s);
+			currentState = s;
+			// The first state added becomes the initial state without any entering callback.
+			currentStateID = s.ID;
+			return;
+		}
+
+        // Add the state to the List if it's not inside it
+        foreach (FSMState state in states)
+        {
+            if (state.ID == s.ID)
+            {
+                Debug.LogError("FSM ERROR: Impossible to add state " + s.ID.ToString() +
+                               " because state has already been added");
+                return;
+            }
+        }
+        states.Add(s);
+    }
+
+    /// <summary>
+    /// This method delete a state from the FSM List if it exists, 
+    /// or prints an ERROR message if the state was not on the List.
+    /// </summary>
+    public void DeleteState(StateID id)
+    {
+        // Check for NullState before deleting
+        if (id == StateID.NullStateID)
+        {
+            Debug.LogError("FSM ERROR: NullStateID is not allowed for a real state");
+            return;
+        }
+
+        // Search the List and delete the state if it's inside it
+        foreach (FSMState state in states)
+        {
+            if (state.ID == id)
+            {
+                // Returning right after Remove avoids changing the list while the foreach is still
+                // running.
+                states.Remove(state);
+                return;
+            }
+        }
+        Debug.LogError("FSM ERROR: Impossible to delete state " + id.ToString() +
+                       ". It was not on the list of states");
+    }
+
+    /// <summary>
+    /// This method tries to change the state the FSM is in based on
+    /// the current state and the transition passed. If current state
+    /// doesn't have a target state for the transition passed, 
+	/// an ERROR message is printed.
+    /// </summary>
+    public void PerformTransition(Transition trans)
+    {
+        // Check for NullTransition before changing the current state
+        if (trans == Transition.NullTransition)
+        {
+            Debug.LogError("FSM ERROR: NullTransition is not allowed for a real transition");
+            return;
+        }
+
+        // Check if the currentState has the transition passed as argument
+        StateID id = currentState.GetOutputState(trans);
+        if (id == StateID.NullStateID)
+        {
+            Debug.LogError("FSM ERROR: State " + currentStateID.ToString() + " does not have a target state " +
+                           " for transition " + trans.ToString());
+            return;
+        }
+
+        // Update the currentStateID and currentState		
+        currentStateID = id;
+        foreach (FSMState state in states)
+        {
+            if (state.ID == currentStateID)
+            {
+                // Do the post processing of the state before setting the new one
+                currentState.DoBeforeLeaving();
+
+                currentState = state;
+
+                // Reset the state to its desired condition before it can reason or act
+                currentState.DoBeforeEntering();
+                break;
+            }
+        }
+
+    }
+
+    /// <summary>
+    /// True only when no states have been added.
+    /// </summary>
+    public bool EmptyFSM()
+    {
+        bool result = false;
+        if (states.Count> 0)
+        {
+            result = false;
+        }
+        else
+        {
+            result = true;
+        }
+
+        return result;
+    }
+
+    public void AssignObjective()
+    {
+        foreach (FSMState state in states)
+        {
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using UnityEngine;
+public class PlayerAnimator : MonoBehaviour
+{		
+	//Player animations
+	public Texture2D[] img;
+	public int[] Row;
+	public string[] names;
+	public int[] numImgs;
+	public int[] fps;
+	public int[] endRow;
+	public int[] cols;
+	public int[] rows;
+	private ListSprite listAnim;
+	/// <summary>
+	/// All arrays are indexed by names; each must have at least names.Length entries or this
+	/// throws.
+	/// </summary>
+	void Awake ()
+	{
+		listAnim = GetComponent<ListSprite> ();
+		for(int i=0; i<(names.Length); i++){
+			Texture2D theImage = img[i];
+			int theRow = Row[i];
+			string name = names[i];
+			int numImg = numImgs[i];
+			int fps1 = fps[i];
+			int endRow1 = endRow[i];
+			int cols1 = cols[i];
+			int rows1 = rows[i];
+			listAnim.SetListSpritePlayer(theImage, theRow, name, numImg, fps1, endRow1, cols1, rows1);
+		}
+	}
+	
+	/// <summary>
+	/// left negates the current x scale each call, so calling twice flips back; right leaves scale
+	/// as it is.
+	/// </summary>
+	public void setAnimationCharacter (GameObject theChar, string name, string direction)
+	{
+		if (direction == "left") {
+			theChar.transform.localScale = new Vector3 (-theChar.transform.localScale.x, theChar.transform.localScale.y, theChar.transform.localScale.z);
+		} else if (direction == "right") {
+			theChar.transform.localScale = new Vector3 (theChar.transform.localScale.x, theChar.transform.localScale.y, theChar.transform.localScale.z);
+		}
+		listAnim.SetAnimPlayer (theChar, name);
+	}
+	
+
+	
+}

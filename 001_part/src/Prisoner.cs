@@ -1,0 +1,28 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Runs sideways and removes itself 3 seconds after spawning.
+/// </summary>
+public class Prisoner : MonoBehaviour 
+{
+	public float runFactor;
+
+	//Desde que aparece has
+	void Start () {
+		StartCoroutine("Dead");
+	}
+
+	//Update
+	void Update () {
+		// runFactor is applied per frame, not per second; the timeScale check stops it moving
+		// while the game is paused.
+		if(Time.timeScale>0) this.transform.Translate(runFactor,0,0);
+	}
+
+	//Metodo autoejecutable Muerte del prisionero
+	IEnumerator Dead() {
+		yield return new WaitForSeconds(3f); //Espero 3 segundos antes de morir
+		Destroy(gameObject);
+	}
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+
+/// <summary>
+/// Spawns one enemy from Resources/Enemys the first time a Player-tagged object is found, and again
+/// whenever that reference becomes null.
+/// </summary>
+public class PruebaCargar : MonoBehaviour
+{
+    public string scene;
+    public Transform sceneRef;
+    public Transform referencia;
+    public string enemyName;
+    public GameObject mom;
+
+    private GameObject player;
+
+    private void Update()
+    {
+        if (!player)
+        {
+            player = GameObject.FindGameObjectWithTag("Player");
+            // Runs even when no player was found, so an enemy can spawn every frame until one
+            // exists.
+            GameObject enemy = Instantiate(Resources.Load("Enemys/"+enemyName, typeof(GameObject)), referencia.position, Quaternion.identity) as GameObject;
+            enemy.transform.parent = mom.transform;
+            enemy.GetComponent<EnemyBehaviour>().objective = GameObject.FindGameObjectWithTag("Player");
+        }
+    }
+}
