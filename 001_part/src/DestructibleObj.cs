@@ -54,7 +54,7 @@ public class DestructibleObj : MonoBehaviour
 			{
 				Instantiate(punchPrfab,new Vector3(transform.position.x,transform.position.y,transform.position.z+0.5f),transform.rotation);
 				Debug.Log ("a");
-				sm.soundPlay("wall_hit",1f);
+				sm.soundPlay("wall_hit",1f, false);
 			}
 			SetDamage();
 			StartCoroutine(delay());

@@ -111,7 +111,7 @@ public class RoosterBehaviour : EnemyBehaviour
 		align.AddTransition(Transition.From5to0, StateID.Idle);
 		align.AddTransition(Transition.From5to4, StateID.Anticipation);
 
-		RoosterAttackState attack = new RoosterAttackState (this.gameObject, objective,	aIAgent,hit,RangeHit,distanceToAttack, height2React, movementSpeed,distanceToReact);
+		RoosterAttackState attack = new RoosterAttackState (this.gameObject, objective,	aIAgent,this.hit,RangeHit,distanceToAttack, height2React, movementSpeed,distanceToReact);
 		attack.AddTransition (Transition.From6to7, StateID.Rest);
 		attack.AddTransition (Transition.From6to8, StateID.BeingHit);
 		attack.AddTransition (Transition.From6to0, StateID.Idle);

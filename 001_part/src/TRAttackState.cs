@@ -79,7 +79,7 @@ public class TRAttackState : FSMState
 		{
 			//Create the bullet			
 			Debug.Log("Shoot de topo");
-			sound.soundPlay("Sonido Scarecrow disparo",1f);
+			sound.soundPlay("Sonido Scarecrow disparo",1f, false);
 			// The shoot flag limits each entry to one bullet, fired on frame 4 of sAttack or frame
 			// 45 of the attack clip.
 			myBullet=Instantiate(bullet,reference.position,Quaternion.identity) as GameObject;
@@ -96,7 +96,7 @@ public class TRAttackState : FSMState
 		{
 			//Create the bullet			
 			Debug.Log("Shoot de topo2");
-			sound.soundPlay("Sonido Scarecrow disparo",1f);
+			sound.soundPlay("Sonido Scarecrow disparo",1f, false);
 			myBullet=Instantiate(bullet,reference.position,Quaternion.identity) as GameObject;
 			//Name the instance 
 			myBullet.name="TopoBullet";

@@ -116,7 +116,7 @@ public class TRBeingHitState : FSMState
 			//If the life is minor or equal to 0, start the dead animation and play the hurt sound
 			isDead=true;
 			SoundManager fxs=thisCharacter.GetComponent<SoundManager>();
-			fxs.soundPlay("worm_hurt",0.1f);
+			fxs.soundPlay("worm_hurt",0.1f, false);
 			animator.GetClipByName("topo_basic_dead");
 			// The death clip replaces the hurt clip. killCharacter waits for it to finish.
 			animator.Play("topo_basic_dead");

@@ -155,7 +155,7 @@ public class TRChaseState : FSMState
 		// DoBeforeLeaving.
 		if (!animator.Playing && !sound){
 			SoundManager soundpag= thisCharacter.GetComponent<SoundManager>();
-			soundpag.soundPlay("mole tierra",1f);
+			soundpag.soundPlay("mole tierra",1f, false);
 			sound=true;
 		}
 		
@@ -175,14 +175,14 @@ public class TRChaseState : FSMState
 		animator.Play("topo_basic_chase");
 		SoundManager soundpag= thisCharacter.GetComponent<SoundManager>();
 		thisCharacter.audio.Stop();
-		soundpag.soundPlay("mole salta a la tierra",0.5f);			
+		soundpag.soundPlay("mole salta a la tierra",0.5f, false);			
 	}
 
 	public override void DoBeforeLeaving()
 	{
 		thisCharacter.audio.Stop();
 		SoundManager soundpag= thisCharacter.GetComponent<SoundManager>();
-		soundpag.soundPlay("mole sale tierra",1f);
+		soundpag.soundPlay("mole sale tierra",1f, false);
 		
 		// Clearing velocity and hasGoal makes the next Chase entry start without a target.
 		aIAgent.velocity = Vector3.zero;

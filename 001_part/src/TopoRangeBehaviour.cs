@@ -153,13 +153,13 @@ public class TopoRangeBehaviour : EnemyBehaviour {
 		// The volume depends on the hitting object's name: 0.5 for Hit(Clone), 0.1 for machete
 		// hits and bullets.
 		if(obj.name=="Hit(Clone)"){
-			sound.soundPlay("mole atacado",0.5f);
+			sound.soundPlay("mole atacado",0.5f, false);
 		}
 		else if(obj.name=="HitMachete(Clone)"){
-			sound.soundPlay("mole atacado",0.1f);
+			sound.soundPlay("mole atacado",0.1f, false);
 		}
 		else if(obj.name=="Bullet(Clone)"){
-			sound.soundPlay("mole atacado",0.1f);
+			sound.soundPlay("mole atacado",0.1f, false);
 		}
 	}
 	

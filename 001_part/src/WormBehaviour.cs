@@ -144,13 +144,13 @@ public class WormBehaviour : EnemyBehaviour {
 		
 		// The volume is chosen by the hitting object's name: 0.5 for Hit(Clone), 0.1 otherwise.
 		if(obj.name=="Hit(Clone)"){
-			sound.soundPlay("mole atacado",0.5f);
+			sound.soundPlay("mole atacado",0.5f, false);
 		}
 		else if(obj.name=="HitMachete(Clone)"){
-			sound.soundPlay("mole atacado",0.1f);
+			sound.soundPlay("mole atacado",0.1f, false);
 		}
 		else if(obj.name=="Bullet(Clone)"){
-			sound.soundPlay("mole atacado",0.1f);
+			sound.soundPlay("mole atacado",0.1f, false);
 		}
 	}
 	

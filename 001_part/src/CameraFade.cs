@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class CameraFade : MonoBehaviour
+{
+	public void FadeStart() { }
+	public void FadeEnd() { }
+}
