@@ -8,7 +8,7 @@ namespace Game.Tests
 		[Fact]
 		public void TransitionTheStateHoldsMovesTheMachineAndOneItLacksLeavesIt()
 		{
-			Engine.Reset();
+			World.Fresh();
 			var chicken = new GameObject("chicken");
 			var sprite = chicken.AddComponent<tk2dSpriteAnimator>();
 			var agent = chicken.AddComponent<NavMeshAgent>();
