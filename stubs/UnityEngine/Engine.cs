@@ -33,6 +33,9 @@ namespace UnityEngine
 		public static bool Echo = true;
 		public static bool QuitRequested { get; internal set; }
 		public static int FrameCount => frame;
+		public static int SceneCount => scenes.Count;
+		/// <summary>Raised at the end of Reset, so the plug-in and service stand-ins forget their state too.</summary>
+		public static event Action Resetting;
 
 		public static void RegisterScene(string name, Action builder) => scenes[name] = builder;
 		public static void RegisterResource(string path, Object obj) => resources[path] = obj;
@@ -77,6 +80,7 @@ namespace UnityEngine
 			Application.platformValue = RuntimePlatform.WindowsEditor;
 			Screen.w = 1280; Screen.h = 720;
 			PlayerPrefs.Open(prefsFile);
+			Resetting?.Invoke();
 		}
 
 		internal static void Register(GameObject g) => objects.Add(g);
@@ -220,7 +224,7 @@ namespace UnityEngine
 		{
 			foreach (var d in destroys.Where(d => d.at <= Time.time).ToList())
 			{
-				destroys.Remove(d);
+				destroys.RemoveAll(x => ReferenceEquals(x.obj, d.obj) && x.at == d.at);
 				if (!d.obj.destroyed) DestroyNow(d.obj);
 			}
 		}

@@ -138,7 +138,7 @@ namespace UnityEngine
 			return op;
 		}
 		public static void Quit() { Engine.QuitRequested = true; }
-		public static int levelCount => 17;
+		public static int levelCount => Engine.SceneCount;
 		public static string loadedLevelName => loaded;
 		public static RuntimePlatform platform => platformValue;
 		public static bool runInBackground { get; set; }
