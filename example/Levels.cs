@@ -4,8 +4,237 @@ namespace Example
 {
 	public static partial class Scenes
 	{
+		/// <summary>The levels menuicon loads, in order: GameManager.levelnumber is the index (0-based).</summary>
+		public static readonly string[] LevelNames =
+			{ "Level 1.1", "Level 1.2", "Level 1.3", "Level 2.1", "Level 2.2", "Level 2.3", "Level 2.4", "Level 3.1", "Level 3.2", "Level 3.3" };
+
+		/// <summary>What FinalPoint of the last level sets as the next scene.</summary>
+		public const string AfterLastLevel = "final";
+
 		static void RegisterLevels()
 		{
+			// HUD icons GUIBehaviour and Casillas load by weapon or carrot name: blank placeholders.
+			foreach (string n in new[] { "Punch", "Machete", "NullPunch", "Generic", "Carrot Gun", "Submachine Corn", "Rocket",
+				"Fire Carrot", "Hulk Carrot", "Ice Carrot", "Electric Carrot" })
+				Engine.RegisterResource("GuiLevel/" + n, Blank(n));
+			for (int i = 0; i < LevelNames.Length; i++)
+			{
+				int number = i;
+				Engine.RegisterScene(LevelNames[i], () => BuildLevel(number));
+			}
+		}
+
+		static Texture2D Blank(string name) => new Texture2D { name = name };
+
+		static Texture2D[] Frames(string name, int count)
+		{
+			var t = new Texture2D[count];
+			for (int i = 0; i < count; i++) t[i] = Blank(name + "_" + i);
+			return t;
+		}
+
+		/// <summary>A GUITexture at a viewport point (x, y; z orders them), sized w x h pixels around it.</summary>
+		static GUITexture Gui(string name, float x, float y, float w, float h, float z = 1f, GameObject parent = null)
+		{
+			var g = new GameObject(name);
+			if (parent) g.transform.parent = parent.transform;
+			g.transform.position = new Vector3(x, y, z);
+			g.transform.localScale = Vector3.zero;
+			var t = g.AddComponent<GUITexture>();
+			t.texture = Blank(name);
+			t.pixelInset = new Rect(-w / 2, -h / 2, w, h);
+			return t;
+		}
+
+		/// <summary>A world object a player sees (a renderer), optionally with a box collider.</summary>
+		static GameObject Thing(string name, Vector3 at, Vector3? box = null, bool trigger = false, GameObject parent = null)
+		{
+			var g = new GameObject(name);
+			if (parent) g.transform.parent = parent.transform;
+			g.transform.position = at;
+			g.AddComponent<MeshRenderer>();
+			if (box.HasValue)
+			{
+				var c = g.AddComponent<BoxCollider>();
+				c.size = box.Value;
+				c.isTrigger = trigger;
+			}
+			return g;
+		}
+
+		static T Button<T>(string name, float x, float y, float size, float z = 2f) where T : Component
+		{
+			GUITexture t = Gui(name, x, y, size * Screen.width / 100f, size * Screen.width / 100f, z);
+			return t.gameObject.AddComponent<T>();
+		}
+
+		static menuicon MenuButton(string name, float x, float y, float size, float z = 5f)
+		{
+			var m = Button<menuicon>(name, x, y, size, z);
+			m.normal = (Texture2D)m.guiTexture.texture;
+			m.over = Blank(name + "_over");
+			m.isImgSquare = true;
+			m.sizePercentX = m.sizePercentY = size;
+			return m;
+		}
+
+		static ImgManager Sized(GUITexture t, float percentX, float percentY)
+		{
+			var m = t.gameObject.AddComponent<ImgManager>();
+			m.sizePercentX = percentX;
+			m.sizePercentY = percentY;
+			m.maxSize = 0.1f; m.amountSpeed = 20f; m.time = 0.5f;
+			return m;
+		}
+
+		/// <summary>
+		/// One level: ground, start point "PuntoInicio" with the checkpoint lamp "Semaforo", coins, two enemy groups
+		/// (ERSpawner "Enemies1", "Enemies2", a chicken each), the end "puntofinal"; "Main Camera"
+		/// with GameManager, GameCamera, GUIBehaviour, levelGUI; the HUD, pause menu and touch controls the scripts find by name.
+		/// </summary>
+		public static void BuildLevel(int levelnumber)
+		{
+			// ---- the world
+			var ground = Thing("Ground", new Vector3(15f, -0.5f, 0f), new Vector3(60f, 1f, 8f));
+			ground.layer = 8;
+			var start = new GameObject("PuntoInicio");
+			start.transform.position = new Vector3(0f, 1f, 0f);
+
+			var sound = new GameObject("Sound");
+			sound.tag = "sound";
+			var music = sound.AddComponent<AudioSource>();
+			var menuMusic = sound.AddComponent<AudioSource>();
+
+			for (int i = 0; i < 3; i++) Coin(new Vector3(3f + i, 1f, 0f));
+
+			var spawners = new GameObject[2];
+			float[] enemyX = { 7f, 17f };
+			for (int i = 0; i < 2; i++)
+			{
+				spawners[i] = new GameObject("Enemies" + (i + 1));
+				spawners[i].AddComponent<ERSpawner>();
+				var chicken = (GameObject)Object.Instantiate(Prefabs.Chicken(), new Vector3(enemyX[i], 0.5f, 0f), Quaternion.identity);
+				chicken.name = "chicken";
+				chicken.transform.parent = spawners[i].transform;
+			}
+
+			// The lamp by the start: red "stop" on a fresh start, green "saved" when GameManager moved the start point
+			// to a saved checkpoint (nothing in the level is tagged "checkPoint", so it decides at once).
+			var lamp = new GameObject("Semaforo");
+			lamp.transform.position = new Vector3(-1.5f, 2.5f, 1f);
+			var semaforo = lamp.AddComponent<Semaforo>();
+			semaforo.luzRoja = Thing("luzRoja", new Vector3(-1.5f, 3f, 1f), parent: lamp);
+			semaforo.luzVerde = Thing("luzVerde", new Vector3(-1.5f, 2.5f, 1f), parent: lamp);
+			semaforo.stop = Thing("stop", new Vector3(-1.5f, 2f, 1f), parent: lamp);
+			semaforo.saved = Thing("saved", new Vector3(-1.5f, 2f, 1f), parent: lamp);
+			semaforo.puntoInicio = start;
+			semaforo.puntoInicial = start.transform.position.x;
+
+			var end = Thing("puntofinal", new Vector3(28f, 1f, 0f), new Vector3(1f, 4f, 6f), true);
+			end.AddComponent<FinalPoint>().NameNextLevel = levelnumber + 1 < LevelNames.Length ? LevelNames[levelnumber + 1] : AfterLastLevel;
+
+			// ---- the camera: GameManager first, so its Start (load, spawn) runs before GUIBehaviour reads the saved coins
+			var cam = new GameObject("Main Camera");
+			cam.tag = "MainCamera";
+			cam.transform.position = new Vector3(0f, 3f, -10f);
+			cam.AddComponent<Camera>().orthographic = true;
+			cam.AddComponent<AudioSource>();
+			var gm = cam.AddComponent<GameManager>();
+			gm.player = Prefabs.Player();
+			gm.puntoInicio = start;
+			gm.puntoFinal = end;
+			gm.levelnumber = levelnumber;
+			gm.enemy = spawners;
+			cam.AddComponent<GameCamera>().tempControl = true; // steps back 10 on z from the spawn point GameManager puts it at
+			var gui = cam.AddComponent<GUIBehaviour>();
+			cam.AddComponent<SaveStoreUpgrade>();
+
+			// ---- the HUD
+			var life = Gui("LifeBar", 0.15f, 0.93f, 300f, 40f).gameObject.AddComponent<BarSpriteAnimator>();
+			life.img = Frames("LifeBar", 10);
+			gui.coinPicture = Gui("coinPicture", 0.27f, 0.84f, 40f, 40f);
+			gui.gunIcon = Gui("gunIcon", 0.06f, 0.8f, 80f, 80f);
+			gui.backRangeAmmo = Gui("backRangeAmmo", 0.9f, 0.8f, 100f, 80f, 1f);
+			gui.gunRangeIcon = Gui("gunRangeIcon", 0.9f, 0.8f, 80f, 80f, 2f);
+
+			GUITexture carrotBack = Gui("carrotBackground", 0.5f, 0.93f, 220f, 40f, 1f);
+			carrotBack.enabled = false;
+			Sized(carrotBack, 17f, 5.5f);
+			GUITexture bar = Gui("carriotBar", 0.5f, 0.93f, 200f, 30f, 2f);
+			var carrots = bar.gameObject.AddComponent<BarSpriteAnimator>();
+			carrots.img = Frames("carriotBar", 20);
+			carrots.enemys = spawners.Length;
+			Sized(bar, 15.6f, 4.2f);
+			GUITexture icon = Gui("carrotIcon", 0.62f, 0.93f, 60f, 60f, 3f);
+			gui.carrotIcon = icon;
+			Sized(icon, 4.7f, 4.7f).isImgSquare = true;
+			var click = icon.gameObject.AddComponent<ClickCarrot>();
+			click.sprite = Engine.Prefab("FireSprite", p => p.AddComponent<MeshRenderer>());
+			click.fire = Engine.Prefab("FireCarrotEffect", p => p.AddComponent<MeshRenderer>());
+			foreach (string n in new[] { "carrotAnim", "carrotAnimLoop" })
+			{
+				GUITexture a = Gui(n, 0.62f, 0.93f, 90f, 90f, 4f);
+				a.enabled = false;
+				var tiled = a.gameObject.AddComponent<GUITiled>();
+				tiled.sprites = Frames(n, 6);
+				tiled.fps = 12;
+				tiled.isOnce = n == "carrotAnim";
+				if (n == "carrotAnimLoop") Sized(a, 7f, 7f).isImgSquare = true;
+			}
+
+			foreach (bool range in new[] { false, true })
+			{
+				var slot = Button<Casillas>(range ? "CasillaRange" : "Casilla", range ? 0.14f : 0.06f, 0.65f, 5f);
+				slot.original = true;
+				slot.isRange = range;
+				slot.idType = range ? 1 : 0;
+				slot.isImgSquare = true;
+				slot.sizePercentX = slot.sizePercentY = 5f;
+				slot.Lista = new GUITexture[3];
+			}
+
+			// ---- pause menu (levelGUI on the camera, menuicon buttons by name) and its sound settings
+			var pauseMenu = cam.AddComponent<levelGUI>();
+			pauseMenu.pause = MenuButton("pause", 0.95f, 0.92f, 5f).guiTexture;
+			pauseMenu.backgroundpause = Gui("backgroundpause", 0.5f, 0.5f, 700f, 500f, 4f);
+			pauseMenu.box = MenuButton("zbox", 0.72f, 0.78f, 4f).guiTexture;
+			pauseMenu.continuebut = MenuButton("continue", 0.5f, 0.62f, 10f).guiTexture;
+			pauseMenu.settings = MenuButton("settings", 0.5f, 0.48f, 10f).guiTexture;
+			pauseMenu.coins = MenuButton("coins", 0.4f, 0.34f, 6f).guiTexture;
+			pauseMenu.exit = MenuButton("quitamenu", 0.6f, 0.34f, 6f).guiTexture;
+			var settings = new GameObject("SoundOptions").AddComponent<soundoptions>();
+			settings.inlevel1 = true;
+			settings.soundlevel1 = music;
+			settings.soundmenu = menuMusic;
+			settings.soundTex = new GUISkin();
+			settings.backgroundsettings = Gui("backgroundsettings", 0.5f, 0.5f, 600f, 400f, 6f);
+			settings.setup = Gui("setup", 0.5f, 0.62f, 300f, 60f, 7f);
+			settings.exit = MenuButton("quitsound", 0.7f, 0.72f, 4f, 7f).guiTexture;
+
+			// ---- touch controls InputManager finds by name (read on phones; the d-pad is also polled in the editor)
+			Gui("Joy", 0.12f, 0.18f, 160f, 160f).gameObject.AddComponent<JoyPad>();
+			Button<DirectionalButtons>("RightButton", 0.28f, 0.12f, 6f);
+			Button<DirectionalButtons>("LeftButton", 0.2f, 0.12f, 6f);
+			Button<DirectionalButtons>("UpButton", 0.24f, 0.22f, 6f);
+			Button<DirectionalButtons>("DownButton", 0.24f, 0.04f, 6f);
+			Button<TouchLogic>("JumpButton", 0.9f, 0.14f, 8f);
+			Button<TouchLogic>("ExitButton", 0.8f, 0.08f, 6f);
+			Button<TouchLogic>("ZanahoriaButton", 0.8f, 0.24f, 6f);
+			var joyGuard = new GameObject("JoyProtected");
+			joyGuard.AddComponent<BoxCollider>().size = new Vector3(4f, 4f, 1f);
+			joyGuard.AddComponent<JoyProtected>();
+			var gestures = new GameObject("TapGestures");
+			gestures.AddComponent<TapRecognizer>();
+			gestures.AddComponent<ScreenRaycaster>();
+			gestures.AddComponent<GestureManager>();
+		}
+
+		static void Coin(Vector3 at)
+		{
+			var coin = Thing("Coin", at, null);
+			var c = coin.AddComponent<SphereCollider>();
+			c.isTrigger = true;
+			coin.AddComponent<CoinBehaviour>().particle = Engine.Prefab("CoinParticle", p => p.AddComponent<DeadParticle>().timeParticle = 0.5f);
 		}
 	}
 }

@@ -29,7 +29,7 @@ public class ActiveGO : MonoBehaviour {
             System.GC.Collect();
             Resources.UnloadUnusedAssets();
             Debug.Log("Entra a stats");
-			Debug.Log("SCRIPTS Memory Impact:" + System.GC.GetTotalMemory(true) / 1024L + " MB");
+			Debug.Log("SCRIPTS Memory Impact:" + System.GC.GetTotalMemory(true) / 1048576L + " MB");
 			float SoundSize = 0;
 			float TextureSize = 0;
 			float MeshSize = 0;

@@ -17,7 +17,7 @@ public class ButtonsPanning : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         if (!isFinal&&!isCredits){
-            cameraPanning = GameObject.Find("Main Camera");
+            cameraPanning = GameObject.Find("CameraPanning") ?? GameObject.Find("Main Camera");
             Panning p = cameraPanning.GetComponent<Panning>();
         }
 

@@ -102,7 +102,7 @@ public class Conversation : MonoBehaviour
 					{
 						Debug.Log ("aaaaa");
 						fast = false;
-						if(lines[positionLine].Length < limit)
+						if(lines[positionLine].Length <= limit)
 						{
 							talkText.text = lines[positionLine];
 						}
@@ -159,10 +159,17 @@ public class Conversation : MonoBehaviour
 						GameObject.FindWithTag("Player").GetComponent<PlayerInputs>().enabled = true;
 						GameObject.Find("Main Camera").GetComponent<GUIBehaviour>().inDialogue = false;
 						talk = false;
+						GameObject character = CharacterToTalk.GetCharacter();
+						if(character)
+						{
+							character.SendMessage("EndConversation", SendMessageOptions.DontRequireReceiver);
+						}
 						if(isJake)
 						{
 							obs.transform.position = new Vector3(obs.transform.position.x,obs.transform.position.y+10,obs.transform.position.z);
-							GameObject.Find("jakeInicioChiki").GetComponent<ini>().activateAnimation = true; 
+							GameObject.Find("sillajake").GetComponent<ini>().activateAnimation = true; 
+							GameObject cam = GameObject.FindWithTag("MainCamera");
+							cam.transform.position = new Vector3(cam.transform.position.x,cam.transform.position.y,2.6f);
 						}
 						// DestroyImmediate removes the dialogue object straight away, so no
 						// further FixedUpdate steps run.
@@ -181,7 +188,7 @@ public class Conversation : MonoBehaviour
 						{
 							Debug.Log ("antes");
 							fast = false;
-							if(lines[positionLine].Length < limit)
+							if(lines[positionLine].Length <= limit)
 							{
 								talkText.text = lines[positionLine];
 							}

@@ -66,11 +66,9 @@ public class EggMacProduceState : FSMState {
 		//Count children
 		chickenAlive = 0;
 		
-		// Every child transform counts as a live chicken, so any other child of the machine also
-		// fills a slot.
 		foreach(Transform child in character.gameObject.transform)
 		{
-			chickenAlive++;
+			if(child.GetComponent<EnemyBehaviour>()) chickenAlive++;
 		}
 		//is necesary this or they still making chicken after relocate
 		if((chickenShipped < chToProduceB4Relocate) && (chickenAlive < maxChickenAlive) && (totalChickenMade < maxMachineCanMake))
@@ -83,9 +81,7 @@ public class EggMacProduceState : FSMState {
 				initialTime = Time.time;
 				GameObject chicken = (GameObject)GameObject.Instantiate(
 							 chickenToInstate, character.transform.position, Quaternion.identity) as GameObject;
-				// Sets the target straight on ChickenBehaviour; the prefab must have that
-				// component or this throws.
-				chicken.GetComponent<ChickenBehaviour>().SetObjective(player); //see what happen with the next update
+				chicken.GetComponent<EnemyBehaviour>().SetObjective(player); //see what happen with the next update
 				// Parenting is what lets the count above track live chickens and lets
 				// killCharacter release them.
 				chicken.transform.parent = character.transform;

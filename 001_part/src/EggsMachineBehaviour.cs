@@ -136,6 +136,7 @@ public class EggsMachineBehaviour : EnemyBehaviour {
         {
             child.parent = null;
         }
+        Destroy(sprite);
         Destroy(gameObject);
         Instantiate(explosion, gameObject.transform.position, Quaternion.identity);
     }

@@ -292,9 +292,9 @@ public class EyeBehaviour : EnemyBehaviour
             // within one step.
             if (thisAnimal.transform.position == move && ready)
             {
-                // Tilts slowly until rotation.z, the raw quaternion component, passes 0.15, then
+                // Tilts slowly down until rotation.z, the raw quaternion component, passes -0.15, then
                 // plays the surprise clip once.
-                if (thisAnimal.transform.rotation.z < 0.15f)
+                if (thisAnimal.transform.rotation.z > -0.15f)
                 {
                     thisAnimal.transform.rotation = Quaternion.Slerp(thisAnimal.transform.rotation, rotF, 0.01f);
                 }
@@ -605,11 +605,12 @@ public class EyeBehaviour : EnemyBehaviour
         public override void DoBeforeEntering()
         {
             int damage;
-            // Damage is the player's current weapon damage, not the value of the trigger that hit.
+            // A DamageAll hit uses its own damage once; other hits the player's weapon damage.
             int enemyLife = thisMachine.GetComponent<EyeBehaviour>().enemyLife;
 
             pla = GameObject.FindWithTag("Player").GetComponent<PlayerInputs>();
-            damage = pla.getWeaponDamage();
+            damage = thisMachine.GetComponent<EyeBehaviour>().all ? thisMachine.GetComponent<EyeBehaviour>().otherDamage : pla.getWeaponDamage();
+            thisMachine.GetComponent<EyeBehaviour>().all = false;
             enemyLife -= damage;
 
             // Integer math: life 30 of 50 gives 3000 / 50 = 60, so the bar is told 40 (percent

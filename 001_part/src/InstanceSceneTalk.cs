@@ -50,6 +50,7 @@ public class InstanceSceneTalk : MonoBehaviour {
 				scene.GetComponent<Conversation>().miniImage = new Texture2D[miniImage.Length];
 				scene.GetComponent<Conversation>().miniImageSizeX = miniImageSizeX;
 				scene.GetComponent<Conversation>().miniImageSizeY = miniImageSizeY;
+				scene.GetComponent<Conversation>().miniImageIsSquare = miniImageIsSquare;
 				
 				// miniImage must be empty or at least as long as theText, otherwise indexing past
 				// its end throws.

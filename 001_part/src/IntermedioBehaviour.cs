@@ -85,6 +85,7 @@ public class IntermedioBehaviour : MonoBehaviour {
 
 
         loadScene = Application.LoadLevelAsync(LoadScene.GetScene());
+        LoadScene.SetScene(null);
         // Holds activation until OnGUI sees the load near done, letting the progress bar show.
         loadScene.allowSceneActivation = false;
 		readyProcess = true;

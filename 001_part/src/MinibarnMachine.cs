@@ -107,7 +107,8 @@ public class MinibarnMachine : EnemyBehaviour
 		{
 			ActivateEye();
 		}
-		previousState=fsm.CurrentStateID;
+		if(fsm.CurrentStateID!=StateID.BeingHit)
+			previousState=fsm.CurrentStateID;
 		
 		if(fsm.CurrentStateID==StateID.Anticipation)
 		{

@@ -38,13 +38,13 @@ public class OkCancleStore : ImgStore {
             si.OkSelection(idObjects, pos, upgrade);
             // Resets the total after confirming so it is not counted again.
             shop.total = 0;
+            isActive = false;
             guiTexture.texture = onPress;
         }
     }
 
     /// <summary>
-    /// Both branches restore noDisp, so after a press the button looks unavailable even if still
-    /// active.
+    /// Both branches restore noDisp, so after a press the button looks unavailable.
     /// </summary>
     void OnMouseUp()
     {

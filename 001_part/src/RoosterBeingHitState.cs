@@ -148,8 +148,8 @@ public class RoosterBeingHitState : FSMState
             thisRooster.GetComponent<BoxCollider>().enabled = false;
         }
 
-        // Unlike the mine variant, the animation timer is not restarted here, so the exit wait
-        // depends on the previous timeAnimationStarted.
+        isAnimationRunning = true;
+        timeAnimationStarted = Time.time;
         thisRooster.GetComponent<RoosterBehaviour>().enemyLife = health;
     }
 

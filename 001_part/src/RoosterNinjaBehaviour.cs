@@ -524,7 +524,7 @@ public class RoosterNinjaBehaviour : EnemyBehaviour
 			}
 			life -= damage;
 			tk2dSpriteAnimator animation = thisAnimal.GetComponentInChildren<tk2dSpriteAnimator> ();
-			animation.Play ("rooster_basic_attackNear");
+			animation.Play ("rooster_basic_hurt");
 			thisAnimal.SendMessage ("particleGenerate", SendMessageOptions.DontRequireReceiver);
 			tk2dSprite sprite = thisAnimal.GetComponentInChildren<tk2dSprite> ();
 			sprite.color = Color.red;

@@ -95,6 +95,8 @@ public class Runner : MonoBehaviour {
 					else
 					{//Activar runner
 						cam.GetComponent<GameCamera>().runner = !cam.GetComponent<GameCamera>().runner;
+						cam.GetComponent<GameCamera>().vel = speedRunner;
+						plat.GetComponent<PlataformRun>().vel = speedRunner;
 						plat.GetComponent<PlataformRun>().InvisibleWalls();
 						player.GetComponent<PlayerInputs>().plataform = plataform;
 						player.GetComponent<PlayerInputs>().activateRunner = !player.GetComponent<PlayerInputs>().activateRunner;

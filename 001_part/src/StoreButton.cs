@@ -64,6 +64,7 @@ public class StoreButton : MonoBehaviour {
         else
         {
             texMonedas.text = "$ " + price.x.ToString();
+            shop.total = (int)price.x;
         }
         texBilletes.text = "$ " + price.y.ToString();
 

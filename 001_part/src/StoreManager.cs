@@ -136,6 +136,7 @@ public class StoreManager : MonoBehaviour {
 		bool up6=si.ExitsUpgrade(fr,index+1,4);	
 
 		SendGlassInfo(up1,up2,up3,up4,up5,up6);
+		SetDisableButton();
 		
 
 	}
@@ -161,6 +162,7 @@ public class StoreManager : MonoBehaviour {
 	/// </summary>
 	private void SetTextures(Texture2D[] general, Texture2D[] upgrade1, Texture2D[] upgrade2, Texture2D[] upgrade3)
 	{
+		currentItem=general;
 		if(index<=general.Length-1)
 		{
 			generalItem1.renderer.material.mainTexture=general[index];
@@ -184,9 +186,9 @@ public class StoreManager : MonoBehaviour {
 	//Up index
 	public void UpIndex()
 	{
-		// The limit comes from weaponsGen whatever the current frame. With 5 entries, index runs
+		// The limit comes from the frame shown. With 5 entries, index runs
 		// 0..3 and the last page shows entries 3 and 4.
-		if(index<weaponsGen.Length-2)
+		if(index<currentItem.Length-2)
 		{
 			Debug.Log("Up "+index);
 			index++;

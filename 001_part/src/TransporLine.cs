@@ -156,7 +156,7 @@ public class TransporLine : MonoBehaviour
 			{
 				// Compares against a fixed height of 0.05 rather than getObj's height.
 				if(hit2.collider.transform.position.y >= 0.05f) 
-				{
+				{Debug.Log("DBG3 " + hit.collider + " " + hit2.collider + " " + player + " " + player.GetComponent<PlayerPhysics>().actualPL);
 					if(hit.collider.name == "JaulaDestruible(Clone)") 
 					{
 						GameObject go = GameObject.Find("BoxManager");

@@ -31,7 +31,7 @@ public class instancePanning : MonoBehaviour
 	
 	void Update ()
 	{
-		if(scene != null)
+		if(scene != null && scene.GetComponent<Panning>() != null)
 		{
 			GameObject.FindWithTag("Player").GetComponent<PlayerInputs>().enabled = false;
 			scene.GetComponent<Panning>().images = new Texture2D[images.Length];

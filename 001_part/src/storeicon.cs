@@ -119,7 +119,7 @@ public class storeicon : MonoBehaviour
 
     /// <summary>
     /// This overload overwrites the instance's ids with the arguments before testing. Here
-    /// idObjects 2 reads the boxes array, and a bad index only logs and leaves pu at 0.
+    /// idObjects 3 reads the boxes array, and a bad index only logs and leaves pu at 0.
     /// </summary>
     public bool ExitsUpgrade(int frame, int obj,int upgrade)
     {
@@ -165,7 +165,7 @@ public class storeicon : MonoBehaviour
                 Debug.Log("Error");
             }
         }
-        else if (idObjects == 2)
+        else if (idObjects == 3)
         {
             try
             {
@@ -290,7 +290,7 @@ public class storeicon : MonoBehaviour
                 saveStore.upgrade[idButton] += idUpgradeNumber;
             else if (idObjects == 1) //Zanahoria
                 saveStore.upgradeCarrots[idButton] += idUpgradeNumber;
-            else if (idObjects == 2)
+            else if (idObjects == 3)
             {
                 Debug.Log("Boxes " + idButton);
 

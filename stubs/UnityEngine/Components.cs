@@ -19,6 +19,16 @@ namespace UnityEngine
 		public float aspect => (float)Screen.width / Screen.height;
 		public float depth { get; set; }
 
+		internal static bool Sees(Vector3 at, Vector3 half)
+		{
+			var cams = Engine.Active<Camera>().ToList();
+			return cams.Count == 0 || cams.Any(c =>
+			{
+				Vector3 a = c.WorldToViewportPoint(at - half), b = c.WorldToViewportPoint(at + half);
+				return Math.Max(a.x, b.x) >= 0f && Math.Min(a.x, b.x) <= 1f && Math.Max(a.y, b.y) >= 0f && Math.Min(a.y, b.y) <= 1f
+					&& c.WorldToViewportPoint(at).z >= c.nearClip && c.WorldToViewportPoint(at).z <= c.farClip;
+			});
+		}
 		float HalfHeight(float z) => orthographic ? orthoSize : (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * z;
 		public Vector3 ViewportToWorldPoint(Vector3 p)
 		{
@@ -238,7 +248,9 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool enabled { get; set; } = true;
-		public bool isVisible => enabled && gameObject.activeInHierarchy;
+		/// <summary>In the view of an enabled camera (its position grown by half its scale); with no camera in the
+		/// scene (a bare arrangement) a renderer counts as seen.</summary>
+		public bool isVisible => enabled && gameObject.activeInHierarchy && Camera.Sees(transform.position, transform.lossyScale * 0.5f);
 		Material mat;
 		public Material material { get => mat ??= new Material((Shader)null); set => mat = value; }
 		public Material sharedMaterial { get => material; set => mat = value; }
@@ -270,7 +282,7 @@ namespace UnityEngine
 	}
 	public sealed class Shader : Object { public static Shader Find(string name) => new Shader { name = name }; }
 	public class Texture : Object { public int width { get; set; } = 1; public int height { get; set; } = 1; }
-	public class Texture2D : Texture { public Texture2D() {} public Texture2D(int width, int height) { this.width = width; this.height = height; } }
+	public class Texture2D : Texture { public Texture2D() {} public Texture2D(int width, int height) { this.width = width; this.height = height; } public void SetPixel(int x, int y, Color color) {} public void Apply() {} }
 	public sealed class Mesh : Object {}
 	public sealed class AudioClip : Object { public float length { get; set; } }
 	public sealed class Projector : Behaviour { public Material material { get; set; } }

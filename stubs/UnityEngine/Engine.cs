@@ -282,6 +282,8 @@ namespace UnityEngine
 				Call<MonoBehaviour>("FixedUpdate");
 				RunCoroutines(w => w is WaitForFixedUpdate);
 				Physics.Simulate(FrameTime);
+				// Objects destroyed in FixedUpdate or a physics message are gone before Update, as in the engine.
+				RunDestroys();
 			}
 			NavMeshAgent.MoveAll(Time.deltaTime);
 			MouseEvents.Run();

@@ -269,12 +269,12 @@ namespace UnityEngine
 			try { root = CopyTree(src, null, map); }
 			finally { Engine.buildingAsset = wasAsset; }
 			root.name = src.name + "(Clone)";
-			root.transform.localPos = position;
-			root.transform.localRot = rotation;
 			Func<object, object> remap = null;
 			remap = v => v is Object o && map.TryGetValue(o, out object c) ? c : v;
 			foreach (var pair in map.ToList())
 				if (pair.Key is Component sc) CopyFields(sc, (Component)pair.Value, remap);
+			root.transform.localPos = position;
+			root.transform.localRot = rotation;
 			if (Engine.buildingAsset) foreach (GameObject g in root.Subtree()) g.isAsset = true;
 			else if (root.activeInHierarchy) foreach (GameObject g in root.Subtree()) if (g.activeInHierarchy) Engine.Activate(g);
 			return root;

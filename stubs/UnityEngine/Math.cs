@@ -247,6 +247,7 @@ namespace UnityEngine
 		public static float Min(float a, float b) => a < b ? a : b;
 		public static float Max(float a, float b) => a > b ? a : b;
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
+		public static float MoveTowards(float current, float target, float maxDelta) => Math.Abs(target - current) <= maxDelta ? target : current + Math.Sign(target - current) * maxDelta;
 	}
 
 	public static class Random

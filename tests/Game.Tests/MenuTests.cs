@@ -1,0 +1,401 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>Main menu, level select, loading screen, sound options, credits, comic, pause, tutorial, ads (J1-J8, J54).</summary>
+	public class MenuTests
+	{
+		// Button points on the 1280x720 screen (mouse y from the bottom), as Example.Scenes places them.
+		static readonly Vector2 Play = new Vector2(640, 396), Store = new Vector2(256, 180), Settings = new Vector2(512, 180),
+			Credits = new Vector2(768, 180), Quit = new Vector2(1024, 180), QuitSound = new Vector2(960, 518),
+			Level1 = new Vector2(320, 504), Level2 = new Vector2(576, 504), Level3 = new Vector2(832, 504), Level21 = new Vector2(320, 360);
+
+		static void Click(Vector2 p)
+		{
+			Input.SetMouse(p, false); Engine.Step();
+			Input.SetMouse(p, true); Engine.Step();
+			Input.SetMouse(p, false); Engine.RunFrames(2);
+		}
+
+		static GUITexture Gui(string name) => GameObject.Find(name).guiTexture;
+
+		/// <summary>Clicks the middle of a GUITexture of the level (the level scene places them).</summary>
+		static void ClickOn(string name)
+		{
+			Rect r = Gui(name).GetScreenRect();
+			Click(new Vector2(r.x + r.width / 2, r.y + r.height / 2));
+		}
+
+		static void Level()
+		{
+			GameManager.pausegame = false;
+			levelGUI.pauselevel = false;
+			Engine.LoadNow("Level 1.1");
+			Engine.Step();
+		}
+
+		static void Menu()
+		{
+			Engine.LoadNow("MainMenu");
+			Engine.Step();
+		}
+
+		[Fact]
+		public void J1_MainMenuButtonsOpenLevelSelectCreditsStoreAndQuit()
+		{
+			World.Fresh();
+			Menu();
+			Click(Play);
+			Assert.NotNull(GameObject.Find("level1"));
+			Assert.NotNull(GameObject.Find("play"));
+			Menu();
+			Click(Credits);
+			Assert.NotNull(GameObject.Find("Main Camera(Creditos)"));
+			Menu();
+			Click(Store);
+			Assert.Equal("Store2", Application.loadedLevelName);
+			Menu();
+			Click(Quit);
+			Assert.True(Engine.QuitRequested);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void J2_UnlockedLevelButtonGoesThroughTheLoadingScreen()
+		{
+			World.Fresh();
+			PlayerPrefs.SetInt("nextLevel", 1);
+			Menu();
+			Click(Play);
+			Click(Level3);
+			Assert.Equal("Selectlevel", Application.loadedLevelName);
+			Click(Level2);
+			Assert.Equal("intermedio", Application.loadedLevelName);
+			Assert.Equal("Level 1.2", LoadScene.GetScene());
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void J3_LoadingScreenShowsProgressThenLoadsTheSceneAndRemovesTheBanner()
+		{
+			World.Fresh();
+			AdManager.ShowBanner();
+			LoadScene.SetScene("creditos");
+			Engine.LoadNow("intermedio");
+			Engine.RunFrames(5);
+			var bar = Object.FindObjectOfType<ImgManager>();
+			Assert.True(bar.sizePercentY > 0f);
+			Assert.True(AdManager.haveBanner());
+			Engine.RunFrames(6);
+			Assert.Equal("creditos", Application.loadedLevelName);
+			Assert.Null(GameObject.Find("loadbar"));
+			Assert.False(AdManager.haveBanner());
+			Assert.False(GoogleMobileAds.Api.BannerView.All.Last().OnScreen);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void J5_CreditsScrollAndCloseBackToTheMenu()
+		{
+			World.Fresh();
+			Menu();
+			Click(Credits);
+			var roll = GameObject.Find("creditsroll").transform;
+			float y = roll.position.y;
+			Engine.Run(2f);
+			Assert.True(roll.position.y > y);
+			Click(new Vector2(1178, 648));
+			Assert.Null(GameObject.Find("Main Camera(Creditos)"));
+			Assert.NotNull(GameObject.Find("play"));
+			Assert.Empty(Engine.Errors);
+		}
+
+		static readonly Vector2 Next = new Vector2(1178, 58), Back = new Vector2(102, 58), Skip = new Vector2(1178, 662);
+
+		/// <summary>The level with an intro: an instancePanning holding two pages, as a level's intro object would.</summary>
+		static PlayerInputs LevelWithIntro()
+		{
+			Level();
+			var intro = new GameObject("intro").AddComponent<instancePanning>();
+			intro.images = new[] { new Texture2D { name = "page1" }, new Texture2D { name = "page2" } };
+			intro.panningType = new[] { 0, 1 };
+			intro.panningSpeed = new[] { 0f, 0.5f };
+			Engine.RunFrames(4);
+			return GameObject.FindWithTag("Player").GetComponent<PlayerInputs>();
+		}
+
+		[Fact]
+		public void J6_IntroComicPagesOnWithNextAndSkipGivesTheControlsBack()
+		{
+			World.Fresh();
+			PlayerInputs inputs = LevelWithIntro();
+			GUITexture page = Gui("panningBackground");
+			Assert.Equal("page1", page.texture.name);
+			Assert.False(inputs.enabled);
+			Click(Next);
+			Assert.Equal("page2", page.texture.name);
+			Click(Skip);
+			Assert.True(inputs.enabled);
+			Assert.Null(GameObject.Find("panningBackground"));
+			Assert.Null(GameObject.Find("panningBackground(Clone)"));
+			Assert.Equal(1, PlayerPrefs.GetInt("cut"));
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void ComicBackIsOffOnTheFirstPageAPanMovesAndALevelShowsItOnce()
+		{
+			World.Fresh();
+			LevelWithIntro();
+			GUITexture page = Gui("panningBackground");
+			Click(Back);
+			Assert.Equal("page1", page.texture.name);
+			Click(Next);
+			float x = page.transform.position.x;
+			Engine.Run(1f);
+			Assert.True(page.transform.position.x < x - 0.4f);
+			Click(Back);
+			Assert.Equal("page1", page.texture.name);
+			Click(Skip);
+
+			PlayerInputs inputs = LevelWithIntro();
+			Assert.Null(GameObject.Find("nextPanning"));
+			Engine.RunFrames(3);
+			Assert.True(inputs.enabled);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void J7_PauseStopsTimeAndContinueSettingsAndQuitToMenuWork()
+		{
+			World.Fresh();
+			Level();
+			ClickOn("pause");
+			Assert.True(GameManager.pausegame);
+			Assert.Equal(0f, Time.timeScale);
+			Assert.True(Gui("continue").enabled);
+			Assert.True(GameObject.Find("Main Camera").GetComponent<GUIBehaviour>().inPause);
+			ClickOn("continue");
+			Assert.False(Gui("continue").enabled);
+			Assert.Equal(1f, Time.timeScale);
+			ClickOn("pause");
+			ClickOn("settings");
+			Assert.True(Gui("backgroundsettings").enabled);
+			ClickOn("quitsound");
+			Assert.False(Gui("backgroundsettings").enabled);
+			ClickOn("quitamenu");
+			Assert.Equal("MainMenu", Application.loadedLevelName);
+			Assert.False(GameManager.pausegame);
+			Assert.Equal(1f, Time.timeScale);
+			Assert.Empty(Engine.Errors);
+		}
+
+		/// <summary>Two tutorial triggers ahead of the player (icons "Tuturial", tag iconplay) and the overlay "panningBackground".</summary>
+		static GameObject Tutorials()
+		{
+			Level();
+			GameObject overlay = null;
+			Engine.Build(() =>
+			{
+				overlay = new GameObject("panningBackground");
+				overlay.transform.localScale = Vector3.zero;
+				overlay.AddComponent<GUITexture>();
+				overlay.SetActive(false);
+				for (int i = 0; i < 2; i++)
+				{
+					var trigger = new GameObject("Tuturial");
+					trigger.tag = "iconplay";
+					trigger.transform.position = new Vector3(3f + 10f * i, 1f, 0f);
+					trigger.AddComponent<BoxCollider>().isTrigger = true;
+					var t = trigger.AddComponent<tutorial>();
+					t.guitexture = overlay.guiTexture;
+					t.iphoneImage = new Texture2D { name = "tutorial" + i };
+					t.isTheFirst = i == 0;
+				}
+			});
+			Engine.Step();
+			GameObject.Find("Player (Clone)").transform.position = new Vector3(3f, 0f, 0f);
+			Engine.RunFrames(2);
+			return overlay;
+		}
+
+		[Fact]
+		public void J8_TutorialTriggerPausesWithItsScreenAndSkipClosesIt()
+		{
+			World.Fresh();
+			GameObject overlay = Tutorials();
+			var inputs = GameObject.FindWithTag("Player").GetComponent<PlayerInputs>();
+			Assert.True(overlay.activeSelf);
+			Assert.Equal("tutorial0", overlay.guiTexture.texture.name);
+			Assert.Equal(0f, Time.timeScale);
+			Assert.False(inputs.enabled);
+			Assert.NotNull(GameObject.Find("skipAllTutorials(Clone)"));
+			ClickOn("skipTutorial(Clone)");
+			Assert.False(overlay.activeSelf);
+			Assert.True(inputs.enabled);
+			Assert.Equal(1f, Time.timeScale);
+			Assert.Null(GameObject.Find("skipTutorial(Clone)"));
+			Assert.Null(GameObject.Find("skipAllTutorials(Clone)"));
+			Assert.NotNull(GameObject.Find("Tuturial"));
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void TutorialSkipAllHidesTheOtherTutorials()
+		{
+			World.Fresh();
+			Tutorials();
+			ClickOn("skipAllTutorials(Clone)");
+			Assert.Null(GameObject.Find("Tuturial"));
+			Assert.Null(GameObject.Find("skipTutorial(Clone)"));
+			Assert.False(GameManager.pausegame);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void LevelSelectShowsWorldsByNextLevelLocksTheRestAndArmsTheCheckpointReset()
+		{
+			World.Fresh();
+			PlayerPrefs.SetInt("nextLevel", 3);
+			PlayerPrefs.SetInt("security", 2);
+			Menu();
+			Click(Play);
+			Assert.Equal(1, PlayerPrefs.GetInt("security"));
+			Assert.True(Gui("world2").enabled);
+			Assert.False(Gui("world3").enabled);
+			Assert.Equal("level21", Gui("level21").texture.name);
+			Assert.Equal("locked", Gui("level22").texture.name);
+			Click(new Vector2(576, 360));
+			Assert.Equal("Selectlevel", Application.loadedLevelName);
+			Click(Level21);
+			Assert.Equal("Level 2.1", LoadScene.GetScene());
+		}
+
+		[Fact]
+		public void SoundDefaultsAreWrittenOnceThenReadAndEffectsTakeTheSavedVolume()
+		{
+			World.Fresh();
+			Menu();
+			Assert.Equal(1, PlayerPrefs.GetInt("primeraVez"));
+			Assert.Equal(0.5f, PlayerPrefs.GetFloat("fx"));
+			PlayerPrefs.SetFloat("ambienteSonido", 0.3f);
+			PlayerPrefs.SetFloat("fx", 0.2f);
+			Menu();
+			Assert.Equal(0.3f, GameObject.Find("Main Camera").GetComponent<soundoptions>().soundmenu.volume);
+
+			var shared = new GameObject("Sound");
+			shared.tag = "sound";
+			shared.AddComponent<AudioSource>();
+			var loop = new GameObject("loop").AddComponent<AudioSource>();
+			loop.clip = new AudioClip { name = "engine", length = 5f };
+			loop.gameObject.AddComponent<FxSoundVolume>();
+			loop.Play();
+			var rooster = new GameObject("rooster");
+			rooster.AddComponent<AudioSource>();
+			var sounds = rooster.AddComponent<SoundManager>();
+			sounds.sonidos = new[] { new AudioClip { name = "Sonido efecto Gallo respiración" } };
+			sounds.soundFixedPlay("Sonido efecto Gallo respiración", 0.2f, true);
+			sounds.soundPlay("no such sound", 1f, false);
+			Engine.Step();
+			Assert.Equal("Sonido efecto Gallo respiración", shared.audio.clip.name);
+			Assert.Equal(0.2f, shared.audio.volume);
+			Assert.Empty(rooster.audio.oneShots);
+			Assert.Equal(0.2f, loop.volume);
+		}
+
+		[Fact]
+		public void FinalComicThenTheCreditsRollAndTheButtonBackToTheMenu()
+		{
+			World.Fresh();
+			Engine.LoadNow("final");
+			Engine.Step();
+			Transform roll = GameObject.Find("creditsroll").transform;
+			float y = roll.position.y;
+			Engine.Run(1f);
+			Assert.Equal(y, roll.position.y);
+			Assert.False(Gui("skipFinal").enabled);
+			Click(Skip);
+			Assert.True(Gui("skipFinal").enabled);
+			Engine.Run(2f);
+			Assert.True(roll.position.y > y);
+			Click(Skip);
+			Assert.Equal("MainMenu", Application.loadedLevelName);
+			Assert.Empty(Engine.Errors);
+		}
+
+		static void Drag(Vector2 p)
+		{
+			Input.SetMouse(p, true); Engine.RunFrames(2);
+			Input.SetMouse(p, false); Engine.Step();
+		}
+
+		[Fact]
+		public void J4_SettingsSlidersSaveTheVolumesAndSoundsPlayAtThem()
+		{
+			World.Fresh();
+			Menu();
+			Click(Settings);
+			Assert.True(Gui("backgroundsettings").enabled);
+			Drag(new Vector2(704 + 0.25f * 360, 354));
+			Drag(new Vector2(704 + 0.75f * 360, 288));
+			Click(QuitSound);
+			Assert.False(Gui("backgroundsettings").enabled);
+			Assert.Equal(0.25f, PlayerPrefs.GetFloat("ambienteSonido"), 2);
+			Assert.Equal(0.75f, PlayerPrefs.GetFloat("fx"), 2);
+			var music = GameObject.Find("Main Camera").GetComponent<soundoptions>().soundmenu;
+			Assert.True(music.isPlaying);
+			Assert.Equal(0.25f, music.volume, 2);
+
+			var enemy = new GameObject("scarecrow");
+			var source = enemy.AddComponent<AudioSource>();
+			var sounds = enemy.AddComponent<SoundManager>();
+			sounds.sonidos = new[] { new AudioClip { name = "Sonido Scarecrow dañado" } };
+			sounds.soundPlay("Sonido Scarecrow dañado", 0.5f, false);
+			Assert.Equal(0.75f, source.volume, 2);
+			Assert.Equal("Sonido Scarecrow dañado", source.oneShots.Single().name);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void J54_BannerAndInterstitialGoThroughTheAdService()
+		{
+			World.Fresh();
+			AdManager.RequestBannerAd();
+			var preloaded = GoogleMobileAds.Api.BannerView.All.Last();
+			Assert.True(preloaded.IsLoaded && !preloaded.OnScreen);
+			AdManager.ShowBanner();
+			var banner = GoogleMobileAds.Api.BannerView.All.Last();
+			Assert.True(banner.OnScreen && AdManager.haveBanner());
+			AdManager.DeleteBanner();
+			Assert.True(banner.IsDestroyed);
+			Assert.False(AdManager.haveBanner());
+
+			AdManager.RequestInterstitialAd();
+			AdManager.ShowInterstitialAd();
+			var ad = GoogleMobileAds.Api.InterstitialAd.All.Single();
+			Assert.True(ad.IsShown);
+			ad.Close();
+			AdManager.ShowInterstitialAd();
+			Assert.False(ad.IsShown);
+			AdManager.RequestInterstitialAd();
+			AdManager.ShowInterstitialAd();
+			Assert.True(GoogleMobileAds.Api.InterstitialAd.All.Last().IsShown);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void AdsASceneBannerOutlivesDeleteBannerAndHideBannerRemovesIt()
+		{
+			World.Fresh();
+			AdManager.ShowBannerEscene();
+			var banner = GoogleMobileAds.Api.BannerView.All.Last();
+			Assert.False(AdManager.haveBanner());
+			AdManager.DeleteBanner();
+			Assert.True(banner.OnScreen);
+			AdManager.HideBanner();
+			Assert.True(banner.IsDestroyed);
+		}
+	}
+}

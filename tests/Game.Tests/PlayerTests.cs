@@ -1,0 +1,194 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>J12: the hero by keyboard (PlayerInputs, PlayerPhysics, InputManager), spawned by GameManager in Level 1.1.</summary>
+	public class PlayerTests
+	{
+		static GameObject Spawn()
+		{
+			Engine.LoadNow("Level 1.1");
+			// TODO(level): the touch guard "JoyProtected" is a solid box at the world origin on the first frame; it pushes the hero aside.
+			GameObject.Find("JoyProtected").transform.position = new Vector3(0, 0, -9f);
+			Engine.Run(0.6f);
+			return GameObject.Find("Player (Clone)");
+		}
+
+		static void Press(KeyCode key, int frames)
+		{
+			Input.SetKey(key, true);
+			Engine.RunFrames(frames);
+			Input.SetKey(key, false);
+			Engine.Step();
+		}
+
+		static void Button(string name)
+		{
+			Input.SetButton(name, true);
+			Engine.Step();
+			Input.SetButton(name, false);
+			Engine.Step();
+		}
+
+		static string Clip(GameObject p) => p.GetComponentInChildren<tk2dSpriteAnimator>().CurrentClip.name;
+
+		[Fact]
+		public void J12_TheHeroWalksTurnsJumpsAndLandsOnTheGround()
+		{
+			World.Fresh();
+			GameObject p = Spawn();
+			var pi = p.GetComponent<PlayerInputs>();
+			var pp = p.GetComponent<PlayerPhysics>();
+			Assert.True(pp.grounded);
+			Assert.Equal(0f, p.transform.position.y, 2);
+			Assert.True(pi.isIdle);
+
+			Input.SetKey(KeyCode.LeftArrow, true);
+			Engine.RunFrames(25);
+			Assert.Equal("nice_basic_run", Clip(p));
+			Input.SetKey(KeyCode.LeftArrow, false);
+			Engine.Step();
+			Assert.Equal(-2.5f, p.transform.position.x, 1);
+			Assert.Equal("left", pi.lookingDirection);
+			Assert.True(p.GetComponentInChildren<tk2dSprite>().scale.x < 0);
+			Press(KeyCode.RightArrow, 1);
+			Assert.Equal("right", pi.lookingDirection);
+
+			Press(KeyCode.Space, 1);
+			Engine.RunFrames(20);
+			Assert.True(p.transform.position.y > 1.5f);
+			Assert.False(pp.grounded);
+			Assert.True(pi.isJump);
+			Assert.Equal("nice_basic_jump", Clip(p));
+			Engine.Run(1.3f);
+			Assert.True(pp.grounded);
+			Assert.Equal(0f, p.transform.position.y, 2);
+			Assert.False(pi.isJump);
+			Assert.Equal("nice_basic_idle", Clip(p));
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void PunchesKillTheChickenForScoreAndAShotSpendsAmmoOnTheHud()
+		{
+			World.Fresh();
+			GameObject p = Spawn();
+			var chicken = GameObject.Find("chicken").GetComponent<ChickenBehaviour>();
+			while (chicken.transform.position.x > 2f) Engine.Step();
+			Button("Fire1");
+			Assert.True(p.GetComponent<PlayerInputs>().isAttack);
+			Assert.Equal("nice_basic_attack0", Clip(p));
+			Engine.Run(0.2f);
+			Assert.Equal(5 - 2, chicken.enemyLife);
+
+			for (int i = 0; i < 40 && chicken; i++) { Button("Fire1"); Engine.Run(0.3f); }
+			Assert.True(chicken == null);
+			Assert.Equal(100, p.GetComponent<PlayerPhysics>().ammountOfScore);
+			Assert.Equal(100, Camera.main.GetComponent<GUIBehaviour>().ammountOfScore);
+
+			Button("Fire2");
+			Engine.Run(0.2f);
+			BasicWeaponBehaviour gun = p.GetComponent<PlayerInputs>().weapons2[0].GetComponent<BasicWeaponBehaviour>();
+			Assert.Equal("Carrot Gun", gun.weaponName);
+			Assert.Equal(49, gun.weaponAmmo);
+			Assert.Equal(49, Camera.main.GetComponent<GUIBehaviour>().weaponAmmoGUI);
+		}
+
+		[Fact]
+		public void AChickensHitLowersLifeAndTheHudAndDeathRestartsTheLevel()
+		{
+			World.Fresh();
+			GameObject p = Spawn();
+			var pp = p.GetComponent<PlayerPhysics>();
+			while (pp.actualPL == 10) Engine.Step();
+			Assert.Equal(9, pp.actualPL);
+			Assert.Equal(9, Camera.main.GetComponent<GUIBehaviour>().ammountOfLifes);
+			Engine.Step();
+			Assert.Equal(8, GameObject.Find("LifeBar").GetComponent<BarSpriteAnimator>().index);
+			Assert.True(p.GetComponent<PlayerInputs>().isHurt);
+			Assert.Equal("nice_basic_hurt", Clip(p));
+			Engine.Run(0.5f);
+			Assert.False(p.GetComponent<PlayerInputs>().isHurt);
+
+			pp.actualPL = 1;
+			while (pp.actualPL == 1) Engine.Step();
+			Assert.True(p.GetComponent<PlayerInputs>().isDie);
+			Assert.Equal("nice_basic_dead", Clip(p));
+			Engine.Run(2.1f);
+			Assert.True(p == null);
+			GameObject again = GameObject.Find("Player (Clone)");
+			Assert.Equal(10, again.GetComponent<PlayerPhysics>().actualPL);
+			Assert.Equal("Level 1.1", Application.loadedLevelName);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void CoinsArePickedUpAndStairsKeepTheHeroFacingTheirWay()
+		{
+			World.Fresh();
+			GameObject p = Spawn();
+			var pi = p.GetComponent<PlayerInputs>();
+			Press(KeyCode.RightArrow, 30);
+			Assert.Equal(1, p.GetComponent<PlayerPhysics>().ammountOfCoins);
+			Assert.Equal(1, Camera.main.GetComponent<GUIBehaviour>().AmmountOfCoins);
+
+			var stairs = new GameObject("Stairs");
+			stairs.transform.position = p.transform.position;
+			var box = stairs.AddComponent<BoxCollider>();
+			box.isTrigger = true;
+			box.size = new Vector3(3f, 4f, 2f);
+			stairs.AddComponent<Stairs>().side = "left";
+			Engine.RunFrames(2);
+			Assert.True(pi.inStairs);
+			Assert.Equal("left", pi.stairOri);
+			Input.SetKey(KeyCode.RightArrow, true);
+			Engine.RunFrames(5);
+			Assert.Equal("left", pi.lookingDirection);
+			Assert.Equal("nice_basic_walk", Clip(p));
+			Engine.RunFrames(40);
+			Input.SetKey(KeyCode.RightArrow, false);
+			Engine.Step();
+			Assert.False(pi.inStairs);
+		}
+
+		[Fact]
+		public void FreezeHoldsTheHeroInTheAirAndUnFreezeLetsHimFall()
+		{
+			World.Fresh();
+			GameObject p = Spawn();
+			Press(KeyCode.Space, 1);
+			Engine.RunFrames(10);
+			p.SendMessage("Freeze");
+			float y = p.transform.position.y;
+			Engine.Run(0.5f);
+			Assert.Equal(y, p.transform.position.y);
+			p.SendMessage("UnFreeze");
+			Engine.Run(1f);
+			Assert.True(p.GetComponent<PlayerPhysics>().grounded);
+			Assert.Equal(0f, p.transform.position.y, 2);
+		}
+
+		[Fact]
+		public void ASavedGameRestoresTheSlotsAndAmmoItHad()
+		{
+			World.Fresh();
+			PlayerPrefs.SetInt("NumberListWeapons", 2);
+			PlayerPrefs.SetInt("SM", 1);
+			PlayerPrefs.SetInt("SP", 2);
+			PlayerPrefs.SetInt("NumberListWeapons2", 1);
+			PlayerPrefs.SetInt("SR", 1);
+			PlayerPrefs.SetInt("ammoR", 3);
+			PlayerPrefs.SetInt("NumberListCarrots", 1);
+			PlayerPrefs.SetInt("SFireCarrot", 1);
+			var pi = Spawn().GetComponent<PlayerInputs>();
+			Assert.Equal(new[] { "Machete(Clone)", "Punch(Clone)" }, pi.weapons.ConvertAll(w => w.name));
+			Assert.True(pi.weapons[0].activeSelf);
+			Assert.False(pi.weapons[1].activeSelf);
+			Assert.Equal("Rocket(Clone)", Assert.Single(pi.weapons2).name);
+			Assert.Equal(3, pi.weapons2[0].GetComponent<BasicWeaponBehaviour>().weaponAmmo);
+			Assert.Equal("Fire Carrot(Clone)", Assert.Single(pi.carrots).name);
+			Assert.Equal(3, pi.getWeaponDamage());
+		}
+	}
+}
