@@ -121,7 +121,9 @@ namespace Example
 				var b = c.AddComponent<ScareCrow2Behaviour>();
 				EnemyKit.Common(b, 4, 150);
 				b.text = EnemyKit.Text(); b.hurtParticle = EnemyKit.Hurt();
+				// The whip, made 2.5 before the scarecrow, reaches the player it stands 5.5 from.
 				b.enemyBullet = EnemyKit.HitBox("latigo", 0.3f);
+				b.enemyBullet.transform.localScale = new Vector3(6f, 1f, 1f);
 				EnemyKit.Sprite(c, EnemyKit.Clip("scareL_basic_idle", 6, 10, Loop.Loop), EnemyKit.Clip("scareL_basic_forward", 8, 12, Loop.Loop),
 					EnemyKit.Clip("scareL_basic_back", 8, 12, Loop.Loop), EnemyKit.Clip("scareL_basic_attack", 16, 15, Loop.Once),
 					EnemyKit.Clip("scareL_basic_hurt", 3, 15, Loop.Once));

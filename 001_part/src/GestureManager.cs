@@ -107,7 +107,7 @@ public class GestureManager : MonoBehaviour {
 					Debug.Log("Golpeo desde Gesture "+swGesture.Selection.name);
 				}
 			}else if(swGesture.Direction == FingerGestures.SwipeDirection.Up 
-			         || swGesture.Direction == (FingerGestures.SwipeDirection.UpperLeftDiagonal | FingerGestures.SwipeDirection.UpperRightDiagonal)){
+			         || (swGesture.Direction & (FingerGestures.SwipeDirection.UpperLeftDiagonal | FingerGestures.SwipeDirection.UpperRightDiagonal)) != 0){
 				if(swGesture.Selection.name != "JoyProtected"){
 					Debug.Log("A saltar se dijo");
 		   			player.SendMessage("JumpAction");

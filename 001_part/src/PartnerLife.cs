@@ -50,7 +50,6 @@ public class PartnerLife : MonoBehaviour
 				}
 				else if(obj.gameObject.name == "pigHit(Clone)") {
 					damage = obj.transform.parent.GetComponent<EnemyBehaviour>().damagePower;
-					StartCoroutine("ResetKinematic");
 				}
 				else if(obj.gameObject.name == "wave(Clone)" || obj.gameObject.name == "WaveLineal(Clone)") {
 					if(obj.GetComponent<PigWave>()) {

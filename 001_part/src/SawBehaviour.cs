@@ -66,9 +66,9 @@ public class SawBehaviour : EnemyBehaviour
 				one = true;
 			}
 			
-			// The vertical step is scaled by the start point's own y, so the closer that is to
-			// zero, the slower the approach.
-			theMachine.transform.position+=new Vector3(0,-(inicio.transform.position.y)*Time.deltaTime*speed,0);
+			// The vertical step is a part of the gap to the start point's height, so the approach
+			// slows as the gap closes.
+			theMachine.transform.position+=new Vector3(0,(inicio.transform.position.y-theMachine.transform.position.y)*Time.deltaTime*speed,0);
 			
 			sum = Mathf.Abs(theMachine.transform.position.y-inicio.transform.position.y);
 			

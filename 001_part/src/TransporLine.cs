@@ -129,15 +129,13 @@ public class TransporLine : MonoBehaviour
 			{
 				if(hit1.collider.transform.position.y >= getObj.transform.position.y) 
 				{
-					// The destroy checks in this and the next block read the first ray's hit, not
-					// their own.
-					if(hit.collider.name == "JaulaDestruible(Clone)") 
+					if(hit1.collider.name == "JaulaDestruible(Clone)") 
 					{
-						Destroy(hit.collider.gameObject);
+						Destroy(hit1.collider.gameObject);
 					}
-					else if(hit.collider.tag == "LineaProduccion") 
+					else if(hit1.collider.tag == "LineaProduccion") 
 					{
-						Destroy(hit.collider.gameObject);
+						Destroy(hit1.collider.gameObject);
 					}
 				}
 			}
@@ -156,8 +154,8 @@ public class TransporLine : MonoBehaviour
 			{
 				// Compares against a fixed height of 0.05 rather than getObj's height.
 				if(hit2.collider.transform.position.y >= 0.05f) 
-				{Debug.Log("DBG3 " + hit.collider + " " + hit2.collider + " " + player + " " + player.GetComponent<PlayerPhysics>().actualPL);
-					if(hit.collider.name == "JaulaDestruible(Clone)") 
+				{
+					if(hit2.collider.name == "JaulaDestruible(Clone)") 
 					{
 						GameObject go = GameObject.Find("BoxManager");
                         // Each cage collected here takes 2 from the player's actualPL and tells
@@ -166,11 +164,11 @@ public class TransporLine : MonoBehaviour
 						if(go) {
 							go.SendMessage("RemoveBox");
 						}
-						Destroy(hit.collider.gameObject);
+						Destroy(hit2.collider.gameObject);
 					}
-					else if(hit.collider.tag == "LineaProduccion") 
+					else if(hit2.collider.tag == "LineaProduccion") 
 					{
-						Destroy(hit.collider.gameObject);
+						Destroy(hit2.collider.gameObject);
 					}
 				}
 			}
@@ -330,18 +328,15 @@ public class TransporLine : MonoBehaviour
 		}
 	}
 
-	/// <summary>
-	/// sw is not used; the call always switches on.
-	/// </summary>
 	public void OnLine(bool sw) {
 		//Encendemos todas las máquinas
 		if(isMom) {
 			for(int i=0; i<lines.Length; i++) {
-				lines[i].transform.GetComponent<TransporLine>().on = true;
+				lines[i].transform.GetComponent<TransporLine>().on = sw;
 			}
 		}
 		else {
-			on = true;
+			on = sw;
 		}
 	}
 

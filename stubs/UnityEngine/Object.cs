@@ -19,7 +19,13 @@ namespace UnityEngine
 		static int nextId;
 		internal bool destroyed;
 		readonly int id = ++nextId;
-		public string name { get; set; } = "";
+		string ownName = "";
+		/// <summary>A component's name is its object's name, as in the engine.</summary>
+		public string name
+		{
+			get => this is Component c && c.go != null ? c.go.name : ownName;
+			set { if (this is Component c && c.go != null) c.go.name = value; else ownName = value; }
+		}
 
 		public int GetInstanceID() => id;
 		static bool Dead(Object o) => (object)o == null || o.destroyed;

@@ -114,6 +114,7 @@ namespace Game.Tests
 			Assert.Null(GameObject.Find("talk"));
 			Assert.Empty(Engine.Errors);
 		}
+
 		/// <summary>Both ways a talk ends (reading the one line through with next, or skip) do the same, also in Jake's level.</summary>
 		[Theory]
 		[InlineData(false)]

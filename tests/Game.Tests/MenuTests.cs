@@ -73,7 +73,8 @@ namespace Game.Tests
 			Assert.Equal("Selectlevel", Application.loadedLevelName);
 			Click(Level2);
 			Assert.Equal("intermedio", Application.loadedLevelName);
-			Assert.Equal("Level 1.2", LoadScene.GetScene());
+			Engine.RunFrames(12);
+			Assert.Equal("Level 1.2", Application.loadedLevelName);
 			Assert.Empty(Engine.Errors);
 		}
 
@@ -82,17 +83,50 @@ namespace Game.Tests
 		{
 			World.Fresh();
 			AdManager.ShowBanner();
-			LoadScene.SetScene("creditos");
+			LoadScene.SetScene("Level 1.1");
 			Engine.LoadNow("intermedio");
 			Engine.RunFrames(5);
 			var bar = Object.FindObjectOfType<ImgManager>();
 			Assert.True(bar.sizePercentY > 0f);
 			Assert.True(AdManager.haveBanner());
 			Engine.RunFrames(6);
-			Assert.Equal("creditos", Application.loadedLevelName);
+			Assert.Equal("Level 1.1", Application.loadedLevelName);
 			Assert.Null(GameObject.Find("loadbar"));
 			Assert.False(AdManager.haveBanner());
 			Assert.False(GoogleMobileAds.Api.BannerView.All.Last().OnScreen);
+			Assert.Empty(Engine.Errors);
+		}
+
+		static void Drag(Vector2 p)
+		{
+			Input.SetMouse(p, true); Engine.RunFrames(2);
+			Input.SetMouse(p, false); Engine.Step();
+		}
+
+		[Fact]
+		public void J4_SettingsSlidersSaveTheVolumesAndSoundsPlayAtThem()
+		{
+			World.Fresh();
+			Menu();
+			Click(Settings);
+			Assert.True(Gui("backgroundsettings").enabled);
+			Drag(new Vector2(704 + 0.25f * 360, 354));
+			Drag(new Vector2(704 + 0.75f * 360, 288));
+			Click(QuitSound);
+			Assert.False(Gui("backgroundsettings").enabled);
+			Assert.Equal(0.25f, PlayerPrefs.GetFloat("ambienteSonido"), 2);
+			Assert.Equal(0.75f, PlayerPrefs.GetFloat("fx"), 2);
+			var music = GameObject.Find("Main Camera").GetComponent<soundoptions>().soundmenu;
+			Assert.True(music.isPlaying);
+			Assert.Equal(0.25f, music.volume, 2);
+
+			var enemy = new GameObject("scarecrow");
+			var source = enemy.AddComponent<AudioSource>();
+			var sounds = enemy.AddComponent<SoundManager>();
+			sounds.sonidos = new[] { new AudioClip { name = "Sonido Scarecrow dañado" } };
+			sounds.soundPlay("Sonido Scarecrow dañado", 0.5f, false);
+			Assert.Equal(0.75f, source.volume, 2);
+			Assert.Equal("Sonido Scarecrow dañado", source.oneShots.Single().name);
 			Assert.Empty(Engine.Errors);
 		}
 
@@ -141,29 +175,6 @@ namespace Game.Tests
 			Assert.Null(GameObject.Find("panningBackground"));
 			Assert.Null(GameObject.Find("panningBackground(Clone)"));
 			Assert.Equal(1, PlayerPrefs.GetInt("cut"));
-			Assert.Empty(Engine.Errors);
-		}
-
-		[Fact]
-		public void ComicBackIsOffOnTheFirstPageAPanMovesAndALevelShowsItOnce()
-		{
-			World.Fresh();
-			LevelWithIntro();
-			GUITexture page = Gui("panningBackground");
-			Click(Back);
-			Assert.Equal("page1", page.texture.name);
-			Click(Next);
-			float x = page.transform.position.x;
-			Engine.Run(1f);
-			Assert.True(page.transform.position.x < x - 0.4f);
-			Click(Back);
-			Assert.Equal("page1", page.texture.name);
-			Click(Skip);
-
-			PlayerInputs inputs = LevelWithIntro();
-			Assert.Null(GameObject.Find("nextPanning"));
-			Engine.RunFrames(3);
-			Assert.True(inputs.enabled);
 			Assert.Empty(Engine.Errors);
 		}
 
@@ -243,6 +254,56 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void J54_BannerAndInterstitialGoThroughTheAdService()
+		{
+			World.Fresh();
+			AdManager.RequestBannerAd();
+			var preloaded = GoogleMobileAds.Api.BannerView.All.Last();
+			Assert.True(preloaded.IsLoaded && !preloaded.OnScreen);
+			AdManager.ShowBanner();
+			var banner = GoogleMobileAds.Api.BannerView.All.Last();
+			Assert.True(banner.OnScreen && AdManager.haveBanner());
+			AdManager.DeleteBanner();
+			Assert.True(banner.IsDestroyed);
+			Assert.False(AdManager.haveBanner());
+
+			AdManager.RequestInterstitialAd();
+			AdManager.ShowInterstitialAd();
+			var ad = GoogleMobileAds.Api.InterstitialAd.All.Single();
+			Assert.True(ad.IsShown);
+			ad.Close();
+			AdManager.ShowInterstitialAd();
+			Assert.False(ad.IsShown);
+			AdManager.RequestInterstitialAd();
+			AdManager.ShowInterstitialAd();
+			Assert.True(GoogleMobileAds.Api.InterstitialAd.All.Last().IsShown);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void ComicBackIsOffOnTheFirstPageAPanMovesAndALevelShowsItOnce()
+		{
+			World.Fresh();
+			LevelWithIntro();
+			GUITexture page = Gui("panningBackground");
+			Click(Back);
+			Assert.Equal("page1", page.texture.name);
+			Click(Next);
+			float x = page.transform.position.x;
+			Engine.Run(1f);
+			Assert.True(page.transform.position.x < x - 0.4f);
+			Click(Back);
+			Assert.Equal("page1", page.texture.name);
+			Click(Skip);
+
+			PlayerInputs inputs = LevelWithIntro();
+			Assert.Null(GameObject.Find("nextPanning"));
+			Engine.RunFrames(3);
+			Assert.True(inputs.enabled);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
 		public void TutorialSkipAllHidesTheOtherTutorials()
 		{
 			World.Fresh();
@@ -270,7 +331,8 @@ namespace Game.Tests
 			Click(new Vector2(576, 360));
 			Assert.Equal("Selectlevel", Application.loadedLevelName);
 			Click(Level21);
-			Assert.Equal("Level 2.1", LoadScene.GetScene());
+			Engine.RunFrames(12);
+			Assert.Equal("Level 2.1", Application.loadedLevelName);
 		}
 
 		[Fact]
@@ -322,66 +384,6 @@ namespace Game.Tests
 			Assert.True(roll.position.y > y);
 			Click(Skip);
 			Assert.Equal("MainMenu", Application.loadedLevelName);
-			Assert.Empty(Engine.Errors);
-		}
-
-		static void Drag(Vector2 p)
-		{
-			Input.SetMouse(p, true); Engine.RunFrames(2);
-			Input.SetMouse(p, false); Engine.Step();
-		}
-
-		[Fact]
-		public void J4_SettingsSlidersSaveTheVolumesAndSoundsPlayAtThem()
-		{
-			World.Fresh();
-			Menu();
-			Click(Settings);
-			Assert.True(Gui("backgroundsettings").enabled);
-			Drag(new Vector2(704 + 0.25f * 360, 354));
-			Drag(new Vector2(704 + 0.75f * 360, 288));
-			Click(QuitSound);
-			Assert.False(Gui("backgroundsettings").enabled);
-			Assert.Equal(0.25f, PlayerPrefs.GetFloat("ambienteSonido"), 2);
-			Assert.Equal(0.75f, PlayerPrefs.GetFloat("fx"), 2);
-			var music = GameObject.Find("Main Camera").GetComponent<soundoptions>().soundmenu;
-			Assert.True(music.isPlaying);
-			Assert.Equal(0.25f, music.volume, 2);
-
-			var enemy = new GameObject("scarecrow");
-			var source = enemy.AddComponent<AudioSource>();
-			var sounds = enemy.AddComponent<SoundManager>();
-			sounds.sonidos = new[] { new AudioClip { name = "Sonido Scarecrow dañado" } };
-			sounds.soundPlay("Sonido Scarecrow dañado", 0.5f, false);
-			Assert.Equal(0.75f, source.volume, 2);
-			Assert.Equal("Sonido Scarecrow dañado", source.oneShots.Single().name);
-			Assert.Empty(Engine.Errors);
-		}
-
-		[Fact]
-		public void J54_BannerAndInterstitialGoThroughTheAdService()
-		{
-			World.Fresh();
-			AdManager.RequestBannerAd();
-			var preloaded = GoogleMobileAds.Api.BannerView.All.Last();
-			Assert.True(preloaded.IsLoaded && !preloaded.OnScreen);
-			AdManager.ShowBanner();
-			var banner = GoogleMobileAds.Api.BannerView.All.Last();
-			Assert.True(banner.OnScreen && AdManager.haveBanner());
-			AdManager.DeleteBanner();
-			Assert.True(banner.IsDestroyed);
-			Assert.False(AdManager.haveBanner());
-
-			AdManager.RequestInterstitialAd();
-			AdManager.ShowInterstitialAd();
-			var ad = GoogleMobileAds.Api.InterstitialAd.All.Single();
-			Assert.True(ad.IsShown);
-			ad.Close();
-			AdManager.ShowInterstitialAd();
-			Assert.False(ad.IsShown);
-			AdManager.RequestInterstitialAd();
-			AdManager.ShowInterstitialAd();
-			Assert.True(GoogleMobileAds.Api.InterstitialAd.All.Last().IsShown);
 			Assert.Empty(Engine.Errors);
 		}
 

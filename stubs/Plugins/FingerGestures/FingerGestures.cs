@@ -3,7 +3,7 @@
 // touches) and send their gesture as a message to their own game object (no receiver needed):
 //   TapRecognizer        OnTap(TapGesture)              released within MaxDuration (0.5 s), moved less than MoveTolerance (20 px)
 //   SwipeRecognizer      OnSwipe(SwipeGesture)          released having moved MinDistance (50 px) within MaxDuration (1 s);
-//                                                       Direction: Right, Left, Up or Down, by the larger axis
+//                                                       Direction: one of eight 45-degree sectors (Right, UpperRightDiagonal, Up, ...)
 //   LongPressRecognizer  OnLongPress(LongPressGesture)  held still for Duration (1 s), once per press
 //   FingerDownDetector   OnFingerDown(FingerDownEvent)
 //   FingerUpDetector     OnFingerUp(FingerUpEvent)
@@ -17,7 +17,8 @@ using UnityEngine;
 public class FingerGestures : MonoBehaviour
 {
 	[System.Flags]
-	public enum SwipeDirection { Right = 1 << 0, Left = 1 << 1, Up = 1 << 2, Down = 1 << 3, UpperLeftDiagonal = 1 << 4, UpperRightDiagonal = 1 << 5 }
+	public enum SwipeDirection { Right = 1 << 0, Left = 1 << 1, Up = 1 << 2, Down = 1 << 3, UpperLeftDiagonal = 1 << 4, UpperRightDiagonal = 1 << 5,
+		LowerRightDiagonal = 1 << 6, LowerLeftDiagonal = 1 << 7 }
 
 	public class Finger
 	{
@@ -180,14 +181,19 @@ public class SwipeRecognizer : FingerInputComponent
 	/// <summary>Shortest distance in pixels, and longest time in seconds, of a swipe.</summary>
 	public float MinDistance = 50f, MaxDuration = 1f;
 
+	// Counter-clockwise from the right, 45 degrees each
+	static readonly FingerGestures.SwipeDirection[] Sectors = {
+		FingerGestures.SwipeDirection.Right, FingerGestures.SwipeDirection.UpperRightDiagonal, FingerGestures.SwipeDirection.Up,
+		FingerGestures.SwipeDirection.UpperLeftDiagonal, FingerGestures.SwipeDirection.Left, FingerGestures.SwipeDirection.LowerLeftDiagonal,
+		FingerGestures.SwipeDirection.Down, FingerGestures.SwipeDirection.LowerRightDiagonal };
+
 	protected override void FingerUp(Track tr)
 	{
 		float t = Now - tr.startTime;
 		Vector2 d = tr.position - tr.start;
 		if (d.magnitude < MinDistance || t > MaxDuration) return;
-		FingerGestures.SwipeDirection dir = System.Math.Abs(d.x) >= System.Math.Abs(d.y)
-			? (d.x > 0 ? FingerGestures.SwipeDirection.Right : FingerGestures.SwipeDirection.Left)
-			: (d.y > 0 ? FingerGestures.SwipeDirection.Up : FingerGestures.SwipeDirection.Down);
+		int sector = (int)System.Math.Floor((System.Math.Atan2(d.y, d.x) * 180.0 / System.Math.PI + 382.5) / 45.0) % 8;
+		FingerGestures.SwipeDirection dir = Sectors[sector];
 		Send("OnSwipe", new SwipeGesture { Direction = dir, Selection = Pick(tr.start), Fingers = One(tr), ElapsedTime = t });
 	}
 }

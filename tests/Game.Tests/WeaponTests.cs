@@ -1,0 +1,259 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>J14 melee, J15 ranged, J16 weapon slots, J17 carrot powers, J52 store upgrades in the level,
+	/// J55 the sprite-sheet animation: the hero of Level 1.1 and his weapon prefabs.</summary>
+	public class WeaponTests
+	{
+		static PlayerInputs pi;
+		static tk2dSpriteAnimator anim;
+
+		static GameObject Spawn()
+		{
+			Engine.LoadNow("Level 1.1");
+			GameObject.Find("JoyProtected").transform.position = new Vector3(0, 0, -9f);
+			Engine.Run(0.6f);
+			GameObject p = GameObject.Find("Player (Clone)");
+			pi = p.GetComponent<PlayerInputs>();
+			anim = p.GetComponentInChildren<tk2dSpriteAnimator>();
+			return p;
+		}
+
+		static void Button(string name)
+		{
+			Input.SetButton(name, true);
+			Engine.Step();
+			Input.SetButton(name, false);
+		}
+
+		static void Hold(KeyCode key, int frames)
+		{
+			Input.SetKey(key, true);
+			Engine.RunFrames(frames);
+			Input.SetKey(key, false);
+			Engine.Step();
+		}
+
+		static void Click(GUITexture t)
+		{
+			Rect r = t.GetScreenRect();
+			var at = new Vector2(r.x + r.width / 2, r.y + r.height / 2);
+			Input.SetMouse(at, false); Engine.Step();
+			Input.SetMouse(at, true); Engine.Step();
+			Input.SetMouse(at, false); Engine.Step();
+		}
+
+		static GameObject StepUntilFound(string name, int frames = 40)
+		{
+			for (int i = 0; i < frames; i++)
+			{
+				Engine.Step();
+				GameObject g = GameObject.Find(name);
+				if (g) return g;
+			}
+			return null;
+		}
+
+		static ChickenBehaviour Chicken(int group) => GameObject.Find("Enemies" + group).GetComponentInChildren<ChickenBehaviour>();
+
+		[Fact]
+		public void J14_PunchAndMacheteSpawnTheirHitBoxesOnAttackFramesAndHurtTheChicken()
+		{
+			World.Fresh();
+			PlayerPrefs.SetInt("upgradeW0", 2);
+			GameObject p = Spawn();
+			ChickenBehaviour chicken = Chicken(1);
+			while (chicken.transform.position.x > 1.8f) Engine.Step();
+
+			Button("Fire1");
+			Assert.Equal("nice_basic_attack0", anim.CurrentClip.name);
+			GameObject hit = StepUntilFound("Hit(Clone)");
+			Assert.Equal(3, anim.CurrentFrame);
+			Assert.Equal("Bullet", hit.tag);
+			Assert.Equal(pi.weapons[0].transform, hit.transform.parent);
+			Assert.Equal(p.transform.position.x + 1f, hit.transform.position.x, 2);
+			Engine.Run(0.1f);
+			Assert.Equal(5 - 2, chicken.enemyLife);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void J15_TheCarrotGunShootsOnItsFrameTheBulletHitsTheChickenAndTheRocketBursts()
+		{
+			World.Fresh();
+			GameObject p = Spawn();
+			ChickenBehaviour chicken = Chicken(1);
+			while (chicken.transform.position.x > 3f) Engine.Step();
+			Button("Fire2");
+			GameObject bullet = StepUntilFound("Bullet(Clone)");
+			Assert.Equal(4, anim.CurrentFrame);
+			Assert.Equal("proyectil_0001", bullet.GetComponentInChildren<Renderer>().material.mainTexture.name);
+			Assert.Equal(49, pi.weapons2[0].GetComponent<BasicWeaponBehaviour>().weaponAmmo);
+			for (int i = 0; i < 30 && bullet; i++) Engine.Step();
+			Assert.True(bullet == null);
+			Assert.Equal(5 - 2, chicken.enemyLife);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void J15b_Rocket()
+		{
+			World.Fresh();
+			PlayerPrefs.SetInt("NumberListWeapons", 1);
+			PlayerPrefs.SetInt("SP", 1);
+			PlayerPrefs.SetInt("NumberListWeapons2", 1);
+			PlayerPrefs.SetInt("SR", 1);
+			PlayerPrefs.SetInt("ammoR", 3);
+			GameObject p = Spawn();
+			ChickenBehaviour chicken = Chicken(1);
+			while (chicken.transform.position.x > 4f) Engine.Step();
+			Button("Fire2");
+			GameObject bullet = StepUntilFound("Bullet(Clone)");
+			Assert.Equal(11, anim.CurrentFrame);
+			Assert.Equal(2, pi.weapons2[0].GetComponent<BasicWeaponBehaviour>().weaponAmmo);
+			GameObject blast = null;
+			for (int i = 0; i < 30 && !blast; i++) { Engine.Step(); blast = Object.FindObjectOfType(typeof(onda)) is onda o ? o.gameObject : null; }
+			Assert.NotNull(blast);
+			Assert.Equal("Bullet(Clone)", blast.name);
+			Assert.Equal(2f, blast.transform.localScale.x, 2);
+			Engine.Run(0.1f);
+			Assert.Equal(5 - 4, chicken.enemyLife);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void J16_AHudSlotPutsTheChosenWeaponInHand()
+		{
+			World.Fresh();
+			PlayerPrefs.SetInt("upgradeBox0", 1);
+			PlayerPrefs.SetInt("upgradeBox1", 3);
+			GameObject p = Spawn();
+			GUITexture slot = GameObject.Find("Casilla").guiTexture;
+			Click(slot);
+			Assert.Empty(Engine.Errors);
+			GUITexture copy = slot.GetComponent<Casillas>().Lista[1];
+			Assert.NotNull(copy);
+			Engine.Step();
+			Assert.Equal("Machete(Clone)", copy.texture.name);
+			Click(copy);
+			Assert.Empty(Engine.Errors);
+			Assert.Equal("Machete(Clone)", pi.weapons[0].name);
+			Assert.True(pi.weapons[0].activeSelf);
+			Assert.False(pi.weapons[1].activeSelf);
+			Assert.Equal("Machete(Clone)", slot.texture.name);
+			Engine.Step();
+			Assert.True(copy == null);
+
+			GUITexture range = GameObject.Find("CasillaRange").guiTexture;
+			Click(range);
+			Assert.Empty(Engine.Errors);
+			GUITexture second = range.GetComponent<Casillas>().Lista[2];
+			Engine.Step();
+			Assert.Equal("Rocket(Clone)", second.texture.name);
+			Click(second);
+			Assert.Equal("Rocket(Clone)", pi.weapons2[0].name);
+			Assert.Equal(10, Camera.main.GetComponent<GUIBehaviour>().weaponAmmoGUI);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void J17_TwoKillsFillTheCarrotBarAndATapOnTheIconStartsTheFireCarrot()
+		{
+			World.Fresh();
+			GameObject p = Spawn();
+			foreach (string n in new[] { "carrotAnim", "carrotAnimLoop" })
+				GameObject.Find(n).transform.position += new Vector3(0, 0, -2f);
+			var bar = GameObject.Find("carriotBar").GetComponent<BarSpriteAnimator>();
+			foreach (int g in new[] { 1, 2 })
+			{
+				ChickenBehaviour c = Chicken(g);
+				c.enemyLife = 1;
+				while (c && Mathf.Abs(c.transform.position.x - p.transform.position.x) > 1.8f)
+				{
+					Input.SetKey(KeyCode.RightArrow, c.transform.position.x > p.transform.position.x + 6f);
+					Engine.Step();
+				}
+				Input.SetKey(KeyCode.RightArrow, false);
+				for (int i = 0; i < 40 && c; i++) { Button("Fire1"); Engine.Run(0.3f); }
+				Assert.True(c == null);
+			}
+			Assert.Equal(19, bar.index);
+			Engine.Run(1.5f);
+			Assert.True(GameObject.Find("carrotAnimLoop").guiTexture.enabled);
+			Click(GameObject.Find("carrotIcon").guiTexture);
+			Assert.Empty(Engine.Errors);
+			var carrot = Assert.Single(pi.secundaryCarrots);
+			Assert.Equal("Fire Carrot(Clone)", carrot.name);
+			Assert.Empty(pi.carrots);
+			Assert.False(pi.weapons[0].activeSelf);
+			Engine.Run(0.5f);
+			Button("Fire1");
+			GameObject hit = StepUntilFound("FireCarrotHit(Clone)", 2);
+			Assert.NotNull(hit);
+			Assert.Equal(5, pi.getWeaponDamage());
+			Engine.Run(0.3f);
+			Assert.True(hit.transform.localScale.x > 0.5f);
+			Engine.Run(10f);
+			Assert.Empty(pi.secundaryCarrots);
+			Assert.True(pi.weapons[0].activeSelf);
+			Assert.Equal(0, bar.index);
+			Assert.False(bar.guiTexture.enabled);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void J52_UpgradesBoughtInTheStoreChangeTheWeaponsInTheLevel()
+		{
+			World.Fresh();
+			for (int i = 0; i < 5; i++) PlayerPrefs.SetInt("upgradeW" + i, 3);
+			PlayerPrefs.SetInt("upgradeC0", 7);
+			GameObject p = Spawn();
+			Assert.Empty(Engine.Errors);
+			var w = pi.weapons.Concat(pi.weapons2).Select(x => x.GetComponent<BasicWeaponBehaviour>()).ToList();
+			Assert.Equal(new[] { 3, 3, 4, 2, 4 }, w.Select(x => x.ammountOfDamage));
+			Assert.True(((PunchBehaviour)w[0]).combos);
+			Assert.Equal(new[] { 100, 80, 15 }, w.Skip(2).Select(x => x.weaponAmmo));
+			Assert.True(((RocketBehaviour)w[4]).expansiva);
+			var fire = pi.carrots[0].GetComponent<FireCarrotBehaviour>();
+			Assert.Equal(15f, fire.ammountOfTime);
+			Assert.True(fire.superNova);
+		}
+
+		[Fact]
+		public void J55_TheSpriteSheetPlaysAClipByUvOffsetAndEndsTheAttackAtItsLastCell()
+		{
+			World.Fresh();
+			GameObject p = Spawn();
+			pi.enabled = false;
+			var sheet = new GameObject("sheet");
+			sheet.SetActive(false);
+			sheet.transform.parent = p.transform;
+			sheet.AddComponent<MeshRenderer>();
+			sheet.AddComponent<ListSprite>();
+			var pa = sheet.AddComponent<PlayerAnimator>();
+			pa.img = new[] { new Texture2D { name = "idle" }, new Texture2D { name = "attack" } };
+			pa.names = new[] { "idle", "attack" };
+			pa.Row = new[] { 0, 2 };
+			pa.numImgs = new[] { 4, 4 };
+			pa.fps = new[] { 10, 10 };
+			pa.endRow = new[] { 0, 2 };
+			pa.cols = new[] { 4, 4 };
+			pa.rows = new[] { 4, 4 };
+			sheet.AddComponent<PlayerSpriteManager>();
+			sheet.SetActive(true);
+			pa.setAnimationCharacter(sheet, "attack", "right");
+			pi.isAttack = true;
+			Engine.Step();
+			Assert.Equal("attack", sheet.renderer.material.mainTexture.name);
+			Assert.Equal(0.25f, sheet.renderer.material.mainTextureScale.x);
+			Assert.Equal(0.25f, sheet.renderer.material.mainTextureOffset.y, 3);
+			for (int i = 0; i < 25 && pi.isAttack; i++) Engine.Step();
+			Assert.False(pi.isAttack);
+			Assert.Equal(0.75f, sheet.renderer.material.mainTextureOffset.x, 3);
+			Assert.Empty(Engine.Errors);
+		}
+	}
+}
