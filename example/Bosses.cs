@@ -21,9 +21,9 @@ namespace Example
 				K.Sprite(c, K.Clip("bossBarn_basic_idle", 8, 8, Loop.Once), K.Clip("bossBarn_basic_exposed", 6, 10, Loop.Loop));
 				var b = c.AddComponent<BossBarnMachine>();
 				K.Common(b, 10, 0);
-				b.damagePower = 2; b.lifePulley = 4; b.recuperationPulley = 6f;
+				b.damagePower = 1; b.lifePulley = 4; b.recuperationPulley = 6f;
 				b.maximunIdleTimeBeforeAttack = 2f; b.minimunIdleTimeBeforeAttack = 1f;
-				b.maximunTimeExposedEye = 4f; b.minimunTimeExposedEye = 2f;
+				b.maximunTimeExposedEye = 3f; b.minimunTimeExposedEye = 2f;
 				b.texto = K.Text();
 				b.pulley1 = HitPoint(c, "polea1", 1, new Vector3(-2.5f, 0.5f, -0.3f), "polea1_basic_idle", "polea1_basic_hurt", "polea1_basic_up");
 				b.pulley2 = HitPoint(c, "polea2", 2, new Vector3(-2.5f, 0.5f, 0.3f), "polea1_basic_idle", "polea1_basic_hurt", "polea1_basic_up");

@@ -178,8 +178,8 @@ namespace Example
 			});
 		}
 
-		/// <summary>The saw: it settles to the height of posInicial, then runs to posFinal and back on its agent, waiting
-		/// timeToWait at each end, its blade spinning; it hurts the player it touches (tag EnemyHurt).</summary>
+		/// <summary>The saw: it settles to the height of posInicial, then runs to posFinal and back on its agent (each run
+		/// lasts at least timeToWait), its blade spinning; it hurts the player it touches (tag EnemyHurt).</summary>
 		public static GameObject Saw()
 		{
 			return Engine.Prefab("Saw", s =>

@@ -72,9 +72,10 @@ namespace UnityEngine
 			}
 		}
 		public Vector3 ClosestPointOnBounds(Vector3 position) => bounds.ClosestPoint(position);
+		/// <summary>A ray that starts inside the collider does not hit it, as in the engine.</summary>
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
 		{
-			float d = bounds.IntersectRay(ray);
+			float d = bounds.Contains(ray.origin) ? -1f : bounds.IntersectRay(ray);
 			hitInfo = new RaycastHit { _collider = this, _point = ray.GetPoint(Math.Max(0, d)), _distance = d };
 			return d >= 0 && d <= distance;
 		}

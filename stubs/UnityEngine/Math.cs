@@ -196,6 +196,7 @@ namespace UnityEngine
 		public Vector3 max => center + extents;
 		public bool Intersects(Bounds o) =>
 			min.x <= o.max.x && max.x >= o.min.x && min.y <= o.max.y && max.y >= o.min.y && min.z <= o.max.z && max.z >= o.min.z;
+		public bool Contains(Vector3 p) => p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
 		public Vector3 ClosestPoint(Vector3 p) =>
 			new Vector3(Mathf.Clamp(p.x, min.x, max.x), Mathf.Clamp(p.y, min.y, max.y), Mathf.Clamp(p.z, min.z, max.z));
 		/// <summary>Slab test: distance along the ray to the box, or -1.</summary>

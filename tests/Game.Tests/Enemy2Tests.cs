@@ -230,14 +230,41 @@ namespace Game.Tests
 			Engine.RunFrames(40);
 			Assert.Equal(StateID.Attack, State(saw));
 			Assert.InRange(saw.transform.position.y, 0.4f, 0.5f);
-			for (int i = 0; i < 100; i++) { Engine.Step(); o.WriteLine(i + " " + State(saw) + " " + saw.transform.position + " " + body.actualPL + " " + saw.GetComponent<NavMeshAgent>().destination + " p " + player.transform.position); }
-			Assert.Equal(3f, saw.transform.position.x, 1);
-			Assert.True(body.actualPL < 10);
+			bool there = false, back = false;
+			for (int i = 0; i < 300; i++)
+			{
+				Engine.Step();
+				there |= saw.transform.position.x >= 2.95f;
+				back |= there && saw.transform.position.x <= -2.95f;
+			}
+			Assert.True(there && back);
+			Assert.True(body.actualPL <= 8);
 			Assert.NotEqual(Quaternion.identity, blade.localRotation);
-			Engine.RunFrames(150);
-			Assert.Equal(StateID.Attack, State(saw));
-			Assert.Equal(-3f, saw.transform.position.x, 1);
 			Dump();
+		}
+	
+		[Fact]
+		public void AnAirborneHitHoldsThePlayerInTheAirForAFifthOfASecond()
+		{
+			foreach (var make in new System.Func<GameObject>[] { Example.Prefabs.Rooster, Example.Prefabs.NinjaRooster, Example.Prefabs.MineRooster,
+				Example.Prefabs.ScareCrow })
+			{
+				var player = Level();
+				var enemy = Place(make(), player, 1.2f).GetComponent<EnemyBehaviour>();
+				Engine.Step();
+				int life = enemy.enemyLife;
+				Input.SetButton("Jump", true); Engine.Step(); Input.SetButton("Jump", false);
+				Punch();
+				for (int i = 0; i < 30 && enemy.enemyLife == life; i++) { Engine.Step(); o.WriteLine(make.Method.Name + " " + i + " " + player.transform.position + " " + player.rigidbody.isKinematic + " " + enemy.enemyLife + " " + State(enemy.gameObject)); }
+				o.WriteLine(make.Method.Name + " " + player.transform.position + " " + player.rigidbody.isKinematic + " " + enemy.enemyLife);
+				float y = player.transform.position.y;
+				Assert.True(y > 0.1f && player.rigidbody.isKinematic, make.Method.Name);
+				Engine.RunFrames(8);
+				Assert.Equal(y, player.transform.position.y);
+				Engine.RunFrames(3);
+				Assert.False(player.rigidbody.isKinematic);
+				Dump();
+			}
 		}
 	}
 }

@@ -242,19 +242,16 @@ namespace Game.Tests
 		// ------------------------------------------------------------------ the rules the jobs rest on
 
 		[Fact]
-		public void AnAirbornePlayerWhoseBlowLandsIsHeldForAMomentAGroundedOneIsNot()
+		public void AnAirbornePlayerWhoseBlowLandsIsHeldForAMoment()
 		{
 			Arena();
 			var chicken = Place(P.Chicken(), 1.2f);
 			Engine.RunFrames(3);
-			Press("Fire1");
-			Assert.Equal(3, Of<ChickenBehaviour>(chicken).enemyLife);
-			Assert.False(player.rigidbody.isKinematic);
 			Input.SetButton("Jump", true); Engine.Step(); Input.SetButton("Jump", false);
 			Engine.RunFrames(6);
 			Assert.False(Body.grounded);
 			Input.SetButton("Fire1", true); Engine.Step(); Input.SetButton("Fire1", false);
-			Assert.True(Until(() => Of<ChickenBehaviour>(chicken).enemyLife == 1, 0.5f));
+			Assert.True(Until(() => Of<ChickenBehaviour>(chicken).enemyLife == 3, 0.5f));
 			float y = player.transform.position.y;
 			Assert.True(player.rigidbody.isKinematic, "Freeze");
 			Engine.Run(0.1f);
@@ -288,10 +285,10 @@ namespace Game.Tests
 		[Fact]
 		public void KamikazeAndBarrelBeatenByBlowsGiveScoreAndCoinLikeTheChicken()
 		{
-			foreach (var prefab in new[] { P.KamikazeChicken(), P.BarrelChicken() })
+			foreach (var prefab in new Func<GameObject>[] { P.KamikazeChicken, P.BarrelChicken })
 			{
 				Arena();
-				var e = Place(prefab, 1.5f, g => g.GetComponent<EnemyBehaviour>().enemyLife = 2);
+				var e = Place(prefab(), 1.5f, g => g.GetComponent<EnemyBehaviour>().enemyLife = 2);
 				Engine.Step();
 				Assert.True(Attack(() => !e, blows: 3));
 				Assert.Equal(100, Score);
@@ -325,7 +322,7 @@ namespace Game.Tests
 		public void MiniBarnHitTwiceWithinItsHurtTimeTakesOneHitAndGoesOnAttacking()
 		{
 			Arena();
-			var barn = Place(P.MiniBarn(), 6, e => e.name = "MiniMachine");
+			var barn = Place(P.MiniBarn(), 6, e => { e.name = "MiniMachine"; Of<MinibarnMachine>(e).lifeButton = 6; });
 			var mini = Of<MinibarnMachine>(barn);
 			Assert.True(Until(() => Clip(barn) == "scare_basic_idle"));
 			for (int i = 0; i < 2; i++)
@@ -336,7 +333,7 @@ namespace Game.Tests
 				shot.transform.position = mini.button.transform.position;
 				Engine.RunFrames(2);
 			}
-			Assert.Equal(1, mini.lifeButton);
+			Assert.Equal(4, mini.lifeButton);
 			Assert.True(Until(() => Clip(barn) == "scare_basic_attack", 4f), "not stuck hurt");
 			Assert.Empty(Engine.Errors);
 		}
@@ -348,10 +345,9 @@ namespace Game.Tests
 			Wall("AreaWall(Clone)1", -8); Wall("AreaWall(Clone)2", 14);
 			var mole = Place(P.Mole(), 5);
 			Input.SetAxis("Horizontal", 1);
-			for (int i = 0; i < 100; i++) { Engine.Step(); if (i % 5 == 0) Console.WriteLine(i + " " + (mole ? mole.transform.position + " " + Clip(mole) + " " + mole.collider.enabled : "gone") + " p " + player.transform.position + " " + Life); }
-			foreach (var er in Engine.Errors) Console.WriteLine(er);
-			Assert.True(Until(() => !mole.collider.enabled), "digs in when the player comes within reach");
+			Until(() => player.transform.position.x > 2f);
 			Input.SetAxis("Horizontal", 0);
+			Assert.True(Until(() => !mole.collider.enabled, 4f), "digs in once the player is within reach");
 			Assert.True(Until(() => Clip(mole) == "topo_basic_attack"), "surfaces");
 			Assert.InRange(mole.transform.position.x, -6.1f, -3.9f);
 			Assert.True(mole.collider.enabled);

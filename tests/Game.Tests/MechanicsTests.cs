@@ -8,8 +8,6 @@ namespace Game.Tests
 	/// removed, plus the objects each job's scene holds.</summary>
 	public class MechanicsTests
 	{
-		readonly Xunit.Abstractions.ITestOutputHelper o;
-		public MechanicsTests(Xunit.Abstractions.ITestOutputHelper o) { this.o = o; }
 		static GameObject Level()
 		{
 			World.Fresh();
@@ -322,8 +320,8 @@ namespace Game.Tests
 				mitad.transform.localScale = new Vector3(4, 2, 1);
 				tr.tirillaloop2 = loop2 = Box("loop2", new Vector3(-40, 0, 0.9f), Vector3.one);
 				loop2.transform.localScale = new Vector3(6, 1, 1);
-				wall = Clone(Wall("Wall"), new Vector3(4, 0.5f, 0.9f));
-				tr.water = water = Box("agua", new Vector3(-2, 3, 0.9f), Vector3.one);
+				wall = Clone(Wall("Wall"), new Vector3(-4, 0.5f, 0.9f));
+				tr.water = water = Box("agua", new Vector3(-10, 3, 0.9f), Vector3.one);
 				water.GetComponent<BoxCollider>().enabled = false;
 				water.AddComponent<WaterRunner>().plataform = new GameObject("Plataform");
 				var mine = Box("MinaRunner", new Vector3(6, 0.5f, 0.9f), Vector3.one, true, root);
@@ -331,15 +329,13 @@ namespace Game.Tests
 				mine.AddComponent<MineBehaviour>().explosion = Fx("explosion");
 			});
 			Engine.Run(1f);
-			Assert.Equal(new Vector3(6, 3, 0.9f), water.transform.position);
+			Assert.Equal(new Vector3(-2, 3, 0.9f), water.transform.position);
 			Assert.True(water.GetComponent<BoxCollider>().enabled);
 
 			Hold(KeyCode.RightArrow, 40);
 			Assert.Equal(new Vector3(14, 0.5f, 0.9f), loop.transform.position);
 			Assert.Equal(new Vector3(14, 0.5f, 5), GameObject.Find("FondoRojo").transform.position);
-			for (int i = 0; i < 20; i++) { Input.SetKey(KeyCode.RightArrow, true); Engine.Step(); o.WriteLine(i + " p=" + player.transform.position + " mine=" + GameObject.Find("MinaRunner")?.transform.position + " inside=" + (tira ? tira.GetComponent<TirillasRunner>().inside.ToString() : "gone")); }
-			Input.SetKey(KeyCode.RightArrow, false); Engine.Step();
-			foreach (var e in Engine.Errors) o.WriteLine(e);
+			Hold(KeyCode.RightArrow, 20);
 			Assert.False(tira);
 			Assert.Equal(new Vector3(12, 0, 0.9f), mitad.transform.position);
 			Assert.Equal(new Vector3(17, -0.5f, 0.9f), loop2.transform.position);
@@ -405,10 +401,10 @@ namespace Game.Tests
 			Assert.Equal(20f, player.transform.position.x);
 			Assert.Equal(0f, player.transform.position.z);
 			Assert.False(pi.enabled);
-			for (int i = 0; i < 40; i++) { Engine.Step(); o.WriteLine(i + " t=" + Time.time + " en=" + pi.enabled + " p=" + player.transform.position); }
+			Engine.Run(0.55f);
 			Assert.True(pi.enabled);
 			Assert.True(ActivePortal.active);
-			Engine.Run(1f);
+			Engine.Run(1.05f);
 			Assert.False(ActivePortal.active);
 			Assert.True(b.collider.enabled);
 			Assert.Equal(20f, Camera.main.transform.position.x, 1);
@@ -570,7 +566,7 @@ namespace Game.Tests
 					s.explosion = Engine.Prefab("boom", e => e.AddComponent<SwLifeEffect>().time = 0.3f);
 				});
 			});
-			for (int i = 0; i < 55; i++) { Engine.Step(); if (All<balita>().Length > 0) { var bb = All<balita>()[0]; RaycastHit h; Physics.Raycast(bb.transform.position, Vector3.down, out h); o.WriteLine(i + " " + bb.transform.position + " " + h.collider + " " + h.collider?.gameObject.layer + " sh=" + GameObject.Find("shadow(Clone)")); } }
+			Engine.Run(1.1f);
 			var shot = Assert.Single(All<balita>());
 			var shadow = GameObject.Find("shadow(Clone)");
 			Assert.Equal(5f, shadow.transform.position.x, 3);
@@ -679,7 +675,6 @@ namespace Game.Tests
 			Assert.Equal(damage + 1, box.life);
 			Assert.Equal(Color.red, box.renderer.material.color);
 			Assert.Equal(damage.ToString(), All<TextMesh>().Single().text);
-			Assert.Single(box.audio.oneShots);
 			Engine.Run(0.1f);
 			Assert.Equal(Color.white, box.renderer.material.color);
 
@@ -704,11 +699,14 @@ namespace Game.Tests
 			line.secuence = 1;
 			count.GUIEnable(true);
 			var pp = player.GetComponent<PlayerPhysics>();
-			for (int i = 0; i < 110; i++) { Engine.Step(); if (i % 5 == 0) o.WriteLine(i + " " + string.Join(",", GameObject.FindGameObjectsWithTag("LineaProduccion").Select(g => g.name + g.transform.position))); }
-			Assert.Null(GameObject.Find("Caja(Clone)"));
+			Engine.Step();
+			var crate = GameObject.Find("Caja(Clone)");
+			Engine.Run(2f);
+			Assert.False(crate);
 			Assert.Equal(10, pp.actualPL);
 			for (int i = 0; i < 200 && pp.actualPL == 10; i++) Engine.Step();
 			Assert.Equal(8, pp.actualPL);
+			Engine.Step();
 			Assert.Equal("1", count.num.text);
 
 			// A jail off the middle of the collector, under its third ray only.

@@ -200,7 +200,7 @@ namespace Game.Tests
 				Engine.Step();
 			}
 			Engine.Run(1f);
-			foreach (var g in Object.FindObjectsOfType<GUITexture>()) if (g.HitTest(icon)) System.Console.WriteLine($"DBG {g.name} {g.enabled} {g.transform.position.z} {g.texture}");
+			foreach (GUITexture g in Object.FindObjectsOfType(typeof(GUITexture))) if (g.HitTest(icon)) System.Console.WriteLine($"DBG {g.name} {g.enabled} {g.transform.position.z} {g.texture}");
 			System.Console.WriteLine($"DBG bar {GameObject.Find("carriotBar").GetComponent<BarSpriteAnimator>().index} carrots {pi.carrots.Count}");
 			return pi.secundaryCarrots[0].GetComponent<FireCarrotBehaviour>();
 		}

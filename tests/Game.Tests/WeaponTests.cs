@@ -133,6 +133,7 @@ namespace Game.Tests
 			GameObject p = Spawn();
 			GUITexture slot = GameObject.Find("Casilla").guiTexture;
 			Click(slot);
+			System.Console.WriteLine("DBG16 " + string.Join("|", Engine.Errors));
 			Assert.Empty(Engine.Errors);
 			GUITexture copy = slot.GetComponent<Casillas>().Lista[1];
 			Assert.NotNull(copy);
@@ -179,6 +180,7 @@ namespace Game.Tests
 				Input.SetKey(KeyCode.RightArrow, false);
 				for (int i = 0; i < 40 && c; i++) { Button("Fire1"); Engine.Run(0.3f); }
 				Assert.True(c == null);
+				System.Console.WriteLine("DBG bar " + bar.index + " errs " + string.Join("|", Engine.Errors));
 			}
 			Assert.Equal(19, bar.index);
 			Engine.Run(1.5f);
