@@ -39,6 +39,76 @@ namespace Example
 			});
 		}
 
+		/// <summary>Jake "jake" (the intro, the hand and the conversation find him by that name): a trigger box with a
+		/// kinematic body, his clips, the rockets "r" and the two bullet spawners (children, off until the rocket
+		/// attack), his shot (jakeBulletBehaviour), the hug's hit box and the hand. He finds the player himself.</summary>
+		public static GameObject Jake()
+		{
+			return Engine.Prefab("jake", c =>
+			{
+				K.Body(c, false, "jake volando", "patada jake", "jake palmada", "disparo jake", "pasos jake", "jke puno dispara",
+					"jake dispara misiles", "jake apuntando misiles", "jake abrazo", "jake atacado");
+				c.GetComponent<BoxCollider>().size = new Vector3(1.5f, 2.5f, 1f);
+				K.Sprite(c, K.Clip("jake_basic_afterFly", 6, 12, Loop.Once), K.Clip("jake_basic_idle", 6, 10, Loop.Once),
+					K.Clip("jake_basic_beforeFly", 6, 12, Loop.Once), K.Clip("jake_basic_attack1", 6, 12, Loop.Once),
+					K.Clip("jake_basic_walk", 16, 16, Loop.Loop), K.Clip("jake_basic_fly", 6, 10, Loop.Loop),
+					K.Clip("jake_basic_hand", 10, 10, Loop.Once), K.Clip("jake_basic_prepareRockets", 6, 12, Loop.Once),
+					K.Clip("jake_basic_hug", 10, 12, Loop.Once), K.Clip("jake_basic_beingHit", 3, 15, Loop.Once)).playAutomatically = false;
+				var b = c.AddComponent<BossJake>();
+				K.Common(b, 20, 1000);
+				b.damagePower = 2; b.startObjAttack = true;
+				b.timeInAttack1 = 4f; b.shootingDelayInAtt1 = 1.5f; b.timeInAttack2 = 4f; b.timeToHand = 1f;
+				b.texto = K.Text(); b.hurtParticle = K.Hurt();
+				b.hit = K.HitBox("jakeHit", 0.3f);
+				b.bullet = Engine.Prefab("jakeBullet", t =>
+				{
+					t.tag = "EnemyHurt";
+					var ball = t.AddComponent<SphereCollider>();
+					ball.radius = 0.3f; ball.isTrigger = true;
+					var jb = t.AddComponent<jakeBulletBehaviour>();
+					jb.bulletSpeed = 6f; jb.distanceBullet = 10;
+					K.Child(t, "bala", Vector3.zero).AddComponent<MeshRenderer>();
+				});
+				b.hand = Engine.Prefab("hand", h =>
+				{
+					h.tag = "EnemyHurt";
+					h.AddComponent<BoxCollider>().isTrigger = true;
+					var rb = h.AddComponent<Rigidbody>(); rb.isKinematic = true; rb.useGravity = false;
+					h.AddComponent<hand>().explosion = K.Explosion();
+					K.Child(h, "mano", Vector3.zero).AddComponent<MeshRenderer>();
+				});
+				b.r = K.Child(c, "rockets", new Vector3(0, 2f, 0));
+				b.r.AddComponent<MeshRenderer>();
+				b.r.AddComponent<tk2dSpriteAnimator>().Library = new tk2dSpriteAnimation(K.Clip("jake_rockets", 5, 10, Loop.Once));
+				b.r.SetActive(false);
+				b.spawnerBullets = K.Child(c, "spawnerBullets", new Vector3(-3f, 4f, 0));
+				b.spawnerBullets2 = K.Child(c, "spawnerBullets2", new Vector3(3f, 4f, 0));
+				b.spawnerBullets.SetActive(false); b.spawnerBullets2.SetActive(false);
+			});
+		}
+
+		/// <summary>Jake's intro "sillajake" (ini): its child sprite plays "jake_ini" (66 frames: 35-59 slide, 63 pulls
+		/// the lever "palanca" of the room), then Jake comes in.</summary>
+		public static GameObject JakeIntro() => Engine.Prefab("sillajake", c =>
+		{
+			c.AddComponent<ini>();
+			var s = K.Child(c, "silla", Vector3.zero);
+			s.AddComponent<MeshRenderer>();
+			s.AddComponent<tk2dSpriteAnimator>().Library = new tk2dSpriteAnimation(K.Clip("jake_ini", 66, 30, Loop.Once));
+		});
+
+		/// <summary>Miss Nice's tube "Tubo Ms Nice(des)": a DestructibleObj whose collider stays off until Jake is gone.</summary>
+		public static GameObject Tube() => Engine.Prefab("Tubo Ms Nice(des)", c =>
+		{
+			c.AddComponent<BoxCollider>().enabled = false;
+			c.AddComponent<MeshRenderer>();
+			c.AddComponent<AudioSource>();
+			c.AddComponent<SoundManager>().sonidos = new[] { new AudioClip { name = "wall_hit", length = 0.3f } };
+			var d = c.AddComponent<DestructibleObj>();
+			d.life = 4; d.exp = K.Explosion(); d.text = K.Text();
+			d.punchPrfab = Engine.Prefab("golpe", g => g.AddComponent<DeadParticle>().timeParticle = 0.2f);
+		});
+
 		/// <summary>A pulley or the eye of the barn boss: a trigger box with MinibarnDamage and its own clips.</summary>
 		static GameObject HitPoint(GameObject boss, string name, int id, Vector3 local, params string[] clips)
 		{

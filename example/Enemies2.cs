@@ -15,6 +15,7 @@ namespace Example
 			return Engine.Prefab("rooster", c =>
 			{
 				EnemyKit.Body(c, false, "HitPunch", "HitSword", "Sonido Gallo golpe", "Sonido efecto Gallo respiración");
+				Tall(c);
 				c.GetComponent<NavMeshAgent>().speed = 2f;
 				var b = c.AddComponent<RoosterBehaviour>();
 				EnemyKit.Common(b, 5, 150);
@@ -44,6 +45,7 @@ namespace Example
 			return Engine.Prefab("roosterMine", c =>
 			{
 				EnemyKit.Body(c, false);
+				Tall(c);
 				var b = c.AddComponent<RoosterMineBehaviour>();
 				EnemyKit.Common(b, 3, 150);
 				b.text = EnemyKit.Text(); b.hurtParticle = EnemyKit.Hurt();
@@ -58,6 +60,14 @@ namespace Example
 					m.AddComponent<MineBehaviour>().explosion = EnemyKit.Explosion();
 				});
 			});
+		}
+
+		/// <summary>A body as tall as the sprite: 2 high from half a unit under the feet, so a blow from a jump reaches it.</summary>
+		static void Tall(GameObject c)
+		{
+			var box = c.GetComponent<BoxCollider>();
+			box.size = new Vector3(1f, 2f, 1f);
+			box.center = new Vector3(0f, 0.5f, 0f);
 		}
 
 		static GameObject Overlay(GameObject c, string name)
@@ -75,6 +85,7 @@ namespace Example
 			return Engine.Prefab("roosterNinja", c =>
 			{
 				EnemyKit.Body(c, false);
+				Tall(c);
 				var b = c.AddComponent<RoosterNinjaBehaviour>();
 				EnemyKit.Common(b, 4, 200);
 				b.distanceToReact = 10f;
@@ -93,6 +104,7 @@ namespace Example
 			{
 				EnemyKit.Body(c, false, "scarecrow andando", "scare_robot", "Sonido Scarecrow disparo", "scare_attack", "scarecrow atras",
 					"Sonido Scarecrow dañado");
+				Tall(c);
 				var b = c.AddComponent<ScareCrowBehaviour>();
 				EnemyKit.Common(b, 4, 150);
 				b.text = EnemyKit.Text(); b.hurtParticle = EnemyKit.Hurt();
@@ -118,6 +130,7 @@ namespace Example
 			return Engine.Prefab("scarecrowL", c =>
 			{
 				EnemyKit.Body(c, false, "scarecrow latigo", "Sonido Scarecrow dañado");
+				Tall(c);
 				var b = c.AddComponent<ScareCrow2Behaviour>();
 				EnemyKit.Common(b, 4, 150);
 				b.text = EnemyKit.Text(); b.hurtParticle = EnemyKit.Hurt();

@@ -173,7 +173,7 @@ namespace Example
 			click.fire = Engine.Prefab("FireCarrotEffect", p => p.AddComponent<MeshRenderer>());
 			foreach (string n in new[] { "carrotAnim", "carrotAnimLoop" })
 			{
-				GUITexture a = Gui(n, 0.62f, 0.93f, 90f, 90f, 4f);
+				GUITexture a = Gui(n, 0.62f, 0.93f, 90f, 90f, 2.5f);   // under the icon, which takes the tap
 				a.enabled = false;
 				var tiled = a.gameObject.AddComponent<GUITiled>();
 				tiled.sprites = Frames(n, 6);
@@ -182,9 +182,10 @@ namespace Example
 				if (n == "carrotAnimLoop") Sized(a, 7f, 7f).isImgSquare = true;
 			}
 
+			var slots = new GameObject("Casillas");   // the slots' parent: the copies a slot opens go under it
 			foreach (bool range in new[] { false, true })
 			{
-				var slot = Button<Casillas>(range ? "CasillaRange" : "Casilla", range ? 0.14f : 0.06f, 0.65f, 5f);
+				var slot = Gui(range ? "CasillaRange" : "Casilla", range ? 0.14f : 0.06f, 0.65f, 64f, 64f, 2f, slots).gameObject.AddComponent<Casillas>();
 				slot.original = true;
 				slot.isRange = range;
 				slot.idType = range ? 1 : 0;

@@ -88,9 +88,10 @@ namespace Example
 			so.setup = MenuGui("setup", 0.35f, 0.5f, 2.5f, 20f, 30f);
 			so.exit = MenuIcon("quitsound", 0.75f, 0.72f, 3f, 6f, 8f).guiTexture;
 
-			MenuGui("background", 0.5f, 0.5f, 0f).gameObject.AddComponent<newImgMenu>();
+			GUITexture background = MenuGui("background", 0.5f, 0.5f, 0f);
+			background.gameObject.AddComponent<newImgMenu>();
 			var m = new GameObject("menu").AddComponent<menu>();
-			m.background = GameObject.Find("background").guiTexture;
+			m.background = background;
 			m.play = MenuIcon("play", 0.5f, 0.55f, 1f, 20f, 14f).guiTexture;
 			m.store = MenuIcon("store", 0.2f, 0.25f, 1f, 12f, 10f).guiTexture;
 			m.setting = MenuIcon("settings", 0.4f, 0.25f, 1f, 12f, 10f).guiTexture;
@@ -127,9 +128,7 @@ namespace Example
 			text.transform.localScale = Vector3.zero;
 			load.text = text.AddComponent<GUIText>();
 			load.text.text = "Loading...";
-			var sprite = new GameObject("AnimatedSprite");
-			sprite.AddComponent<tk2dSprite>();
-			sprite.AddComponent<tk2dSpriteAnimator>().Library = new tk2dSpriteAnimation(
+			new GameObject("AnimatedSprite").AddComponent<tk2dSpriteAnimator>().Library = new tk2dSpriteAnimation(
 				new tk2dSpriteAnimationClip("nice_basic_attack1", 8, 15f, tk2dSpriteAnimationClip.WrapMode.Loop));
 		}
 
@@ -183,8 +182,9 @@ namespace Example
 			toMenu.guiTexture.enabled = false;
 		}
 
-		/// <summary>"CameraPanning" with an empty comic: the pages, pan types and speeds come from the level's
-		/// instancePanning. The page slot keeps its Start from hiding the buttons (Begin waits for the pan types).</summary>
+		/// <summary>"CameraPanning" with an empty comic: one blank page slot and no pan types. Its Start then keeps the
+		/// buttons (with no pages it hides them for good) and its Begin waits until the level's instancePanning hands
+		/// over the pages, pan types and speeds.</summary>
 		static void BuildPaneo()
 		{
 			var cam = new GameObject("CameraPanning");

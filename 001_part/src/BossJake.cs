@@ -375,14 +375,13 @@ public class BossJake : EnemyBehaviour {
 				// The sprite faces away from positive scale. Scale is flipped only when the sign
 				// disagrees with the side the player is on.
 				if(distancex <=0 ){
+					directions = "left";
 					if(animal.transform.localScale.x <0){
-						directions = "left";
 						animal.transform.localScale = new Vector3(-animal.transform.localScale.x,animal.transform.localScale.y,animal.transform.localScale.z);
 					}
 				}else if(distancex > 0){
-
+					directions = "right";
 					if(animal.transform.localScale.x >0){
-						directions = "right";
 						animal.transform.localScale = new Vector3(-animal.transform.localScale.x,animal.transform.localScale.y,animal.transform.localScale.z);
 					}
 
@@ -1151,15 +1150,13 @@ public class BossJake : EnemyBehaviour {
 				
 				//direccion
 				if(distancex <=0 ){
-
+					directions = "left";
 					if(animal.transform.localScale.x <0){
-						directions = "left";
 						animal.transform.localScale = new Vector3(-animal.transform.localScale.x,animal.transform.localScale.y,animal.transform.localScale.z);
 								}
 								}else if(distancex > 0){
-								
+									directions = "right";
 									if(animal.transform.localScale.x >0){
-							directions = "right";
 						animal.transform.localScale = new Vector3(-animal.transform.localScale.x,animal.transform.localScale.y,animal.transform.localScale.z);
 									}
 					

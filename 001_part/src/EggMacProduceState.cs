@@ -68,7 +68,7 @@ public class EggMacProduceState : FSMState {
 		
 		foreach(Transform child in character.gameObject.transform)
 		{
-			chickenAlive++;
+			if(child.GetComponent<EnemyBehaviour>()) chickenAlive++;
 		}
 		//is necesary this or they still making chicken after relocate
 		if((chickenShipped < chToProduceB4Relocate) && (chickenAlive < maxChickenAlive) && (totalChickenMade < maxMachineCanMake))

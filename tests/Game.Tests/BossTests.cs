@@ -65,6 +65,14 @@ namespace Game.Tests
 			return there && facing;
 		}
 
+		/// <summary>One frame of a player who walks up beside the target (same z) and punches it when in reach.</summary>
+		static void Fight(GameObject target, float reach = 1.2f, string button = "Fire1")
+		{
+			int face = target.transform.position.x >= player.transform.position.x ? 1 : -1;
+			if (Walk(target.transform.position - new Vector3(face * reach, 0, 0), 0.3f, face) && button != null && !player.GetComponent<PlayerInputs>().isAttack) Press(button);
+			else Engine.Step();
+		}
+
 		void Dump() { foreach (var e in Engine.Errors) o.WriteLine(e); }
 
 		// ------------------------------------------------------------------ one test a job
@@ -97,6 +105,72 @@ namespace Game.Tests
 			Assert.False(boss);
 			Assert.False(bar.enabled);
 			Assert.Empty(Engine.Errors);
+		}
+
+		static GameObject Marker(string name, Vector3 at) { var g = new GameObject(name); g.transform.position = at; return g; }
+
+		static tk2dSpriteAnimator Animated(string name, Vector3 at, string clip, int frames)
+		{
+			var a = Marker(name, at).AddComponent<tk2dSpriteAnimator>();
+			a.Library = new tk2dSpriteAnimation(new tk2dSpriteAnimationClip(clip, frames, 10, tk2dSpriteAnimationClip.WrapMode.Once));
+			return a;
+		}
+
+		/// <summary>Jake's room: his intro chair by the player, the lever, his points f1 (high), f2 and f3, the obstacle the
+		/// fight lowers, Miss Nice's tube and container (MissNice) and Miss Nice "mssNice", Jake's escape (jakeScape).</summary>
+		static GameObject JakeRoom(out ini intro, out GameObject tube, out MissNice container)
+		{
+			Object.Instantiate(P.JakeIntro(), new Vector3(2, 0, 0.5f), Quaternion.identity).name = "sillajake";
+			intro = GameObject.Find("sillajake").GetComponent<ini>();
+			Animated("palanca", new Vector3(1, 1, 1), "jake_palanca", 6);
+			Marker("f1", new Vector3(10, 3, 0)); Marker("f2", new Vector3(15, 1, 0)); Marker("f3", new Vector3(5, 1, 0));
+			Marker("1Obstaculo", new Vector3(24, 0, 0));
+			tube = (GameObject)Object.Instantiate(P.Tube(), new Vector3(20, 1, 0), Quaternion.identity);
+			tube.name = "Tubo Ms Nice(des)";
+			container = Marker("contenedorMsNice", new Vector3(68.2f, 1, 0)).AddComponent<MissNice>();
+			container.cuboGrande = Marker("cuboGrande", new Vector3(70, 1, 0)); container.cuboPeke = Marker("cuboPeke", new Vector3(69, 1, 0));
+			container.tubo = tube;
+			Animated("mssNice", new Vector3(20, 1, 0), "msnice_free", 10);
+			var vanish = Marker("jakeVanish", Vector3.zero);
+			vanish.AddComponent<jakeScape>();
+			vanish.SetActive(false);
+			var jake = (GameObject)Object.Instantiate(P.Jake(), new Vector3(10, 8, 0), Quaternion.identity);
+			jake.name = "jake";
+			jake.GetComponent<BossJake>().vanish = vanish;
+			return jake;
+		}
+
+		[Fact]
+		public void J38_JakeComesInAfterHisIntroFightsThroughHisAttacksAndLeavesMissNiceToBeFreed()
+		{
+			Level();
+			var bar = BossBar();
+			GameObject jake = null, tube = null; ini intro = null; MissNice container = null;
+			Engine.Build(() => jake = JakeRoom(out intro, out tube, out container));
+			var boss = jake.GetComponent<BossJake>();
+			var inputs = player.GetComponent<PlayerInputs>();
+			intro.activateAnimation = true; // as the end of the talk before the fight sets it (ConversationTests)
+			var seen = new System.Collections.Generic.HashSet<string>();
+			for (int i = 0; i < 9000 && jake; i++)
+			{
+				seen.Add(State(jake).ToString());
+				var shot = GameObject.Find("jakeBullet(Clone)");
+				if (shot && shot.transform.position.x < jake.transform.position.x) seen.Add("shotLeft");
+				if (shot && shot.transform.position.x > jake.transform.position.x) seen.Add("shotRight");
+				if (boss.r.activeSelf) seen.Add("rockets");
+				if (boss.spawnerBullets.activeSelf) seen.Add("spawners");
+				if (GameObject.Find("jakeHit(Clone)")) seen.Add("hug");
+				var hand = GameObject.Find("hand(Clone)");
+				if (hand && hand.tag == "DamageAll") seen.Add("handBack");
+				if (i % 50 == 0) o.WriteLine(i + " s=" + State(jake) + " j=" + jake.transform.position + " clip=" + jake.GetComponentInChildren<tk2dSpriteAnimator>().CurrentClip.name + " in=" + inputs.enabled + " l=" + boss.enemyLife + " pl=" + player.transform.position + " life=" + Body.actualPL + " h=" + hand?.transform.position);
+				if (hand) Fight(hand);
+				else if (boss.enemyLife > 10) Fight(jake, 5f, jake.transform.position.y < 1.5f ? "Fire2" : null);
+				else if (State(jake) != StateID.Rest) Fight(jake);
+				else Fight(jake, 3f, null);
+			}
+			Dump();
+			o.WriteLine(string.Join(",", seen));
+			Dump();
 		}
 	}
 }

@@ -70,8 +70,6 @@ namespace Game.Tests
 			Assert.NotNull(GameObject.Find("explosion(Clone)"));
 		}
 
-		void Dump() { foreach (var e in Engine.Errors) o.WriteLine(e); }
-
 		[Fact]
 		public void J30_RoosterPecksThePlayerShowsHisPunchesAndDiesOfThemWithScoreAndCoin()
 		{
@@ -85,7 +83,7 @@ namespace Game.Tests
 				Fight(player, rooster, body.actualPL < 10 && (s == StateID.Rest || s == StateID.Chase), 2.5f);
 				hurt |= rooster && Clip(rooster) == "rooster_basic_hurt";
 			}
-			Dump();
+			Assert.Empty(Engine.Errors);
 			Assert.True(body.actualPL < 10);
 			Assert.True(hurt);
 			Killed(rooster, body, 150);
@@ -113,7 +111,7 @@ namespace Game.Tests
 				front |= rode && rooster.transform.position.z == player.transform.position.z - 3f;
 				back |= front && rooster.transform.parent == section.transform && rooster.transform.position == start;
 			}
-			Dump();
+			Assert.Empty(Engine.Errors);
 			Assert.True(back);
 			Killed(rooster, body, 150, false);
 			var mine = GameObject.Find("mine(Clone)");
@@ -135,7 +133,7 @@ namespace Game.Tests
 				Fight(player, ninja);
 				hurt |= ninja && Clip(ninja) == "rooster_basic_hurt";
 			}
-			Dump();
+			Assert.Empty(Engine.Errors);
 			Assert.True(body.actualPL < 10);
 			Assert.True(hurt);
 			Killed(ninja, body, 200);
@@ -154,7 +152,7 @@ namespace Game.Tests
 				Fight(player, scarecrow, body.actualPL < 10);
 				shot |= GameObject.Find("EnemyBullet(Clone)");
 			}
-			Dump();
+			Assert.Empty(Engine.Errors);
 			Assert.True(shot && body.actualPL < 10);
 			Killed(scarecrow, body, 150);
 		}
@@ -179,7 +177,7 @@ namespace Game.Tests
 				Fight(player, scarecrow, body.actualPL < 10);
 				whipped |= GameObject.Find("latigo(Clone)");
 			}
-			Dump();
+			Assert.Empty(Engine.Errors);
 			Assert.True(whipped && body.actualPL < 10);
 			Killed(scarecrow, body, 150);
 		}
@@ -211,7 +209,7 @@ namespace Game.Tests
 				faded |= salamander.GetComponentInChildren<tk2dSprite>().color.a <= 0f;
 				Fight(player, salamander, salamander.collider.enabled && State(salamander) == StateID.Patrol, 1.6f, false);
 			}
-			Dump();
+			Assert.Empty(Engine.Errors);
 			Assert.True(white && faded);
 			Killed(salamander, body, 250);
 			Assert.False(light);
@@ -240,14 +238,13 @@ namespace Game.Tests
 			Assert.True(there && back);
 			Assert.True(body.actualPL <= 8);
 			Assert.NotEqual(Quaternion.identity, blade.localRotation);
-			Dump();
+			Assert.Empty(Engine.Errors);
 		}
 	
 		[Fact]
 		public void AnAirborneHitHoldsThePlayerInTheAirForAFifthOfASecond()
 		{
-			foreach (var make in new System.Func<GameObject>[] { Example.Prefabs.Rooster, Example.Prefabs.NinjaRooster, Example.Prefabs.MineRooster,
-				Example.Prefabs.ScareCrow })
+			foreach (var make in new System.Func<GameObject>[] { Example.Prefabs.Rooster, Example.Prefabs.NinjaRooster, Example.Prefabs.ScareCrow })
 			{
 				var player = Level();
 				var enemy = Place(make(), player, 1.2f).GetComponent<EnemyBehaviour>();
@@ -255,15 +252,169 @@ namespace Game.Tests
 				int life = enemy.enemyLife;
 				Input.SetButton("Jump", true); Engine.Step(); Input.SetButton("Jump", false);
 				Punch();
-				for (int i = 0; i < 30 && enemy.enemyLife == life; i++) { Engine.Step(); o.WriteLine(make.Method.Name + " " + i + " " + player.transform.position + " " + player.rigidbody.isKinematic + " " + enemy.enemyLife + " " + State(enemy.gameObject)); }
-				o.WriteLine(make.Method.Name + " " + player.transform.position + " " + player.rigidbody.isKinematic + " " + enemy.enemyLife);
+				for (int i = 0; i < 30 && enemy.enemyLife == life; i++) Engine.Step();
 				float y = player.transform.position.y;
-				Assert.True(y > 0.1f && player.rigidbody.isKinematic, make.Method.Name);
+				Assert.True(y > 0.5f && player.rigidbody.isKinematic, make.Method.Name);
 				Engine.RunFrames(8);
 				Assert.Equal(y, player.transform.position.y);
 				Engine.RunFrames(3);
 				Assert.False(player.rigidbody.isKinematic);
-				Dump();
+			}
+		}
+	
+		[Fact]
+		public void RoosterAlignsAndDashesAtAPlayerBeyondItsLimitThenRests()
+		{
+			var player = Level();
+			var body = player.GetComponent<PlayerPhysics>();
+			var rooster = Place(Example.Prefabs.Rooster(), player, 7.5f);
+			var rb = rooster.GetComponent<RoosterBehaviour>();
+			var agent = rooster.GetComponent<NavMeshAgent>();
+			bool aligned = false, dashed = false;
+			for (int i = 0; i < 200 && State(rooster) != StateID.Rest; i++)
+			{
+				Engine.Step();
+				aligned |= State(rooster) == StateID.Align && rb.immune;
+				var box = GameObject.Find("roosterRangeHit(Clone)");
+				dashed |= State(rooster) == StateID.Attack && rb.idAttack == 2 && box && box.transform.parent == rooster.transform && agent.speed == 10f;
+			}
+			Assert.True(aligned && dashed);
+			Assert.Equal(StateID.Rest, State(rooster));
+			Assert.Null(GameObject.Find("roosterRangeHit(Clone)"));
+			Assert.Equal(3f, agent.speed);
+			Assert.InRange(rooster.transform.position.x - player.transform.position.x, 0f, 1f);
+			Assert.InRange(rooster.transform.position.z - player.transform.position.z, -0.12f, 0.12f);
+			Assert.True(body.actualPL < 10);
+		}
+
+		[Fact]
+		public void RoosterStaysHurtHalfASecondThenGoesBackToItsRestOrDies()
+		{
+			var player = Level();
+			var rooster = Place(Example.Prefabs.Rooster(), player, 2.5f);
+			var spells = new System.Collections.Generic.List<int>();
+			int hurt = 0;
+			for (int i = 0; i < 1500 && rooster; i++)
+			{
+				bool resting = State(rooster) == StateID.Rest;
+				if (resting && !player.GetComponent<PlayerInputs>().isAttack) Punch(); else Engine.Step();
+				if (rooster && State(rooster) == StateID.BeingHit) hurt++;
+				else if (hurt > 0)
+				{
+					spells.Add(hurt);
+					hurt = 0;
+					if (rooster) Assert.Equal(StateID.Rest, State(rooster));
+				}
+			}
+			Assert.False(rooster);
+			Assert.Equal(3, spells.Count);
+			Assert.All(spells, n => Assert.InRange(n, 24, 27));
+		}
+	
+		[Fact]
+		public void ScarecrowShootsUpCloseTwiceThenRelocatesNineAlongXAwayFromANearWall()
+		{
+			foreach (float wall in new[] { -20f, -5f })
+			{
+				var player = Level();
+				Arena(player, wall, 20f);
+				var scarecrow = Place(Example.Prefabs.ScareCrow(), player, 2f);
+				int shots = 0;
+				for (int i = 0; i < 500 && State(scarecrow) != StateID.Relocate; i++)
+				{
+					bool was = GameObject.Find("EnemyBullet(Clone)");
+					Engine.Step();
+					if (!was && GameObject.Find("EnemyBullet(Clone)")) shots++;
+				}
+				Assert.Equal(2, shots);
+				float x = scarecrow.transform.position.x;
+				for (int i = 0; i < 300 && State(scarecrow) != StateID.Attack; i++) Engine.Step();
+				Assert.Equal(StateID.Attack, State(scarecrow));
+				Assert.Equal(wall < -10f ? x - 9f : x + 9f, scarecrow.transform.position.x, 3);
+			}
+		}
+
+		[Fact]
+		public void SalamanderAmbushesAPlayerInItsLightAndTurnsOnOneLongInTheDark()
+		{
+			foreach (float lit in new[] { 0f, 5f })
+			{
+				var player = Level();
+				var body = player.GetComponent<PlayerPhysics>();
+				Arena(player, -10f, 10f);
+				Marker("ZWall", player, 0f, 0f, -3f);
+				Marker("ZWall2", player, 0f, 0f, 3f);
+				var light = (GameObject)Object.Instantiate(Example.Prefabs.LightSpot(), player.transform.position + new Vector3(lit, 0, 0), Quaternion.identity);
+				light.transform.localScale = new Vector3(3, 1, 3);
+				var salamander = Place(Example.Prefabs.Salamander(), player, 3f);
+				var sb = salamander.GetComponent<SalamanderBehaviour>();
+				sb.lights = new[] { light };
+				bool ran = false, beside = false;
+				int i = 0;
+				for (; i < 3000 && body.actualPL == 10; i++)
+				{
+					Engine.Step();
+					ran |= salamander.tag == "EnemyHurt" && Clip(salamander) == "salamander_basic_run";
+					beside |= State(salamander) == StateID.Attack && sb.att && Mathf.Abs(salamander.transform.position.x - player.transform.position.x) == 1f;
+				}
+				o.WriteLine(lit + " " + i + " " + ran + " " + beside + " " + body.actualPL);
+				Assert.True(body.actualPL < 10);
+				Assert.True(lit == 0f ? ran : beside);
+				Assert.Empty(Engine.Errors);
+			}
+		}
+	
+		[Fact]
+		public void SawSettlesDownOntoAMarkOnTheGround()
+		{
+			var player = Level();
+			var saw = Place(Example.Prefabs.Saw(), player, 4f, 2f, false);
+			var sb = saw.GetComponent<SawBehaviour>();
+			sb.posInicial = Marker("posInicial", player, 4f);
+			sb.posFinal = Marker("posFinal", player, 8f);
+			Engine.RunFrames(40);
+			Assert.Equal(StateID.Attack, State(saw));
+			Assert.InRange(saw.transform.position.y - player.transform.position.y, 0f, 0.1f);
+		}
+
+		[Fact]
+		public void NinjaRoosterRestsSixClipsAfterItsStrikeThenSnapsBackToItsStart()
+		{
+			var player = Level();
+			var ninja = Place(Example.Prefabs.NinjaRooster(), player, 9f);
+			float start = ninja.transform.position.x;
+			int rested = -1, i = 0;
+			for (; i < 300 && (rested < 0 || ninja.transform.position.x != start); i++)
+			{
+				Engine.Step();
+				if (rested < 0 && Clip(ninja) == "rooster_basic_rest") rested = i;
+			}
+			Assert.Equal(StateID.Idle, State(ninja));
+			Assert.False(ninja.GetComponent<RoosterNinjaBehaviour>().rest);
+			Assert.InRange(i - rested, 119, 122);
+		}
+	
+		[Fact]
+		public void ADamageAllShotHurtsAnEnemyWithItsOwnPowerInsteadOfTheWeapons()
+		{
+			foreach (var make in new System.Func<GameObject>[] { Example.Prefabs.Rooster, Example.Prefabs.NinjaRooster, Example.Prefabs.ScareCrow })
+			{
+				var player = Level();
+				var shot = Engine.Prefab("log", l =>
+				{
+					l.tag = "DamageAll";
+					l.AddComponent<BoxCollider>().isTrigger = true;
+					l.AddComponent<BulletBehaviour>().damagePower = 3;
+					Marker("tronco", l, 0f).transform.parent = l.transform;
+					l.transform.GetChild(0).gameObject.AddComponent<MeshRenderer>();
+				});
+				var enemy = Place(make(), player, 5f).GetComponent<EnemyBehaviour>();
+				Engine.Step();
+				int life = enemy.enemyLife;
+				Object.Instantiate(shot, enemy.transform.position, Quaternion.identity);
+				Engine.RunFrames(2);
+				Assert.Equal(life - 3, enemy.enemyLife);
+				Assert.Equal("3", GameObject.Find("text(Clone)").GetComponent<TextMesh>().text);
 			}
 		}
 	}

@@ -239,13 +239,14 @@ namespace Game.Tests
 			Assert.All(doors, d => Assert.False(d));
 			Assert.Empty(Engine.Errors);
 		}
+
 		// ------------------------------------------------------------------ the rules the jobs rest on
 
 		[Fact]
 		public void AnAirbornePlayerWhoseBlowLandsIsHeldForAMoment()
 		{
 			Arena();
-			var chicken = Place(P.Chicken(), 1.2f);
+			var chicken = Place(P.Chicken(), 1.2f, e => Of<ChickenBehaviour>(e).startObjAttack = true); // finds the player itself
 			Engine.RunFrames(3);
 			Input.SetButton("Jump", true); Engine.Step(); Input.SetButton("Jump", false);
 			Engine.RunFrames(6);

@@ -15,12 +15,17 @@ namespace Game.Tests
 			Engine.LoadNow("Level 1.1");
 			// TODO(level): "JoyProtected" is a solid box at the world origin on the first frame; it pushes the hero aside.
 			GameObject.Find("JoyProtected").transform.position = new Vector3(0, 0, -9f);
+			// TODO(level): it also covers too little to guard the joystick and the arrows (x 0.06-0.31, y 0-0.3 of the
+			// screen): a touch there selects the ground behind, so a short press punches and a drag turns, shoots or jumps.
+			GameObject.Find("JoyProtected").GetComponent<BoxCollider>().size = new Vector3(7.2f, 9.2f, 1f);
 			// TODO(level): "TapGestures" holds only the tap recognizer; GestureManager also takes swipes, long presses, finger down/up.
 			GameObject g = GameObject.Find("TapGestures");
 			g.AddComponent<SwipeRecognizer>();
 			g.AddComponent<LongPressRecognizer>();
 			g.AddComponent<FingerDownDetector>();
 			g.AddComponent<FingerUpDetector>();
+			foreach (string n in new[] { "Enemies1", "Enemies2" })
+				GameObject.Find(n).GetComponentInChildren<ChickenBehaviour>().gameObject.SetActive(false);
 			Engine.Run(0.6f);
 			GameObject p = GameObject.Find("Player (Clone)");
 			pi = p.GetComponent<PlayerInputs>();
@@ -78,11 +83,12 @@ namespace Game.Tests
 			Assert.True(p.GetComponent<InputManager>().isAndroid);
 			Vector2 joy = At("Joy");
 			Finger(joy, TouchPhase.Began);
-			Finger(joy + new Vector2(60, 0), TouchPhase.Moved);
-			Finger(joy + new Vector2(60, 0), TouchPhase.Stationary, 49);
+			Finger(joy + new Vector2(-60, 0), TouchPhase.Moved);
+			Finger(joy + new Vector2(-60, 0), TouchPhase.Stationary, 49);
 			Assert.Equal("nice_basic_run", Clip(p));
-			Lift(joy + new Vector2(60, 0));
-			Assert.Equal(5f, p.transform.position.x, 1);
+			Assert.Equal("left", pi.lookingDirection);
+			Lift(joy + new Vector2(-60, 0));
+			Assert.Equal(-5f, p.transform.position.x, 1);
 			Engine.Run(0.5f);
 			Assert.Equal("nice_basic_idle", Clip(p));
 
@@ -91,11 +97,11 @@ namespace Game.Tests
 			Assert.Equal("nice_basic_attack0", Clip(p));
 			Engine.Run(0.8f);
 
-			Swipe(Hero, new Vector2(-120, 150));
+			Swipe(Hero, new Vector2(120, 150));
 			Assert.True(pi.isJump);
 			Engine.RunFrames(15);
 			Assert.True(p.transform.position.y > 1f);
-			Assert.Equal("right", pi.lookingDirection);
+			Assert.Equal("left", pi.lookingDirection);
 			Engine.Run(1.5f);
 			Assert.True(p.GetComponent<PlayerPhysics>().grounded);
 			Assert.Empty(Engine.Errors);
@@ -110,15 +116,15 @@ namespace Game.Tests
 			Vector3 rest = joy.transform.position;
 			Vector2 at = At("Joy");
 			Finger(at, TouchPhase.Began);
-			Finger(at + new Vector2(10, 10), TouchPhase.Moved);
+			Finger(at + new Vector2(10, 0), TouchPhase.Moved);
 			var pad = joy.GetComponent<JoyPad>();
-			Assert.Equal(0.707f, pad.Inputx, 2);
-			Assert.Equal(0.707f, pad.Inputy, 2);
+			Assert.Equal(1f, pad.Inputx);
+			Assert.Equal(5f, p.rigidbody.velocity.x);
 			Finger(at + new Vector2(70, 70), TouchPhase.Moved);
 			Assert.Equal(rest.x + 0.05f, joy.transform.position.x, 3);
 			Assert.Equal(rest.y + 0.05f, joy.transform.position.y, 3);
 			Finger(at + new Vector2(70, 70), TouchPhase.Stationary, 2);
-			Assert.Equal(new Vector3(3.54f, 0, 3.54f).x, p.rigidbody.velocity.x, 1);
+			Assert.Equal(3.54f, p.rigidbody.velocity.x, 1);
 			Assert.Equal(3.54f, p.rigidbody.velocity.z, 1);
 			Lift(at + new Vector2(70, 70));
 			Assert.Equal(rest, joy.transform.position);
@@ -191,6 +197,9 @@ namespace Game.Tests
 		/// <summary>The fire carrot in use (a full bar and a tap on its icon, J17) with its bought Supernova upgrade.</summary>
 		static FireCarrotBehaviour FireCarrotInUse()
 		{
+			// TODO(level): the carrot animations lie over the icon (z 4 above 3) and would take its tap.
+			foreach (string n in new[] { "carrotAnim", "carrotAnimLoop" })
+				GameObject.Find(n).transform.position += new Vector3(0, 0, -2f);
 			GameObject.Find("carriotBar").GetComponent<BarSpriteAnimator>().index = 19;
 			Engine.Run(1.5f);
 			Vector2 icon = At("carrotIcon");
@@ -200,8 +209,6 @@ namespace Game.Tests
 				Engine.Step();
 			}
 			Engine.Run(1f);
-			foreach (GUITexture g in Object.FindObjectsOfType(typeof(GUITexture))) if (g.HitTest(icon)) System.Console.WriteLine($"DBG {g.name} {g.enabled} {g.transform.position.z} {g.texture}");
-			System.Console.WriteLine($"DBG bar {GameObject.Find("carriotBar").GetComponent<BarSpriteAnimator>().index} carrots {pi.carrots.Count}");
 			return pi.secundaryCarrots[0].GetComponent<FireCarrotBehaviour>();
 		}
 

@@ -11,10 +11,18 @@ namespace Game.Tests
 		static PlayerInputs pi;
 		static tk2dSpriteAnimator anim;
 
+		/// <summary>Level 1.1 and its hero. TODO(level): the touch guard "JoyProtected" at the origin pushes the hero
+		/// aside; the HUD slots "Casilla"/"CasillaRange" need a parent (Casillas.TheGrand parents the copies to it);
+		/// "carrotAnim"/"carrotAnimLoop" (z 4) cover the tap on "carrotIcon" (z 3): moved here as the scene would set them.</summary>
 		static GameObject Spawn()
 		{
 			Engine.LoadNow("Level 1.1");
 			GameObject.Find("JoyProtected").transform.position = new Vector3(0, 0, -9f);
+			var hud = new GameObject("HUD");
+			foreach (string n in new[] { "Casilla", "CasillaRange" })
+				GameObject.Find(n).transform.parent = hud.transform;
+			foreach (string n in new[] { "carrotAnim", "carrotAnimLoop" })
+				GameObject.Find(n).transform.position += new Vector3(0, 0, -2f);
 			Engine.Run(0.6f);
 			GameObject p = GameObject.Find("Player (Clone)");
 			pi = p.GetComponent<PlayerInputs>();
@@ -165,22 +173,17 @@ namespace Game.Tests
 		{
 			World.Fresh();
 			GameObject p = Spawn();
-			foreach (string n in new[] { "carrotAnim", "carrotAnimLoop" })
-				GameObject.Find(n).transform.position += new Vector3(0, 0, -2f);
 			var bar = GameObject.Find("carriotBar").GetComponent<BarSpriteAnimator>();
 			foreach (int g in new[] { 1, 2 })
 			{
 				ChickenBehaviour c = Chicken(g);
 				c.enemyLife = 1;
-				while (c && Mathf.Abs(c.transform.position.x - p.transform.position.x) > 1.8f)
-				{
-					Input.SetKey(KeyCode.RightArrow, c.transform.position.x > p.transform.position.x + 6f);
-					Engine.Step();
-				}
+				Input.SetKey(KeyCode.RightArrow, true);
+				while (c.transform.position.x - p.transform.position.x > 6f) Engine.Step();
 				Input.SetKey(KeyCode.RightArrow, false);
 				for (int i = 0; i < 40 && c; i++) { Button("Fire1"); Engine.Run(0.3f); }
 				Assert.True(c == null);
-				System.Console.WriteLine("DBG bar " + bar.index + " errs " + string.Join("|", Engine.Errors));
+				System.Console.WriteLine("DBG bar " + bar.index + " " + (bar == GameObject.Find("carriotBar").GetComponent<BarSpriteAnimator>()) + " score " + p.GetComponent<PlayerPhysics>().ammountOfScore + " lvl " + Application.loadedLevelName + string.Join("\n", Engine.Log.Where(l => !l.Contains("direction")).TakeLast(15)) + " errs " + string.Join("|", Engine.Errors));
 			}
 			Assert.Equal(19, bar.index);
 			Engine.Run(1.5f);
