@@ -56,7 +56,7 @@ namespace Example
 					K.Clip("jake_basic_hug", 10, 12, Loop.Once), K.Clip("jake_basic_beingHit", 3, 15, Loop.Once)).playAutomatically = false;
 				var b = c.AddComponent<BossJake>();
 				K.Common(b, 20, 1000);
-				b.damagePower = 2; b.startObjAttack = true;
+				b.damagePower = 1; b.startObjAttack = true;
 				b.timeInAttack1 = 4f; b.shootingDelayInAtt1 = 1.5f; b.timeInAttack2 = 4f; b.timeToHand = 1f;
 				b.texto = K.Text(); b.hurtParticle = K.Hurt();
 				b.hit = K.HitBox("jakeHit", 0.3f);

@@ -162,7 +162,11 @@ public class PlayerInputs : MonoBehaviour {
 		float h = im.GetHorizontalInput() + im.GetHRInput() + im.GetHLInput();
 		float v = im.GetVerticalInput() + im.GetVUInput() + im.GetVDInput();
 		currentSpeedX = h;
-		rigidbody.velocity = new Vector3(h, rigidbody.velocity.y, v);
+		// While hurt the hero keeps the push of the blow (HitForceBehaviour).
+		if(!isHurt)
+		{
+			rigidbody.velocity = new Vector3(h, rigidbody.velocity.y, v);
+		}
 		// On stairs the hero keeps facing the way the stairs go.
 		if(h > 0 && !inStairs)
 		{

@@ -165,8 +165,8 @@ namespace Game.Tests
 				if (i % 50 == 0) o.WriteLine(i + " s=" + State(jake) + " j=" + jake.transform.position + " clip=" + jake.GetComponentInChildren<tk2dSpriteAnimator>().CurrentClip.name + " in=" + inputs.enabled + " l=" + boss.enemyLife + " pl=" + player.transform.position + " life=" + Body.actualPL + " h=" + hand?.transform.position);
 				if (hand) Fight(hand);
 				else if (boss.enemyLife > 10) Fight(jake, 5f, jake.transform.position.y < 1.5f ? "Fire2" : null);
-				else if (State(jake) != StateID.Rest) Fight(jake);
-				else Fight(jake, 3f, null);
+				else if (State(jake) == StateID.Rest) Fight(jake, 4f, null);
+				else Fight(jake, 1.5f, GameObject.Find("jakeHit(Clone)") ? "Fire1" : null); // out of his hug's reach, a blow after it
 			}
 			Dump();
 			o.WriteLine(string.Join(",", seen));

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Game.Tests
 {
@@ -8,9 +7,6 @@ namespace Game.Tests
 	/// its own enemies) beside the player its GameManager spawned, and fought with the player's own punch (Fire1).</summary>
 	public class Enemy2Tests
 	{
-		readonly ITestOutputHelper o;
-		public Enemy2Tests(ITestOutputHelper o) { this.o = o; }
-
 		static GameObject Level()
 		{
 			World.Fresh();
@@ -240,7 +236,7 @@ namespace Game.Tests
 			Assert.NotEqual(Quaternion.identity, blade.localRotation);
 			Assert.Empty(Engine.Errors);
 		}
-	
+
 		[Fact]
 		public void AnAirborneHitHoldsThePlayerInTheAirForAFifthOfASecond()
 		{
@@ -261,7 +257,7 @@ namespace Game.Tests
 				Assert.False(player.rigidbody.isKinematic);
 			}
 		}
-	
+
 		[Fact]
 		public void RoosterAlignsAndDashesAtAPlayerBeyondItsLimitThenRests()
 		{
@@ -310,7 +306,7 @@ namespace Game.Tests
 			Assert.Equal(3, spells.Count);
 			Assert.All(spells, n => Assert.InRange(n, 24, 27));
 		}
-	
+
 		[Fact]
 		public void ScarecrowShootsUpCloseTwiceThenRelocatesNineAlongXAwayFromANearWall()
 		{
@@ -350,20 +346,18 @@ namespace Game.Tests
 				var sb = salamander.GetComponent<SalamanderBehaviour>();
 				sb.lights = new[] { light };
 				bool ran = false, beside = false;
-				int i = 0;
-				for (; i < 3000 && body.actualPL == 10; i++)
+				for (int i = 0; i < 3000 && body.actualPL == 10; i++)
 				{
 					Engine.Step();
 					ran |= salamander.tag == "EnemyHurt" && Clip(salamander) == "salamander_basic_run";
 					beside |= State(salamander) == StateID.Attack && sb.att && Mathf.Abs(salamander.transform.position.x - player.transform.position.x) == 1f;
 				}
-				o.WriteLine(lit + " " + i + " " + ran + " " + beside + " " + body.actualPL);
 				Assert.True(body.actualPL < 10);
 				Assert.True(lit == 0f ? ran : beside);
 				Assert.Empty(Engine.Errors);
 			}
 		}
-	
+
 		[Fact]
 		public void SawSettlesDownOntoAMarkOnTheGround()
 		{
@@ -393,7 +387,7 @@ namespace Game.Tests
 			Assert.False(ninja.GetComponent<RoosterNinjaBehaviour>().rest);
 			Assert.InRange(i - rested, 119, 122);
 		}
-	
+
 		[Fact]
 		public void ADamageAllShotHurtsAnEnemyWithItsOwnPowerInsteadOfTheWeapons()
 		{
@@ -405,8 +399,9 @@ namespace Game.Tests
 					l.tag = "DamageAll";
 					l.AddComponent<BoxCollider>().isTrigger = true;
 					l.AddComponent<BulletBehaviour>().damagePower = 3;
-					Marker("tronco", l, 0f).transform.parent = l.transform;
-					l.transform.GetChild(0).gameObject.AddComponent<MeshRenderer>();
+					var look = new GameObject("tronco");
+					look.transform.parent = l.transform;
+					look.AddComponent<MeshRenderer>();
 				});
 				var enemy = Place(make(), player, 5f).GetComponent<EnemyBehaviour>();
 				Engine.Step();

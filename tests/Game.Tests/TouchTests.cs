@@ -24,9 +24,10 @@ namespace Game.Tests
 			g.AddComponent<LongPressRecognizer>();
 			g.AddComponent<FingerDownDetector>();
 			g.AddComponent<FingerUpDetector>();
+			Engine.Run(0.6f);
+			// The chickens keep out of it
 			foreach (string n in new[] { "Enemies1", "Enemies2" })
 				GameObject.Find(n).GetComponentInChildren<ChickenBehaviour>().gameObject.SetActive(false);
-			Engine.Run(0.6f);
 			GameObject p = GameObject.Find("Player (Clone)");
 			pi = p.GetComponent<PlayerInputs>();
 			return p;
