@@ -109,6 +109,41 @@ namespace Example
 			d.punchPrfab = Engine.Prefab("golpe", g => g.AddComponent<DeadParticle>().timeParticle = 0.2f);
 		});
 
+		/// <summary>The pig boss: paces between the lanes "refA"/"refB" of its level, slams shock waves (PigWave, or
+		/// PigWaveLineal with lineal), rests, and leaves the bacon (PigBaconBehaviour), which holds the player's input
+		/// from its first second to timeFreezePlayer and then runs off. It is told the player's name by its group.</summary>
+		public static GameObject PigBoss(bool lineal = false)
+		{
+			return Engine.Prefab("pigBoss", c =>
+			{
+				K.Body(c, true, "bacon atacado", "bacon al piso (update)");
+				K.Sprite(c, K.Clip("pigBoss_basic_idle", 6, 10, Loop.Loop), K.Clip("pigBoss_basic_start", 10, 10, Loop.Once),
+					K.Clip("pigBoss_basic_run", 8, 12, Loop.Loop), K.Clip("pigBoss_basic_attack0", 16, 16, Loop.Once),
+					K.Clip("pigBoss_basic_hurt", 3, 15, Loop.Once));
+				var b = c.AddComponent<PigBossBehaviour>();
+				K.Common(b, 10, 2000);
+				b.text = K.Text(); b.hurtParticle = K.Hurt(); b.deadParticle = K.Hurt();
+				b.timeToStart = 1f; b.walkTime = 2f; b.vulnerableTime = 3f; b.cyclesToAttack = 2; b.timeToAttack = 0.3f;
+				b.waveSpeed = lineal ? 6f : 10f;
+				b.wave = Engine.Prefab(lineal ? "WaveLineal" : "wave", w =>
+				{
+					w.tag = "EnemyHurt";
+					// A flat wave model: its box is small against the scale the wave grows to (hundreds).
+					w.AddComponent<BoxCollider>().size = lineal ? new Vector3(1f, 1f, 1f) : new Vector3(0.01f, 0.01f, 0.03f);
+					w.AddComponent<MeshRenderer>();
+					if (lineal) w.AddComponent<PigWaveLineal>().waveTime = 2f;
+					else { var pw = w.AddComponent<PigWave>(); pw.waveTime = 1f; pw.damagePower = 1; }
+				});
+				b.bacon = Engine.Prefab("bacon", k =>
+				{
+					var bb = k.AddComponent<PigBaconBehaviour>();
+					bb.runFactor = 0.05f; bb.startTime = 1f; bb.timeFreezePlayer = 2f;
+					K.Sprite(k, K.Clip("pig_basic_start", 6, 10, Loop.Once), K.Clip("pig_basic_stand", 6, 10, Loop.Once),
+						K.Clip("pig_basic_run", 8, 12, Loop.Loop));
+				});
+			});
+		}
+
 		/// <summary>A pulley or the eye of the barn boss: a trigger box with MinibarnDamage and its own clips.</summary>
 		static GameObject HitPoint(GameObject boss, string name, int id, Vector3 local, params string[] clips)
 		{

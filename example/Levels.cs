@@ -221,11 +221,16 @@ namespace Example
 			Button<TouchLogic>("JumpButton", 0.9f, 0.14f, 8f);
 			Button<TouchLogic>("ExitButton", 0.8f, 0.08f, 6f);
 			Button<TouchLogic>("ZanahoriaButton", 0.8f, 0.24f, 6f);
-			var joyGuard = new GameObject("JoyProtected");
-			joyGuard.AddComponent<BoxCollider>().size = new Vector3(4f, 4f, 1f);
+			var joyGuard = new GameObject("JoyProtected");   // in front of the world, over the joystick and arrows
+			joyGuard.transform.position = new Vector3(0f, 0f, -9f);
+			joyGuard.AddComponent<BoxCollider>().size = new Vector3(7.2f, 9.2f, 1f);
 			joyGuard.AddComponent<JoyProtected>();
 			var gestures = new GameObject("TapGestures");
 			gestures.AddComponent<TapRecognizer>();
+			gestures.AddComponent<SwipeRecognizer>();
+			gestures.AddComponent<LongPressRecognizer>();
+			gestures.AddComponent<FingerDownDetector>();
+			gestures.AddComponent<FingerUpDetector>();
 			gestures.AddComponent<ScreenRaycaster>();
 			gestures.AddComponent<GestureManager>();
 		}

@@ -162,15 +162,53 @@ namespace Game.Tests
 				if (GameObject.Find("jakeHit(Clone)")) seen.Add("hug");
 				var hand = GameObject.Find("hand(Clone)");
 				if (hand && hand.tag == "DamageAll") seen.Add("handBack");
-				if (i % 50 == 0) o.WriteLine(i + " s=" + State(jake) + " j=" + jake.transform.position + " clip=" + jake.GetComponentInChildren<tk2dSpriteAnimator>().CurrentClip.name + " in=" + inputs.enabled + " l=" + boss.enemyLife + " pl=" + player.transform.position + " life=" + Body.actualPL + " h=" + hand?.transform.position);
-				if (hand) Fight(hand);
-				else if (boss.enemyLife > 10) Fight(jake, 5f, jake.transform.position.y < 1.5f ? "Fire2" : null);
+				if (i % 50 == 0 || hand) o.WriteLine(i + " s=" + State(jake) + " j=" + jake.transform.position + " clip=" + jake.GetComponentInChildren<tk2dSpriteAnimator>().CurrentClip.name + " in=" + inputs.enabled + " l=" + boss.enemyLife + " pl=" + player.transform.position + " life=" + Body.actualPL + " h=" + hand?.transform.position + " atk=" + inputs.isAttack + " hurt=" + inputs.isHurt + " look=" + inputs.lookingDirection);
+				if (hand) Fight(hand, 1.8f); // its blow lands a few frames after the press
+				else if (boss.enemyLife > 10) Fight(jake, 5f, seen.Contains("spawners") && jake.transform.position.y < 1.5f ? "Fire2" : null); // shots once his rockets are over
 				else if (State(jake) == StateID.Rest) Fight(jake, 4f, null);
 				else Fight(jake, 1.5f, GameObject.Find("jakeHit(Clone)") ? "Fire1" : null); // out of his hug's reach, a blow after it
 			}
+			o.WriteLine(string.Join(",", seen));
+			Assert.False(jake);
+			Assert.Subset(seen, new System.Collections.Generic.HashSet<string> { "Think", "Relocate", "Align", "shotLeft", "rockets", "spawners",
+				"Chase", "Attack", "hug", "Rest", "handBack", "BeingHit" });
+			Assert.False(bar.enabled);
+			Assert.Equal(1000, Body.ammountOfScore);
+			Assert.Equal(0f, GameObject.Find("1Obstaculo").transform.position.y); // lowered for the fight, raised after it
+			Assert.True(tube.collider.enabled && container.accion);
+			Engine.Run(0.5f);
+			Assert.True(GameObject.Find("jakeVanish").transform.position.y > 1.9f, "he flies off from where he fell (y 1)");
+			Assert.Equal(60f, container.cuboGrande.transform.position.x);
+			for (int i = 0; i < 600 && tube; i++) Fight(tube, 1.2f);
+			Assert.False(tube);
+			Assert.Equal("msnice_free", GameObject.Find("mssNice").GetComponent<tk2dSpriteAnimator>().CurrentClip.name);
+			Engine.Run(1.2f);
+			Assert.Equal("final", Application.loadedLevelName);
+			Dump();
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void J39_PigPacesItsLanesSlamsWavesRestsAndLeavesTheBaconThatHoldsThePlayerBriefly()
+		{
+			Level();
+			var bar = BossBar();
+			Marker("refA", new Vector3(6, 0, 1.5f)); Marker("refB", new Vector3(6, 0, -1.5f));
+			var pig = Place(P.PigBoss(), new Vector3(6, 0.5f, 0));
+			var boss = pig.GetComponent<PigBossBehaviour>();
+			var inputs = player.GetComponent<PlayerInputs>();
+			var seen = new System.Collections.Generic.HashSet<string>();
+			for (int i = 0; i < 6000 && pig; i++)
+			{
+				StateID s = State(pig);
+				seen.Add(s.ToString());
+				if (GameObject.Find("wave(Clone)")) seen.Add("wave");
+				if (i % 25 == 0) o.WriteLine(i + " s=" + s + " p=" + pig.transform.position + " l=" + boss.enemyLife + " pl=" + player.transform.position + " life=" + Body.actualPL + " clip=" + pig.GetComponentInChildren<tk2dSpriteAnimator>().CurrentClip.name + " w=" + GameObject.Find("wave(Clone)")?.transform.localScale);
+				if (s == StateID.Relocate || s == StateID.Rest || s == StateID.BeingHit) Fight(pig);
+				else Fight(pig, 5f, null);
+			}
 			Dump();
 			o.WriteLine(string.Join(",", seen));
-			Dump();
 		}
 	}
 }

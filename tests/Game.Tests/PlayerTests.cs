@@ -9,8 +9,6 @@ namespace Game.Tests
 		static GameObject Spawn()
 		{
 			Engine.LoadNow("Level 1.1");
-			// TODO(level): the touch guard "JoyProtected" is a solid box at the world origin on the first frame; it pushes the hero aside.
-			GameObject.Find("JoyProtected").transform.position = new Vector3(0, 0, -9f);
 			Engine.Run(0.6f);
 			return GameObject.Find("Player (Clone)");
 		}

@@ -13,17 +13,6 @@ namespace Game.Tests
 		{
 			if (phone) Engine.SetPlatform(RuntimePlatform.Android);
 			Engine.LoadNow("Level 1.1");
-			// TODO(level): "JoyProtected" is a solid box at the world origin on the first frame; it pushes the hero aside.
-			GameObject.Find("JoyProtected").transform.position = new Vector3(0, 0, -9f);
-			// TODO(level): it also covers too little to guard the joystick and the arrows (x 0.06-0.31, y 0-0.3 of the
-			// screen): a touch there selects the ground behind, so a short press punches and a drag turns, shoots or jumps.
-			GameObject.Find("JoyProtected").GetComponent<BoxCollider>().size = new Vector3(7.2f, 9.2f, 1f);
-			// TODO(level): "TapGestures" holds only the tap recognizer; GestureManager also takes swipes, long presses, finger down/up.
-			GameObject g = GameObject.Find("TapGestures");
-			g.AddComponent<SwipeRecognizer>();
-			g.AddComponent<LongPressRecognizer>();
-			g.AddComponent<FingerDownDetector>();
-			g.AddComponent<FingerUpDetector>();
 			Engine.Run(0.6f);
 			// The chickens keep out of it
 			foreach (string n in new[] { "Enemies1", "Enemies2" })
@@ -198,9 +187,6 @@ namespace Game.Tests
 		/// <summary>The fire carrot in use (a full bar and a tap on its icon, J17) with its bought Supernova upgrade.</summary>
 		static FireCarrotBehaviour FireCarrotInUse()
 		{
-			// TODO(level): the carrot animations lie over the icon (z 4 above 3) and would take its tap.
-			foreach (string n in new[] { "carrotAnim", "carrotAnimLoop" })
-				GameObject.Find(n).transform.position += new Vector3(0, 0, -2f);
 			GameObject.Find("carriotBar").GetComponent<BarSpriteAnimator>().index = 19;
 			Engine.Run(1.5f);
 			Vector2 icon = At("carrotIcon");

@@ -35,6 +35,7 @@ namespace Game.Tests
 			Input.SetButton(name, true);
 			Engine.Step();
 			Input.SetButton(name, false);
+			Engine.Step();
 		}
 
 		static void Hold(KeyCode key, int frames)
@@ -71,7 +72,6 @@ namespace Game.Tests
 		public void J14_PunchAndMacheteSpawnTheirHitBoxesOnAttackFramesAndHurtTheChicken()
 		{
 			World.Fresh();
-			PlayerPrefs.SetInt("upgradeW0", 2);
 			GameObject p = Spawn();
 			ChickenBehaviour chicken = Chicken(1);
 			while (chicken.transform.position.x > 1.8f) Engine.Step();
@@ -258,6 +258,195 @@ namespace Game.Tests
 			for (int i = 0; i < 25 && pi.isAttack; i++) Engine.Step();
 			Assert.False(pi.isAttack);
 			Assert.Equal(0.75f, sheet.renderer.material.mainTextureOffset.x, 3);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void X_Combos()
+		{
+			World.Fresh();
+			GameObject p = Spawn();
+			Button("Fire1");
+			Engine.Run(0.55f);
+			Assert.False(pi.isAttack);
+			Button("Fire1");
+			Assert.Equal("nice_basic_attack0", anim.CurrentClip.name);
+			Engine.Run(0.6f);
+			pi.weapons.Reverse();
+			pi.AssingWeapon();
+			Input.SetKey(KeyCode.LeftArrow, true); Engine.Step(); Input.SetKey(KeyCode.LeftArrow, false); Engine.Run(0.6f);
+			Button("Fire1");
+			GameObject hit = StepUntilFound("HitMachete(Clone)");
+			Assert.False(hit.renderer.enabled);
+			Assert.Equal(-3.3f, hit.transform.localPosition.x, 2);
+			Engine.Run(0.5f);
+			Button("Fire1");
+			Assert.Equal("nice_basic_attack1", anim.CurrentClip.name);
+			hit = StepUntilFound("HitMachete(Clone)");
+			Assert.Equal(4, anim.CurrentFrame);
+			Assert.Equal(3, pi.getWeaponDamage());
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void X_RangedRules()
+		{
+			World.Fresh();
+			PlayerPrefs.SetInt("NumberListWeapons", 1);
+			PlayerPrefs.SetInt("SP", 1);
+			PlayerPrefs.SetInt("NumberListWeapons2", 2);
+			PlayerPrefs.SetInt("SSC", 1);
+			PlayerPrefs.SetInt("ammoSC", 3);
+			PlayerPrefs.SetInt("SCG", 2);
+			PlayerPrefs.SetInt("ammoCG", 0);
+			GameObject p = Spawn();
+			GameObject.Find("Enemies1").SetActive(false);
+			Input.SetKey(KeyCode.LeftArrow, true); Engine.Step(); Input.SetKey(KeyCode.LeftArrow, false); Engine.Step();
+			float x0 = p.transform.position.x;
+			Button("Fire2");
+			GameObject b1 = StepUntilFound("Bullet(Clone)", 3);
+			Assert.NotNull(b1);
+			Engine.Run(0.12f);
+			var bullets = Object.FindObjectsOfType(typeof(BulletBehaviour)).Cast<BulletBehaviour>().ToList();
+			Assert.Equal(2, bullets.Count);
+			Assert.Equal(1, pi.weapons2[0].GetComponent<BasicWeaponBehaviour>().weaponAmmo);
+			Assert.True(bullets[0].bulletSpeed < 0);
+			Assert.True(b1.GetComponentInChildren<Renderer>().transform.localScale.x < 0);
+			Assert.Equal(x0 - 3.5f, b1.transform.position.x, 1);
+			Engine.Run(0.9f);
+			Assert.Equal(x0 - 3.5f - 8f, b1.transform.position.x, 0);
+			Engine.Run(0.1f);
+			Assert.True(b1 == null);
+			Engine.Run(0.5f);
+			Button("Fire2");
+			Engine.Run(0.6f);
+			Assert.Equal(0, pi.weapons2[0].GetComponent<BasicWeaponBehaviour>().weaponAmmo);
+			Assert.True(pi.weapons2[0].GetComponent<BasicWeaponBehaviour>().isEmpty);
+			Button("Fire2");
+			Assert.False(pi.isRangeAttack);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void X_SlotRules()
+		{
+			World.Fresh();
+			PlayerPrefs.SetInt("NumberListWeapons", 1);
+			PlayerPrefs.SetInt("SP", 1);
+			PlayerPrefs.SetInt("NumberListWeapons2", 2);
+			PlayerPrefs.SetInt("SR", 1);
+			PlayerPrefs.SetInt("ammoR", 3);
+			PlayerPrefs.SetInt("SCG", 2);
+			PlayerPrefs.SetInt("ammoCG", 0);
+			PlayerPrefs.SetInt("upgradeBox1", 1);
+			GameObject p = Spawn();
+			Click(GameObject.Find("Casilla").guiTexture);
+			Assert.Null(GameObject.Find("Casilla(Clone)"));
+			GUITexture range = GameObject.Find("CasillaRange").guiTexture;
+			Click(range);
+			GameObject copy = GameObject.Find("CasillaRange(Clone)");
+			Assert.NotNull(copy);
+			Assert.Equal(0, PlayerPrefs.GetInt("ammoCG", -1));
+			Click(range);
+			Assert.True(copy == null);
+			Click(range);
+			copy = GameObject.Find("CasillaRange(Clone)");
+			Click(copy.guiTexture);
+			Assert.Equal("Rocket(Clone)", pi.weapons2[0].name);
+			Assert.True(copy == null);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void X_SuperNova()
+		{
+			World.Fresh();
+			PlayerPrefs.SetInt("upgradeC0", 4);
+			GameObject p = Spawn();
+			var bar = GameObject.Find("carriotBar").GetComponent<BarSpriteAnimator>();
+			bar.index = 19;
+			Engine.Run(1.5f);
+			Click(GameObject.Find("carrotIcon").guiTexture);
+			Assert.Single(pi.secundaryCarrots);
+			Input.SetButton("Fire1", true);
+			Engine.Run(2.2f);
+			System.Console.WriteLine("DBGN0 " + pi.isAttack + pi.isHurt + anim.CurrentClip.name + p.GetComponent<InputManager>().isAnim);
+			Input.SetButton("Fire1", false);
+			Engine.Step();
+			System.Console.WriteLine("DBGN " + pi.isAttack + anim.CurrentClip.name + string.Join("\n", Engine.Log.Where(l => !l.Contains("direction")).TakeLast(10)));
+			GameObject hit = GameObject.Find("FireCarrotHit(Clone)");
+			Assert.NotNull(hit);
+			Engine.Run(0.5f);
+			Assert.Equal(10, pi.getWeaponDamage());
+			Engine.Run(0.5f);
+			Assert.Empty(pi.secundaryCarrots);
+			Assert.True(pi.weapons[0].activeSelf);
+			Assert.Equal(0, bar.index);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void X_ManyEnemies()
+		{
+			World.Fresh();
+			GameObject p = Spawn();
+			var bar = GameObject.Find("carriotBar").GetComponent<BarSpriteAnimator>();
+			bar.enemys = 50;
+			for (int i = 0; i < 49; i++) bar.SendMessage("addCarriotValue");
+			Assert.Equal(18, bar.index);
+			bar.SendMessage("addCarriotValue");
+			Assert.Equal(19, bar.index);
+		}
+
+		[Fact]
+		public void X_Restored()
+		{
+			World.Fresh();
+			for (int i = 0; i < 5; i++) PlayerPrefs.SetInt("upgradeW" + i, 3);
+			PlayerPrefs.SetInt("NumberListWeapons", 1);
+			PlayerPrefs.SetInt("SP", 1);
+			PlayerPrefs.SetInt("NumberListWeapons2", 2);
+			PlayerPrefs.SetInt("SR", 1);
+			PlayerPrefs.SetInt("ammoR", 3);
+			PlayerPrefs.SetInt("SCG", 2);
+			PlayerPrefs.SetInt("ammoCG", 7);
+			GameObject p = Spawn();
+			Assert.Equal(3, pi.weapons2[0].GetComponent<BasicWeaponBehaviour>().weaponAmmo);
+			Assert.Equal(7, pi.weapons2[1].GetComponent<BasicWeaponBehaviour>().weaponAmmo);
+			Assert.Equal(4, pi.weapons2[1].GetComponent<BasicWeaponBehaviour>().ammountOfDamage);
+			ChickenBehaviour chicken = Chicken(1);
+			while (chicken.transform.position.x > 4f) Engine.Step();
+			Button("Fire2");
+			GameObject blast = null;
+			for (int i = 0; i < 50 && !blast; i++) { Engine.Step(); blast = Object.FindObjectOfType(typeof(onda)) is onda o ? o.gameObject : null; System.Console.WriteLine("DBGR " + chicken.enemyLife + " " + pi.isRangeAttack + anim.CurrentClip.name + anim.CurrentFrame + " " + pi.weapons2[0].GetComponent<BasicWeaponBehaviour>().weaponAmmo + " " + GameObject.Find("Bullet(Clone)")?.transform.position + " " + chicken.transform.position); }
+			Assert.Equal(3f, blast.transform.localScale.x, 2);
+			for (int i = 0; i < 5; i++) { Engine.Step(); System.Console.WriteLine("DBGR " + chicken.enemyLife); }
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void X_Sheets()
+		{
+			World.Fresh();
+			var ch = new GameObject("character");
+			ch.SetActive(false);
+			ch.AddComponent<MeshRenderer>();
+			ch.AddComponent<ListSprite>();
+			var ga = ch.AddComponent<GenericAnimator>();
+			ga.Sprites = new[] { new Texture2D { name = "walk" } };
+			ga.names = new[] { "walk" };
+			ga.Row = new[] { 1 };
+			ga.numImgs = new[] { 6 };
+			ga.fps = new[] { 10 };
+			ga.endRow = new[] { 2 };
+			ga.cols = new[] { 4 };
+			ga.rows = new[] { 4 };
+			var ct = ch.AddComponent<CharacterTiled>();
+			ch.SetActive(true);
+			ga.setAnimation(ch, "walk", AnimDirection.right);
+			var offs = new System.Collections.Generic.List<string>();
+			for (int i = 0; i < 40; i++) { Engine.Step(); offs.Add(ch.renderer.material.mainTextureOffset.ToString()); }
+			System.Console.WriteLine("DBGS " + string.Join(" ", offs.Distinct()));
 			Assert.Empty(Engine.Errors);
 		}
 	}
