@@ -121,7 +121,7 @@ namespace Example
 					K.Clip("pigBoss_basic_run", 8, 12, Loop.Loop), K.Clip("pigBoss_basic_attack0", 16, 16, Loop.Once),
 					K.Clip("pigBoss_basic_hurt", 3, 15, Loop.Once));
 				var b = c.AddComponent<PigBossBehaviour>();
-				K.Common(b, 10, 2000);
+				K.Common(b, 16, 2000);
 				b.text = K.Text(); b.hurtParticle = K.Hurt(); b.deadParticle = K.Hurt();
 				b.timeToStart = 1f; b.walkTime = 2f; b.vulnerableTime = 3f; b.cyclesToAttack = 2; b.timeToAttack = 0.3f;
 				b.waveSpeed = lineal ? 6f : 10f;

@@ -5,7 +5,7 @@ namespace Example
 {
 	/// <summary>The enemies' prefabs (J19-J29), built as a level holds them: only the components, fields, clips and
 	/// sounds their scripts read. Enemies have no target of their own: a level puts them under an ERSpawner (or
-	/// sets startObjAttack). Kamikaze and armadillo sounds play on the level's "sound"-tagged AudioSource.</summary>
+	/// sets startObjAttack). Kamikaze, barrel and armadillo sounds play on the level's "sound"-tagged AudioSource.</summary>
 	public static partial class Prefabs
 	{
 		/// <summary>A chicken enemy as a level holds it.</summary>

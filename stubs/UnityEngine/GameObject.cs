@@ -215,7 +215,7 @@ namespace UnityEngine
 
 		public void SetParent(Transform p) => parent = p;
 		public Transform GetChild(int index) => children.Where(c => !c.go.destroyed).ElementAt(index);
-		public Transform Find(string n) => children.FirstOrDefault(c => !c.go.destroyed && c.name == n);
+		public Transform Find(string n) => children.FirstOrDefault(c => !c.go.destroyed && c.go.name == n);
 		public Transform FindChild(string n) => Find(n);
 		public IEnumerator GetEnumerator() => children.Where(c => !c.go.destroyed).ToList().GetEnumerator();
 		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t._parent) if (t == p) return true; return false; }

@@ -203,9 +203,10 @@ namespace Game.Tests
 				StateID s = State(pig);
 				seen.Add(s.ToString());
 				if (GameObject.Find("wave(Clone)")) seen.Add("wave");
-				if (i % 25 == 0) o.WriteLine(i + " s=" + s + " p=" + pig.transform.position + " l=" + boss.enemyLife + " pl=" + player.transform.position + " life=" + Body.actualPL + " clip=" + pig.GetComponentInChildren<tk2dSpriteAnimator>().CurrentClip.name + " w=" + GameObject.Find("wave(Clone)")?.transform.localScale);
-				if (s == StateID.Relocate || s == StateID.Rest || s == StateID.BeingHit) Fight(pig);
-				else Fight(pig, 5f, null);
+				if (Math.Abs(pig.transform.position.z) > 1.4f) seen.Add("lane");
+				if (i % 25 == 0) o.WriteLine(i + " s=" + s + " p=" + pig.transform.position + " l=" + boss.enemyLife + " pl=" + player.transform.position + " life=" + Body.actualPL + " clip=" + pig.GetComponentInChildren<tk2dSpriteAnimator>().CurrentClip.name + " w=" + GameObject.Find("wave(Clone)")?.collider.bounds.size + GameObject.Find("wave(Clone)")?.collider.bounds.center);
+				if (s == StateID.Idle || s == StateID.Relocate || s == StateID.Rest || s == StateID.BeingHit) Fight(pig);
+				else Fight(pig, 2.5f, null);
 			}
 			Dump();
 			o.WriteLine(string.Join(",", seen));

@@ -24,7 +24,6 @@ namespace Game.Tests
 		{
 			World.Fresh();
 			Engine.LoadNow("Level 1.1");
-			GameObject.Find("JoyProtected").transform.position = new Vector3(0, 0, -8);
 			if (!keepChickens) { Object.Destroy(GameObject.Find("Enemies1")); Object.Destroy(GameObject.Find("Enemies2")); }
 			Engine.RunFrames(2);
 			player = GameObject.Find("Player (Clone)");
