@@ -123,13 +123,15 @@ namespace Example
 				var b = c.AddComponent<PigBossBehaviour>();
 				K.Common(b, 16, 2000);
 				b.text = K.Text(); b.hurtParticle = K.Hurt(); b.deadParticle = K.Hurt();
-				b.timeToStart = 1f; b.walkTime = 2f; b.vulnerableTime = 3f; b.cyclesToAttack = 2; b.timeToAttack = 0.3f;
+				b.timeToStart = 1f; b.vulnerableTime = 3f; b.cyclesToAttack = 2; b.timeToAttack = 0.3f;
 				b.waveSpeed = lineal ? 6f : 10f;
 				b.wave = Engine.Prefab(lineal ? "WaveLineal" : "wave", w =>
 				{
 					w.tag = "EnemyHurt";
 					// A flat wave model: its box is small against the scale the wave grows to (hundreds).
-					w.AddComponent<BoxCollider>().size = lineal ? new Vector3(1f, 1f, 1f) : new Vector3(0.01f, 0.01f, 0.03f);
+					var box = w.AddComponent<BoxCollider>();
+					box.isTrigger = true;
+					box.size = lineal ? new Vector3(1f, 1f, 1f) : new Vector3(0.01f, 0.01f, 0.03f);
 					w.AddComponent<MeshRenderer>();
 					if (lineal) w.AddComponent<PigWaveLineal>().waveTime = 2f;
 					else { var pw = w.AddComponent<PigWave>(); pw.waveTime = 1f; pw.damagePower = 1; }

@@ -69,7 +69,7 @@ namespace Game.Tests
 		static void Fight(GameObject target, float reach = 1.2f, string button = "Fire1")
 		{
 			int face = target.transform.position.x >= player.transform.position.x ? 1 : -1;
-			if (Walk(target.transform.position - new Vector3(face * reach, 0, 0), 0.3f, face) && button != null && !player.GetComponent<PlayerInputs>().isAttack) Press(button);
+			if (Walk(target.transform.position - new Vector3(face > 0 ? reach : -reach - 0.8f, 0, 0), 0.3f, face) && button != null && !player.GetComponent<PlayerInputs>().isAttack) Press(button);
 			else Engine.Step();
 		}
 
@@ -203,13 +203,29 @@ namespace Game.Tests
 				StateID s = State(pig);
 				seen.Add(s.ToString());
 				if (GameObject.Find("wave(Clone)")) seen.Add("wave");
-				if (Math.Abs(pig.transform.position.z) > 1.4f) seen.Add("lane");
-				if (i % 25 == 0) o.WriteLine(i + " s=" + s + " p=" + pig.transform.position + " l=" + boss.enemyLife + " pl=" + player.transform.position + " life=" + Body.actualPL + " clip=" + pig.GetComponentInChildren<tk2dSpriteAnimator>().CurrentClip.name + " w=" + GameObject.Find("wave(Clone)")?.collider.bounds.size + GameObject.Find("wave(Clone)")?.collider.bounds.center);
+				if (Math.Abs(pig.transform.position.z) > 0.7f) seen.Add("lane");
+				if (i % 25 == 0) o.WriteLine(i + " s=" + s + " p=" + pig.transform.position + " l=" + boss.enemyLife + " pl=" + player.transform.position + " life=" + Body.actualPL + " clip=" + pig.GetComponentInChildren<tk2dSpriteAnimator>().CurrentClip.name + " w=" + GameObject.Find("wave(Clone)")?.collider.bounds.extents + GameObject.Find("wave(Clone)")?.collider.bounds.center);
 				if (s == StateID.Idle || s == StateID.Relocate || s == StateID.Rest || s == StateID.BeingHit) Fight(pig);
 				else Fight(pig, 2.5f, null);
 			}
-			Dump();
 			o.WriteLine(string.Join(",", seen));
+			Assert.False(pig);
+			Assert.Subset(seen, new System.Collections.Generic.HashSet<string> { "Idle", "Relocate", "lane", "Attack", "wave", "Rest", "BeingHit" });
+			Assert.True(Body.actualPL < 10, "its waves hit");
+			Assert.Equal(2000, Body.ammountOfScore);
+			Assert.False(bar.enabled);
+			Assert.Null(GameObject.Find("refA"));
+			var bacon = GameObject.Find("bacon(Clone)");
+			Engine.Run(0.9f);
+			Assert.True(inputs.enabled);
+			Engine.Run(0.2f);
+			Assert.False(inputs.enabled, "the bacon holds the player");
+			float x = bacon.transform.position.x;
+			Engine.Run(1f);
+			Assert.True(inputs.enabled);
+			Assert.True(bacon.transform.position.x > x, "and runs off");
+			Dump();
+			Assert.Empty(Engine.Errors);
 		}
 	}
 }
