@@ -146,6 +146,89 @@ namespace Example
 			});
 		}
 
+		/// <summary>Nina "ninaSpider" (obstacles and mines know her by that name), who follows a runner section at its
+		/// wall "Wall(Clone)": her head sprite first, two tentacles (Tentaculo; their arm boxes, tagged EnemyHurt with
+		/// damageTentaculo, grow along +x), two water-mine spawners (SpawnerMine, damageMine mines) and the spots
+		/// where good mines "Mina" (MineBehaviour: the player kicks them back at her), medkits and obstacles appear
+		/// ahead of her. A mine that hits her exposes her; only then do the player's blows hurt.</summary>
+		public static GameObject NinaSpider()
+		{
+			return Engine.Prefab("ninaSpider", c =>
+			{
+				K.Body(c, false, "nina estira mano", "nina recoge mano", "nina abre mano", "(temporal) efecto breakdown nina",
+					"Sonido Scarecrow da\u00f1ado");
+				c.tag = "EnemyHurt";
+				c.GetComponent<BoxCollider>().size = new Vector3(3f, 4f, 4f);
+				K.Sprite(c, K.Clip("nina_avance_cabeza", 8, 10, Loop.Loop), K.Clip("nina_cabezaApagado_ninaGolpea", 8, 12, Loop.Once),
+					K.Clip("nina_cabezaApagado_ninaApagado", 6, 10, Loop.Loop));
+				var b = c.AddComponent<NinaSpiderBehaviour>();
+				K.Common(b, 16, 3000);
+				b.startObjAttack = true; b.damagePower = 1;
+				b.timeBeforeAttack = 2; b.timeInAttack1 = 3; b.timeInAttack2 = 3; b.timeBetweenMine = 2; b.exposedTime = 3;
+				b.timeToSpawnerMine = 3f; b.timeBetweenObstacle = 1f; b.timeToSpawnerMedKit = 20f;
+				b.text = K.Text(); b.hurtParticle = K.Hurt();
+				b.tentaculos = new[] { Tentacle(c, "tentaculo1", 1f, true), Tentacle(c, "tentaculo2", -1f, false) };
+				b.waterMine = new GameObject[2];
+				for (int i = 0; i < 2; i++)
+				{
+					var sm = K.Child(c, "aguaSpawner" + (i + 1), new Vector3(10f + 3f * i, 0.5f, 0f)).AddComponent<SpawnerMine>();
+					sm.waterMine = Engine.Prefab("aguaMina", m =>
+					{
+						m.tag = "EnemyHurt";
+						m.AddComponent<BoxCollider>().isTrigger = true;
+						m.AddComponent<MeshRenderer>();
+						m.AddComponent<damageMine>().damagePower = 1;
+					});
+					b.waterMine[i] = sm.gameObject;
+				}
+				b.spawnerGoodMine = K.Child(c, "spawnerGoodMine", new Vector3(12f, 0.6f, 0f));
+				b.spawnerGoodMine2 = K.Child(c, "spawnerGoodMine2", new Vector3(14f, 0.6f, 0f));
+				b.spawnerMedKit = K.Child(c, "spawnerMedKit", new Vector3(16f, 0.6f, 0f));
+				b.spawnerObstacle = K.Child(c, "spawnerObstacle", new Vector3(16f, 0.6f, 0f));
+				b.goodMine = GoodMine();
+				b.MedKit = Engine.Prefab("MedKit", m => m.AddComponent<MeshRenderer>());
+				b.obstacle = Engine.Prefab("obstaculo", o =>
+				{
+					o.AddComponent<BoxCollider>().isTrigger = true;
+					o.AddComponent<MeshRenderer>();
+					o.AddComponent<obstacle>();
+					o.AddComponent<WaveCollisions>();
+				});
+			});
+		}
+
+		/// <summary>A good mine "Mina": touched by the player it flies back (-x) in an arc; it bursts on Nina.</summary>
+		public static GameObject GoodMine() => Engine.Prefab("Mina", m =>
+		{
+			m.AddComponent<SphereCollider>().isTrigger = true;
+			m.AddComponent<MeshRenderer>();
+			var mb = m.AddComponent<MineBehaviour>();
+			mb.speed = 60f; mb.explosion = K.Explosion();
+		});
+
+		/// <summary>A tentacle of Nina: its animator and two arm boxes that grow along +x from its root.</summary>
+		static GameObject Tentacle(GameObject nina, string name, float z, bool near)
+		{
+			var t = K.Child(nina, name, new Vector3(1f, 0f, z));
+			var a = t.AddComponent<tk2dSpriteAnimator>();
+			var clips = new System.Collections.Generic.List<tk2dSpriteAnimationClip>();
+			foreach (string n in new[] { "attackA1", "attackA2", "attackB1", "attackB2", "backA1", "backA2", "backB1", "backB2" })
+				clips.Add(K.Clip("nina_basic_" + n, 6, 12, Loop.Once));
+			clips.Add(K.Clip("nina_basic_brazoAvanceA", 6, 10, Loop.Loop)); clips.Add(K.Clip("nina_basic_brazoAvanceB", 6, 10, Loop.Loop));
+			a.Library = new tk2dSpriteAnimation(clips.ToArray());
+			t.AddComponent<MeshRenderer>();
+			t.AddComponent<Tentaculo>().isNear = near;
+			for (int i = 0; i < 2; i++)
+			{
+				var arm = K.Child(t, "brazo" + (i + 1), new Vector3(0.5f, 0.3f * i, 0f));
+				arm.tag = "EnemyHurt";
+				var box = arm.AddComponent<BoxCollider>();
+				box.isTrigger = true; box.enabled = false; box.center = new Vector3(0.5f, 0, 0); box.size = new Vector3(1f, 0.5f, 0.8f);
+				arm.AddComponent<damageTentaculo>();
+			}
+			return t;
+		}
+
 		/// <summary>A pulley or the eye of the barn boss: a trigger box with MinibarnDamage and its own clips.</summary>
 		static GameObject HitPoint(GameObject boss, string name, int id, Vector3 local, params string[] clips)
 		{

@@ -85,7 +85,9 @@ namespace Example
 			var bullet = Engine.Prefab("Bullet", b =>
 			{
 				b.tag = "Bullet";
-				b.AddComponent<SphereCollider>().isTrigger = true;
+				var reach = b.AddComponent<SphereCollider>();
+				reach.isTrigger = true;
+				reach.radius = 0.8f; // from the hand (the rocket 0.8 above it) down to a chicken's back
 				var bb = b.AddComponent<BulletBehaviour>();
 				bb.bulletSpeed = 10f;
 				bb.distanceBullet = 8;

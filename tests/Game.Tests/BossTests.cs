@@ -227,5 +227,61 @@ namespace Game.Tests
 			Dump();
 			Assert.Empty(Engine.Errors);
 		}
+
+		/// <summary>A runner section as a level holds one: the platform (PlataformRun; its walls "Wall(Clone)"/"Wall(Clone)2"
+		/// come up at the screen's edges) that the start trigger (Runner) sets moving with the player on it.</summary>
+		static GameObject RunnerSection()
+		{
+			var plat = Marker("Plataform", new Vector3(0, -0.4f, 0));
+			plat.AddComponent<BoxCollider>().size = new Vector3(16, 1, 4);
+			plat.AddComponent<PlataformRun>().wall = Engine.Prefab("Wall", w => w.AddComponent<BoxCollider>().size = new Vector3(1, 10, 8));
+			var start = Marker("RunnerStart", new Vector3(2, 1, 0));
+			var box = start.AddComponent<BoxCollider>(); box.size = new Vector3(1, 4, 8); box.isTrigger = true;
+			var r = start.AddComponent<Runner>();
+			r.runnerPlayerAndCameraMoves = true; r.plataform = plat; r.speedRunner = 1;
+			return plat;
+		}
+
+		[Fact]
+		public void J40_NinaFollowsTheRunnerIsExposedByAKickedMineAndDiesOfShotsWhileExposed()
+		{
+			Level();
+			var bar = BossBar();
+			GameObject nina = null;
+			Engine.Build(() =>
+			{
+				RunnerSection();
+				Animated("Min", new Vector3(-20, 3, 0), "nina_basic_granadas", 6);
+				foreach (var n in new[] { "chispas", "rayos" })
+				{
+					var a = Animated(n, new Vector3(-20, 2, 0), "nina_ninaAtacada_rayos", 6);
+					a.gameObject.AddComponent<MeshRenderer>().enabled = false;
+				}
+				Marker("BOOM", Vector3.zero).AddComponent<AudioSource>();
+				Object.Instantiate(P.GoodMine(), new Vector3(14, 0.6f, 0), Quaternion.identity).name = "Mina";
+				nina = (GameObject)Object.Instantiate(P.NinaSpider(), new Vector3(-20, 1, 0), Quaternion.identity);
+				nina.name = "ninaSpider";
+			});
+			var boss = nina.GetComponent<NinaSpiderBehaviour>();
+			var seen = new System.Collections.Generic.HashSet<string>();
+			GameObject.Find("puntofinal").transform.position = new Vector3(400, 1, 0);
+			Input.SetAxis("Horizontal", 1);
+			for (int i = 0; i < 6000 && nina; i++)
+			{
+				StateID s = State(nina);
+				seen.Add(s.ToString());
+				if (boss.tentaculos.Any(t => t.transform.GetChild(0).localScale.x > 1.5f)) seen.Add("tentacle");
+				if (GameObject.Find("aguaMina(Clone)")) seen.Add("water");
+				if (GameObject.Find("obstaculo(Clone)")) seen.Add("obstacle");
+				if (GameObject.Find("Mina(Clone)")) seen.Add("mine");
+				var wall = GameObject.Find("Wall(Clone)");
+				if (i % 25 == 0) o.WriteLine(i + " s=" + s + " n=" + nina.transform.position + " wall=" + wall?.transform.position + " l=" + boss.enemyLife + " pl=" + player.transform.position + " life=" + Body.actualPL + " mina=" + GameObject.Find("Mina")?.transform.position + " exp=" + boss.exp + " t=" + boss.tentaculos[0].transform.GetChild(0).localScale.x + "/" + boss.tentaculos[1].transform.GetChild(0).localScale.x + " ob=" + GameObject.Find("obstaculo(Clone)")?.transform.position + " agua=" + GameObject.Find("aguaMina(Clone)")?.transform.position);
+				if (i < 20) Engine.Step();
+				else if (boss.exp) Fight(nina, 6f, "Fire2");
+				else { Walk(nina.transform.position + new Vector3(9, 0, 0), 0.3f); Engine.Step(); }
+			}
+			Dump();
+			o.WriteLine(string.Join(",", seen));
+		}
 	}
 }

@@ -278,7 +278,8 @@ namespace Game.Tests
 			Assert.Equal(StateID.Rest, State(rooster));
 			Assert.Null(GameObject.Find("roosterRangeHit(Clone)"));
 			Assert.Equal(3f, agent.speed);
-			Assert.InRange(rooster.transform.position.x - player.transform.position.x, 0f, 1f);
+			// The dash's blow pushes the player on (HitForceBehaviour), so he ends beyond the rooster's stop.
+			Assert.InRange(rooster.transform.position.x - player.transform.position.x, 1f, 2f);
 			Assert.InRange(rooster.transform.position.z - player.transform.position.z, -0.12f, 0.12f);
 			Assert.True(body.actualPL < 10);
 		}

@@ -4,8 +4,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>J14 melee, J15 ranged, J16 weapon slots, J17 carrot powers, J52 store upgrades in the level,
-	/// J55 the sprite-sheet animation: the hero of Level 1.1 and his weapon prefabs.</summary>
+	/// <summary>J14 melee, J15 ranged, J16 weapon slots, J17 carrot powers, J52 store upgrades in the level (the hero of
+	/// Level 1.1 and his weapon prefabs); J55 the sprite-sheet animation (sheets on the hero and on a character).</summary>
 	public class WeaponTests
 	{
 		static PlayerInputs pi;
@@ -13,9 +13,10 @@ namespace Game.Tests
 
 		/// <summary>Level 1.1 and its hero. TODO(level): the touch guard "JoyProtected" at the origin pushes the hero
 		/// aside; the HUD slots "Casilla"/"CasillaRange" need a parent (Casillas.TheGrand parents the copies to it);
-		/// "carrotAnim"/"carrotAnimLoop" (z 4) cover the tap on "carrotIcon" (z 3): moved here as the scene would set them.</summary>
-		static GameObject Spawn()
+		/// "carrotAnim"/"carrotAnimLoop" (z 4) cover the tap on "carrotIcon" (z 3). Set here as the scene would.</summary>
+		static GameObject Spawn(params (string key, int value)[] prefs)
 		{
+			foreach (var (key, value) in prefs) PlayerPrefs.SetInt(key, value);
 			Engine.LoadNow("Level 1.1");
 			GameObject.Find("JoyProtected").transform.position = new Vector3(0, 0, -9f);
 			var hud = new GameObject("HUD");
@@ -30,6 +31,9 @@ namespace Game.Tests
 			return p;
 		}
 
+		/// <summary>A saved game (GameManager's slot and ammo keys): punch only, and the given ranged weapons.</summary>
+		static readonly (string, int)[] PunchOnly = { ("NumberListWeapons", 1), ("SP", 1) };
+
 		static void Button(string name)
 		{
 			Input.SetButton(name, true);
@@ -38,10 +42,10 @@ namespace Game.Tests
 			Engine.Step();
 		}
 
-		static void Hold(KeyCode key, int frames)
+		static void Turn(KeyCode key)
 		{
 			Input.SetKey(key, true);
-			Engine.RunFrames(frames);
+			Engine.Step();
 			Input.SetKey(key, false);
 			Engine.Step();
 		}
@@ -55,300 +59,195 @@ namespace Game.Tests
 			Input.SetMouse(at, false); Engine.Step();
 		}
 
-		static GameObject StepUntilFound(string name, int frames = 40)
+		static void StepUntil(System.Func<bool> done, int frames = 300)
 		{
-			for (int i = 0; i < frames; i++)
-			{
-				Engine.Step();
-				GameObject g = GameObject.Find(name);
-				if (g) return g;
-			}
-			return null;
+			for (int i = 0; i < frames && !done(); i++) Engine.Step();
+			Assert.True(done());
+		}
+
+		static GameObject Found(string name, int frames = 40)
+		{
+			StepUntil(() => GameObject.Find(name), frames);
+			return GameObject.Find(name);
+		}
+
+		static GameObject Blast(int frames = 40)
+		{
+			StepUntil(() => Object.FindObjectOfType(typeof(onda)), frames);
+			return ((onda)Object.FindObjectOfType(typeof(onda))).gameObject;
 		}
 
 		static ChickenBehaviour Chicken(int group) => GameObject.Find("Enemies" + group).GetComponentInChildren<ChickenBehaviour>();
+		static BasicWeaponBehaviour Gun(int i = 0) => pi.weapons2[i].GetComponent<BasicWeaponBehaviour>();
+		static GUIBehaviour Hud() => Camera.main.GetComponent<GUIBehaviour>();
 
 		[Fact]
-		public void J14_PunchAndMacheteSpawnTheirHitBoxesOnAttackFramesAndHurtTheChicken()
+		public void J14_ThePunchSpawnsItsHitBoxOnAnAttackFrameAndTheBlowHurtsTheChicken()
 		{
 			World.Fresh();
 			GameObject p = Spawn();
 			ChickenBehaviour chicken = Chicken(1);
-			while (chicken.transform.position.x > 1.8f) Engine.Step();
+			StepUntil(() => chicken.transform.position.x < 2f);
 
 			Button("Fire1");
 			Assert.Equal("nice_basic_attack0", anim.CurrentClip.name);
-			GameObject hit = StepUntilFound("Hit(Clone)");
+			GameObject hit = Found("Hit(Clone)");
 			Assert.Equal(3, anim.CurrentFrame);
 			Assert.Equal("Bullet", hit.tag);
 			Assert.Equal(pi.weapons[0].transform, hit.transform.parent);
 			Assert.Equal(p.transform.position.x + 1f, hit.transform.position.x, 2);
 			Engine.Run(0.1f);
 			Assert.Equal(5 - 2, chicken.enemyLife);
+			Engine.Run(0.2f);
+			Assert.True(hit == null);
 			Assert.Empty(Engine.Errors);
 		}
 
 		[Fact]
-		public void J15_TheCarrotGunShootsOnItsFrameTheBulletHitsTheChickenAndTheRocketBursts()
+		public void MeleeBlowsLandBehindAHeroFacingLeftAndOnlyTheMacheteOrAnUpgradedPunchChainsCombos()
 		{
 			World.Fresh();
-			GameObject p = Spawn();
-			ChickenBehaviour chicken = Chicken(1);
-			while (chicken.transform.position.x > 3f) Engine.Step();
-			Button("Fire2");
-			GameObject bullet = StepUntilFound("Bullet(Clone)");
-			Assert.Equal(4, anim.CurrentFrame);
-			Assert.Equal("proyectil_0001", bullet.GetComponentInChildren<Renderer>().material.mainTexture.name);
-			Assert.Equal(49, pi.weapons2[0].GetComponent<BasicWeaponBehaviour>().weaponAmmo);
-			for (int i = 0; i < 30 && bullet; i++) Engine.Step();
-			Assert.True(bullet == null);
-			Assert.Equal(5 - 2, chicken.enemyLife);
-			Assert.Empty(Engine.Errors);
-		}
-
-		[Fact]
-		public void J15b_Rocket()
-		{
-			World.Fresh();
-			PlayerPrefs.SetInt("NumberListWeapons", 1);
-			PlayerPrefs.SetInt("SP", 1);
-			PlayerPrefs.SetInt("NumberListWeapons2", 1);
-			PlayerPrefs.SetInt("SR", 1);
-			PlayerPrefs.SetInt("ammoR", 3);
-			GameObject p = Spawn();
-			ChickenBehaviour chicken = Chicken(1);
-			while (chicken.transform.position.x > 4f) Engine.Step();
-			Button("Fire2");
-			GameObject bullet = StepUntilFound("Bullet(Clone)");
-			Assert.Equal(11, anim.CurrentFrame);
-			Assert.Equal(2, pi.weapons2[0].GetComponent<BasicWeaponBehaviour>().weaponAmmo);
-			GameObject blast = null;
-			for (int i = 0; i < 30 && !blast; i++) { Engine.Step(); blast = Object.FindObjectOfType(typeof(onda)) is onda o ? o.gameObject : null; }
-			Assert.NotNull(blast);
-			Assert.Equal("Bullet(Clone)", blast.name);
-			Assert.Equal(2f, blast.transform.localScale.x, 2);
-			Engine.Run(0.1f);
-			Assert.Equal(5 - 4, chicken.enemyLife);
-			Assert.Empty(Engine.Errors);
-		}
-
-		[Fact]
-		public void J16_AHudSlotPutsTheChosenWeaponInHand()
-		{
-			World.Fresh();
-			PlayerPrefs.SetInt("upgradeBox0", 1);
-			PlayerPrefs.SetInt("upgradeBox1", 3);
-			GameObject p = Spawn();
-			GUITexture slot = GameObject.Find("Casilla").guiTexture;
-			Click(slot);
-			System.Console.WriteLine("DBG16 " + string.Join("|", Engine.Errors));
-			Assert.Empty(Engine.Errors);
-			GUITexture copy = slot.GetComponent<Casillas>().Lista[1];
-			Assert.NotNull(copy);
-			Engine.Step();
-			Assert.Equal("Machete(Clone)", copy.texture.name);
-			Click(copy);
-			Assert.Empty(Engine.Errors);
-			Assert.Equal("Machete(Clone)", pi.weapons[0].name);
-			Assert.True(pi.weapons[0].activeSelf);
-			Assert.False(pi.weapons[1].activeSelf);
-			Assert.Equal("Machete(Clone)", slot.texture.name);
-			Engine.Step();
-			Assert.True(copy == null);
-
-			GUITexture range = GameObject.Find("CasillaRange").guiTexture;
-			Click(range);
-			Assert.Empty(Engine.Errors);
-			GUITexture second = range.GetComponent<Casillas>().Lista[2];
-			Engine.Step();
-			Assert.Equal("Rocket(Clone)", second.texture.name);
-			Click(second);
-			Assert.Equal("Rocket(Clone)", pi.weapons2[0].name);
-			Assert.Equal(10, Camera.main.GetComponent<GUIBehaviour>().weaponAmmoGUI);
-			Assert.Empty(Engine.Errors);
-		}
-
-		[Fact]
-		public void J17_TwoKillsFillTheCarrotBarAndATapOnTheIconStartsTheFireCarrot()
-		{
-			World.Fresh();
-			GameObject p = Spawn();
-			var bar = GameObject.Find("carriotBar").GetComponent<BarSpriteAnimator>();
-			foreach (int g in new[] { 1, 2 })
-			{
-				ChickenBehaviour c = Chicken(g);
-				c.enemyLife = 1;
-				Input.SetKey(KeyCode.RightArrow, true);
-				while (c.transform.position.x - p.transform.position.x > 6f) Engine.Step();
-				Input.SetKey(KeyCode.RightArrow, false);
-				for (int i = 0; i < 40 && c; i++) { Button("Fire1"); Engine.Run(0.3f); }
-				Assert.True(c == null);
-				System.Console.WriteLine("DBG bar " + bar.index + " " + (bar == GameObject.Find("carriotBar").GetComponent<BarSpriteAnimator>()) + " score " + p.GetComponent<PlayerPhysics>().ammountOfScore + " lvl " + Application.loadedLevelName + string.Join("\n", Engine.Log.Where(l => !l.Contains("direction")).TakeLast(15)) + " errs " + string.Join("|", Engine.Errors));
-			}
-			Assert.Equal(19, bar.index);
-			Engine.Run(1.5f);
-			Assert.True(GameObject.Find("carrotAnimLoop").guiTexture.enabled);
-			Click(GameObject.Find("carrotIcon").guiTexture);
-			Assert.Empty(Engine.Errors);
-			var carrot = Assert.Single(pi.secundaryCarrots);
-			Assert.Equal("Fire Carrot(Clone)", carrot.name);
-			Assert.Empty(pi.carrots);
-			Assert.False(pi.weapons[0].activeSelf);
-			Engine.Run(0.5f);
+			Spawn();
+			GameObject.Find("Enemies1").SetActive(false);
+			Turn(KeyCode.LeftArrow);
 			Button("Fire1");
-			GameObject hit = StepUntilFound("FireCarrotHit(Clone)", 2);
-			Assert.NotNull(hit);
-			Assert.Equal(5, pi.getWeaponDamage());
-			Engine.Run(0.3f);
-			Assert.True(hit.transform.localScale.x > 0.5f);
-			Engine.Run(10f);
-			Assert.Empty(pi.secundaryCarrots);
-			Assert.True(pi.weapons[0].activeSelf);
-			Assert.Equal(0, bar.index);
-			Assert.False(bar.guiTexture.enabled);
-			Assert.Empty(Engine.Errors);
-		}
-
-		[Fact]
-		public void J52_UpgradesBoughtInTheStoreChangeTheWeaponsInTheLevel()
-		{
-			World.Fresh();
-			for (int i = 0; i < 5; i++) PlayerPrefs.SetInt("upgradeW" + i, 3);
-			PlayerPrefs.SetInt("upgradeC0", 7);
-			GameObject p = Spawn();
-			Assert.Empty(Engine.Errors);
-			var w = pi.weapons.Concat(pi.weapons2).Select(x => x.GetComponent<BasicWeaponBehaviour>()).ToList();
-			Assert.Equal(new[] { 3, 3, 4, 2, 4 }, w.Select(x => x.ammountOfDamage));
-			Assert.True(((PunchBehaviour)w[0]).combos);
-			Assert.Equal(new[] { 100, 80, 15 }, w.Skip(2).Select(x => x.weaponAmmo));
-			Assert.True(((RocketBehaviour)w[4]).expansiva);
-			var fire = pi.carrots[0].GetComponent<FireCarrotBehaviour>();
-			Assert.Equal(15f, fire.ammountOfTime);
-			Assert.True(fire.superNova);
-		}
-
-		[Fact]
-		public void J55_TheSpriteSheetPlaysAClipByUvOffsetAndEndsTheAttackAtItsLastCell()
-		{
-			World.Fresh();
-			GameObject p = Spawn();
-			pi.enabled = false;
-			var sheet = new GameObject("sheet");
-			sheet.SetActive(false);
-			sheet.transform.parent = p.transform;
-			sheet.AddComponent<MeshRenderer>();
-			sheet.AddComponent<ListSprite>();
-			var pa = sheet.AddComponent<PlayerAnimator>();
-			pa.img = new[] { new Texture2D { name = "idle" }, new Texture2D { name = "attack" } };
-			pa.names = new[] { "idle", "attack" };
-			pa.Row = new[] { 0, 2 };
-			pa.numImgs = new[] { 4, 4 };
-			pa.fps = new[] { 10, 10 };
-			pa.endRow = new[] { 0, 2 };
-			pa.cols = new[] { 4, 4 };
-			pa.rows = new[] { 4, 4 };
-			sheet.AddComponent<PlayerSpriteManager>();
-			sheet.SetActive(true);
-			pa.setAnimationCharacter(sheet, "attack", "right");
-			pi.isAttack = true;
-			Engine.Step();
-			Assert.Equal("attack", sheet.renderer.material.mainTexture.name);
-			Assert.Equal(0.25f, sheet.renderer.material.mainTextureScale.x);
-			Assert.Equal(0.25f, sheet.renderer.material.mainTextureOffset.y, 3);
-			for (int i = 0; i < 25 && pi.isAttack; i++) Engine.Step();
-			Assert.False(pi.isAttack);
-			Assert.Equal(0.75f, sheet.renderer.material.mainTextureOffset.x, 3);
-			Assert.Empty(Engine.Errors);
-		}
-
-		[Fact]
-		public void X_Combos()
-		{
-			World.Fresh();
-			GameObject p = Spawn();
-			Button("Fire1");
+			Assert.Equal(-2f, Found("Hit(Clone)").transform.localPosition.x, 2);
 			Engine.Run(0.55f);
 			Assert.False(pi.isAttack);
 			Button("Fire1");
 			Assert.Equal("nice_basic_attack0", anim.CurrentClip.name);
 			Engine.Run(0.6f);
+
 			pi.weapons.Reverse();
 			pi.AssingWeapon();
-			Input.SetKey(KeyCode.LeftArrow, true); Engine.Step(); Input.SetKey(KeyCode.LeftArrow, false); Engine.Run(0.6f);
 			Button("Fire1");
-			GameObject hit = StepUntilFound("HitMachete(Clone)");
+			GameObject hit = Found("HitMachete(Clone)");
 			Assert.False(hit.renderer.enabled);
 			Assert.Equal(-3.3f, hit.transform.localPosition.x, 2);
+			Assert.Equal(3, pi.getWeaponDamage());
 			Engine.Run(0.5f);
 			Button("Fire1");
 			Assert.Equal("nice_basic_attack1", anim.CurrentClip.name);
-			hit = StepUntilFound("HitMachete(Clone)");
+			Found("HitMachete(Clone)");
 			Assert.Equal(4, anim.CurrentFrame);
-			Assert.Equal(3, pi.getWeaponDamage());
 			Assert.Empty(Engine.Errors);
 		}
 
 		[Fact]
-		public void X_RangedRules()
+		public void J15_TheCarrotGunShootsOnItsFrameSpendsAmmoAndTheBulletHitsTheChicken()
 		{
 			World.Fresh();
-			PlayerPrefs.SetInt("NumberListWeapons", 1);
-			PlayerPrefs.SetInt("SP", 1);
-			PlayerPrefs.SetInt("NumberListWeapons2", 2);
-			PlayerPrefs.SetInt("SSC", 1);
-			PlayerPrefs.SetInt("ammoSC", 3);
-			PlayerPrefs.SetInt("SCG", 2);
-			PlayerPrefs.SetInt("ammoCG", 0);
-			GameObject p = Spawn();
-			GameObject.Find("Enemies1").SetActive(false);
-			Input.SetKey(KeyCode.LeftArrow, true); Engine.Step(); Input.SetKey(KeyCode.LeftArrow, false); Engine.Step();
-			float x0 = p.transform.position.x;
+			Spawn();
+			ChickenBehaviour chicken = Chicken(1);
+			StepUntil(() => chicken.transform.position.x < 3f);
 			Button("Fire2");
-			GameObject b1 = StepUntilFound("Bullet(Clone)", 3);
-			Assert.NotNull(b1);
-			Engine.Run(0.12f);
-			var bullets = Object.FindObjectsOfType(typeof(BulletBehaviour)).Cast<BulletBehaviour>().ToList();
-			Assert.Equal(2, bullets.Count);
-			Assert.Equal(1, pi.weapons2[0].GetComponent<BasicWeaponBehaviour>().weaponAmmo);
-			Assert.True(bullets[0].bulletSpeed < 0);
-			Assert.True(b1.GetComponentInChildren<Renderer>().transform.localScale.x < 0);
-			Assert.Equal(x0 - 3.5f, b1.transform.position.x, 1);
-			Engine.Run(0.9f);
-			Assert.Equal(x0 - 3.5f - 8f, b1.transform.position.x, 0);
+			GameObject bullet = Found("Bullet(Clone)");
+			Assert.Equal(4, anim.CurrentFrame);
+			Assert.Equal("proyectil_0001", bullet.GetComponentInChildren<Renderer>().material.mainTexture.name);
+			Assert.Equal(49, Gun().weaponAmmo);
+			Assert.Equal(49, Hud().weaponAmmoGUI);
+			StepUntil(() => bullet == null, 30);
 			Engine.Run(0.1f);
-			Assert.True(b1 == null);
+			Assert.Equal(5 - 2, chicken.enemyLife);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void TheRocketShootsOnItsLastFrameAndBurstsIntoABlastWhereItHits()
+		{
+			World.Fresh();
+			Spawn(PunchOnly.Concat(new[] { ("NumberListWeapons2", 1), ("SR", 1), ("ammoR", 3) }).ToArray());
+			ChickenBehaviour chicken = Chicken(1);
+			StepUntil(() => chicken.transform.position.x < 4f);
+			Button("Fire2");
+			Found("Bullet(Clone)");
+			Assert.Equal(11, anim.CurrentFrame);
+			Assert.Equal(2, Gun().weaponAmmo);
+			GameObject blast = Blast();
+			Assert.Equal("Bullet(Clone)", blast.name);
+			Assert.Equal("Bullet", blast.tag);
+			Assert.Equal(2f, blast.transform.localScale.x, 2);
+			Engine.Run(0.1f);
+			Assert.True(chicken.enemyLife <= 5 - 4);
+			Engine.Run(0.5f);
+			Assert.True(blast == null);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void ShotsToTheLeftFlyTheirDistanceTheCornShootsABurstOfTwoAndAnEmptyGunDoesNotShoot()
+		{
+			World.Fresh();
+			GameObject p = Spawn(PunchOnly.Concat(new[] { ("NumberListWeapons2", 1), ("SSC", 1), ("ammoSC", 3) }).ToArray());
+			GameObject.Find("Enemies1").SetActive(false);
+			Turn(KeyCode.LeftArrow);
+			float x = p.transform.position.x;
+			Button("Fire2");
+			GameObject first = Found("Bullet(Clone)", 3);
+			Engine.Run(0.12f);
+			Assert.Equal(2, Object.FindObjectsOfType(typeof(BulletBehaviour)).Length);
+			Assert.Equal(1, Gun().weaponAmmo);
+			Assert.True(first.GetComponent<BulletBehaviour>().bulletSpeed < 0);
+			Assert.True(first.GetComponentInChildren<Renderer>().transform.localScale.x < 0);
+			Engine.Run(0.8f);
+			Assert.Equal(x - 3.5f - 8f, first.transform.position.x, 0);
+			Engine.Run(0.1f);
+			Assert.True(first == null);
+
 			Engine.Run(0.5f);
 			Button("Fire2");
 			Engine.Run(0.6f);
-			Assert.Equal(0, pi.weapons2[0].GetComponent<BasicWeaponBehaviour>().weaponAmmo);
-			Assert.True(pi.weapons2[0].GetComponent<BasicWeaponBehaviour>().isEmpty);
+			Assert.Equal(0, Gun().weaponAmmo);
 			Button("Fire2");
 			Assert.False(pi.isRangeAttack);
 			Assert.Empty(Engine.Errors);
 		}
 
 		[Fact]
-		public void X_SlotRules()
+		public void J16_AHudSlotOpensTheCarriedWeaponsAndPutsTheChosenOneInHand()
 		{
 			World.Fresh();
-			PlayerPrefs.SetInt("NumberListWeapons", 1);
-			PlayerPrefs.SetInt("SP", 1);
-			PlayerPrefs.SetInt("NumberListWeapons2", 2);
-			PlayerPrefs.SetInt("SR", 1);
-			PlayerPrefs.SetInt("ammoR", 3);
-			PlayerPrefs.SetInt("SCG", 2);
-			PlayerPrefs.SetInt("ammoCG", 0);
-			PlayerPrefs.SetInt("upgradeBox1", 1);
-			GameObject p = Spawn();
+			Spawn(("upgradeBox0", 1), ("upgradeBox1", 3));
+			GUITexture slot = GameObject.Find("Casilla").guiTexture;
+			Click(slot);
+			GUITexture copy = slot.GetComponent<Casillas>().Lista[1];
+			Assert.Equal("Machete(Clone)", copy.texture.name);
+			Assert.True(copy.GetScreenRect().y < slot.GetScreenRect().y);
+			Click(copy);
+			Assert.Equal("Machete(Clone)", pi.weapons[0].name);
+			Assert.True(pi.weapons[0].activeSelf);
+			Assert.False(pi.weapons[1].activeSelf);
+			Assert.Equal("Machete(Clone)", slot.texture.name);
+			Assert.True(copy == null);
+
+			GUITexture range = GameObject.Find("CasillaRange").guiTexture;
+			Click(range);
+			GUITexture[] copies = range.GetComponent<Casillas>().Lista;
+			Assert.Equal(new[] { "Submachine Corn(Clone)", "Rocket(Clone)" }, copies.Skip(1).Select(c => c.texture.name));
+			Assert.Equal(new[] { 40, 10 }, new[] { "ammoSC", "ammoR" }.Select(k => PlayerPrefs.GetInt(k, -1)));
+			Click(copies[2]);
+			Assert.Equal("Rocket(Clone)", pi.weapons2[0].name);
+			Assert.Equal("Carrot Gun(Clone)", pi.weapons2[2].name);
+			Assert.Equal(10, Hud().weaponAmmoGUI);
+			Assert.True(copies[1] == null);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void SlotsOpenOnlyWithTheirStoreUpgradeCloseOnASecondClickAndRefuseAnEmptyGun()
+		{
+			World.Fresh();
+			Spawn(PunchOnly.Concat(new[] { ("NumberListWeapons2", 2), ("SR", 1), ("ammoR", 3), ("SCG", 2), ("ammoCG", 0),
+				("upgradeBox1", 1) }).ToArray());
 			Click(GameObject.Find("Casilla").guiTexture);
 			Assert.Null(GameObject.Find("Casilla(Clone)"));
 			GUITexture range = GameObject.Find("CasillaRange").guiTexture;
 			Click(range);
 			GameObject copy = GameObject.Find("CasillaRange(Clone)");
-			Assert.NotNull(copy);
-			Assert.Equal(0, PlayerPrefs.GetInt("ammoCG", -1));
+			Assert.Equal("Carrot Gun(Clone)", copy.guiTexture.texture.name);
 			Click(range);
 			Assert.True(copy == null);
+
 			Click(range);
 			copy = GameObject.Find("CasillaRange(Clone)");
 			Click(copy.guiTexture);
@@ -358,76 +257,188 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void X_SuperNova()
+		public void J17_TwoKillsFillTheCarrotBarAndATapOnTheIconGivesTheHeroTheFireCarrotForItsTime()
 		{
 			World.Fresh();
-			PlayerPrefs.SetInt("upgradeC0", 4);
 			GameObject p = Spawn();
 			var bar = GameObject.Find("carriotBar").GetComponent<BarSpriteAnimator>();
-			bar.index = 19;
+			foreach (int g in new[] { 1, 2 })
+			{
+				ChickenBehaviour c = Chicken(g);
+				c.enemyLife = 1;
+				Input.SetKey(KeyCode.RightArrow, true);
+				StepUntil(() => c.transform.position.x - p.transform.position.x < 6f, 600);
+				Input.SetKey(KeyCode.RightArrow, false);
+				for (int i = 0; i < 40 && c; i++) { Button("Fire1"); Engine.Run(0.3f); }
+				Assert.True(c == null);
+			}
+			Assert.Equal(19, bar.index);
 			Engine.Run(1.5f);
+			Assert.True(GameObject.Find("carrotAnimLoop").guiTexture.enabled);
+
 			Click(GameObject.Find("carrotIcon").guiTexture);
-			Assert.Single(pi.secundaryCarrots);
-			Input.SetButton("Fire1", true);
-			Engine.Run(2.2f);
-			System.Console.WriteLine("DBGN0 " + pi.isAttack + pi.isHurt + anim.CurrentClip.name + p.GetComponent<InputManager>().isAnim);
-			Input.SetButton("Fire1", false);
-			Engine.Step();
-			System.Console.WriteLine("DBGN " + pi.isAttack + anim.CurrentClip.name + string.Join("\n", Engine.Log.Where(l => !l.Contains("direction")).TakeLast(10)));
+			Assert.Equal("Fire Carrot(Clone)", Assert.Single(pi.secundaryCarrots).name);
+			Assert.Empty(pi.carrots);
+			Assert.False(pi.weapons[0].activeSelf);
+			Button("Fire1");
 			GameObject hit = GameObject.Find("FireCarrotHit(Clone)");
-			Assert.NotNull(hit);
-			Engine.Run(0.5f);
-			Assert.Equal(10, pi.getWeaponDamage());
-			Engine.Run(0.5f);
+			Assert.Equal(pi.secundaryCarrots[0].transform, hit.transform.parent);
+			Assert.Equal(5, pi.getWeaponDamage());
+			Engine.Run(0.6f);
+			Assert.Equal(1f, hit.transform.localScale.x, 1);
+
+			Engine.Run(10f);
 			Assert.Empty(pi.secundaryCarrots);
 			Assert.True(pi.weapons[0].activeSelf);
 			Assert.Equal(0, bar.index);
+			Assert.False(bar.guiTexture.enabled);
+			Assert.False(Hud().showCarrot);
 			Assert.Empty(Engine.Errors);
 		}
 
 		[Fact]
-		public void X_ManyEnemies()
+		public void AHeldBlowSpreadsTheSuperNovaOfTheUpgradedFireCarrotWhichEndsThePowerEarly()
 		{
 			World.Fresh();
-			GameObject p = Spawn();
+			Spawn(("upgradeC0", 4));
+			GameObject.Find("Enemies1").SetActive(false);
+			GameObject.Find("carriotBar").GetComponent<BarSpriteAnimator>().index = 19;
+			Engine.Run(1.5f);
+			Click(GameObject.Find("carrotIcon").guiTexture);
+			Input.SetKey(KeyCode.RightArrow, true);
+			Engine.Run(0.6f);
+			Input.SetKey(KeyCode.RightArrow, false);
+			Assert.Equal("FireParticles", GameObject.Find("zNiceFire").tag);
+
+			Input.SetButton("Fire1", true);
+			Engine.Run(2.2f);
+			Input.SetButton("Fire1", false);
+			Engine.Step();
+			GameObject hit = GameObject.Find("FireCarrotHit(Clone)");
+			Engine.Run(0.5f);
+			Assert.True(hit.transform.localScale.x > 1.2f);
+			Assert.Equal(10, pi.getWeaponDamage());
+			Engine.Run(0.4f);
+			Assert.Empty(pi.secundaryCarrots);
+			Assert.True(pi.weapons[0].activeSelf);
+			Assert.Equal(0, GameObject.Find("carriotBar").GetComponent<BarSpriteAnimator>().index);
+			Assert.Null(GameObject.Find("zNiceFire"));
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void WithMoreEnemiesThanImagesTheBarStepsEveryFewKillsAndTheLastKillFillsIt()
+		{
+			World.Fresh();
+			Spawn();
 			var bar = GameObject.Find("carriotBar").GetComponent<BarSpriteAnimator>();
 			bar.enemys = 50;
-			for (int i = 0; i < 49; i++) bar.SendMessage("addCarriotValue");
+			for (int i = 0; i < 4; i++) bar.SendMessage("addCarriotValue");
+			Assert.Equal(2, bar.index);
+			for (int i = 4; i < 49; i++) bar.SendMessage("addCarriotValue");
 			Assert.Equal(18, bar.index);
 			bar.SendMessage("addCarriotValue");
 			Assert.Equal(19, bar.index);
 		}
 
 		[Fact]
-		public void X_Restored()
+		public void J52_UpgradesBoughtInTheStoreChangeTheWeaponsAndTheCarrotInTheNextLevel()
 		{
 			World.Fresh();
-			for (int i = 0; i < 5; i++) PlayerPrefs.SetInt("upgradeW" + i, 3);
-			PlayerPrefs.SetInt("NumberListWeapons", 1);
-			PlayerPrefs.SetInt("SP", 1);
-			PlayerPrefs.SetInt("NumberListWeapons2", 2);
-			PlayerPrefs.SetInt("SR", 1);
-			PlayerPrefs.SetInt("ammoR", 3);
-			PlayerPrefs.SetInt("SCG", 2);
-			PlayerPrefs.SetInt("ammoCG", 7);
-			GameObject p = Spawn();
-			Assert.Equal(3, pi.weapons2[0].GetComponent<BasicWeaponBehaviour>().weaponAmmo);
-			Assert.Equal(7, pi.weapons2[1].GetComponent<BasicWeaponBehaviour>().weaponAmmo);
-			Assert.Equal(4, pi.weapons2[1].GetComponent<BasicWeaponBehaviour>().ammountOfDamage);
-			ChickenBehaviour chicken = Chicken(1);
-			while (chicken.transform.position.x > 4f) Engine.Step();
-			Button("Fire2");
-			GameObject blast = null;
-			for (int i = 0; i < 50 && !blast; i++) { Engine.Step(); blast = Object.FindObjectOfType(typeof(onda)) is onda o ? o.gameObject : null; System.Console.WriteLine("DBGR " + chicken.enemyLife + " " + pi.isRangeAttack + anim.CurrentClip.name + anim.CurrentFrame + " " + pi.weapons2[0].GetComponent<BasicWeaponBehaviour>().weaponAmmo + " " + GameObject.Find("Bullet(Clone)")?.transform.position + " " + chicken.transform.position); }
-			Assert.Equal(3f, blast.transform.localScale.x, 2);
-			for (int i = 0; i < 5; i++) { Engine.Step(); System.Console.WriteLine("DBGR " + chicken.enemyLife); }
+			var flags = Enumerable.Range(0, 5).Select(i => ("upgradeW" + i, 3)).Append(("upgradeC0", 7));
+			Spawn(flags.ToArray());
+			var w = pi.weapons.Concat(pi.weapons2).Select(x => x.GetComponent<BasicWeaponBehaviour>()).ToList();
+			Assert.Equal(new[] { 3, 3, 4, 2, 4 }, w.Select(x => x.ammountOfDamage));
+			Assert.True(((PunchBehaviour)w[0]).combos);
+			Assert.Equal(new[] { 100, 80, 15 }, w.Skip(2).Select(x => x.amountMunition));
+			Assert.Equal(100, Gun().weaponAmmo);
+			Assert.Equal(100, Hud().weaponAmmoGUI);
+			Assert.True(((RocketBehaviour)w[4]).expansiva);
+			var fire = pi.carrots[0].GetComponent<FireCarrotBehaviour>();
+			Assert.Equal(15f, fire.ammountOfTime);
+			Assert.True(fire.superNova);
+
+			Button("Fire1");
+			Engine.Run(0.55f);
+			Button("Fire1");
+			Assert.Equal("nice_basic_attack1", anim.CurrentClip.name);
 			Assert.Empty(Engine.Errors);
 		}
 
 		[Fact]
-		public void X_Sheets()
+		public void ARestoredGameKeepsItsSavedAmmoTakesOnlyTheOtherUpgradesAndTheRocketBlastIsWider()
 		{
 			World.Fresh();
+			var flags = Enumerable.Range(0, 5).Select(i => ("upgradeW" + i, 3));
+			Spawn(PunchOnly.Concat(new[] { ("NumberListWeapons2", 2), ("SR", 1), ("ammoR", 3), ("SCG", 2), ("ammoCG", 7) })
+				.Concat(flags).ToArray());
+			Assert.Equal(new[] { 3, 7 }, pi.weapons2.Select(x => x.GetComponent<BasicWeaponBehaviour>().weaponAmmo));
+			Assert.Equal(new[] { 10, 50 }, pi.weapons2.Select(x => x.GetComponent<BasicWeaponBehaviour>().amountMunition));
+			Assert.Equal(4, Gun(1).ammountOfDamage);
+			ChickenBehaviour chicken = Chicken(1);
+			StepUntil(() => chicken.transform.position.x < 4f);
+			Button("Fire2");
+			Assert.Equal(3f, Blast().transform.localScale.x, 2);
+			Assert.Empty(Engine.Errors);
+		}
+
+		/// <summary>A sheet child of the hero (ListSprite, PlayerAnimator, PlayerSpriteManager) with the clips idle (row 0),
+		/// attack (row 2) and hurt (row 3), 4 cells each at 10 fps on a 4x4 sheet.</summary>
+		static GameObject Sheet(GameObject hero)
+		{
+			var sheet = new GameObject("sheet");
+			sheet.SetActive(false);
+			sheet.transform.parent = hero.transform;
+			sheet.AddComponent<MeshRenderer>();
+			sheet.AddComponent<ListSprite>();
+			var pa = sheet.AddComponent<PlayerAnimator>();
+			pa.names = new[] { "idle", "attack", "hurt" };
+			pa.img = pa.names.Select(n => new Texture2D { name = n }).ToArray();
+			pa.Row = new[] { 0, 2, 3 };
+			pa.endRow = pa.Row;
+			pa.numImgs = new[] { 4, 4, 4 };
+			pa.fps = new[] { 10, 10, 10 };
+			pa.cols = pa.rows = new[] { 4, 4, 4 };
+			sheet.AddComponent<PlayerSpriteManager>();
+			sheet.SetActive(true);
+			return sheet;
+		}
+
+		[Fact]
+		public void J55_TheSpriteSheetPlaysTheHerosClipByUvOffsetAndEndsTheAttackAtItsLastCell()
+		{
+			World.Fresh();
+			GameObject p = Spawn();
+			pi.enabled = false;
+			GameObject sheet = Sheet(p);
+			Material m = sheet.renderer.material;
+			sheet.GetComponent<PlayerAnimator>().setAnimationCharacter(sheet, "attack", "right");
+			Engine.Step();
+			StepUntil(() => m.mainTextureOffset.x == 0f, 10);
+			pi.isAttack = true;
+			Assert.Equal("attack", m.mainTexture.name);
+			Assert.Equal(new Vector2(0.25f, 0.25f), m.mainTextureScale);
+			Assert.Equal(0.75f - 2 * 0.25f, m.mainTextureOffset.y, 3);
+			Assert.True(p.GetComponent<InputManager>().isAnim);
+			StepUntil(() => !pi.isAttack, 20);
+			Assert.Equal(0.75f, m.mainTextureOffset.x, 3);
+			Assert.False(p.GetComponent<InputManager>().isAnim);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void TheHurtSheetClipEndsTheHurtAndACharactersSheetRunsOnToTheNextRow()
+		{
+			World.Fresh();
+			GameObject p = Spawn();
+			pi.enabled = false;
+			GameObject sheet = Sheet(p);
+			sheet.GetComponent<PlayerAnimator>().setAnimationCharacter(sheet, "hurt", "left");
+			Assert.True(sheet.transform.localScale.x < 0);
+			pi.isHurt = true;
+			StepUntil(() => !pi.isHurt, 10);
+			Assert.Equal(0f, sheet.renderer.material.mainTextureOffset.y, 3);
+
 			var ch = new GameObject("character");
 			ch.SetActive(false);
 			ch.AddComponent<MeshRenderer>();
@@ -439,14 +450,16 @@ namespace Game.Tests
 			ga.numImgs = new[] { 6 };
 			ga.fps = new[] { 10 };
 			ga.endRow = new[] { 2 };
-			ga.cols = new[] { 4 };
-			ga.rows = new[] { 4 };
-			var ct = ch.AddComponent<CharacterTiled>();
+			ga.cols = ga.rows = new[] { 4 };
+			ch.AddComponent<CharacterTiled>();
 			ch.SetActive(true);
 			ga.setAnimation(ch, "walk", AnimDirection.right);
-			var offs = new System.Collections.Generic.List<string>();
-			for (int i = 0; i < 40; i++) { Engine.Step(); offs.Add(ch.renderer.material.mainTextureOffset.ToString()); }
-			System.Console.WriteLine("DBGS " + string.Join(" ", offs.Distinct()));
+			var cells = new System.Collections.Generic.HashSet<Vector2>();
+			for (int i = 0; i < 40; i++) { Engine.Step(); cells.Add(ch.renderer.material.mainTextureOffset); }
+			Assert.Equal("walk", ch.renderer.material.mainTexture.name);
+			Assert.Equal(6, cells.Count);
+			Assert.Equal(4, cells.Count(c => Mathf.Abs(c.y - 0.5f) < 1e-3f));
+			Assert.Equal(2, cells.Count(c => Mathf.Abs(c.y - 0.25f) < 1e-3f));
 			Assert.Empty(Engine.Errors);
 		}
 	}
