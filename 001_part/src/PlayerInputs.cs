@@ -67,8 +67,6 @@ public class PlayerInputs : MonoBehaviour {
 			if(restored)
 			{
 				gun.weaponAmmo = SavedAmmo(gun.weaponName);
-				// A gun put away is not updated: Casillas refuses an empty one by this flag
-				gun.isEmpty = gun.weaponAmmo < 1;
 			}
 			else
 			{

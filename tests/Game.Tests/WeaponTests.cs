@@ -14,10 +14,14 @@ namespace Game.Tests
 		/// <summary>Level 1.1 and its hero. TODO(level): the touch guard "JoyProtected" at the origin pushes the hero
 		/// aside; the HUD slots "Casilla"/"CasillaRange" need a parent (Casillas.TheGrand parents the copies to it);
 		/// "carrotAnim"/"carrotAnimLoop" (z 4) cover the tap on "carrotIcon" (z 3). Set here as the scene would.</summary>
-		static GameObject Spawn(params (string key, int value)[] prefs)
+		static GameObject Spawn(params (string key, int value)[] prefs) => Spawn(null, prefs);
+
+		/// <summary>The same, with the hero's prefab (GameManager.player) first fitted out by kit.</summary>
+		static GameObject Spawn(System.Action<PlayerInputs> kit, params (string key, int value)[] prefs)
 		{
 			foreach (var (key, value) in prefs) PlayerPrefs.SetInt(key, value);
 			Engine.LoadNow("Level 1.1");
+			kit?.Invoke(Camera.main.GetComponent<GameManager>().player.GetComponent<PlayerInputs>());
 			GameObject.Find("JoyProtected").transform.position = new Vector3(0, 0, -9f);
 			var hud = new GameObject("HUD");
 			foreach (string n in new[] { "Casilla", "CasillaRange" })
@@ -31,8 +35,8 @@ namespace Game.Tests
 			return p;
 		}
 
-		/// <summary>A saved game (GameManager's slot and ammo keys): punch only, and the given ranged weapons.</summary>
-		static readonly (string, int)[] PunchOnly = { ("NumberListWeapons", 1), ("SP", 1) };
+		/// <summary>A saved game (GameManager's slot and ammo keys): the punch, the fire carrot, and the given ranged weapons.</summary>
+		static readonly (string, int)[] Saved = { ("NumberListWeapons", 1), ("SP", 1), ("NumberListCarrots", 1), ("SFireCarrot", 1) };
 
 		static void Button(string name)
 		{
@@ -77,6 +81,8 @@ namespace Game.Tests
 			return ((onda)Object.FindObjectOfType(typeof(onda))).gameObject;
 		}
 
+		static void NoErrors() => Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+
 		static ChickenBehaviour Chicken(int group) => GameObject.Find("Enemies" + group).GetComponentInChildren<ChickenBehaviour>();
 		static BasicWeaponBehaviour Gun(int i = 0) => pi.weapons2[i].GetComponent<BasicWeaponBehaviour>();
 		static GUIBehaviour Hud() => Camera.main.GetComponent<GUIBehaviour>();
@@ -100,7 +106,7 @@ namespace Game.Tests
 			Assert.Equal(5 - 2, chicken.enemyLife);
 			Engine.Run(0.2f);
 			Assert.True(hit == null);
-			Assert.Empty(Engine.Errors);
+			NoErrors();
 		}
 
 		[Fact]
@@ -116,7 +122,7 @@ namespace Game.Tests
 			Assert.False(pi.isAttack);
 			Button("Fire1");
 			Assert.Equal("nice_basic_attack0", anim.CurrentClip.name);
-			Engine.Run(0.6f);
+			Engine.Run(1f);
 
 			pi.weapons.Reverse();
 			pi.AssingWeapon();
@@ -130,7 +136,7 @@ namespace Game.Tests
 			Assert.Equal("nice_basic_attack1", anim.CurrentClip.name);
 			Found("HitMachete(Clone)");
 			Assert.Equal(4, anim.CurrentFrame);
-			Assert.Empty(Engine.Errors);
+			NoErrors();
 		}
 
 		[Fact]
@@ -149,14 +155,14 @@ namespace Game.Tests
 			StepUntil(() => bullet == null, 30);
 			Engine.Run(0.1f);
 			Assert.Equal(5 - 2, chicken.enemyLife);
-			Assert.Empty(Engine.Errors);
+			NoErrors();
 		}
 
 		[Fact]
 		public void TheRocketShootsOnItsLastFrameAndBurstsIntoABlastWhereItHits()
 		{
 			World.Fresh();
-			Spawn(PunchOnly.Concat(new[] { ("NumberListWeapons2", 1), ("SR", 1), ("ammoR", 3) }).ToArray());
+			Spawn(Saved.Concat(new[] { ("NumberListWeapons2", 1), ("SR", 1), ("ammoR", 3) }).ToArray());
 			ChickenBehaviour chicken = Chicken(1);
 			StepUntil(() => chicken.transform.position.x < 4f);
 			Button("Fire2");
@@ -171,14 +177,14 @@ namespace Game.Tests
 			Assert.True(chicken.enemyLife <= 5 - 4);
 			Engine.Run(0.5f);
 			Assert.True(blast == null);
-			Assert.Empty(Engine.Errors);
+			NoErrors();
 		}
 
 		[Fact]
 		public void ShotsToTheLeftFlyTheirDistanceTheCornShootsABurstOfTwoAndAnEmptyGunDoesNotShoot()
 		{
 			World.Fresh();
-			GameObject p = Spawn(PunchOnly.Concat(new[] { ("NumberListWeapons2", 1), ("SSC", 1), ("ammoSC", 3) }).ToArray());
+			GameObject p = Spawn(Saved.Concat(new[] { ("NumberListWeapons2", 1), ("SSC", 1), ("ammoSC", 3) }).ToArray());
 			GameObject.Find("Enemies1").SetActive(false);
 			Turn(KeyCode.LeftArrow);
 			float x = p.transform.position.x;
@@ -200,7 +206,7 @@ namespace Game.Tests
 			Assert.Equal(0, Gun().weaponAmmo);
 			Button("Fire2");
 			Assert.False(pi.isRangeAttack);
-			Assert.Empty(Engine.Errors);
+			NoErrors();
 		}
 
 		[Fact]
@@ -230,30 +236,39 @@ namespace Game.Tests
 			Assert.Equal("Carrot Gun(Clone)", pi.weapons2[2].name);
 			Assert.Equal(10, Hud().weaponAmmoGUI);
 			Assert.True(copies[1] == null);
-			Assert.Empty(Engine.Errors);
+			NoErrors();
 		}
 
 		[Fact]
-		public void SlotsOpenOnlyWithTheirStoreUpgradeCloseOnASecondClickAndRefuseAnEmptyGun()
+		public void SlotsOpenOnlyWithTheirStoreUpgradeCloseOnASecondClickAndRefuseAGunShotEmpty()
 		{
 			World.Fresh();
-			Spawn(PunchOnly.Concat(new[] { ("NumberListWeapons2", 2), ("SR", 1), ("ammoR", 3), ("SCG", 2), ("ammoCG", 0),
+			Spawn(Saved.Concat(new[] { ("NumberListWeapons2", 2), ("SCG", 1), ("ammoCG", 1), ("SR", 2), ("ammoR", 3),
 				("upgradeBox1", 1) }).ToArray());
+			GameObject.Find("Enemies1").SetActive(false);
 			Click(GameObject.Find("Casilla").guiTexture);
 			Assert.Null(GameObject.Find("Casilla(Clone)"));
 			GUITexture range = GameObject.Find("CasillaRange").guiTexture;
 			Click(range);
 			GameObject copy = GameObject.Find("CasillaRange(Clone)");
-			Assert.Equal("Carrot Gun(Clone)", copy.guiTexture.texture.name);
+			Assert.Equal("Rocket(Clone)", copy.guiTexture.texture.name);
 			Click(range);
 			Assert.True(copy == null);
 
+			Engine.Run(0.6f); // a tap (GestureManager) also swings
+			Button("Fire2");
+			Engine.Run(0.6f);
+			Assert.True(Gun().isEmpty);
+			Click(range);
+			Click(GameObject.Find("CasillaRange(Clone)").guiTexture);
+			Assert.Equal("Rocket(Clone)", pi.weapons2[0].name);
 			Click(range);
 			copy = GameObject.Find("CasillaRange(Clone)");
+			Assert.Equal("Carrot Gun(Clone)", copy.guiTexture.texture.name);
 			Click(copy.guiTexture);
 			Assert.Equal("Rocket(Clone)", pi.weapons2[0].name);
 			Assert.True(copy == null);
-			Assert.Empty(Engine.Errors);
+			NoErrors();
 		}
 
 		[Fact]
@@ -293,16 +308,17 @@ namespace Game.Tests
 			Assert.Equal(0, bar.index);
 			Assert.False(bar.guiTexture.enabled);
 			Assert.False(Hud().showCarrot);
-			Assert.Empty(Engine.Errors);
+			NoErrors();
 		}
 
 		[Fact]
-		public void AHeldBlowSpreadsTheSuperNovaOfTheUpgradedFireCarrotWhichEndsThePowerEarly()
+		public void AHeldBlowSpreadsTheSuperNovaOfTheUpgradedFireCarrotWhichEndsThePowerEarlyForTheNextCarrot()
 		{
 			World.Fresh();
-			Spawn(("upgradeC0", 4));
+			Spawn(kit => kit.carrots.Add(Engine.Prefab("Hulk Carrot", c => c.AddComponent<HulkCarrotBehaviour>())), ("upgradeC0", 4));
 			GameObject.Find("Enemies1").SetActive(false);
-			GameObject.Find("carriotBar").GetComponent<BarSpriteAnimator>().index = 19;
+			var bar = GameObject.Find("carriotBar").GetComponent<BarSpriteAnimator>();
+			bar.index = 19;
 			Engine.Run(1.5f);
 			Click(GameObject.Find("carrotIcon").guiTexture);
 			Input.SetKey(KeyCode.RightArrow, true);
@@ -321,9 +337,15 @@ namespace Game.Tests
 			Engine.Run(0.4f);
 			Assert.Empty(pi.secundaryCarrots);
 			Assert.True(pi.weapons[0].activeSelf);
-			Assert.Equal(0, GameObject.Find("carriotBar").GetComponent<BarSpriteAnimator>().index);
 			Assert.Null(GameObject.Find("zNiceFire"));
-			Assert.Empty(Engine.Errors);
+			Assert.Equal(0, bar.index);
+			Assert.Equal("Hulk Carrot(Clone)", Assert.Single(pi.carrots).name);
+			Assert.True(pi.carrots[0].activeSelf);
+			Assert.True(bar.guiTexture.enabled);
+			Assert.Equal(new Color(0.09f, 0.278f, 0.015f, 1f), bar.guiTexture.color);
+			Engine.Step();
+			Assert.Equal("Hulk Carrot(Clone)", GameObject.Find("carrotIcon").guiTexture.texture.name);
+			NoErrors();
 		}
 
 		[Fact]
@@ -362,7 +384,7 @@ namespace Game.Tests
 			Engine.Run(0.55f);
 			Button("Fire1");
 			Assert.Equal("nice_basic_attack1", anim.CurrentClip.name);
-			Assert.Empty(Engine.Errors);
+			NoErrors();
 		}
 
 		[Fact]
@@ -370,7 +392,7 @@ namespace Game.Tests
 		{
 			World.Fresh();
 			var flags = Enumerable.Range(0, 5).Select(i => ("upgradeW" + i, 3));
-			Spawn(PunchOnly.Concat(new[] { ("NumberListWeapons2", 2), ("SR", 1), ("ammoR", 3), ("SCG", 2), ("ammoCG", 7) })
+			Spawn(Saved.Concat(new[] { ("NumberListWeapons2", 2), ("SR", 1), ("ammoR", 3), ("SCG", 2), ("ammoCG", 7) })
 				.Concat(flags).ToArray());
 			Assert.Equal(new[] { 3, 7 }, pi.weapons2.Select(x => x.GetComponent<BasicWeaponBehaviour>().weaponAmmo));
 			Assert.Equal(new[] { 10, 50 }, pi.weapons2.Select(x => x.GetComponent<BasicWeaponBehaviour>().amountMunition));
@@ -379,7 +401,7 @@ namespace Game.Tests
 			StepUntil(() => chicken.transform.position.x < 4f);
 			Button("Fire2");
 			Assert.Equal(3f, Blast().transform.localScale.x, 2);
-			Assert.Empty(Engine.Errors);
+			NoErrors();
 		}
 
 		/// <summary>A sheet child of the hero (ListSprite, PlayerAnimator, PlayerSpriteManager) with the clips idle (row 0),
@@ -423,7 +445,7 @@ namespace Game.Tests
 			StepUntil(() => !pi.isAttack, 20);
 			Assert.Equal(0.75f, m.mainTextureOffset.x, 3);
 			Assert.False(p.GetComponent<InputManager>().isAnim);
-			Assert.Empty(Engine.Errors);
+			NoErrors();
 		}
 
 		[Fact]
@@ -460,7 +482,43 @@ namespace Game.Tests
 			Assert.Equal(6, cells.Count);
 			Assert.Equal(4, cells.Count(c => Mathf.Abs(c.y - 0.5f) < 1e-3f));
 			Assert.Equal(2, cells.Count(c => Mathf.Abs(c.y - 0.25f) < 1e-3f));
-			Assert.Empty(Engine.Errors);
+			NoErrors();
+		}
+
+		[Fact]
+		public void ATiledSheetLoopsItsCellsTheStillSheetShowsItsFifthColumnAndTheClipViewerPlaysByKey()
+		{
+			World.Fresh();
+			var loop = new GameObject("loop");
+			loop.AddComponent<MeshRenderer>();
+			var tiled = loop.AddComponent<PlayerTiled>();
+			tiled.rowNumber = 1;
+			tiled.colCount = tiled.rowCount = 2;
+			tiled.totalCells = 2;
+			var still = new GameObject("still");
+			still.AddComponent<MeshRenderer>();
+			still.SetActive(false);
+			still.AddComponent<PlayerAnimations>().cuboTextura = still;
+			var cells = new System.Collections.Generic.HashSet<Vector2>();
+			for (int i = 0; i < 30; i++) { Engine.Step(); cells.Add(loop.renderer.material.mainTextureOffset); }
+			Assert.Equal(new[] { new Vector2(0f, 0f), new Vector2(0.5f, 0f) }, cells.OrderBy(c => c.x));
+			still.SetActive(true);
+			Engine.Step();
+			Assert.Equal(new Vector2(0.166f, 1f), still.renderer.material.mainTextureScale);
+			Assert.Equal(0.664f, still.renderer.material.mainTextureOffset.x);
+
+			var viewer = new GameObject("nice");
+			viewer.AddComponent<tk2dSpriteAnimator>().Library = new tk2dSpriteAnimation(
+				new tk2dSpriteAnimationClip("nice_basic_idle", 8, 10, tk2dSpriteAnimationClip.WrapMode.Loop),
+				new tk2dSpriteAnimationClip("nice_basic_attack1", 8, 24, tk2dSpriteAnimationClip.WrapMode.Once));
+			viewer.AddComponent<NiceAnimations>();
+			Input.SetKey(KeyCode.B, true);
+			Engine.RunFrames(2);
+			Input.SetKey(KeyCode.B, false);
+			Assert.Equal("nice_basic_attack1", viewer.GetComponent<tk2dSpriteAnimator>().CurrentClip.name);
+			Engine.Run(0.4f);
+			Assert.Equal("nice_basic_idle", viewer.GetComponent<tk2dSpriteAnimator>().CurrentClip.name);
+			NoErrors();
 		}
 	}
 }
