@@ -1,24 +1,22 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 using Object = UnityEngine.Object;
 using P = Example.Prefabs;
 
 namespace Game.Tests
 {
-	/// <summary>J37-J40: the bosses, each placed in "Level 1.1" (without its chickens) with the scene objects it looks up
-	/// by name, fought with the player's own controls.</summary>
+	/// <summary>J37-J40: the bosses (Example.Prefabs, example/Bosses.cs), each placed in "Level 1.1" (without its
+	/// chickens) with the scene objects it looks up by name, and fought with the player's own controls.</summary>
 	public class BossTests
 	{
-		readonly ITestOutputHelper o;
-		public BossTests(ITestOutputHelper o) { this.o = o; }
-
 		static GameObject player;
 		static PlayerPhysics Body => player.GetComponent<PlayerPhysics>();
+		static PlayerInputs Inputs => player.GetComponent<PlayerInputs>();
 
-		static void Level()
+		static GUITexture Level()
 		{
 			World.Fresh();
 			Engine.LoadNow("Level 1.1");
@@ -26,9 +24,14 @@ namespace Game.Tests
 			Object.Destroy(GameObject.Find("Enemies1")); Object.Destroy(GameObject.Find("Enemies2"));
 			Engine.RunFrames(30);
 			player = GameObject.Find("Player (Clone)");
+			var bar = new GameObject("enemyLife"); // the boss bar: 100 images
+			var t = bar.AddComponent<GUITexture>();
+			t.enabled = false;
+			bar.AddComponent<BarSpriteAnimator>().img = Enumerable.Range(0, 100).Select(i => new Texture2D { name = "enemyLife" + i }).ToArray();
+			return t;
 		}
 
-		/// <summary>The boss as a level holds it: under an ERSpawner told the player's name.</summary>
+		/// <summary>The boss as a level holds it (by its prefab's name), under an ERSpawner told the player's name.</summary>
 		static GameObject Place(GameObject prefab, Vector3 at)
 		{
 			var group = new GameObject("Boss");
@@ -40,73 +43,6 @@ namespace Game.Tests
 			return e;
 		}
 
-		static GUITexture BossBar()
-		{
-			var g = new GameObject("enemyLife");
-			var t = g.AddComponent<GUITexture>();
-			t.enabled = false;
-			g.AddComponent<BarSpriteAnimator>().img = Enumerable.Range(0, 100).Select(i => new Texture2D { name = "enemyLife" + i }).ToArray();
-			return t;
-		}
-
-		static StateID State(GameObject g) =>
-			((FSMSystem)typeof(EnemyBehaviour).GetField("fsm", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-				.GetValue(g.GetComponent<EnemyBehaviour>()))?.CurrentStateID ?? StateID.NullStateID;
-
-		static void Press(string button) { Input.SetButton(button, true); Engine.Step(); Input.SetButton(button, false); Engine.Step(); }
-
-		/// <summary>Walks (x, z) toward a point; true when within reach in x and 0.2 in z.</summary>
-		static bool Walk(Vector3 to, float reach, int face = 1)
-		{
-			Vector3 d = to - player.transform.position;
-			bool there = Math.Abs(d.x) <= reach && Math.Abs(d.z) <= 0.2f, facing = player.GetComponent<PlayerInputs>().lookingDirection == (face > 0 ? "right" : "left");
-			Input.SetAxis("Horizontal", Math.Abs(d.x) > reach ? Math.Sign(d.x) : there && !facing ? face : 0);
-			Input.SetAxis("Vertical", Math.Abs(d.z) > 0.2f ? Math.Sign(d.z) : 0);
-			return there && facing;
-		}
-
-		/// <summary>One frame of a player who walks up beside the target (same z) and punches it when in reach.</summary>
-		static void Fight(GameObject target, float reach = 1.2f, string button = "Fire1")
-		{
-			int face = target.transform.position.x >= player.transform.position.x ? 1 : -1;
-			if (Walk(target.transform.position - new Vector3(face > 0 ? reach : -reach - 0.8f, 0, 0), 0.3f, face) && button != null && !player.GetComponent<PlayerInputs>().isAttack) Press(button);
-			else Engine.Step();
-		}
-
-		void Dump() { foreach (var e in Engine.Errors) o.WriteLine(e); }
-
-		// ------------------------------------------------------------------ one test a job
-
-		[Fact]
-		public void J37_BarnBossBreaksOnItsPulleysThenTakesBlowsOnItsEyeAndShootsBack()
-		{
-			Level();
-			var bar = BossBar();
-			var boss = Place(P.BarnBoss(), new Vector3(5, 0.5f, 0));
-			var barn = boss.GetComponent<BossBarnMachine>();
-			var eye = barn.eye;
-			bool exposed = false, shot = false;
-			for (int i = 0; i < 4000 && boss; i++)
-			{
-				exposed |= State(boss) == StateID.Exposed;
-				shot |= GameObject.Find("barnBullet(Clone)");
-				if (i % 50 == 0) o.WriteLine(i + " s=" + State(boss) + " l=" + barn.enemyLife + " p=" + barn.lifePulley + "/" + barn.lifePulley2 + " eye=" + eye.transform.position + " pl=" + player.transform.position + " life=" + Body.actualPL + " c=" + barn.pulley1.GetComponent<BoxCollider>().enabled + " atk=" + player.GetComponent<PlayerInputs>().isAttack + " hurt=" + player.GetComponent<PlayerInputs>().isHurt + " look=" + player.GetComponent<PlayerInputs>().lookingDirection);
-				if (State(boss) == StateID.Exposed || State(boss) == StateID.BeingHit)
-				{
-					if (Walk(eye.transform.position + new Vector3(-1f, 0, 0), 0.3f) && Body.grounded)
-					{ Press("Jump"); Engine.RunFrames(6); Press("Fire1"); }
-					else Engine.Step();
-				}
-				else if (Walk(barn.pulley1.transform.position + new Vector3(-1f, 0, 0.3f), 0.3f)) Press("Fire1");
-				else Engine.Step();
-			}
-			Dump();
-			Assert.True(exposed && shot);
-			Assert.False(boss);
-			Assert.False(bar.enabled);
-			Assert.Empty(Engine.Errors);
-		}
-
 		static GameObject Marker(string name, Vector3 at) { var g = new GameObject(name); g.transform.position = at; return g; }
 
 		static tk2dSpriteAnimator Animated(string name, Vector3 at, string clip, int frames)
@@ -116,19 +52,78 @@ namespace Game.Tests
 			return a;
 		}
 
+		static StateID State(GameObject g) =>
+			((FSMSystem)typeof(EnemyBehaviour).GetField("fsm", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+				.GetValue(g.GetComponent<EnemyBehaviour>()))?.CurrentStateID ?? StateID.NullStateID;
+
+		static string Clip(GameObject g) => g.GetComponentInChildren<tk2dSpriteAnimator>().CurrentClip.name;
+
+		static void Press(string button) { Input.SetButton(button, true); Engine.Step(); Input.SetButton(button, false); Engine.Step(); }
+
+		/// <summary>Sets the axes toward a point (x within reach, z within 0.2), then turns to face; true when there.</summary>
+		static bool Walk(Vector3 to, float reach, int face = 1)
+		{
+			Vector3 d = to - player.transform.position;
+			bool there = Math.Abs(d.x) <= reach && Math.Abs(d.z) <= 0.2f, facing = Inputs.lookingDirection == (face > 0 ? "right" : "left");
+			Input.SetAxis("Horizontal", Math.Abs(d.x) > reach ? Math.Sign(d.x) : there && !facing ? face : 0);
+			Input.SetAxis("Vertical", Math.Abs(d.z) > 0.2f ? Math.Sign(d.z) : 0);
+			return there && facing;
+		}
+
+		/// <summary>One frame of a player who keeps reach from the target on its side (same z), facing it, and presses the
+		/// button when there (a left blow lands 2 units off, a right one 1).</summary>
+		static void Fight(GameObject target, float reach = 1.2f, string button = "Fire1")
+		{
+			int face = target.transform.position.x >= player.transform.position.x ? 1 : -1;
+			if (Walk(target.transform.position - new Vector3(face > 0 ? reach : -reach - 0.8f, 0, 0), 0.3f, face) && button != null && !Inputs.isAttack) Press(button);
+			else Engine.Step();
+		}
+
+		// ------------------------------------------------------------------ one test a job
+
+		[Fact]
+		public void J37_BarnBossBreaksOnItsPulleysThenTakesBlowsOnItsEyeAndShootsBack()
+		{
+			var bar = Level();
+			var boss = Place(P.BarnBoss(), new Vector3(5, 0.5f, 0));
+			var barn = boss.GetComponent<BossBarnMachine>();
+			bool shown = false, exposed = false, shot = false;
+			for (int i = 0; i < 4000 && boss; i++)
+			{
+				shown |= bar.enabled;
+				exposed |= State(boss) == StateID.Exposed;
+				shot |= GameObject.Find("barnBullet(Clone)");
+				if (State(boss) == StateID.Exposed || State(boss) == StateID.BeingHit)
+				{
+					// The eye comes down to the player's height + 2: a jump and a blow at the top.
+					if (Walk(barn.eye.transform.position + new Vector3(-1f, 0, 0), 0.3f) && Body.grounded) { Press("Jump"); Engine.RunFrames(6); Press("Fire1"); }
+					else Engine.Step();
+				}
+				else if (Walk(barn.pulley1.transform.position + new Vector3(-1f, 0, 0.3f), 0.3f)) Press("Fire1");
+				else Engine.Step();
+			}
+			Assert.False(boss);
+			Assert.True(shown && exposed && shot);
+			Assert.True(Body.actualPL < 10, "its shots hit");
+			Assert.False(bar.enabled);
+			Assert.NotNull(GameObject.Find("Coin(Clone)"));
+			Assert.Empty(Engine.Errors);
+		}
+
 		/// <summary>Jake's room: his intro chair by the player, the lever, his points f1 (high), f2 and f3, the obstacle the
-		/// fight lowers, Miss Nice's tube and container (MissNice) and Miss Nice "mssNice", Jake's escape (jakeScape).</summary>
+		/// fight lowers, Miss Nice's tube and container (MissNice) and Miss Nice "mssNice", his escape (jakeScape).</summary>
 		static GameObject JakeRoom(out ini intro, out GameObject tube, out MissNice container)
 		{
-			Object.Instantiate(P.JakeIntro(), new Vector3(2, 0, 0.5f), Quaternion.identity).name = "sillajake";
-			intro = GameObject.Find("sillajake").GetComponent<ini>();
+			intro = ((GameObject)Object.Instantiate(P.JakeIntro(), new Vector3(2, 0, 0.5f), Quaternion.identity)).GetComponent<ini>();
+			intro.name = "sillajake";
 			Animated("palanca", new Vector3(1, 1, 1), "jake_palanca", 6);
 			Marker("f1", new Vector3(10, 3, 0)); Marker("f2", new Vector3(15, 1, 0)); Marker("f3", new Vector3(5, 1, 0));
 			Marker("1Obstaculo", new Vector3(24, 0, 0));
 			tube = (GameObject)Object.Instantiate(P.Tube(), new Vector3(20, 1, 0), Quaternion.identity);
 			tube.name = "Tubo Ms Nice(des)";
 			container = Marker("contenedorMsNice", new Vector3(68.2f, 1, 0)).AddComponent<MissNice>();
-			container.cuboGrande = Marker("cuboGrande", new Vector3(70, 1, 0)); container.cuboPeke = Marker("cuboPeke", new Vector3(69, 1, 0));
+			container.cuboGrande = Marker("cuboGrande", new Vector3(70, 1, 0));
+			container.cuboPeke = Marker("cuboPeke", new Vector3(69, 1, 0));
 			container.tubo = tube;
 			Animated("mssNice", new Vector3(20, 1, 0), "msnice_free", 10);
 			var vanish = Marker("jakeVanish", Vector3.zero);
@@ -143,34 +138,32 @@ namespace Game.Tests
 		[Fact]
 		public void J38_JakeComesInAfterHisIntroFightsThroughHisAttacksAndLeavesMissNiceToBeFreed()
 		{
-			Level();
-			var bar = BossBar();
+			var bar = Level();
 			GameObject jake = null, tube = null; ini intro = null; MissNice container = null;
 			Engine.Build(() => jake = JakeRoom(out intro, out tube, out container));
 			var boss = jake.GetComponent<BossJake>();
-			var inputs = player.GetComponent<PlayerInputs>();
+			var lever = GameObject.Find("palanca").GetComponent<tk2dSpriteAnimator>();
 			intro.activateAnimation = true; // as the end of the talk before the fight sets it (ConversationTests)
-			var seen = new System.Collections.Generic.HashSet<string>();
+			var seen = new HashSet<string>();
 			for (int i = 0; i < 9000 && jake; i++)
 			{
 				seen.Add(State(jake).ToString());
+				if (!Inputs.enabled && !boss.forTheHonor) seen.Add("held");
+				if (lever.CurrentClip.name == "jake_palanca") seen.Add("lever");
 				var shot = GameObject.Find("jakeBullet(Clone)");
 				if (shot && shot.transform.position.x < jake.transform.position.x) seen.Add("shotLeft");
-				if (shot && shot.transform.position.x > jake.transform.position.x) seen.Add("shotRight");
 				if (boss.r.activeSelf) seen.Add("rockets");
 				if (boss.spawnerBullets.activeSelf) seen.Add("spawners");
 				if (GameObject.Find("jakeHit(Clone)")) seen.Add("hug");
 				var hand = GameObject.Find("hand(Clone)");
 				if (hand && hand.tag == "DamageAll") seen.Add("handBack");
-				if (i % 50 == 0 || hand) o.WriteLine(i + " s=" + State(jake) + " j=" + jake.transform.position + " clip=" + jake.GetComponentInChildren<tk2dSpriteAnimator>().CurrentClip.name + " in=" + inputs.enabled + " l=" + boss.enemyLife + " pl=" + player.transform.position + " life=" + Body.actualPL + " h=" + hand?.transform.position + " atk=" + inputs.isAttack + " hurt=" + inputs.isHurt + " look=" + inputs.lookingDirection);
-				if (hand) Fight(hand, 1.8f); // its blow lands a few frames after the press
+				if (hand) Fight(hand, 1.8f); // the blow lands a few frames after the press
 				else if (boss.enemyLife > 10) Fight(jake, 5f, seen.Contains("spawners") && jake.transform.position.y < 1.5f ? "Fire2" : null); // shots once his rockets are over
 				else if (State(jake) == StateID.Rest) Fight(jake, 4f, null);
 				else Fight(jake, 1.5f, GameObject.Find("jakeHit(Clone)") ? "Fire1" : null); // out of his hug's reach, a blow after it
 			}
-			o.WriteLine(string.Join(",", seen));
 			Assert.False(jake);
-			Assert.Subset(seen, new System.Collections.Generic.HashSet<string> { "Think", "Relocate", "Align", "shotLeft", "rockets", "spawners",
+			Assert.Subset(seen, new HashSet<string> { "held", "lever", "Think", "Relocate", "Align", "shotLeft", "rockets", "spawners",
 				"Chase", "Attack", "hug", "Rest", "handBack", "BeingHit" });
 			Assert.False(bar.enabled);
 			Assert.Equal(1000, Body.ammountOfScore);
@@ -179,58 +172,52 @@ namespace Game.Tests
 			Engine.Run(0.5f);
 			Assert.True(GameObject.Find("jakeVanish").transform.position.y > 1.9f, "he flies off from where he fell (y 1)");
 			Assert.Equal(60f, container.cuboGrande.transform.position.x);
-			for (int i = 0; i < 600 && tube; i++) Fight(tube, 1.2f);
+			for (int i = 0; i < 600 && tube; i++) Fight(tube);
 			Assert.False(tube);
 			Assert.Equal("msnice_free", GameObject.Find("mssNice").GetComponent<tk2dSpriteAnimator>().CurrentClip.name);
 			Engine.Run(1.2f);
 			Assert.Equal("final", Application.loadedLevelName);
-			Dump();
 			Assert.Empty(Engine.Errors);
 		}
 
 		[Fact]
 		public void J39_PigPacesItsLanesSlamsWavesRestsAndLeavesTheBaconThatHoldsThePlayerBriefly()
 		{
-			Level();
-			var bar = BossBar();
+			var bar = Level();
 			Marker("refA", new Vector3(6, 0, 1.5f)); Marker("refB", new Vector3(6, 0, -1.5f));
 			var pig = Place(P.PigBoss(), new Vector3(6, 0.5f, 0));
-			var boss = pig.GetComponent<PigBossBehaviour>();
-			var inputs = player.GetComponent<PlayerInputs>();
-			var seen = new System.Collections.Generic.HashSet<string>();
+			var seen = new HashSet<string>();
 			for (int i = 0; i < 6000 && pig; i++)
 			{
 				StateID s = State(pig);
 				seen.Add(s.ToString());
 				if (GameObject.Find("wave(Clone)")) seen.Add("wave");
 				if (Math.Abs(pig.transform.position.z) > 0.7f) seen.Add("lane");
-				if (i % 25 == 0) o.WriteLine(i + " s=" + s + " p=" + pig.transform.position + " l=" + boss.enemyLife + " pl=" + player.transform.position + " life=" + Body.actualPL + " clip=" + pig.GetComponentInChildren<tk2dSpriteAnimator>().CurrentClip.name + " w=" + GameObject.Find("wave(Clone)")?.collider.bounds.extents + GameObject.Find("wave(Clone)")?.collider.bounds.center);
+				// Blows count while it relocates or rests; during a slam the player keeps within its waves' reach.
 				if (s == StateID.Idle || s == StateID.Relocate || s == StateID.Rest || s == StateID.BeingHit) Fight(pig);
 				else Fight(pig, 2.5f, null);
 			}
-			o.WriteLine(string.Join(",", seen));
 			Assert.False(pig);
-			Assert.Subset(seen, new System.Collections.Generic.HashSet<string> { "Idle", "Relocate", "lane", "Attack", "wave", "Rest", "BeingHit" });
+			Assert.Subset(seen, new HashSet<string> { "Idle", "Relocate", "lane", "Attack", "wave", "Rest", "BeingHit" });
 			Assert.True(Body.actualPL < 10, "its waves hit");
 			Assert.Equal(2000, Body.ammountOfScore);
 			Assert.False(bar.enabled);
 			Assert.Null(GameObject.Find("refA"));
 			var bacon = GameObject.Find("bacon(Clone)");
 			Engine.Run(0.9f);
-			Assert.True(inputs.enabled);
+			Assert.True(Inputs.enabled);
 			Engine.Run(0.2f);
-			Assert.False(inputs.enabled, "the bacon holds the player");
+			Assert.False(Inputs.enabled, "the bacon holds the player");
 			float x = bacon.transform.position.x;
 			Engine.Run(1f);
-			Assert.True(inputs.enabled);
+			Assert.True(Inputs.enabled);
 			Assert.True(bacon.transform.position.x > x, "and runs off");
-			Dump();
 			Assert.Empty(Engine.Errors);
 		}
 
 		/// <summary>A runner section as a level holds one: the platform (PlataformRun; its walls "Wall(Clone)"/"Wall(Clone)2"
 		/// come up at the screen's edges) that the start trigger (Runner) sets moving with the player on it.</summary>
-		static GameObject RunnerSection()
+		static void RunnerSection()
 		{
 			var plat = Marker("Plataform", new Vector3(0, -0.4f, 0));
 			plat.AddComponent<BoxCollider>().size = new Vector3(16, 1, 4);
@@ -239,49 +226,157 @@ namespace Game.Tests
 			var box = start.AddComponent<BoxCollider>(); box.size = new Vector3(1, 4, 8); box.isTrigger = true;
 			var r = start.AddComponent<Runner>();
 			r.runnerPlayerAndCameraMoves = true; r.plataform = plat; r.speedRunner = 1;
-			return plat;
 		}
 
-		[Fact]
-		public void J40_NinaFollowsTheRunnerIsExposedByAKickedMineAndDiesOfShotsWhileExposed()
+		/// <summary>Nina's section: the runner, the level's end far ahead, the effects she shows ("Min", "chispas",
+		/// "rayos"), the mines' sound "BOOM", a good mine "Mina" on the way, and Nina behind, off screen.</summary>
+		static GameObject NinaSection()
 		{
-			Level();
-			var bar = BossBar();
 			GameObject nina = null;
 			Engine.Build(() =>
 			{
 				RunnerSection();
+				GameObject.Find("puntofinal").transform.position = new Vector3(400, 1, 0);
 				Animated("Min", new Vector3(-20, 3, 0), "nina_basic_granadas", 6);
 				foreach (var n in new[] { "chispas", "rayos" })
-				{
-					var a = Animated(n, new Vector3(-20, 2, 0), "nina_ninaAtacada_rayos", 6);
-					a.gameObject.AddComponent<MeshRenderer>().enabled = false;
-				}
+					Animated(n, new Vector3(-20, 2, 0), "nina_ninaAtacada_rayos", 6).gameObject.AddComponent<MeshRenderer>().enabled = false;
 				Marker("BOOM", Vector3.zero).AddComponent<AudioSource>();
 				Object.Instantiate(P.GoodMine(), new Vector3(14, 0.6f, 0), Quaternion.identity).name = "Mina";
 				nina = (GameObject)Object.Instantiate(P.NinaSpider(), new Vector3(-20, 1, 0), Quaternion.identity);
 				nina.name = "ninaSpider";
 			});
+			return nina;
+		}
+
+		[Fact]
+		public void J40_NinaFollowsTheRunnerIsExposedByAKickedMineAndDiesOfShotsWhileExposed()
+		{
+			var bar = Level();
+			var nina = NinaSection();
 			var boss = nina.GetComponent<NinaSpiderBehaviour>();
-			var seen = new System.Collections.Generic.HashSet<string>();
-			GameObject.Find("puntofinal").transform.position = new Vector3(400, 1, 0);
+			var seen = new HashSet<string>();
+			Vector3 end = Vector3.zero;
 			Input.SetAxis("Horizontal", 1);
 			for (int i = 0; i < 6000 && nina; i++)
 			{
-				StateID s = State(nina);
-				seen.Add(s.ToString());
+				seen.Add(State(nina).ToString());
 				if (boss.tentaculos.Any(t => t.transform.GetChild(0).localScale.x > 1.5f)) seen.Add("tentacle");
-				if (GameObject.Find("aguaMina(Clone)")) seen.Add("water");
-				if (GameObject.Find("obstaculo(Clone)")) seen.Add("obstacle");
-				if (GameObject.Find("Mina(Clone)")) seen.Add("mine");
-				var wall = GameObject.Find("Wall(Clone)");
-				if (i % 25 == 0) o.WriteLine(i + " s=" + s + " n=" + nina.transform.position + " wall=" + wall?.transform.position + " l=" + boss.enemyLife + " pl=" + player.transform.position + " life=" + Body.actualPL + " mina=" + GameObject.Find("Mina")?.transform.position + " exp=" + boss.exp + " t=" + boss.tentaculos[0].transform.GetChild(0).localScale.x + "/" + boss.tentaculos[1].transform.GetChild(0).localScale.x + " ob=" + GameObject.Find("obstaculo(Clone)")?.transform.position + " agua=" + GameObject.Find("aguaMina(Clone)")?.transform.position);
+				foreach (var n in new[] { "aguaMina(Clone)", "obstaculo(Clone)", "Mina(Clone)" }) if (GameObject.Find(n)) seen.Add(n);
+				if (bar.enabled) seen.Add("bar");
+				end = boss.spawnerGoodMine.transform.position;
+				// On the platform 9 ahead of her (where the mines come), facing back to shoot while she is exposed.
 				if (i < 20) Engine.Step();
 				else if (boss.exp) Fight(nina, 6f, "Fire2");
 				else { Walk(nina.transform.position + new Vector3(9, 0, 0), 0.3f); Engine.Step(); }
 			}
-			Dump();
-			o.WriteLine(string.Join(",", seen));
+			Assert.False(nina);
+			Assert.Subset(seen, new HashSet<string> { "bar", "Idle", "Exposed", "BeingHit", "Chase", "Attack", "tentacle",
+				"aguaMina(Clone)", "obstaculo(Clone)", "Mina(Clone)" });
+			Assert.True(Body.actualPL < 10, "her water mines hit");
+			Assert.Equal(3000, Body.ammountOfScore);
+			Assert.False(bar.enabled);
+			Assert.True(Vector3.Distance(end, GameObject.Find("puntofinal").transform.position) < 0.5f, "the level's end comes up ahead of where she fell");
+			Assert.Empty(Engine.Errors);
+		}
+
+		// ------------------------------------------------------------------ the rules the jobs rest on
+
+		[Fact]
+		public void Barn_APulleyAloneGrowsBackBothOpenTheEyeForAWhileAndItShootsOnlyBelow70Percent()
+		{
+			Level();
+			var boss = Place(P.BarnBoss(), new Vector3(5, 0.5f, 0));
+			var barn = boss.GetComponent<BossBarnMachine>();
+			Vector3 eyeAt = barn.eye.transform.position;
+			Engine.RunFrames(2);
+			void Hit(int id, int times) { for (int i = 0; i < times; i++) boss.SendMessage("Hit", id); } // as its hit points forward blows (2 each)
+			Hit(1, 2);
+			Engine.RunFrames(5);
+			Assert.Equal(0, barn.lifePulley);
+			Assert.Equal(StateID.Idle, State(boss));
+			Engine.Run(6.1f);
+			Assert.Equal(4, barn.lifePulley);
+			Assert.Null(GameObject.Find("barnBullet(Clone)"));
+			Hit(1, 2); Hit(2, 2);
+			Engine.RunFrames(3);
+			Assert.Equal(StateID.Exposed, State(boss));
+			Assert.False(barn.pulley1.collider.enabled || barn.pulley2.collider.enabled);
+			Assert.Equal(player.transform.position.y + 2f, barn.eye.transform.position.y, 1);
+			Hit(3, 1);
+			Assert.Equal(StateID.BeingHit, State(boss));
+			Engine.RunFrames(20);
+			Hit(3, 1);
+			Assert.Equal(6, barn.enemyLife);
+			Assert.Equal("enemyLife40", GameObject.Find("enemyLife").guiTexture.texture.name);
+			Engine.Run(3f);
+			Assert.Equal(StateID.Idle, State(boss));
+			Assert.Equal(eyeAt, barn.eye.transform.position);
+			Assert.True(barn.pulley1.collider.enabled && barn.lifePulley == 4 && barn.lifePulley2 == 4);
+			GameObject shot = null;
+			for (int i = 0; i < 300 && !shot; i++) { Engine.Step(); shot = GameObject.Find("barnBullet(Clone)"); }
+			Assert.Equal(1, shot.GetComponent<BulletShootPlayer>().damagePower);
+			Assert.False(shot.GetComponent<BulletBehaviour>());
+			Vector3 at = player.transform.position;
+			Input.SetAxis("Horizontal", -1);
+			Engine.RunFrames(10);
+			Input.SetAxis("Horizontal", 0);
+			for (int i = 0; i < 100 && shot; i++) Engine.Step();
+			Assert.False(shot);
+			Assert.Equal(10, Body.actualPL); // it flew to where the player stood, and he had left
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void Jake_ShootsAndHugsTowardThePlayerOnHisLeftThoughHeFacesThatWayAlready()
+		{
+			Level();
+			GameObject jake = null;
+			Engine.Build(() => jake = JakeRoom(out _, out _, out _));
+			var boss = jake.GetComponent<BossJake>();
+			Engine.Step();
+			boss.forTheHonor = true; // as the intro sets it when it is over
+			GameObject shot = null;
+			for (int i = 0; i < 1000 && !shot; i++) { Engine.Step(); shot = GameObject.Find("jakeBullet(Clone)"); }
+			Assert.True(jake.transform.localScale.x > 0 && player.transform.position.x < jake.transform.position.x);
+			float x = shot.transform.position.x;
+			Assert.True(x < jake.transform.position.x);
+			Engine.RunFrames(5);
+			Assert.True(shot.transform.position.x < x);
+			boss.enemyLife = 9; // below half of 20, as after the player's blows
+			GameObject hug = null;
+			for (int i = 0; i < 1500 && !hug; i++) { Engine.Step(); hug = GameObject.Find("jakeHit(Clone)"); }
+			Assert.Equal(StateID.Attack, State(jake));
+			Assert.True(hug.transform.position.x < jake.transform.position.x);
+		}
+
+		[Fact]
+		public void Intro_WaitsForTheTalkAndANearGroundedPlayer_AndAnUntouchedHandBurstsOnThePlayerOrWithersAway()
+		{
+			Level();
+			ini intro = null;
+			Engine.Build(() => { JakeRoom(out intro, out _, out _); intro.transform.position = new Vector3(5, 0, 0.5f); });
+			var chair = intro.GetComponentInChildren<tk2dSpriteAnimator>();
+			Engine.Run(1f);
+			Assert.NotEqual("jake_ini", chair.CurrentClip.name);
+			intro.activateAnimation = true;
+			Engine.Run(1f);
+			Assert.NotEqual("jake_ini", chair.CurrentClip.name);
+			Assert.True(Inputs.enabled);
+			Input.SetAxis("Horizontal", 1);
+			for (int i = 0; i < 100 && Inputs.enabled; i++) Engine.Step();
+			Input.SetAxis("Horizontal", 0);
+			Assert.Equal("jake_ini", chair.CurrentClip.name);
+			Assert.True(Math.Abs(player.transform.position.x - 5f) < 3.1f);
+
+			var near = (GameObject)Object.Instantiate(P.Jake().GetComponent<BossJake>().hand, player.transform.position + new Vector3(3, 1, 0), Quaternion.identity);
+			var far = (GameObject)Object.Instantiate(P.Jake().GetComponent<BossJake>().hand, player.transform.position + new Vector3(30, 1, 0), Quaternion.identity);
+			Engine.Run(2f);
+			Assert.False(near);
+			Assert.Equal(9, Body.actualPL);
+			Assert.NotNull(GameObject.Find("explosion(Clone)"));
+			Assert.True(far);
+			Engine.Run(1.1f);
+			Assert.False(far);
 		}
 	}
 }
