@@ -13,6 +13,12 @@ namespace Game.Tests
 			Engine.Echo = false;
 			Engine.Reset();
 			Random.InitState(1);
+			// The game's statics start as in a new run.
+			GameManager.pausegame = false;
+			LoadScene.SetScene(null);
+			ActivePortal.active = false;
+			staticGesture.pressButtonTouch = false;
+			JoyPad.currTouch = 0;
 			Example.Scenes.RegisterAll();
 		}
 	}
