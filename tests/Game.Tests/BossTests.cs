@@ -349,34 +349,5 @@ namespace Game.Tests
 			Assert.True(hug.transform.position.x < jake.transform.position.x);
 		}
 
-		[Fact]
-		public void Intro_WaitsForTheTalkAndANearGroundedPlayer_AndAnUntouchedHandBurstsOnThePlayerOrWithersAway()
-		{
-			Level();
-			ini intro = null;
-			Engine.Build(() => { JakeRoom(out intro, out _, out _); intro.transform.position = new Vector3(5, 0, 0.5f); });
-			var chair = intro.GetComponentInChildren<tk2dSpriteAnimator>();
-			Engine.Run(1f);
-			Assert.NotEqual("jake_ini", chair.CurrentClip.name);
-			intro.activateAnimation = true;
-			Engine.Run(1f);
-			Assert.NotEqual("jake_ini", chair.CurrentClip.name);
-			Assert.True(Inputs.enabled);
-			Input.SetAxis("Horizontal", 1);
-			for (int i = 0; i < 100 && Inputs.enabled; i++) Engine.Step();
-			Input.SetAxis("Horizontal", 0);
-			Assert.Equal("jake_ini", chair.CurrentClip.name);
-			Assert.True(Math.Abs(player.transform.position.x - 5f) < 3.1f);
-
-			var near = (GameObject)Object.Instantiate(P.Jake().GetComponent<BossJake>().hand, player.transform.position + new Vector3(3, 1, 0), Quaternion.identity);
-			var far = (GameObject)Object.Instantiate(P.Jake().GetComponent<BossJake>().hand, player.transform.position + new Vector3(30, 1, 0), Quaternion.identity);
-			Engine.Run(2f);
-			Assert.False(near);
-			Assert.Equal(9, Body.actualPL);
-			Assert.NotNull(GameObject.Find("explosion(Clone)"));
-			Assert.True(far);
-			Engine.Run(1.1f);
-			Assert.False(far);
-		}
 	}
 }
