@@ -92,7 +92,7 @@ namespace Game.Tests
 			Assert.Equal(player.transform.position.y + 3f, cam.position.y, 1);
 			Assert.Equal(-10f, cam.position.z, 2);
 			Assert.Equal(cam.position.x - 6.35f, GameObject.Find("JoyProtected").transform.position.x, 1);
-			Assert.Contains("label 3", GUI.Drawn);
+			Assert.Equal(3, GameObject.Find("Main Camera").GetComponent<GUIBehaviour>().AmmountOfCoins);
 			int life = player.GetComponent<PlayerPhysics>().actualPL;
 			HitPlayer(2);
 			Assert.Equal("LifeBar_" + (life - 3), Tex("LifeBar"));
@@ -216,7 +216,7 @@ namespace Game.Tests
 
 			PlayerPhysics pp = Player().GetComponent<PlayerPhysics>();
 			Assert.Equal(points, pp.ammountOfScore);
-			Assert.Contains("label " + points, GUI.Drawn);
+			Assert.Equal(points, GameObject.Find("Main Camera").GetComponent<GUIBehaviour>().AmmountOfScore);
 			Assert.Equal(10, GameObject.Find("carriotBar").GetComponent<BarSpriteAnimator>().index);
 			GameObject coin = GameObject.Find("Coin(Clone)");
 			Assert.NotNull(coin);
