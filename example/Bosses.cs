@@ -190,6 +190,7 @@ namespace Example
 				b.obstacle = Engine.Prefab("obstaculo", o =>
 				{
 					o.AddComponent<BoxCollider>().isTrigger = true;
+					var rb = o.AddComponent<Rigidbody>(); rb.isKinematic = true; rb.useGravity = false;
 					o.AddComponent<MeshRenderer>();
 					o.AddComponent<obstacle>();
 					o.AddComponent<WaveCollisions>();
@@ -201,6 +202,7 @@ namespace Example
 		public static GameObject GoodMine() => Engine.Prefab("Mina", m =>
 		{
 			m.AddComponent<SphereCollider>().isTrigger = true;
+			var rb = m.AddComponent<Rigidbody>(); rb.isKinematic = true; rb.useGravity = false;
 			m.AddComponent<MeshRenderer>();
 			var mb = m.AddComponent<MineBehaviour>();
 			mb.speed = 60f; mb.explosion = K.Explosion();

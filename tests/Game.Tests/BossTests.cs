@@ -175,7 +175,8 @@ namespace Game.Tests
 			for (int i = 0; i < 600 && tube; i++) Fight(tube);
 			Assert.False(tube);
 			Assert.Equal("msnice_free", GameObject.Find("mssNice").GetComponent<tk2dSpriteAnimator>().CurrentClip.name);
-			Engine.Run(1.2f);
+			// Its clip over, the ending loads (stepping no further: the ending's comic pauses levels through a static).
+			for (int i = 0; i < 100 && Application.loadedLevelName != "final"; i++) Engine.Step();
 			Assert.Equal("final", Application.loadedLevelName);
 			Assert.Empty(Engine.Errors);
 		}
@@ -316,7 +317,6 @@ namespace Game.Tests
 			for (int i = 0; i < 300 && !shot; i++) { Engine.Step(); shot = GameObject.Find("barnBullet(Clone)"); }
 			Assert.Equal(1, shot.GetComponent<BulletShootPlayer>().damagePower);
 			Assert.False(shot.GetComponent<BulletBehaviour>());
-			Vector3 at = player.transform.position;
 			Input.SetAxis("Horizontal", -1);
 			Engine.RunFrames(10);
 			Input.SetAxis("Horizontal", 0);
@@ -349,5 +349,138 @@ namespace Game.Tests
 			Assert.True(hug.transform.position.x < jake.transform.position.x);
 		}
 
+		[Fact]
+		public void Intro_WaitsForTheTalkAndANearGroundedPlayer_AndAnUntouchedHandBurstsOnThePlayerOrWithersAway()
+		{
+			Level();
+			ini intro = null;
+			Engine.Build(() => { JakeRoom(out intro, out _, out _); intro.transform.position = new Vector3(5, 0, 0.5f); });
+			var chair = intro.GetComponentInChildren<tk2dSpriteAnimator>();
+			Engine.Run(1f);
+			Assert.False(chair.Playing);
+			intro.activateAnimation = true;
+			Engine.Run(1f);
+			Assert.False(chair.Playing);
+			Assert.True(Inputs.enabled);
+			Input.SetAxis("Horizontal", 1);
+			for (int i = 0; i < 100 && Inputs.enabled; i++) Engine.Step();
+			Input.SetAxis("Horizontal", 0);
+			Assert.True(chair.Playing);
+			Assert.True(Math.Abs(player.transform.position.x - 5f) < 3.1f);
+
+			var near = (GameObject)Object.Instantiate(P.Jake().GetComponent<BossJake>().hand, player.transform.position + new Vector3(3, 1, 0), Quaternion.identity);
+			var far = (GameObject)Object.Instantiate(P.Jake().GetComponent<BossJake>().hand, player.transform.position + new Vector3(30, 1, 0), Quaternion.identity);
+			for (int i = 0; i < 100 && near; i++) Engine.Step();
+			Assert.False(near);
+			Assert.NotNull(GameObject.Find("explosion(Clone)"));
+			Assert.Equal(9, Body.actualPL);
+			Assert.True(far);
+			Engine.Run(2.5f);
+			Assert.False(far);
+		}
+
+		/// <summary>Its lineal waves go toward the side the player was on and hurt 2, or 3 once the pig is aggressive (at
+		/// percentageToBeAgresive of its life: here from the start), when it also chases with a slam and rests half as
+		/// long; blows do not count while it slams or chases.</summary>
+		[Theory]
+		[InlineData(false, 2)]
+		[InlineData(true, 3)]
+		public void Pig_LinealWavesGoThePlayersWayHarderWhenItIsAggressiveAndSlamsShrugOffBlows(bool aggressive, int damage)
+		{
+			Level();
+			Marker("refA", new Vector3(6, 0, 1.5f)); Marker("refB", new Vector3(6, 0, -1.5f));
+			var pig = Place(P.PigBoss(lineal: true), new Vector3(6, 0.5f, 0));
+			var boss = pig.GetComponent<PigBossBehaviour>();
+			if (aggressive) boss.percentageToBeAgresive = 1f;
+			GameObject wave = null;
+			bool chased = false;
+			for (int i = 0; i < 1500 && !wave; i++)
+			{
+				StateID s = State(pig);
+				int life = boss.enemyLife;
+				chased |= s == StateID.Chase;
+				Fight(pig, s == StateID.Idle ? 1.2f : 2f);
+				if ((s == StateID.Attack || s == StateID.Chase) && State(pig) == s) Assert.Equal(life, boss.enemyLife);
+				wave = GameObject.Find("WaveLineal(Clone)");
+			}
+			Assert.Equal(aggressive, chased);
+			Assert.Equal(aggressive ? 1.5f : 3f, boss.vulnerableTime);
+			Assert.Equal(damage, wave.GetComponent<PigWaveLineal>().damagePower);
+			float x = wave.transform.position.x;
+			Engine.RunFrames(5);
+			Assert.True(wave.transform.position.x < x, "toward the player on its left");
+		}
+
+		[Fact]
+		public void Nina_BlowsCountOnlyWhileExposed_HerArmsReachFartherBelowHalfLife_ArmsAndWaterMinesHurtWithTheirOwnDamage()
+		{
+			Level();
+			var nina = (GameObject)Object.Instantiate(P.NinaSpider(), new Vector3(-4, 1, 0), Quaternion.identity);
+			nina.name = "ninaSpider";
+			var boss = nina.GetComponent<NinaSpiderBehaviour>();
+			for (int i = 0; i < 100; i++) Fight(nina, 3f, "Fire2");
+			Assert.Equal(16, boss.enemyLife);
+			var arm = boss.tentaculos[0].transform.GetChild(0);
+			var tentacle = boss.tentaculos[0].GetComponent<Tentaculo>();
+			tentacle.ActivaTentaculo(false); // as her tentacle attack above half life
+			Engine.RunFrames(20);
+			Assert.InRange(arm.localScale.x, 4f, 4.8f);
+			tentacle.DesactivaTentaculo();
+			Assert.Equal(1f, arm.localScale.x);
+			Assert.False(arm.collider.enabled);
+			Assert.Equal("nina_basic_backA1", boss.tentaculos[0].GetComponent<tk2dSpriteAnimator>().CurrentClip.name);
+			for (int i = 0; i < 200; i++) { Walk(new Vector3(6, 0, 1), 0.2f); Engine.Step(); } // in line with that tentacle
+			tentacle.ActivaTentaculo(true); // and at or below it
+			Engine.RunFrames(20);
+			Assert.True(arm.localScale.x >= 9f);
+			Assert.Equal(6, Body.actualPL); // 2 from each of its two arms
+			var water = (GameObject)Object.Instantiate(boss.waterMine[0].GetComponent<SpawnerMine>().waterMine, new Vector3(10, 0.5f, 1), Quaternion.identity);
+			Input.SetAxis("Horizontal", 1);
+			Engine.Run(1f);
+			Input.SetAxis("Horizontal", 0);
+			Assert.Equal(5, Body.actualPL);
+			Engine.Run(9.2f);
+			Assert.False(water);
+		}
+
+		[Fact]
+		public void Nina_AKickedMineOpensASecondsWindowFromIdle_ObstaclesPushMinesEatShotsAndGoAsSheComes()
+		{
+			Level();
+			Marker("Wall(Clone)", new Vector3(-10, 0, 0));
+			foreach (var n in new[] { "chispas", "rayos" }) Animated(n, Vector3.zero, "nina_ninaAtacada_rayos", 6).gameObject.AddComponent<MeshRenderer>();
+			Marker("BOOM", Vector3.zero).AddComponent<AudioSource>();
+			var nina = (GameObject)Object.Instantiate(P.NinaSpider(), new Vector3(-4, 1, 0), Quaternion.identity);
+			nina.name = "ninaSpider";
+			var boss = nina.GetComponent<NinaSpiderBehaviour>();
+			var block = (GameObject)Object.Instantiate(boss.obstacle, new Vector3(4, 0.6f, 0), Quaternion.identity);
+			var gone = (GameObject)Object.Instantiate(boss.obstacle, new Vector3(-1, 0.6f, 0), Quaternion.identity);
+			var pushed = (GameObject)Object.Instantiate(P.GoodMine(), new Vector3(4, 0.6f, 0), Quaternion.identity);
+			Engine.RunFrames(2);
+			Assert.False(gone);
+			Assert.Equal(9f, pushed.transform.position.x);
+			float reach = 0;
+			for (int i = 0; i < 60; i++)
+			{
+				if (i == 0) Press("Fire2"); else Engine.Step();
+				var b = GameObject.Find("Bullet(Clone)");
+				if (b) reach = Math.Max(reach, b.transform.position.x);
+			}
+			Assert.InRange(reach, 1f, 4f);
+			Assert.True(block);
+
+			var kicked = (GameObject)Object.Instantiate(P.GoodMine(), player.transform.position + new Vector3(-1, 0.6f, 0), Quaternion.identity);
+			kicked.name = "Mina";
+			Input.SetAxis("Horizontal", -1);
+			for (int i = 0; i < 100 && State(nina) != StateID.Exposed; i++) Engine.Step();
+			Input.SetAxis("Horizontal", 0);
+			Assert.False(kicked);
+			Assert.True(boss.exp);
+			Engine.Run(1.1f);
+			Assert.False(boss.exp);
+			Assert.Equal(StateID.Chase, State(nina));
+			Assert.Equal(3, boss.exposedTime); // its own again after the forced one-second window
+			Assert.Empty(Engine.Errors);
+		}
 	}
 }

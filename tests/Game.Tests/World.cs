@@ -15,6 +15,7 @@ namespace Game.Tests
 			Random.InitState(1);
 			// The game's statics start as in a new run.
 			GameManager.pausegame = false;
+			levelGUI.pauselevel = false;
 			LoadScene.SetScene(null);
 			ActivePortal.active = false;
 			staticGesture.pressButtonTouch = false;
