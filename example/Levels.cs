@@ -87,16 +87,93 @@ namespace Example
 			return m;
 		}
 
+		/// <summary>The ERSpawner groups of the level being built, in order along x: GameManager.enemy.</summary>
+		static readonly System.Collections.Generic.List<GameObject> groups = new System.Collections.Generic.List<GameObject>();
+		/// <summary>How far along x the contents of the level being built reach; the end point comes after them.</summary>
+		static float reach;
+
+		/// <summary>Room for the next part of the level being built: width along x after the parts before it; returns where it starts.</summary>
+		public static float Room(float width)
+		{
+			float x = reach;
+			reach += width;
+			return x;
+		}
+
+		/// <summary>An ERSpawner group listed in GameManager.enemy (GameManager hands it the player, it hands him to
+		/// its enemies), holding clones of the prefabs under their prefab names at the given points.</summary>
+		public static GameObject Group(string name, params (GameObject prefab, Vector3 at)[] enemies)
+		{
+			var g = new GameObject(name);
+			g.AddComponent<ERSpawner>();
+			groups.Add(g);
+			foreach (var e in enemies) Enemy(e.prefab, e.at, g);
+			return g;
+		}
+
+		/// <summary>A clone of an enemy's prefab under the prefab's name.</summary>
+		public static GameObject Enemy(GameObject prefab, Vector3 at, GameObject parent = null)
+		{
+			var e = (GameObject)Object.Instantiate(prefab, at, Quaternion.identity);
+			e.name = prefab.name;
+			if (parent) e.transform.parent = parent.transform;
+			return e;
+		}
+
+		/// <summary>A combat arena (InvisibleAreaBehaviour "Arena") in an ERSpawner group listed in GameManager.enemy, its
+		/// enemies its children at the points: the player walking into its trigger at triggerX closes the walls
+		/// "AreaWall(Clone)1"/"AreaWall(Clone)2" at the screen's edges, which open once its children are gone.</summary>
+		public static InvisibleAreaBehaviour Arena(string group, float triggerX, params (GameObject prefab, Vector3 at)[] enemies)
+		{
+			var a = new GameObject("Arena");
+			a.transform.parent = Group(group).transform;
+			a.transform.position = new Vector3(triggerX + 4f, 1f, 0f);
+			var area = a.AddComponent<InvisibleAreaBehaviour>();
+			area.wallToInstate = Engine.Prefab("AreaWall", w => w.AddComponent<BoxCollider>().size = new Vector3(1f, 10f, 8f));
+			area.wallTrigger = new GameObject("WallTrigger");
+			area.wallTrigger.transform.parent = a.transform;
+			area.wallTrigger.transform.position = new Vector3(triggerX, 1f, 0f);
+			var box = area.wallTrigger.AddComponent<BoxCollider>();
+			box.size = new Vector3(1f, 4f, 8f);
+			box.isTrigger = true;
+			area.wallTrigger.AddComponent<TriggerWallBehaviour>();
+			foreach (var e in enemies) Enemy(e.prefab, e.at, a);
+			return area;
+		}
+
+		/// <summary>What each level holds, part after part along x, by the files beside this one; a boss ends its level.</summary>
+		static void Contents(int levelnumber)
+		{
+			if (levelnumber == 0) Chickens();
+			Extras(levelnumber);
+			Enemies(levelnumber);
+			Mechanics(levelnumber);
+			Bosses(levelnumber);
+		}
+
+		static partial void Extras(int levelnumber);
+		static partial void Enemies(int levelnumber);
+		static partial void Mechanics(int levelnumber);
+		static partial void Bosses(int levelnumber);
+
+		/// <summary>Level 1.1: two groups, "Enemies1" and "Enemies2", a chicken each.</summary>
+		static void Chickens()
+		{
+			float x = Room(16f);
+			Group("Enemies1", (Prefabs.Chicken(), new Vector3(x + 1f, 0.5f, 0f)));
+			Group("Enemies2", (Prefabs.Chicken(), new Vector3(x + 11f, 0.5f, 0f)));
+		}
+
 		/// <summary>
-		/// One level: ground, start point "PuntoInicio" with the checkpoint lamp "Semaforo", coins, two enemy groups
-		/// (ERSpawner "Enemies1", "Enemies2", a chicken each), the end "puntofinal"; "Main Camera"
+		/// One level: ground, start point "PuntoInicio" with the checkpoint lamp "Semaforo", coins, the level's contents
+		/// (Contents: its ERSpawner groups and parts), the end "puntofinal" after them; "Main Camera"
 		/// with GameManager, GameCamera, GUIBehaviour, levelGUI; the HUD, pause menu and touch controls the scripts find by name.
 		/// </summary>
 		public static void BuildLevel(int levelnumber)
 		{
 			// ---- the world
-			var ground = Thing("Ground", new Vector3(15f, -0.5f, 0f), new Vector3(60f, 1f, 8f));
-			ground.layer = 8;
+			groups.Clear();
+			reach = 6f;
 			var start = new GameObject("PuntoInicio");
 			start.transform.position = new Vector3(0f, 1f, 0f);
 
@@ -107,16 +184,10 @@ namespace Example
 
 			for (int i = 0; i < 3; i++) Coin(new Vector3(3f + i, 1f, 0f));
 
-			var spawners = new GameObject[2];
-			float[] enemyX = { 7f, 17f };
-			for (int i = 0; i < 2; i++)
-			{
-				spawners[i] = new GameObject("Enemies" + (i + 1));
-				spawners[i].AddComponent<ERSpawner>();
-				var chicken = (GameObject)Object.Instantiate(Prefabs.Chicken(), new Vector3(enemyX[i], 0.5f, 0f), Quaternion.identity);
-				chicken.name = "chicken";
-				chicken.transform.parent = spawners[i].transform;
-			}
+			Contents(levelnumber);
+			var spawners = groups.ToArray();
+			var ground = Thing("Ground", new Vector3((reach + 8f) / 2f, -0.5f, 0f), new Vector3(reach + 38f, 1f, 8f));
+			ground.layer = 8;
 
 			// The lamp by the start: red "stop" on a fresh start, green "saved" when GameManager moved the start point
 			// to a saved checkpoint (nothing in the level is tagged "checkPoint", so it decides at once).
@@ -130,7 +201,7 @@ namespace Example
 			semaforo.puntoInicio = start;
 			semaforo.puntoInicial = start.transform.position.x;
 
-			var end = Thing("puntofinal", new Vector3(28f, 1f, 0f), new Vector3(1f, 4f, 6f), true);
+			var end = Thing("puntofinal", new Vector3(reach + 6f, 1f, 0f), new Vector3(1f, 4f, 6f), true);
 			end.AddComponent<FinalPoint>().NameNextLevel = levelnumber + 1 < LevelNames.Length ? LevelNames[levelnumber + 1] : AfterLastLevel;
 
 			// ---- the camera: GameManager first, so its Start (load, spawn) runs before GUIBehaviour reads the saved coins

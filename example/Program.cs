@@ -58,10 +58,11 @@ namespace Example
 					Input.SetTouches(); Engine.Step();
 					break;
 				case "wait": Engine.Run(F(a[1])); break;
+				case "load": Engine.LoadNow(string.Join(" ", a.Skip(1))); Engine.Step(); break;
 				case "scene": Console.WriteLine("scene " + Application.loadedLevelName); break;
 				case "look": Console.Write(Look()); break;
 				case "quit": return false;
-				default: Console.WriteLine("? commands: click X Y | key NAME FRAMES | touch X Y FRAMES | wait SECONDS | scene | look | quit"); break;
+				default: Console.WriteLine("? commands: click X Y | key NAME FRAMES | touch X Y FRAMES | wait SECONDS | load NAME | scene | look | quit"); break;
 			}
 			return !Engine.QuitRequested;
 		}
