@@ -5,7 +5,8 @@ namespace Example
 	public static partial class Scenes
 	{
 		/// <summary>"Store2": the glass-case store (tabs weapons, carrots, coins, slots; two rows of an item and its three
-		/// upgrades behind glass; description and price; buy with coins; exit), as StoreManager and its helpers look it up.</summary>
+		/// upgrades behind glass; description and price; buy with coins, coin packs through the billing service; exit), as StoreManager
+		/// and its helpers look it up.</summary>
 		static void RegisterStore()
 		{
 			Engine.RegisterScene("Store2", BuildStore2);
@@ -69,13 +70,13 @@ namespace Example
 			var sm = mg.AddComponent<StoreManager>();
 			sm.weaponsGen = Texs("weapon", 5); sm.wUpgrade1 = Texs("weaponUp1_", 5); sm.wUpgrade2 = Texs("weaponUp2_", 5); sm.wUpgrade3 = Texs("weaponUp3_", 5);
 			sm.carrotsGen = Texs("carrot", 1); sm.cUpgrade1 = Texs("carrotUp1_", 1); sm.cUpgrade2 = Texs("carrotUp2_", 1); sm.cUpgrade3 = Texs("carrotUp3_", 1);
-			sm.coinsGen = Texs("coins", 2); sm.coUpgrade1 = Texs("coinsUp1_", 2); sm.coUpgrade2 = Texs("coinsUp2_", 2); sm.coUpgrade3 = Texs("coinsUp3_", 2);
+			sm.coinsGen = Texs("coins", 1); sm.coUpgrade1 = Texs("coinsUp1_", 1); sm.coUpgrade2 = Texs("coinsUp2_", 1); sm.coUpgrade3 = Texs("coinsUp3_", 1);
 			sm.slotsGen = Texs("slots", 2); sm.sUpgrade1 = Texs("slotsUp1_", 2); sm.sUpgrade2 = Texs("slotsUp2_", 2); sm.sUpgrade3 = Texs("slotsUp3_", 2);
 
 			// Descriptions and prices: one DescriptionId per (tab, item, upgrade); frames 0 weapons, 1 carrots, 2 coins, 3 slots.
 			var dg = new GameObject("descriptions");
 			var dm = dg.AddComponent<DescriptionManager>();
-			int[] items = { 5, 1, 2, 2 };
+			int[] items = { 5, 1, 1, 2 };
 			for (int f = 0; f < 4; f++)
 				for (int o = 0; o < items[f]; o++)
 					foreach (int u in new[] { 1, 2, 4 })

@@ -180,6 +180,9 @@ public class StoreManager : MonoBehaviour {
 				upgrade2Item2.renderer.material.mainTexture=upgrade2[index+1];
 				upgrade2Item3.renderer.material.mainTexture=upgrade3[index+1];
 			}
+			// A one-item tab has no row two: its cases would keep the previous tab's items and sell them.
+			foreach(GameObject row2 in new GameObject[]{generalItem2,upgrade2Item1,upgrade2Item2,upgrade2Item3})
+				row2.SetActive(general.Length>1);
 		}
 	}
 

@@ -296,6 +296,8 @@ public class storeicon : MonoBehaviour
 
                 saveStore.upgradeBoxes[idButton] += idUpgradeNumber;
             }
+            else if (idObjects == 2) //Coins: upgrades 1, 2 and 4 are the billing inventory's packs 1, 2 and 3
+                ((UnibillNiceStore)FindObjectOfType(typeof(UnibillNiceStore))).BuyObject(Unibiller.AllPurchasableItems[idUpgradeNumber / 2].Id);
 
             // The save happens before the items are reset, so the purchase is stored even if a
             // tagged item has no Upgrade component.

@@ -161,7 +161,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void GlassTabsNumberSlotsThreeAndCoinsTwoSoSlotUpgradesSaveAndCoinPacksSpendNoCoins()
+		public void GlassTabsNumberSlotsThreeSoSlotUpgradesSaveAndTheOneItemCarrotTabSellsNoSecondRow()
 		{
 			OpenGlassStore(500);
 			Click(GameObject.Find("PestañaSlots"));
@@ -171,14 +171,15 @@ namespace Game.Tests
 			Assert.Equal(500 - 450, PlayerPrefs.GetInt("coins"));
 			Assert.Equal(4, PlayerPrefs.GetInt("upgradeBox1"));
 
-			Click(GameObject.Find("PestañaRojo"));
-			Assert.False(GameObject.Find("MonedasBuy").GetComponent<GUITexture>().enabled);
-			Assert.Equal(new[] { 0, 0, 0, 0, 0, 0 }, Enumerable.Range(1, 6).Select(Glass));
-			Click(GameObject.Find("upgrade1Item1"));
-			Assert.Equal("$1USD", Cost());
+			Vector2 row2 = At("upgrade2Item1");
+			Click(GameObject.Find("PestañaZanahorias"));
+			Assert.Null(GameObject.Find("upgrade2Item1"));
+			Input.SetMouse(row2, true); Engine.Step();
+			Input.SetMouse(row2, false); Engine.Step();
+			Assert.Equal("buyNoDisp", Tex("buyCoins").name);
 			Click(GameObject.Find("buyCoins"));
 			Assert.Equal(50, PlayerPrefs.GetInt("coins"));
-			Assert.Equal(0, PlayerPrefs.GetInt("upgradeBox0"));
+			Assert.Equal(0, PlayerPrefs.GetInt("upgradeC0"));
 			Assert.Empty(Engine.Errors);
 		}
 
@@ -247,20 +248,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void InAppPurchaseFromTheStoreIsAnsweredUnpaidAndGivesNoCoins()
+		public void InAppPurchaseOfACoinPackOnTheCoinsTabIsAnsweredUnpaidAndGivesNoCoins()
 		{
 			OpenGlassStore(10);
-			var store = Object.FindObjectOfType(typeof(UnibillNiceStore)) as UnibillNiceStore;
 			Assert.Contains("onBillerReady:SUCCESS", Engine.Log);
-			store.BuyObject("coins_pack_1");
-			Assert.Contains("Purchase failed: coins_pack_1", Engine.Log);
+			Click(GameObject.Find("PestañaRojo"));
+			Assert.False(GameObject.Find("MonedasBuy").GetComponent<GUITexture>().enabled);
+			Click(GameObject.Find("upgrade1Item2"));
+			Assert.Equal("$2USD", Cost());
+			Click(GameObject.Find("buyCoins"));
+			Assert.Contains("Vamos a comprar coins_pack_2", Engine.Log);
+			Assert.Contains("Purchase failed: coins_pack_2", Engine.Log);
 			Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Purchase OK"));
+			Assert.Equal(10, PlayerPrefs.GetInt("coins"));
 
 			Unibiller.ApproveNextPurchaseForTest();
-			store.BuyObject("coins_pack_2");
-			Assert.Contains("Purchase OK: coins_pack_2", Engine.Log);
-			Assert.Contains("Coin pack 2 has now been purchased 1 times.", Engine.Log);
+			Click(GameObject.Find("upgrade1Item3"));
+			Click(GameObject.Find("buyCoins"));
+			Assert.Contains("Purchase OK: coins_pack_3", Engine.Log);
+			Assert.Contains("Coin pack 3 has now been purchased 1 times.", Engine.Log);
 			Assert.Equal(10, PlayerPrefs.GetInt("coins"));
+			Assert.Empty(Engine.Errors);
 		}
 
 		[Fact]
