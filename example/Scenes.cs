@@ -11,6 +11,7 @@ namespace Example
 			RegisterLevels();
 			RegisterStore();
 			RegisterDialogue();
+			RegisterOwnScenes();
 		}
 	}
 }

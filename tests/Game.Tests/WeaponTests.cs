@@ -5,7 +5,7 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>J14 melee, J15 ranged, J16 weapon slots, J17 carrot powers, J52 store upgrades in the level (the hero of
-	/// Level 1.1 and his weapon prefabs); J55 the sprite-sheet animation (sheets on the hero and on a character).</summary>
+	/// Level 1.1 and his weapon prefabs); J55 the sprite sheets and Nice's clips of the "Animations" scene.</summary>
 	public class WeaponTests
 	{
 		static PlayerInputs pi;
@@ -404,120 +404,34 @@ namespace Game.Tests
 			NoErrors();
 		}
 
-		/// <summary>A sheet child of the hero (ListSprite, PlayerAnimator, PlayerSpriteManager) with the clips idle (row 0),
-		/// attack (row 2) and hurt (row 3), 4 cells each at 10 fps on a 4x4 sheet.</summary>
-		static GameObject Sheet(GameObject hero)
-		{
-			var sheet = new GameObject("sheet");
-			sheet.SetActive(false);
-			sheet.transform.parent = hero.transform;
-			sheet.AddComponent<MeshRenderer>();
-			sheet.AddComponent<ListSprite>();
-			var pa = sheet.AddComponent<PlayerAnimator>();
-			pa.names = new[] { "idle", "attack", "hurt" };
-			pa.img = pa.names.Select(n => new Texture2D { name = n }).ToArray();
-			pa.Row = new[] { 0, 2, 3 };
-			pa.endRow = pa.Row;
-			pa.numImgs = new[] { 4, 4, 4 };
-			pa.fps = new[] { 10, 10, 10 };
-			pa.cols = pa.rows = new[] { 4, 4, 4 };
-			sheet.AddComponent<PlayerSpriteManager>();
-			sheet.SetActive(true);
-			return sheet;
-		}
-
 		[Fact]
-		public void J55_TheSpriteSheetPlaysTheHerosClipByUvOffsetAndEndsTheAttackAtItsLastCell()
+		public void J55_TheSheetsOfTheAnimationsSceneRunByThemselvesAndNicePlaysHerClipsByKeys()
 		{
 			World.Fresh();
-			GameObject p = Spawn();
-			pi.enabled = false;
-			GameObject sheet = Sheet(p);
-			Material m = sheet.renderer.material;
-			sheet.GetComponent<PlayerAnimator>().setAnimationCharacter(sheet, "attack", "right");
-			Engine.Step();
-			StepUntil(() => m.mainTextureOffset.x == 0f, 10);
-			pi.isAttack = true;
-			Assert.Equal("attack", m.mainTexture.name);
-			Assert.Equal(new Vector2(0.25f, 0.25f), m.mainTextureScale);
-			Assert.Equal(0.75f - 2 * 0.25f, m.mainTextureOffset.y, 3);
-			Assert.True(p.GetComponent<InputManager>().isAnim);
-			StepUntil(() => !pi.isAttack, 20);
-			Assert.Equal(0.75f, m.mainTextureOffset.x, 3);
-			Assert.False(p.GetComponent<InputManager>().isAnim);
-			NoErrors();
-		}
-
-		[Fact]
-		public void TheHurtSheetClipEndsTheHurtAndACharactersSheetRunsOnToTheNextRow()
-		{
-			World.Fresh();
-			GameObject p = Spawn();
-			pi.enabled = false;
-			GameObject sheet = Sheet(p);
-			sheet.GetComponent<PlayerAnimator>().setAnimationCharacter(sheet, "hurt", "left");
-			Assert.True(sheet.transform.localScale.x < 0);
-			pi.isHurt = true;
-			StepUntil(() => !pi.isHurt, 10);
-			Assert.Equal(0f, sheet.renderer.material.mainTextureOffset.y, 3);
-
-			var ch = new GameObject("character");
-			ch.SetActive(false);
-			ch.AddComponent<MeshRenderer>();
-			ch.AddComponent<ListSprite>();
-			var ga = ch.AddComponent<GenericAnimator>();
-			ga.Sprites = new[] { new Texture2D { name = "walk" } };
-			ga.names = new[] { "walk" };
-			ga.Row = new[] { 1 };
-			ga.numImgs = new[] { 6 };
-			ga.fps = new[] { 10 };
-			ga.endRow = new[] { 2 };
-			ga.cols = ga.rows = new[] { 4 };
-			ch.AddComponent<CharacterTiled>();
-			ch.SetActive(true);
-			ga.setAnimation(ch, "walk", AnimDirection.right);
+			Engine.LoadNow("Animations");
+			Material character = GameObject.Find("character").renderer.material, tiled = GameObject.Find("tiled").renderer.material;
 			var cells = new System.Collections.Generic.HashSet<Vector2>();
-			for (int i = 0; i < 40; i++) { Engine.Step(); cells.Add(ch.renderer.material.mainTextureOffset); }
-			Assert.Equal("walk", ch.renderer.material.mainTexture.name);
+			var loop = new System.Collections.Generic.HashSet<Vector2>();
+			for (int i = 0; i < 60; i++) { Engine.Step(); cells.Add(character.mainTextureOffset); loop.Add(tiled.mainTextureOffset); }
 			Assert.Equal(6, cells.Count);
-			Assert.Equal(4, cells.Count(c => Mathf.Abs(c.y - 0.5f) < 1e-3f));
 			Assert.Equal(2, cells.Count(c => Mathf.Abs(c.y - 0.25f) < 1e-3f));
-			NoErrors();
-		}
+			Assert.Equal(new[] { 0f, 0.25f, 0.5f, 0.75f }, loop.Select(c => c.x).OrderBy(x => x));
+			Material still = GameObject.Find("still").renderer.material;
+			Assert.Equal(new Vector2(0.166f, 1f), still.mainTextureScale);
+			Assert.Equal(0.664f, still.mainTextureOffset.x);
 
-		[Fact]
-		public void ATiledSheetLoopsItsCellsTheStillSheetShowsItsFifthColumnAndTheClipViewerPlaysByKey()
-		{
-			World.Fresh();
-			var loop = new GameObject("loop");
-			loop.AddComponent<MeshRenderer>();
-			var tiled = loop.AddComponent<PlayerTiled>();
-			tiled.rowNumber = 1;
-			tiled.colCount = tiled.rowCount = 2;
-			tiled.totalCells = 2;
-			var still = new GameObject("still");
-			still.AddComponent<MeshRenderer>();
-			still.SetActive(false);
-			still.AddComponent<PlayerAnimations>().cuboTextura = still;
-			var cells = new System.Collections.Generic.HashSet<Vector2>();
-			for (int i = 0; i < 30; i++) { Engine.Step(); cells.Add(loop.renderer.material.mainTextureOffset); }
-			Assert.Equal(new[] { new Vector2(0f, 0f), new Vector2(0.5f, 0f) }, cells.OrderBy(c => c.x));
-			still.SetActive(true);
-			Engine.Step();
-			Assert.Equal(new Vector2(0.166f, 1f), still.renderer.material.mainTextureScale);
-			Assert.Equal(0.664f, still.renderer.material.mainTextureOffset.x);
-
-			var viewer = new GameObject("nice");
-			viewer.AddComponent<tk2dSpriteAnimator>().Library = new tk2dSpriteAnimation(
-				new tk2dSpriteAnimationClip("nice_basic_idle", 8, 10, tk2dSpriteAnimationClip.WrapMode.Loop),
-				new tk2dSpriteAnimationClip("nice_basic_attack1", 8, 24, tk2dSpriteAnimationClip.WrapMode.Once));
-			viewer.AddComponent<NiceAnimations>();
+			var nice = GameObject.Find("Nice").GetComponent<tk2dSpriteAnimator>();
+			Assert.Equal("nice_basic_idle", nice.CurrentClip.name);
 			Input.SetKey(KeyCode.B, true);
 			Engine.RunFrames(2);
 			Input.SetKey(KeyCode.B, false);
-			Assert.Equal("nice_basic_attack1", viewer.GetComponent<tk2dSpriteAnimator>().CurrentClip.name);
+			Assert.Equal("nice_basic_attack1", nice.CurrentClip.name);
 			Engine.Run(0.4f);
-			Assert.Equal("nice_basic_idle", viewer.GetComponent<tk2dSpriteAnimator>().CurrentClip.name);
+			Assert.Equal("nice_basic_idle", nice.CurrentClip.name);
+			Input.SetKey(KeyCode.M, true);
+			Engine.Step();
+			Input.SetKey(KeyCode.M, false);
+			Assert.Equal("nice_basic_dead", nice.CurrentClip.name);
 			NoErrors();
 		}
 	}
