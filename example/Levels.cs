@@ -303,7 +303,16 @@ namespace Example
 			gestures.AddComponent<FingerDownDetector>();
 			gestures.AddComponent<FingerUpDetector>();
 			gestures.AddComponent<ScreenRaycaster>();
-			gestures.AddComponent<GestureManager>();
+			gestures.AddComponent<FingerMotionDetector>();
+			// The swipe's trail: a dot where the finger moves, gone after a moment
+			gestures.AddComponent<GestureManager>().SwEffect = Engine.Prefab("SwEffect", e =>
+			{
+				e.transform.localScale = Vector3.zero;
+				var dot = e.AddComponent<GUITexture>();
+				dot.texture = Blank("SwEffect");
+				dot.pixelInset = new Rect(-12f, -12f, 24f, 24f);
+				e.AddComponent<SwLifeEffect>().time = 0.2f;
+			});
 		}
 
 		static void Coin(Vector3 at)

@@ -11,7 +11,8 @@ namespace Example
 		/// The player prefab "Player " (tag Player): its clone is "Player (Clone)". A capsule body (2 high, origin at
 		/// its feet) with a Rigidbody, InputManager, PlayerInputs, PlayerPhysics; the child "niceSprite" (tk2dSprite
 		/// scaled 0.7, tk2dSpriteAnimator with the hero's clips). PlayerInputs' lists hold the weapon and carrot
-		/// prefabs the hero carries clones of: Punch, Machete; Carrot Gun, Submachine Corn, Rocket; Fire Carrot.
+		/// prefabs the hero carries clones of: Punch, Machete; Carrot Gun, Submachine Corn, Rocket; the carrots in the order
+		/// GameManager saves them: Fire, Hulk, Ice, Electric Carrot.
 		/// </summary>
 		public static GameObject Player()
 		{
@@ -45,7 +46,8 @@ namespace Example
 				pi.weapons = new List<GameObject> { Punch(), Machete() };
 				pi.weapons2 = new List<GameObject> { Gun<CarrotGunBehaviour>("Carrot Gun", "proyectil_0001"),
 					Gun<SubmachineCornBehaviour>("Submachine Corn", "proyectil_0003"), Gun<RocketBehaviour>("Rocket", "proyectil_0005") };
-				pi.carrots = new List<GameObject> { FireCarrot() };
+				pi.carrots = new List<GameObject> { FireCarrot(), Carrot<HulkCarrotBehaviour>("Hulk Carrot"),
+					Carrot<IceCarrotBehaviour>("Ice Carrot"), Carrot<ElectricCarrotBehaviour>("Electric Carrot") };
 			});
 		}
 
@@ -114,6 +116,13 @@ namespace Example
 			hit.transform.localScale = Vector3.one * 0.3f;
 			c.transform.position = Hand;
 			c.AddComponent<FireCarrotBehaviour>().hitArea = hit;
+		});
+
+		/// <summary>A carrot whose script reads nothing from its prefab (hulk, ice, electric: no attack of their own).</summary>
+		static GameObject Carrot<T>(string name) where T : BasicCarrotBehaviour => Engine.Prefab(name, c =>
+		{
+			c.transform.position = Hand;
+			c.AddComponent<T>();
 		});
 	}
 }

@@ -15,6 +15,8 @@ namespace Example
 		{
 			Engine.Reset(PlayerPrefs.DefaultFile);
 			Engine.Echo = true;
+			// "-- android": the host is a phone, as the game runs on one (InputManager then reads the touch controls, not the keyboard)
+			if (args.Contains("android")) Engine.SetPlatform(RuntimePlatform.Android);
 			Scenes.RegisterAll();
 			Engine.LoadNow("MainMenu");
 			Engine.Step();
@@ -57,12 +59,20 @@ namespace Example
 					Input.SetTouches(new Touch(0, t, TouchPhase.Ended)); Engine.Step();
 					Input.SetTouches(); Engine.Step();
 					break;
+				case "swipe":
+					Vector2 from = new Vector2(F(a[1]), F(a[2])), to = new Vector2(F(a[3]), F(a[4]));
+					int steps = Math.Max(1, a.Length > 5 ? int.Parse(a[5], Inv) : 1);
+					Input.SetTouches(new Touch(0, from, TouchPhase.Began)); Engine.Step();
+					for (int i = 1; i <= steps; i++) { Input.SetTouches(new Touch(0, from + (to - from) * ((float)i / steps), TouchPhase.Moved)); Engine.Step(); }
+					Input.SetTouches(new Touch(0, to, TouchPhase.Ended)); Engine.Step();
+					Input.SetTouches(); Engine.Step();
+					break;
 				case "wait": Engine.Run(F(a[1])); break;
 				case "load": Engine.LoadNow(string.Join(" ", a.Skip(1))); Engine.Step(); break;
 				case "scene": Console.WriteLine("scene " + Application.loadedLevelName); break;
 				case "look": Console.Write(Look()); break;
 				case "quit": return false;
-				default: Console.WriteLine("? commands: click X Y | key NAME FRAMES | touch X Y FRAMES | wait SECONDS | load NAME | scene | look | quit"); break;
+				default: Console.WriteLine("? commands: click X Y | key NAME FRAMES | touch X Y FRAMES | swipe X1 Y1 X2 Y2 FRAMES | wait SECONDS | load NAME | scene | look | quit"); break;
 			}
 			return !Engine.QuitRequested;
 		}

@@ -346,6 +346,8 @@ public class GameManager : MonoBehaviour {
             }
         }
 
+        // A carrot used up holds no slot any more (else its last saved slot brings it back)
+        getFireCarrot = getHulkCarrot = getIceCarrot = getElectricCarrot = 0;
         for (int b = 0; b < bCount; b++)
         {
             namesCarrots[b] = playerInputs.carrots[b].name;

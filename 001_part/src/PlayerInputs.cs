@@ -61,6 +61,11 @@ public class PlayerInputs : MonoBehaviour {
 		weapons = Restore(weapons, _gameManager.aCount);
 		weapons2 = Restore(weapons2, _gameManager.aCount2);
 		carrots = Restore(carrots, _gameManager.bCount);
+		// With every carrot used the hero holds the base carrot, a power of none (GameManager reads the carrot in hand)
+		if(carrots.Count == 0)
+		{
+			gameObject.AddComponent<BasicCarrotBehaviour>();
+		}
 		for(int i = 0; i < weapons2.Count; i++)
 		{
 			BasicWeaponBehaviour gun = weapons2[i].GetComponent<BasicWeaponBehaviour>();

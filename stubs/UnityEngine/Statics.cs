@@ -49,18 +49,24 @@ namespace UnityEngine
 		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		static Touch[] touchList = new Touch[0];
 		static Vector3 mouse;
-		static bool mouseHeld, mouseNow, mousePrev;
+		static bool mouseHeld, mouseNow, mousePrev, touchedBefore;
 
 		internal static void Reset()
 		{
 			held.Clear(); prevHeld.Clear(); now.Clear(); buttons.Clear(); prevButtons.Clear(); nowButtons.Clear(); axes.Clear();
-			touchList = new Touch[0]; mouse = Vector3.zero; mouseHeld = mouseNow = mousePrev = false;
+			touchList = new Touch[0]; mouse = Vector3.zero; mouseHeld = mouseNow = mousePrev = touchedBefore = false;
 		}
 
 		internal static void BeginFrame()
 		{
 			prevHeld.Clear(); prevHeld.UnionWith(now); now.Clear(); now.UnionWith(held);
 			prevButtons.Clear(); prevButtons.UnionWith(nowButtons); nowButtons.Clear(); nowButtons.UnionWith(buttons);
+			// On a phone the first finger is the mouse (position and button 0), so mouse events follow it; lifting it
+			// releases the button. Without fingers the host's mouse stays.
+			bool phone = Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer;
+			if (phone && touchList.Length > 0) { mouse = touchList[0].position; mouseHeld = touchList[0].phase != TouchPhase.Ended && touchList[0].phase != TouchPhase.Canceled; }
+			else if (phone && touchedBefore) mouseHeld = false;
+			touchedBefore = touchList.Length > 0;
 			mousePrev = mouseNow; mouseNow = mouseHeld;
 		}
 

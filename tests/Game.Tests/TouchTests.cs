@@ -55,18 +55,15 @@ namespace Game.Tests
 			Lift(at);
 		}
 
-		static void Swipe(Vector2 from, Vector2 by)
-		{
-			Finger(from, TouchPhase.Began);
-			Finger(from + by * 0.5f, TouchPhase.Moved);
-			Finger(from + by, TouchPhase.Moved);
-			Lift(from + by);
-		}
+		/// <summary>The host's command "swipe X1 Y1 X2 Y2 FRAMES".</summary>
+		static void Swipe(Vector2 from, Vector2 by) =>
+			Example.Program.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "swipe {0} {1} {2} {3} 2",
+				from.x, from.y, from.x + by.x, from.y + by.y).Split(' '));
 
 		static string Clip(GameObject p) => p.GetComponentInChildren<tk2dSpriteAnimator>().CurrentClip.name;
 
 		[Fact]
-		public void J13_OnAPhoneTheJoystickWalksATapPunchesAndAnUpDiagonalSwipeJumps()
+		public void J13_OnAPhoneTheJoystickWalksATapPunchesAndAnUpDiagonalSwipeJumpsLeavingATrail()
 		{
 			World.Fresh();
 			GameObject p = Spawn();
@@ -89,11 +86,13 @@ namespace Game.Tests
 
 			Swipe(Hero, new Vector2(120, 150));
 			Assert.True(pi.isJump);
+			Assert.Single(Object.FindObjectsOfType(typeof(SwLifeEffect)));
 			Engine.RunFrames(15);
 			Assert.True(p.transform.position.y > 1f);
 			Assert.Equal("left", pi.lookingDirection);
 			Engine.Run(1.5f);
 			Assert.True(p.GetComponent<PlayerPhysics>().grounded);
+			Assert.Empty(Object.FindObjectsOfType(typeof(SwLifeEffect)));
 			Assert.Empty(Engine.Errors);
 		}
 
@@ -184,13 +183,15 @@ namespace Game.Tests
 			Assert.Equal(49, gun.weaponAmmo);
 		}
 
-		/// <summary>The fire carrot in use (a full bar and a tap on its icon, J17) with its bought Supernova upgrade.</summary>
+		/// <summary>The fire carrot in use (a full bar and a tap on its icon, J17: on a phone the finger is the mouse) with
+		/// its bought Supernova upgrade.</summary>
 		static FireCarrotBehaviour FireCarrotInUse()
 		{
 			GameObject.Find("carriotBar").GetComponent<BarSpriteAnimator>().index = 19;
 			Engine.Run(1.5f);
 			Vector2 icon = At("carrotIcon");
-			foreach (bool held in new[] { false, true, false })
+			if (Application.platform == RuntimePlatform.Android) Tap(icon);
+			else foreach (bool held in new[] { false, true, false })
 			{
 				Input.SetMouse(icon, held);
 				Engine.Step();

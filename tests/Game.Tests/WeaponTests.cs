@@ -14,14 +14,10 @@ namespace Game.Tests
 		/// <summary>Level 1.1 and its hero. TODO(level): the touch guard "JoyProtected" at the origin pushes the hero
 		/// aside; the HUD slots "Casilla"/"CasillaRange" need a parent (Casillas.TheGrand parents the copies to it);
 		/// "carrotAnim"/"carrotAnimLoop" (z 4) cover the tap on "carrotIcon" (z 3). Set here as the scene would.</summary>
-		static GameObject Spawn(params (string key, int value)[] prefs) => Spawn(null, prefs);
-
-		/// <summary>The same, with the hero's prefab (GameManager.player) first fitted out by kit.</summary>
-		static GameObject Spawn(System.Action<PlayerInputs> kit, params (string key, int value)[] prefs)
+		static GameObject Spawn(params (string key, int value)[] prefs)
 		{
 			foreach (var (key, value) in prefs) PlayerPrefs.SetInt(key, value);
 			Engine.LoadNow("Level 1.1");
-			kit?.Invoke(Camera.main.GetComponent<GameManager>().player.GetComponent<PlayerInputs>());
 			GameObject.Find("JoyProtected").transform.position = new Vector3(0, 0, -9f);
 			var hud = new GameObject("HUD");
 			foreach (string n in new[] { "Casilla", "CasillaRange" })
@@ -293,7 +289,7 @@ namespace Game.Tests
 
 			Click(GameObject.Find("carrotIcon").guiTexture);
 			Assert.Equal("Fire Carrot(Clone)", Assert.Single(pi.secundaryCarrots).name);
-			Assert.Empty(pi.carrots);
+			Assert.Equal(3, pi.carrots.Count);
 			Assert.False(pi.weapons[0].activeSelf);
 			Button("Fire1");
 			GameObject hit = GameObject.Find("FireCarrotHit(Clone)");
@@ -306,8 +302,8 @@ namespace Game.Tests
 			Assert.Empty(pi.secundaryCarrots);
 			Assert.True(pi.weapons[0].activeSelf);
 			Assert.Equal(0, bar.index);
-			Assert.False(bar.guiTexture.enabled);
-			Assert.False(Hud().showCarrot);
+			Assert.True(bar.guiTexture.enabled);
+			Assert.True(Hud().showCarrot);
 			NoErrors();
 		}
 
@@ -315,7 +311,7 @@ namespace Game.Tests
 		public void AHeldBlowSpreadsTheSuperNovaOfTheUpgradedFireCarrotWhichEndsThePowerEarlyForTheNextCarrot()
 		{
 			World.Fresh();
-			Spawn(kit => kit.carrots.Add(Engine.Prefab("Hulk Carrot", c => c.AddComponent<HulkCarrotBehaviour>())), ("upgradeC0", 4));
+			Spawn(("upgradeC0", 4));
 			GameObject.Find("Enemies1").SetActive(false);
 			var bar = GameObject.Find("carriotBar").GetComponent<BarSpriteAnimator>();
 			bar.index = 19;
@@ -339,12 +335,44 @@ namespace Game.Tests
 			Assert.True(pi.weapons[0].activeSelf);
 			Assert.Null(GameObject.Find("zNiceFire"));
 			Assert.Equal(0, bar.index);
-			Assert.Equal("Hulk Carrot(Clone)", Assert.Single(pi.carrots).name);
+			Assert.Equal("Hulk Carrot(Clone)", pi.carrots[0].name);
 			Assert.True(pi.carrots[0].activeSelf);
 			Assert.True(bar.guiTexture.enabled);
 			Assert.Equal(new Color(0.09f, 0.278f, 0.015f, 1f), bar.guiTexture.color);
 			Engine.Step();
 			Assert.Equal("Hulk Carrot(Clone)", GameObject.Find("carrotIcon").guiTexture.texture.name);
+			NoErrors();
+		}
+
+		[Fact]
+		public void TheHulkIceAndElectricPowersEndAtOnceLeavingTheEnemyStandingAndALevelAfterTheLastCarrotStartsWithoutOne()
+		{
+			World.Fresh();
+			string[] carrots = { "Fire Carrot(Clone)", "Hulk Carrot(Clone)", "Ice Carrot(Clone)", "Electric Carrot(Clone)" };
+			for (int level = 0; level <= carrots.Length; level++)
+			{
+				Spawn();
+				Assert.Equal(carrots.Skip(level), pi.carrots.Select(c => c.name));
+				if (level == carrots.Length) break;
+				ChickenBehaviour chicken = Chicken(1);
+				GameObject.Find("carriotBar").GetComponent<BarSpriteAnimator>().index = 19;
+				Engine.Run(1.5f);
+				StepUntil(() => chicken.transform.position.x < 2f);
+				Click(GameObject.Find("carrotIcon").guiTexture);   // the mouse button is also Fire1: a blow with the power
+				if (level > 0)
+				{
+					// No attack, damage or time of their own: the blow leaves the chicken whole, then the punch is back
+					Assert.Empty(pi.secundaryCarrots);
+					Assert.True(pi.weapons[0].activeSelf);
+					Engine.Run(0.6f);
+					Assert.Equal(5, chicken.enemyLife);
+					for (int i = 0; i < 20 && chicken.enemyLife == 5; i++) { Button("Fire1"); Engine.Run(0.3f); }
+					Assert.Equal(5 - 2, chicken.enemyLife);
+				}
+				pi.transform.position = GameObject.Find("puntofinal").transform.position;
+				StepUntil(() => Application.loadedLevelName == "Store2", 10);
+			}
+			Assert.Null(GameObject.Find("carrotIcon").guiTexture.texture);
 			NoErrors();
 		}
 
