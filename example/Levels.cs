@@ -212,6 +212,7 @@ namespace Example
 			cam.AddComponent<AudioSource>();
 			var gm = cam.AddComponent<GameManager>();
 			gm.player = Prefabs.Player();
+			if (levelnumber == 0) Sense(gm.player);
 			gm.puntoInicio = start;
 			gm.puntoFinal = end;
 			gm.levelnumber = levelnumber;
@@ -289,7 +290,7 @@ namespace Example
 			Button<DirectionalButtons>("LeftButton", 0.2f, 0.12f, 6f);
 			Button<DirectionalButtons>("UpButton", 0.24f, 0.22f, 6f);
 			Button<DirectionalButtons>("DownButton", 0.24f, 0.04f, 6f);
-			Button<TouchLogic>("JumpButton", 0.9f, 0.14f, 8f);
+			Button<TouchLogic>("JumpButton", 0.9f, 0.14f, 8f).gameObject.AddComponent<TouchButtonBehaviour>();
 			Button<TouchLogic>("ExitButton", 0.8f, 0.08f, 6f);
 			Button<TouchLogic>("ZanahoriaButton", 0.8f, 0.24f, 6f);
 			var joyGuard = new GameObject("JoyProtected");   // in front of the world, over the joystick and arrows

@@ -188,6 +188,22 @@ namespace UnityEngine
 					if (e.a && e.b) e.b.gameObject.Deliver("OnCollision" + e.phase, new Collision { other = e.a, relativeVelocity = va - vb }, true);
 				}
 			}
+			// After the scripts had the contact (the hero leaves the ground's overlap himself), a falling body rests on the collider under it.
+			foreach (var kv in now)
+				if (!kv.Value) { Rest(kv.Key.Item1, kv.Key.Item2); Rest(kv.Key.Item2, kv.Key.Item1); }
+		}
+
+		/// <summary>Lifts a non-kinematic body out of the collider under it, where rising is its shortest way out, and stops its fall.</summary>
+		static void Rest(Collider c, Collider under)
+		{
+			Rigidbody rb = c && under && c.enabled && under.enabled && c.gameObject.activeInHierarchy ? c.attachedRigidbody : null;
+			if (rb == null || rb.isKinematic || rb == under.attachedRigidbody) return;
+			Bounds me = c.bounds, it = under.bounds;
+			float up = it.max.y - me.min.y;
+			float x = Math.Min(me.max.x, it.max.x) - Math.Max(me.min.x, it.min.x), z = Math.Min(me.max.z, it.max.z) - Math.Max(me.min.z, it.min.z);
+			if (me.center.y <= it.center.y || up < 0f || up > x || up > z) return;
+			rb.transform.position += new Vector3(0, up, 0);
+			if (rb.velocity.y < 0f) rb.velocity = new Vector3(rb.velocity.x, 0f, rb.velocity.z);
 		}
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)

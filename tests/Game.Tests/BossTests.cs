@@ -22,6 +22,8 @@ namespace Game.Tests
 			Engine.LoadNow("Level 1.1");
 			GameObject.Find("JoyProtected").transform.position = new Vector3(0, 0, -8);
 			Object.Destroy(GameObject.Find("Enemies1")); Object.Destroy(GameObject.Find("Enemies2"));
+			foreach (GameObject g in GameObject.FindGameObjectsWithTag("iconplay")) Object.Destroy(g);   // and its tutorials and spawned enemy
+			Object.Destroy(GameObject.Find("spawned"));
 			Engine.RunFrames(30);
 			player = GameObject.Find("Player (Clone)");
 			var bar = new GameObject("enemyLife"); // the boss bar: 100 images

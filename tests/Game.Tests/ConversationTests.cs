@@ -3,61 +3,36 @@ using Xunit;
 
 namespace Game.Tests
 {
+	/// <summary>J47 the rabbit's talk in Level 2.4 (the "Dialogue" scene), J48 the farmer who talks in Level 1.2.</summary>
 	public class ConversationTests
 	{
-		static GameObject player, rabbit, boxes, cam;
+		static GameObject player, cam;
 
-		/// <summary>
-		/// The example's first level with a talk placed in it as a scene sets one: the rabbit whose talk starts the
-		/// conveyor (momLine) that shows the box counter, and the talk trigger 2.5 units right of the start.
-		/// </summary>
-		static InstanceSceneTalk Arrange(params string[] text)
+		/// <summary>Level 2.4 with its talk trigger ahead of the player.</summary>
+		static InstanceSceneTalk Level()
 		{
-			Engine.LoadNow("Level 1.1");
+			Engine.LoadNow("Level 2.4");
 			Engine.Step();
 			player = GameObject.Find("Player (Clone)");
 			cam = GameObject.Find("Main Camera");
-			InstanceSceneTalk talk = null;
-			Engine.Build(() =>
-			{
-				boxes = new GameObject("BoxManager");
-				var count = boxes.AddComponent<BoxCount>();
-				count.stages = new[] { 3 };
-				count.img = boxes.AddComponent<GUITexture>();
-				count.img.enabled = false;
-				count.x = new GameObject("x").AddComponent<GUIText>();
-				count.num = new GameObject("num").AddComponent<GUIText>();
-				var mom = new GameObject("lines").AddComponent<TransporLine>();
-				mom.isMom = true;
-				mom.boxManager = boxes;
-				count.boxWalls = new[] { new GameObject("boxWall") };
-				count.productionLines = new[] { mom.gameObject };
-				rabbit = new GameObject("rabbit");
-				rabbit.transform.position = new Vector3(4, 1, 0);
-				rabbit.AddComponent<tk2dSprite>();
-				rabbit.AddComponent<tk2dSpriteAnimator>();
-				var pr = rabbit.AddComponent<PrivateRabbit>();
-				pr.animaciones = new[] { "rabbit_idle", "rabbit_talk" };
-				pr.activeLines = true;
-				pr.momLine = mom.gameObject;
-				var trigger = new GameObject("talk");
-				trigger.transform.position = new Vector3(2.5f, 1, 0);
-				trigger.AddComponent<BoxCollider>().isTrigger = true;
-				talk = trigger.AddComponent<InstanceSceneTalk>();
-				talk.theText = text;
-				talk.names = new[] { new Texture2D { name = "Nice" }, new Texture2D { name = "Rabbit" } };
-				talk.characters = new[] { new Texture2D { name = "nicePortrait" }, new Texture2D { name = "rabbitPortrait" } };
-				talk.character = rabbit;
-			});
-			return talk;
+			return Object.FindObjectOfType<InstanceSceneTalk>();
 		}
 
-		/// <summary>The player walks right into the trigger; the dialogue scene comes up, is found, then filled.</summary>
+		/// <summary>Holds the key until the condition holds.</summary>
+		static void HoldUntil(KeyCode key, System.Func<bool> done)
+		{
+			Input.SetKey(key, true);
+			for (int i = 0; i < 300 && !done(); i++) Engine.Step();
+			Input.SetKey(key, false);
+			Assert.True(done());
+		}
+
+		/// <summary>The player walks right to the rabbit and steps up into the trigger; the dialogue scene comes up, is
+		/// found, then filled.</summary>
 		static Conversation Enter()
 		{
-			Input.SetKey(KeyCode.RightArrow, true);
-			for (int i = 0; i < 200 && !GameObject.Find("CameraText"); i++) Engine.Step();
-			Input.SetKey(KeyCode.RightArrow, false);
+			HoldUntil(KeyCode.RightArrow, () => player.transform.position.x >= 10f);
+			HoldUntil(KeyCode.UpArrow, () => GameObject.Find("CameraText"));
 			Engine.RunFrames(2);
 			return GameObject.Find("CameraText").GetComponent<Conversation>();
 		}
@@ -79,79 +54,70 @@ namespace Game.Tests
 			return b.guiTexture.texture.name != b.GetComponent<SkipAndNext>().inactive.name;
 		}
 
+		static void AssertEnded()
+		{
+			Assert.Null(GameObject.Find("CameraText"));
+			Assert.Null(GameObject.Find("next"));
+			Assert.True(player.GetComponent<PlayerInputs>().enabled);
+			Assert.False(cam.GetComponent<GUIBehaviour>().inDialogue);
+			Assert.Empty(Engine.Errors);
+		}
+
 		[Fact]
-		public void WalkingIntoTheTalkOpensTheDialogueAndItsButtonsLeadThroughToTheEnd()
+		public void J47_WalkingIntoTheTalkOpensTheDialogueTypesItsLinesAndItsButtonsLeadThroughToTheEnd()
 		{
 			World.Fresh();
-			Arrange("Hello there, friend.", "The conveyor is yours now.");
+			Level();
 			Conversation talk = Enter();
 			Assert.False(player.GetComponent<PlayerInputs>().enabled);
 			Assert.True(cam.GetComponent<GUIBehaviour>().inDialogue);
 			Assert.Equal("Rabbit", talk.names[1].texture.name);
 			Assert.Equal("rabbitPortrait", talk.characters[1].texture.name);
-			Assert.Equal("H", talk.talkText.text);
+			Assert.Equal("talkBackground_wide", talk.textBackground.texture.name);
+			Assert.Equal(40, talk.limit);
+			Assert.False(talk.mini.enabled);
+			Assert.Equal("N", talk.talkText.text);
 			Engine.Run(0.5f);
-			Assert.Equal("Hello", talk.talkText.text);
+			Assert.Equal("Nice, ", talk.talkText.text);
+			Engine.Run(6f);
+			Assert.Equal("Nice, the pig took the farm and all the carrots ", talk.talkText.text);
+			Assert.Equal("with him.", talk.talkText2.text);
 
-			Click("next");
-			Assert.Equal("Hello there, friend.", talk.talkText.text);
-			Engine.Run(0.5f);
 			Click("next");
 			Assert.Equal(1, talk.positionLine);
-			Engine.Run(1f);
-			Assert.StartsWith("The conv", talk.talkText.text);
-			Click("before");
-			Assert.Equal("The conveyor is yours now.", talk.talkText.text);
+			Assert.True(talk.mini.enabled);
+			Assert.Equal("carrot", talk.mini.texture.name);
+			float side = 1280 * (20 - 3) / 100f;
+			Assert.Equal(new Rect(-side / 2, -side / 2, side, side), talk.mini.pixelInset);
+			Engine.Run(2f);
+			Assert.Equal("Take this carrot.", talk.talkText.text);
 			Click("before");
 			Assert.Equal(0, talk.positionLine);
+			Assert.Equal("N", talk.talkText.text);
 
 			Click("skip");
-			Assert.Null(GameObject.Find("CameraText"));
-			Assert.Null(GameObject.Find("next"));
-			Assert.True(player.GetComponent<PlayerInputs>().enabled);
-			Assert.False(cam.GetComponent<GUIBehaviour>().inDialogue);
-			Assert.True(boxes.GetComponent<GUITexture>().enabled);
+			AssertEnded();
 			Assert.Null(GameObject.Find("talk"));
-			Assert.Empty(Engine.Errors);
 		}
 
-		/// <summary>Both ways a talk ends (reading the one line through with next, or skip) do the same, also in Jake's level.</summary>
-		[Theory]
-		[InlineData(false)]
-		[InlineData(true)]
-		public void ReadingToTheEndAndSkippingEndTheTalkAlike(bool skip)
+		[Fact]
+		public void AOneLineTalkEndsByReadingItThroughWithNext()
 		{
 			World.Fresh();
-			Arrange("Let us go, the boss is waiting.");
-			ini intro = null;
-			GameObject obstacle = null;
-			Engine.Build(() =>
-			{
-				new GameObject("jake").transform.position = new Vector3(40, 1, 0);
-				obstacle = new GameObject("1Obstaculo");
-				var chair = new GameObject("sillajake");
-				chair.transform.position = new Vector3(40, 1, 0);
-				intro = chair.AddComponent<ini>();
-			});
+			Level().theText = new[] { "Good luck." };
 			Conversation talk = Enter();
-			if (skip) Click("skip");
-			else { Click("next"); Assert.Equal("Let us go, the boss is waiting.", talk.talkText.text); Click("next"); }
-
-			Assert.Null(GameObject.Find("CameraText"));
-			Assert.True(player.GetComponent<PlayerInputs>().enabled);
-			Assert.False(cam.GetComponent<GUIBehaviour>().inDialogue);
-			Assert.True(boxes.GetComponent<GUITexture>().enabled);
-			Assert.True(intro.activateAnimation);
-			Assert.Equal(10f, obstacle.transform.position.y);
-			Assert.Equal(2.6f, cam.transform.position.z);
-			Assert.Empty(Engine.Errors);
+			Assert.True(Active("next"));
+			Click("next");
+			Assert.Equal("Good luck.", talk.talkText.text);
+			Click("next");
+			AssertEnded();
 		}
 
 		[Fact]
 		public void BeforeIsInactiveOnTheFirstLineAndNextOnTheLastPressedOnlyWhenActive()
 		{
 			World.Fresh();
-			Arrange("First line.", "Last line of this talk.");
+			Level();
 			Conversation talk = Enter();
 			Assert.False(Active("before"));
 			Assert.True(Active("next"));
@@ -161,95 +127,56 @@ namespace Game.Tests
 			Assert.Equal("next_over", GameObject.Find("next").guiTexture.texture.name);
 			Input.SetMouse(new Vector3(r.x + 1, r.y + 1, 0), false);
 			Engine.RunFrames(2);
-			Assert.Equal("First line.", talk.talkText.text);
 			Engine.Run(0.5f);
 			Click("next");
 			Assert.Equal(1, talk.positionLine);
-			Assert.True(Active("before"));
-			Assert.False(Active("next"));
-			Click("next");
-			Assert.Equal("L", talk.talkText.text);
-			Engine.Run(3f);
-			Click("next");
-			Assert.NotNull(GameObject.Find("CameraText"));
-			Assert.Equal("Last line of this talk.", talk.talkText.text);
-		}
-
-		[Fact]
-		public void ALineLongerThanTheRowGoesOnInTheSecondRowAfterTheWordThatCrossesTheLimit()
-		{
-			World.Fresh();
-			Arrange("The conveyor line starts when we are done talking.", "Count the boxes as they come down the line to you.",
-				"Twelve boxes come down the line now", "Bye.");
-			Conversation talk = Enter();
-			Engine.Run(6f);
-			Assert.Equal("The conveyor line starts when we are ", talk.talkText.text);
-			Assert.Equal("done talking.", talk.talkText2.text);
-			Assert.True(talk.talkText2.enabled);
-
-			Click("next");
-			Assert.False(talk.talkText2.enabled);
-			Engine.Run(0.5f);
-			Click("next");
-			Click("next");
-			Assert.Equal("Count the boxes as they come down the", talk.talkText.text);
-			Assert.Equal(" line to you.", talk.talkText2.text);
-			Assert.True(talk.talkText2.enabled);
-
-			Engine.Run(0.5f);
-			Click("next");
-			Engine.Run(0.5f);
-			Click("next");
-			Assert.Equal("Twelve boxes come down the line now", talk.talkText.text);
-			Engine.Run(0.5f);
-			Click("next");
-			Engine.Run(1f);
-			Click("before");
-			Engine.Run(0.5f);
-			Click("before");
-			Assert.Equal("Twelve boxes come down the line now", talk.talkText.text);
-			Assert.Empty(Engine.Errors);
-		}
-
-		[Fact]
-		public void TheTriggerGivesTheMiniImageItsSizeAndShapeAndATabletItsRowLimit()
-		{
-			World.Fresh();
-			InstanceSceneTalk trigger = Arrange("With a picture.", "Without one.");
-			var picture = new Texture2D { name = "box" };
-			trigger.miniImage = new[] { picture, null };
-			trigger.miniImageIsSquare = true;
-			trigger.ipadBackground = new Texture2D { name = "ipad" };
-			trigger.iphoneBackground2 = new Texture2D { name = "wide" };
-			Conversation talk = Enter();
-			Engine.Step();
-			Assert.True(talk.mini.enabled);
-			Assert.Same(picture, talk.mini.texture);
-			float side = 1280 * (20 - 3) / 100f;
-			Assert.Equal(new Rect(-side / 2, -side / 2, side, side), talk.mini.pixelInset);
-			Assert.Equal(40, talk.limit);
-			Assert.Equal("wide", talk.textBackground.texture.name);
+			Assert.True(Active("before") && Active("next"));
 			Engine.Run(2f);
 			Click("next");
-			Assert.False(talk.mini.enabled);
+			Assert.Equal(2, talk.positionLine);
+			Assert.True(Active("before"));
+			Assert.False(Active("next"));
+			Engine.Run(2f);
+			Click("next");
+			Assert.NotNull(GameObject.Find("CameraText"));
+			Assert.Equal("Good luck.", talk.talkText.text);
+		}
+
+		[Fact]
+		public void NextWhileALongLineIsTypedShowsItInTwoRowsBrokenAfterTheWordThatCrossesTheLimit()
+		{
+			World.Fresh();
+			Level();
+			Conversation talk = Enter();
+			Engine.Run(0.5f);
+			Click("next");
+			Assert.Equal("Nice, the pig took the farm and all the carrots", talk.talkText.text);
+			Assert.Equal(" with him.", talk.talkText2.text);
+			Assert.True(talk.talkText2.enabled);
+
+			Click("next");
+			Assert.Equal("T", talk.talkText.text);
+			Assert.False(talk.talkText2.enabled);
+			Assert.Empty(Engine.Errors);
 		}
 
 		[Fact]
 		public void TheRabbitTurnsToThePlayerOnlyWhileItsTalkIsReady()
 		{
 			World.Fresh();
-			Arrange("Hi.");
+			Level();
+			GameObject rabbit = GameObject.Find("Rabbit");
 			var sprite = rabbit.GetComponent<tk2dSprite>();
 			var animator = rabbit.GetComponent<tk2dSpriteAnimator>();
 			Engine.Step();
 			Assert.Equal("rabbit_idle", animator.CurrentClip.name);
 			Assert.Equal(1f, sprite.scale.x);
-			rabbit.SendMessage("ReadyToConversation");
+			rabbit.SendMessage("ReadyToConversation");   // what the arena before a talk sends when it is cleared
 			Engine.Step();
 			Assert.Equal("rabbit_talk", animator.CurrentClip.name);
 			Assert.Equal(-1f, sprite.scale.x);
 			rabbit.SendMessage("EndConversation");
-			player.transform.position = new Vector3(6, 1, 0);
+			player.transform.position = rabbit.transform.position + Vector3.right;
 			Engine.Step();
 			Assert.Equal(-1f, sprite.scale.x);
 		}
@@ -258,62 +185,48 @@ namespace Game.Tests
 		public void ATriggerMarkedDeleteStaysAndStartsTheTalkAgain()
 		{
 			World.Fresh();
-			Arrange("Again?").delete = true;
+			Level().delete = true;
 			Enter();
 			Click("skip");
 			Assert.NotNull(GameObject.Find("talk"));
-			player.transform.position = new Vector3(0, 1, 0);
-			Engine.RunFrames(2);
-			Assert.Equal("Again?", Enter().lines[0]);
+			Engine.Run(0.6f);   // the click on skip was also a punch (Fire1)
+			HoldUntil(KeyCode.DownArrow, () => player.transform.position.z < 0f);
+			Assert.Equal(0, Enter().positionLine);
+			Assert.Empty(Engine.Errors);
 		}
 
 		/// <summary>
-		/// A character with conversa placed where only the player comes (any collider entering starts its talk over: in
-		/// a level with enemies about, or when the player's punch reaches into it, the talk starts again at line 0).
+		/// The farmer in Level 1.2: the player steps up into the right end of his trigger, facing away from it (any
+		/// collider entering starts his talk over, the player's punch too), and Fire1 leads through the lines.
 		/// </summary>
 		[Fact]
-		public void WalkingIntoACharacterTypesItsLinesAndFire1LeadsThrough()
+		public void J48_WalkingIntoTheFarmerTypesHisLinesAndFire1LeadsThrough()
 		{
 			World.Fresh();
-			GUIText text = null;
-			Rigidbody walker = null;
-			Engine.Build(() =>
-			{
-				var farmer = new GameObject("farmer");
-				farmer.transform.position = new Vector3(2.5f, 1, 0);
-				farmer.AddComponent<BoxCollider>().isTrigger = true;
-				var talk = farmer.AddComponent<conversa>();
-				talk.talkText = text = new GameObject("talkText").AddComponent<GUIText>();
-				talk.lines = new[] { "Good morning.", "Mind the chickens." };
-				talk.speedText = 10;
-				talk.percentage = 2;
-				var player = new GameObject("Player (Clone)") { tag = "Player" };
-				player.transform.position = new Vector3(0, 1, 0);
-				player.AddComponent<CapsuleCollider>();
-				walker = player.AddComponent<Rigidbody>();
-				walker.useGravity = false;
-			});
+			Engine.LoadNow("Level 1.2");
 			Engine.Step();
+			GUIText text = GameObject.Find("farmerText").guiText;
 			Assert.Equal(new Vector2(24, 24), text.pixelOffset);
-			walker.velocity = new Vector3(3, 0, 0);
-			for (int i = 0; i < 100 && text.text == ""; i++) Engine.Step();
-			walker.velocity = Vector3.zero;
+			Transform player = GameObject.Find("Player (Clone)").transform;
+			HoldUntil(KeyCode.RightArrow, () => player.position.x >= 13f);
+			HoldUntil(KeyCode.UpArrow, () => text.text != "");
 			Assert.Equal("G", text.text);
-			Engine.Run(0.35f);
+			Engine.Run(0.3f);
 			Assert.Equal("Good", text.text);
 
 			Fire1();
-			Assert.Equal("Good morning.", text.text);
+			Assert.Equal("Good morning, Nice.", text.text);
 			Fire1();
 			Assert.Equal("M", text.text);
 			Engine.Run(0.35f);
 			Assert.Equal("Mind", text.text);
-			Engine.Run(2f);
-			Assert.Equal("Mind the chickens.", text.text);
+			Engine.Run(4f);
+			Assert.Equal("Mind the chickens down the road.", text.text);
 			Fire1();
 			Assert.Equal("", text.text);
 			Fire1();
 			Assert.Equal("", text.text);
+			Assert.Empty(Engine.Errors);
 		}
 
 		static void Fire1()

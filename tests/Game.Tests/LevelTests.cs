@@ -171,7 +171,9 @@ namespace Game.Tests
 			World.Fresh();
 			Level();
 			Input.SetKey(KeyCode.RightArrow, true);
-			RunUntil(() => Application.loadedLevelName == "Store2");
+			RunUntil(() => On("skipAllTutorials(Clone)"));
+			Click("skipAllTutorials(Clone)");
+			RunUntil(() => Application.loadedLevelName == "Store2", 1000);
 			Input.SetKey(KeyCode.RightArrow, false);
 			Engine.Step();
 
@@ -268,93 +270,73 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J56_PickupsBobTheShaderIsPickedGroupsGetTheirTargetAndThePlayerWakesEnemyAudio()
+		public void J56_PickupsBobTheShaderIsPickedEffectsTakeTheirVolumeAndThePlayerWakesEnemyAudio()
 		{
 			World.Fresh();
+			PlayerPrefs.SetInt("primeraVez", 1);
+			PlayerPrefs.SetFloat("fx", 0.3f);
 			Level();
-			GameObject chicken = GameObject.Find("Enemies2").transform.GetChild(0).gameObject;
-			Assert.Same(Player(), chicken.GetComponent<EnemyBehaviour>().objective);
+			GameObject near = GameObject.Find("Enemies1").transform.GetChild(0).gameObject, far = GameObject.Find("Enemies2").transform.GetChild(0).gameObject;
+			Assert.Same(Player(), far.GetComponent<EnemyBehaviour>().objective);
 			Manager().SetAudioEnemy(false);
-			Assert.False(chicken.audio.enabled);
-
-			var sense = new GameObject("ActiveGO");
-			sense.SetActive(false);
-			sense.transform.parent = Player().transform;
-			sense.transform.localPosition = new Vector3(17f, 0f, 0f);   // over the far chicken only
-			sense.AddComponent<BoxCollider>().size = new Vector3(3f, 4f, 4f);
-			sense.GetComponent<BoxCollider>().isTrigger = true;
-			sense.AddComponent<ActiveGO>();
-			var pickup = new GameObject("WeaponPickup");
-			pickup.transform.position = new Vector3(3f, 1f, 0f);
-			var bob = pickup.AddComponent<AnimationWeapons>();
-			bob.amplitude = 0.5f;
-			bob.speed = 1f;
-			var mat = new Material((Shader)null);
-			var lit = new GameObject("scenery");
-			new GameObject("sprite").AddComponent<tk2dSprite>().transform.parent = lit.transform;
-			var shaders = lit.AddComponent<ShaderManager>();
-			shaders.mat = new[] { mat };
-			shaders.s = Shader.Find("Sprite/Lit");
-			shaders.NormalShader = Shader.Find("Sprite/Normal");
-			sense.SetActive(true);
-
-			Engine.Run(0.6f);
-			Assert.True(chicken.audio.enabled);
-			Assert.Same(shaders.s, mat.shader);
-			Assert.InRange(pickup.transform.position.y, 1.45f, 1.55f);
+			Engine.Step();
+			Assert.True(near.audio.enabled);
+			Assert.False(far.audio.enabled);
+			Assert.Equal(0.3f, GameObject.Find("Molino").audio.volume);
+			Assert.Equal("Sprite/Lit", GameObject.Find("Granero").transform.GetChild(0).renderer.material.shader.name);
+			Transform pickup = GameObject.Find("CarrotPickup").transform;
+			Engine.Run(0.5f);
+			Assert.InRange(pickup.position.y, 1.7f, 1.76f);
 			Engine.Run(1f);
-			Assert.InRange(pickup.transform.position.y, 0.45f, 1f);
+			Assert.InRange(pickup.position.y, 1.25f, 1.5f);
 
+			Hold(KeyCode.RightArrow, 60);
+			Assert.True(far.audio.enabled);
 			Hold(KeyCode.E, 1);
 			string memory = Engine.Log.Last(l => l.StartsWith("SCRIPTS Memory Impact:"));
 			Assert.InRange(long.Parse(memory.Split(':')[1].Split(' ')[0]), 1, 4095);   // megabytes, as it says
+			Input.SetTouches(new Touch(0, new Vector2(1152, 101), TouchPhase.Began));
+			Engine.Step();
+			Input.SetTouches();
+			Assert.Contains("this touch has begun JumpButton", Engine.Log);
 		}
 
 		[Fact]
-		public void J57_TheDeveloperSpawnerSpawnsTheNamedEnemyOnceThePlayerIsThere()
+		public void J57_TheDeveloperSpawnerSpawnsTheNamedEnemyOnceThePlayerIsThereAndItAttacksHim()
 		{
 			World.Fresh();
-			Engine.RegisterResource("Enemys/chicken", Example.Prefabs.Chicken());
 			Level();
-			var mom = new GameObject("spawned");
-			var spot = new GameObject("spot");
-			spot.transform.position = new Vector3(9f, 0.5f, 0f);
-			var spawner = new GameObject("PruebaCargar").AddComponent<PruebaCargar>();
-			spawner.enemyName = "chicken";
-			spawner.referencia = spot.transform;
-			spawner.mom = mom;
-
-			Engine.RunFrames(5);
-			Assert.Equal(1, mom.transform.childCount);
-			GameObject enemy = mom.transform.GetChild(0).gameObject;
+			Transform spawned = GameObject.Find("spawned").transform;
+			Assert.Equal(1, spawned.childCount);
+			GameObject enemy = spawned.GetChild(0).gameObject;
 			Assert.Equal("chicken(Clone)", enemy.name);
 			Assert.Same(Player(), enemy.GetComponent<EnemyBehaviour>().objective);
-			Assert.InRange(enemy.transform.position.x, 8f, 9f);
+			Assert.Equal(GameObject.Find("spawnPoint").transform.position, enemy.transform.position);
+
+			Input.SetKey(KeyCode.RightArrow, true);
+			RunUntil(() => On("skipAllTutorials(Clone)"));
+			Click("skipAllTutorials(Clone)");
+			RunUntil(() => enemy.GetComponentInChildren<tk2dSpriteAnimator>().CurrentClip.name == "chicken_basic_attack", 1000);
+			Input.SetKey(KeyCode.RightArrow, false);
+			Assert.Equal(1, spawned.childCount);
 		}
 
 		[Fact]
 		public void J58_DebugHelpersLogCollisionsAndStepsAndThePrototypeStoreClosesByItsButton()
 		{
 			World.Fresh();
-			Level();
-			var box = new GameObject("caja");
-			box.SetActive(false);
-			box.transform.position = new Vector3(8f, 1f, 0f);
-			box.AddComponent<BoxCollider>();
-			box.AddComponent<Rigidbody>();
-			box.AddComponent<GetCollision>();
-			box.AddComponent<Estadisticas>().msg = "paso";
-			box.SetActive(true);
-			var store = new GameObject("Store").AddComponent<Store>();
-			Engine.RunFrames(30);
-			Assert.Contains("Golpeo de caja con Ground", Engine.Log);
+			Level("Level 3.2");
+			Engine.RunFrames(29);
+			Transform box = GameObject.Find("caja").transform;
+			Assert.Equal(1, Engine.Log.Count(l => l == "Golpeo de caja con Ground"));
+			Assert.Equal(0.5f, box.position.y, 2);
 			Assert.Equal(30, Engine.Log.Count(l => l == "paso"));
 
 			Assert.Contains(GUI.Drawn, d => d.StartsWith("button cierra tienda"));
 			var at = new Vector2(525f, Screen.height - 325f);
 			Input.SetMouse(at, true); Engine.Step();
 			Input.SetMouse(at, false); Engine.Step();
-			Assert.False(store.gameObject);
+			Assert.Null(GameObject.Find("Store"));
 		}
 	}
 }

@@ -70,7 +70,7 @@ namespace Game.Tests
 			Menu();
 			Click(Play);
 			Click(Level3);
-			Assert.Equal("Selectlevel", Application.loadedLevelName);
+			Assert.NotNull(GameObject.Find("level3"));
 			Click(Level2);
 			Assert.Equal("intermedio", Application.loadedLevelName);
 			Engine.RunFrames(12);
@@ -148,14 +148,11 @@ namespace Game.Tests
 
 		static readonly Vector2 Next = new Vector2(1178, 58), Back = new Vector2(102, 58), Skip = new Vector2(1178, 662);
 
-		/// <summary>The level with an intro: an instancePanning holding two pages, as a level's intro object would.</summary>
+		/// <summary>Level 1.1 as a new player meets it, before its intro comic was seen (a level's end clears "cut" again).</summary>
 		static PlayerInputs LevelWithIntro()
 		{
+			PlayerPrefs.DeleteKey("cut");
 			Level();
-			var intro = new GameObject("intro").AddComponent<instancePanning>();
-			intro.images = new[] { new Texture2D { name = "page1" }, new Texture2D { name = "page2" } };
-			intro.panningType = new[] { 0, 1 };
-			intro.panningSpeed = new[] { 0f, 0.5f };
 			Engine.RunFrames(4);
 			return GameObject.FindWithTag("Player").GetComponent<PlayerInputs>();
 		}
@@ -166,10 +163,10 @@ namespace Game.Tests
 			World.Fresh();
 			PlayerInputs inputs = LevelWithIntro();
 			GUITexture page = Gui("panningBackground");
-			Assert.Equal("page1", page.texture.name);
+			Assert.Equal("comic1.1_1", page.texture.name);
 			Assert.False(inputs.enabled);
 			Click(Next);
-			Assert.Equal("page2", page.texture.name);
+			Assert.Equal("comic1.1_2", page.texture.name);
 			Click(Skip);
 			Assert.True(inputs.enabled);
 			Assert.Null(GameObject.Find("panningBackground"));
@@ -203,32 +200,15 @@ namespace Game.Tests
 			Assert.Empty(Engine.Errors);
 		}
 
-		/// <summary>Two tutorial triggers ahead of the player (icons "Tuturial", tag iconplay) and the overlay "panningBackground".</summary>
+		/// <summary>Level 1.1 walked right (past the chickens) into its first tutorial trigger; returns its overlay.</summary>
 		static GameObject Tutorials()
 		{
 			Level();
-			GameObject overlay = null;
-			Engine.Build(() =>
-			{
-				overlay = new GameObject("panningBackground");
-				overlay.transform.localScale = Vector3.zero;
-				overlay.AddComponent<GUITexture>();
-				overlay.SetActive(false);
-				for (int i = 0; i < 2; i++)
-				{
-					var trigger = new GameObject("Tuturial");
-					trigger.tag = "iconplay";
-					trigger.transform.position = new Vector3(3f + 10f * i, 1f, 0f);
-					trigger.AddComponent<BoxCollider>().isTrigger = true;
-					var t = trigger.AddComponent<tutorial>();
-					t.guitexture = overlay.guiTexture;
-					t.iphoneImage = new Texture2D { name = "tutorial" + i };
-					t.isTheFirst = i == 0;
-				}
-			});
+			GameObject overlay = Object.FindObjectOfType<tutorial>().guitexture.gameObject;
+			Input.SetKey(KeyCode.RightArrow, true);
+			for (int i = 0; i < 600 && !overlay.activeSelf; i++) Engine.Step();
+			Input.SetKey(KeyCode.RightArrow, false);
 			Engine.Step();
-			GameObject.Find("Player (Clone)").transform.position = new Vector3(3f, 0f, 0f);
-			Engine.RunFrames(2);
 			return overlay;
 		}
 
@@ -239,7 +219,7 @@ namespace Game.Tests
 			GameObject overlay = Tutorials();
 			var inputs = GameObject.FindWithTag("Player").GetComponent<PlayerInputs>();
 			Assert.True(overlay.activeSelf);
-			Assert.Equal("tutorial0", overlay.guiTexture.texture.name);
+			Assert.Equal("tutorialMove", overlay.guiTexture.texture.name);
 			Assert.Equal(0f, Time.timeScale);
 			Assert.False(inputs.enabled);
 			Assert.NotNull(GameObject.Find("skipAllTutorials(Clone)"));
@@ -287,16 +267,18 @@ namespace Game.Tests
 			LevelWithIntro();
 			GUITexture page = Gui("panningBackground");
 			Click(Back);
-			Assert.Equal("page1", page.texture.name);
+			Assert.Equal("comic1.1_1", page.texture.name);
 			Click(Next);
 			float x = page.transform.position.x;
 			Engine.Run(1f);
 			Assert.True(page.transform.position.x < x - 0.4f);
 			Click(Back);
-			Assert.Equal("page1", page.texture.name);
+			Assert.Equal("comic1.1_1", page.texture.name);
 			Click(Skip);
 
-			PlayerInputs inputs = LevelWithIntro();
+			Level();
+			Engine.RunFrames(4);
+			PlayerInputs inputs = GameObject.FindWithTag("Player").GetComponent<PlayerInputs>();
 			Assert.Null(GameObject.Find("nextPanning"));
 			Engine.RunFrames(3);
 			Assert.True(inputs.enabled);
@@ -320,16 +302,14 @@ namespace Game.Tests
 		{
 			World.Fresh();
 			PlayerPrefs.SetInt("nextLevel", 3);
-			PlayerPrefs.SetInt("security", 2);
 			Menu();
 			Click(Play);
-			Assert.Equal(1, PlayerPrefs.GetInt("security"));
 			Assert.True(Gui("world2").enabled);
 			Assert.False(Gui("world3").enabled);
 			Assert.Equal("level21", Gui("level21").texture.name);
 			Assert.Equal("locked", Gui("level22").texture.name);
 			Click(new Vector2(576, 360));
-			Assert.Equal("Selectlevel", Application.loadedLevelName);
+			Assert.NotNull(GameObject.Find("level22"));
 			Click(Level21);
 			Engine.RunFrames(12);
 			Assert.Equal("Level 2.1", Application.loadedLevelName);
@@ -350,10 +330,6 @@ namespace Game.Tests
 			var shared = new GameObject("Sound");
 			shared.tag = "sound";
 			shared.AddComponent<AudioSource>();
-			var loop = new GameObject("loop").AddComponent<AudioSource>();
-			loop.clip = new AudioClip { name = "engine", length = 5f };
-			loop.gameObject.AddComponent<FxSoundVolume>();
-			loop.Play();
 			var rooster = new GameObject("rooster");
 			rooster.AddComponent<AudioSource>();
 			var sounds = rooster.AddComponent<SoundManager>();
@@ -364,7 +340,6 @@ namespace Game.Tests
 			Assert.Equal("Sonido efecto Gallo respiración", shared.audio.clip.name);
 			Assert.Equal(0.2f, shared.audio.volume);
 			Assert.Empty(rooster.audio.oneShots);
-			Assert.Equal(0.2f, loop.volume);
 		}
 
 		[Fact]

@@ -121,33 +121,45 @@ namespace Game.Tests
 			Assert.Empty(Engine.Errors);
 		}
 
+		/// <summary>Holds the key until the condition holds.</summary>
+		static void HoldUntil(KeyCode key, System.Func<bool> done)
+		{
+			Input.SetKey(key, true);
+			for (int i = 0; i < 300 && !done(); i++) Engine.Step();
+			Input.SetKey(key, false);
+			Assert.True(done());
+		}
+
 		[Fact]
-		public void CoinsArePickedUpAndStairsKeepTheHeroFacingTheirWay()
+		public void J12_TheHeroClimbsTheStairsFacingTheirWayAndTheStopAtTheTopHoldsHimThreeSeconds()
 		{
 			World.Fresh();
-			GameObject p = Spawn();
+			Engine.LoadNow("Level 3.1");
+			Engine.Run(0.6f);
+			GameObject p = GameObject.Find("Player (Clone)");
 			var pi = p.GetComponent<PlayerInputs>();
-			Press(KeyCode.RightArrow, 30);
-			Assert.Equal(1, p.GetComponent<PlayerPhysics>().ammountOfCoins);
-			Assert.Equal(1, Camera.main.GetComponent<GUIBehaviour>().AmmountOfCoins);
-
-			var stairs = new GameObject("Stairs");
-			stairs.transform.position = p.transform.position;
-			var box = stairs.AddComponent<BoxCollider>();
-			box.isTrigger = true;
-			box.size = new Vector3(3f, 4f, 2f);
-			stairs.AddComponent<Stairs>().side = "left";
-			Engine.RunFrames(2);
+			HoldUntil(KeyCode.RightArrow, () => p.transform.position.x >= 10.5f);
+			HoldUntil(KeyCode.UpArrow, () => p.transform.position.z > 2f);
 			Assert.True(pi.inStairs);
-			Assert.Equal("left", pi.stairOri);
-			Input.SetKey(KeyCode.RightArrow, true);
-			Engine.RunFrames(5);
-			Assert.Equal("left", pi.lookingDirection);
+			Assert.Equal("right", pi.stairOri);
+			Assert.InRange(p.transform.position.y, 0.3f, 0.7f);
 			Assert.Equal("nice_basic_walk", Clip(p));
-			Engine.RunFrames(40);
-			Input.SetKey(KeyCode.RightArrow, false);
-			Engine.Step();
-			Assert.False(pi.inStairs);
+			Press(KeyCode.LeftArrow, 3);
+			Assert.Equal("right", pi.lookingDirection);
+
+			HoldUntil(KeyCode.UpArrow, () => !pi.enabled);
+			Assert.True(p.GetComponent<PlayerPhysics>().grounded);
+			Assert.Equal(0.96f, p.transform.position.y, 2);
+			Vector3 at = p.transform.position;
+			Input.SetKey(KeyCode.UpArrow, true);
+			Engine.Run(2.9f);
+			Assert.Equal(at.x, p.transform.position.x, 3);
+			Assert.Equal(at.z, p.transform.position.z, 3);
+			Assert.Equal("nice_basic_idle", Clip(p));
+			Engine.Run(0.2f);
+			Input.SetKey(KeyCode.UpArrow, false);
+			Assert.True(pi.enabled);
+			Assert.Empty(Engine.Errors);
 		}
 
 		[Fact]

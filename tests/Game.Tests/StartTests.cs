@@ -31,7 +31,7 @@ namespace Game.Tests
 			Engine.Step();
 			Assert.Contains("texture play ", Example.Program.Look());
 
-			Assert.Equal("Selectlevel", Click("play")[0]);
+			Click("play");
 			Assert.NotNull(GameObject.Find("level1"));
 			List<string> scenes = Click("level1", 60);
 

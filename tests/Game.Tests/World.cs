@@ -21,6 +21,7 @@ namespace Game.Tests
 			staticGesture.pressButtonTouch = false;
 			JoyPad.currTouch = 0;
 			Example.Scenes.RegisterAll();
+			PlayerPrefs.SetInt("cut", 1);   // as for a player who has seen the levels' intro comics
 		}
 	}
 }
