@@ -351,7 +351,7 @@ namespace Game.Tests
 			string[] carrots = { "Fire Carrot(Clone)", "Hulk Carrot(Clone)", "Ice Carrot(Clone)", "Electric Carrot(Clone)" };
 			for (int level = 0; level <= carrots.Length; level++)
 			{
-				Spawn();
+				Spawn(("cut", 1));   // each level's intro comic seen
 				Assert.Equal(carrots.Skip(level), pi.carrots.Select(c => c.name));
 				if (level == carrots.Length) break;
 				ChickenBehaviour chicken = Chicken(1);
