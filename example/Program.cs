@@ -80,6 +80,15 @@ namespace Example
 		static string R(Rect r) => string.Format(Inv, "[{0:0} {1:0} {2:0}x{3:0}]", r.x, r.y, r.width, r.height);
 		static string V(Vector3 v) => string.Format(Inv, "({0:0.00}, {1:0.00}, {2:0.00})", v.x, v.y, v.z);
 
+		/// <summary>What a renderer shows: the clip and frame of its sprite animator, or the part of its sheet.</summary>
+		static string Showing(Renderer r)
+		{
+			var a = r.GetComponent<tk2dSpriteAnimator>();
+			if (a && a.CurrentClip != null) return string.Format(Inv, "[{0} {1}]", a.CurrentClip.name, a.CurrentFrame);
+			Vector2 uv = r.material.mainTextureOffset;
+			return uv.x == 0f && uv.y == 0f ? "" : string.Format(Inv, "[sheet {0:0.00},{1:0.00}]", uv.x, uv.y);
+		}
+
 		/// <summary>What a player would see: the enabled GUI textures and texts (screen rects, y from the bottom), what OnGUI drew, the player and the enemies.</summary>
 		public static string Look()
 		{
@@ -95,7 +104,7 @@ namespace Example
 				s.Append("  camera at " + V(cam.transform.position) + "\n");
 				var seen = UnityEngine.Object.FindObjectsOfType(typeof(Renderer)).Cast<Renderer>()
 					.Where(r => r.enabled && Mathf.Abs(r.transform.position.x - cam.transform.position.x) < 12f).OrderBy(r => r.transform.position.x).ToList();
-				if (seen.Count > 0) s.Append("  in view:" + string.Concat(seen.Select(r => string.Format(Inv, " {0}@{1:0.0}", r.name, r.transform.position.x))) + "\n");
+				if (seen.Count > 0) s.Append("  in view:" + string.Concat(seen.Select(r => string.Format(Inv, " {0}@{1:0.0}", r.name, r.transform.position.x) + Showing(r))) + "\n");
 			}
 			GameObject player = GameObject.FindGameObjectWithTag("Player");
 			if (player)
