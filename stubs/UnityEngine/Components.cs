@@ -224,7 +224,9 @@ namespace UnityEngine
 		public bool updateRotation { get; set; } = true;
 		public Vector3 velocity { get; set; }
 		public Vector3 destination { get => hasDest ? dest : transform.position; set { dest = value; hasDest = true; } }
-		public float remainingDistance => hasDest ? Vector3.Distance(transform.position, dest) : 0f;
+		/// <summary>The destination on the agent's ground: an agent keeps its height.</summary>
+		Vector3 Goal => new Vector3(dest.x, transform.position.y, dest.z);
+		public float remainingDistance => hasDest ? Vector3.Distance(transform.position, Goal) : 0f;
 		public bool hasPath => hasDest;
 		public NavMeshPath path => current;
 		public bool SetDestination(Vector3 target) { destination = target; return true; }
@@ -239,7 +241,7 @@ namespace UnityEngine
 			foreach (NavMeshAgent a in Engine.Active<NavMeshAgent>())
 			{
 				if (!a.hasDest || a.stopped) { a.velocity = Vector3.zero; continue; }
-				Vector3 from = a.transform.position, to = Vector3.MoveTowards(from, a.dest, a.speed * dt);
+				Vector3 from = a.transform.position, to = Vector3.MoveTowards(from, a.Goal, a.speed * dt);
 				a.transform.position = to;
 				a.velocity = dt > 0 ? (to - from) / dt : Vector3.zero;
 			}

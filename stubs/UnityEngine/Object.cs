@@ -80,7 +80,7 @@ namespace UnityEngine
 			{
 				if (!go.activeInHierarchy) continue;
 				if (type.IsAssignableFrom(typeof(GameObject))) list.Add(go);
-				foreach (Component c in go.components)
+				foreach (Component c in go.Live)
 					if (type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled)) list.Add(c);
 			}
 			return list.ToArray();
