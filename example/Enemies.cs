@@ -152,8 +152,8 @@ namespace Example
 					t.AddComponent<BulletBehaviour>();
 					EnemyKit.Child(t, "bala", Vector3.zero).AddComponent<MeshRenderer>();
 				});
-				EnemyKit.Sprite(c, EnemyKit.Clip("eye_basic_surprise", 6, 12, Loop.Once), EnemyKit.Clip("eye_basic_attack", 6, 12, Loop.Once),
-					EnemyKit.Clip("eye_basic_idle", 6, 10, Loop.Loop));
+				EnemyKit.Sprite(c, EnemyKit.Clip("eye_basic_idle", 6, 10, Loop.Loop), EnemyKit.Clip("eye_basic_surprise", 6, 12, Loop.Once),
+					EnemyKit.Clip("eye_basic_attack", 6, 12, Loop.Once));
 			});
 		}
 
@@ -167,12 +167,13 @@ namespace Example
 				b.distanceToReact = 8f; b.TimeBeforeAttack = 2f; b.damagePower = 2;
 				b.explosion = EnemyKit.Explosion();
 				b.log = EnemyKit.Log();
-				EnemyKit.Sprite(c, EnemyKit.Clip("door_basic_open", 6, 12, Loop.Once), EnemyKit.Clip("door_basic_close", 6, 12, Loop.Once));
+				EnemyKit.Sprite(c, EnemyKit.Clip("door_basic_close", 6, 12, Loop.Once), EnemyKit.Clip("door_basic_open", 6, 12, Loop.Once));
 			});
 		}
 
 		/// <summary>The mini barn "MiniMachine" (MinibarnDamage finds it by that name: a level holds one, not a clone).
-		/// Its shield button takes lifeButton hits, then the eye is exposed for exposedEyeTime.</summary>
+		/// Its shield button takes lifeButton hits, then the eye is exposed for exposedEyeTime. It throws its logs along +x:
+		/// a level turns it 180° about y to face -x.</summary>
 		public static GameObject MiniBarn()
 		{
 			return Engine.Prefab("MiniMachine", c =>
@@ -183,11 +184,10 @@ namespace Example
 				b.distanceToReact = 8f; b.lifeButton = 2; b.damagePower = 2;
 				b.maximumidleTimeBeforeAttack = 3f; b.minimunIdleTimeBeforeAttack = 1f; b.exposedEyeTime = 3f;
 				b.texto = EnemyKit.Text(); b.log = EnemyKit.Log();
-				b.pointInstatiate = EnemyKit.Child(c, "point", new Vector3(-1.5f, 0, 0));
-				b.pointInstatiate.transform.localRotation = Quaternion.Euler(0, 180, 0);
-				b.button = EnemyKit.Target(c, "boton", 1, new Vector3(-1f, 0, 0));
-				b.eye = EnemyKit.Target(c, "ojo", 3, new Vector3(-1f, 0, 0));
-				EnemyKit.Sprite(c, EnemyKit.Clip("scare_basic_attack", 12, 15, Loop.Once), EnemyKit.Clip("scare_basic_idle", 6, 10, Loop.Loop));
+				b.pointInstatiate = EnemyKit.Child(c, "point", new Vector3(1.5f, 0, 0));
+				b.button = EnemyKit.Target(c, "boton", 1, new Vector3(1f, 0, 0));
+				b.eye = EnemyKit.Target(c, "ojo", 3, new Vector3(1f, 0, 0));
+				EnemyKit.Sprite(c, EnemyKit.Clip("scare_basic_idle", 6, 10, Loop.Loop), EnemyKit.Clip("scare_basic_attack", 12, 15, Loop.Once));
 			});
 		}
 
@@ -252,7 +252,7 @@ namespace Example
 		}
 
 		/// <summary>The child "sprite" (the first child: the worm shows it again on surfacing) with the enemy's clips,
-		/// the first of which plays on start, and its child "shadow" (a Projector).</summary>
+		/// the first of which (the one its first state shows) plays on start, and its child "shadow" (a Projector).</summary>
 		public static tk2dSpriteAnimator Sprite(GameObject c, params tk2dSpriteAnimationClip[] clips)
 		{
 			var s = new GameObject("sprite");

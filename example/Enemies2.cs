@@ -31,7 +31,7 @@ namespace Example
 					h.transform.localScale = new Vector3(2.5f, 1f, 1f);
 				});
 				EnemyKit.Sprite(c, EnemyKit.Clip("rooster_basic_idle", 6, 10, Loop.Loop), EnemyKit.Clip("rooster_basic_walk", 8, 12, Loop.Loop),
-					EnemyKit.Clip("rooster_basic_anti", 6, 12, Loop.Once), EnemyKit.Clip("rooster_basic_attackNear", 12, 15, Loop.Once),
+					EnemyKit.Clip("rooster_basic_anti", 18, 12, Loop.Once), EnemyKit.Clip("rooster_basic_attackNear", 12, 15, Loop.Once),
 					EnemyKit.Clip("rooster_basic_attackFar", 6, 12, Loop.Loop), EnemyKit.Clip("rooster_basic_rest", 8, 10, Loop.Loop),
 					EnemyKit.Clip("rooster_basic_hurt", 4, 10, Loop.Once));
 			});

@@ -72,6 +72,7 @@ public class MinibarnMachine : EnemyBehaviour
 		
 		//HitORDIED
 		BeingHitStateMini hitOrDiedState= new BeingHitStateMini(gameObject,texto);
+		hitOrDiedState.AddTransition(Transition.From3to0, StateID.Anticipation);
 		hitOrDiedState.AddTransition(Transition.From3to1, StateID.Idle);
 		hitOrDiedState.AddTransition(Transition.From3to2, StateID.Attack);
 		
