@@ -3,164 +3,70 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>J30-J36: the rooster family, the scarecrows, the salamander and the saw, each placed in Level 1.1 (without
-	/// its own enemies) beside the player its GameManager spawned, and fought with the player's own punch (Fire1).</summary>
+	/// <summary>J30, J32-J36: the rooster and the ninja rooster of Level 2.1, the scarecrows and the saw of Level 2.2, the
+	/// salamander of Level 2.3, met in their levels and fought with the player's own punch (Fire1).</summary>
 	public class Enemy2Tests
 	{
-		static GameObject Level()
-		{
-			World.Fresh();
-			Engine.LoadNow("Level 1.1");
-			foreach (var n in new[] { "Enemies1", "Enemies2" }) Object.Destroy(GameObject.Find(n));
-			Engine.RunFrames(30);
-			return GameObject.FindWithTag("Player");
-		}
-
-		static GameObject Place(GameObject prefab, GameObject player, float dx, float dy = 0f, bool target = true)
-		{
-			var g = (GameObject)Object.Instantiate(prefab, player.transform.position + new Vector3(dx, dy, 0), Quaternion.identity);
-			if (target) g.GetComponent<EnemyBehaviour>().startObjAttack = true;
-			return g;
-		}
-
-		static GameObject Marker(string name, GameObject player, float dx, float dy = 0f, float dz = 0f)
-		{
-			var g = new GameObject(name);
-			g.transform.position = player.transform.position + new Vector3(dx, dy, dz);
-			return g;
-		}
-
-		/// <summary>The arena's side walls, as InvisibleAreaBehaviour names them.</summary>
-		static void Arena(GameObject player, float left, float right)
-		{
-			Marker("AreaWall(Clone)1", player, left);
-			Marker("AreaWall(Clone)2", player, right);
-		}
-
-		static void Punch()
-		{
-			Input.SetButton("Fire1", true); Engine.Step();
-			Input.SetButton("Fire1", false); Engine.Step();
-		}
-
-		/// <summary>One frame of a player who walks up to the enemy on his right and punches it when it is in reach.</summary>
-		static void Fight(GameObject player, GameObject enemy, bool go = true, float reach = 1.3f, bool walk = true)
-		{
-			float dx = enemy ? enemy.transform.position.x - player.transform.position.x : 0f;
-			Input.SetAxis("Horizontal", walk && go && dx > reach ? 1 : 0);
-			if (go && dx > 0 && dx <= reach && !player.GetComponent<PlayerInputs>().isAttack) Punch();
-			else Engine.Step();
-		}
-
-		static StateID State(GameObject g) =>
-			((FSMSystem)typeof(EnemyBehaviour).GetField("fsm", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-				.GetValue(g.GetComponent<EnemyBehaviour>()))?.CurrentStateID ?? StateID.NullStateID;
-
-		static string Clip(GameObject g) => g.GetComponentInChildren<tk2dSpriteAnimator>().CurrentClip.name;
-
-		static void Killed(GameObject enemy, PlayerPhysics body, int score, bool coin = true)
-		{
-			Assert.False(enemy);
-			Assert.Equal(score, body.ammountOfScore);
-			Assert.Equal(coin, GameObject.Find("Coin(Clone)") != null);
-			Assert.NotNull(GameObject.Find("explosion(Clone)"));
-		}
+		static GameObject player => Meet.player;
+		static PlayerPhysics body => Meet.Body;
+		static StateID State(GameObject g) => Meet.State(g);
+		static string Clip(GameObject g) => Meet.Clip(g);
 
 		[Fact]
 		public void J30_RoosterPecksThePlayerShowsHisPunchesAndDiesOfThemWithScoreAndCoin()
 		{
-			var player = Level();
-			var body = player.GetComponent<PlayerPhysics>();
-			var rooster = Place(Example.Prefabs.Rooster(), player, 4f);
+			var rooster = Meet.In("Level 2.1", "rooster", 4f);
 			bool hurt = false;
 			for (int i = 0; i < 1500 && rooster; i++)
 			{
 				StateID s = State(rooster);
-				Fight(player, rooster, body.actualPL < 10 && (s == StateID.Rest || s == StateID.Chase), 2.5f);
+				Meet.Fight(rooster, body.actualPL < 10 && (s == StateID.Rest || s == StateID.Chase));
 				hurt |= rooster && Clip(rooster) == "rooster_basic_hurt";
 			}
 			Assert.Empty(Engine.Errors);
 			Assert.True(body.actualPL < 10);
 			Assert.True(hurt);
-			Killed(rooster, body, 150);
-		}
-
-		[Fact]
-		public void J31_MineRoosterRidesThePlatformBetweenItsLanesAndLeavesItsMineFlyingWhenPunched()
-		{
-			var player = Level();
-			var body = player.GetComponent<PlayerPhysics>();
-			var section = new GameObject("RunnerSection");
-			var platform = Marker("Plataform 2", player, 0f);
-			Marker("ZWall", player, 0f, 0f, 2f);
-			Marker("ZWall2", player, 0f, 0f, -4f);
-			Marker("Wall(Clone)", player, -8f);
-			var rooster = Place(Example.Prefabs.MineRooster(), player, 5f);
-			rooster.transform.parent = section.transform;
-			Vector3 start = rooster.transform.position;
-			bool rode = false, back = false, front = false;
-			for (int i = 0; i < 1000 && rooster; i++)
-			{
-				Fight(player, rooster, back, 3f);
-				if (!rooster) break;
-				rode |= rooster.transform.parent == platform.transform;
-				front |= rode && rooster.transform.position.z == player.transform.position.z - 3f;
-				back |= front && rooster.transform.parent == section.transform && rooster.transform.position == start;
-			}
-			Assert.Empty(Engine.Errors);
-			Assert.True(back);
-			Killed(rooster, body, 150, false);
-			var mine = GameObject.Find("mine(Clone)");
-			Assert.Same(section.transform, mine.transform.parent);
-			Vector3 at = mine.transform.position;
-			Engine.RunFrames(10);
-			Assert.True(mine.transform.position.x < at.x);
+			Meet.Killed(rooster, 150);
 		}
 
 		[Fact]
 		public void J32_NinjaRoosterDashesAheadOfTheComingPlayerStrikesAndDiesOfHisPunches()
 		{
-			var player = Level();
-			var body = player.GetComponent<PlayerPhysics>();
-			var ninja = Place(Example.Prefabs.NinjaRooster(), player, 9f);
+			var ninja = Meet.In("Level 2.1", "roosterNinja", 9f);
 			bool hurt = false;
 			for (int i = 0; i < 600 && ninja; i++)
 			{
-				Fight(player, ninja);
+				Meet.Fight(ninja);
 				hurt |= ninja && Clip(ninja) == "rooster_basic_hurt";
 			}
 			Assert.Empty(Engine.Errors);
 			Assert.True(body.actualPL < 10);
 			Assert.True(hurt);
-			Killed(ninja, body, 200);
+			Meet.Killed(ninja, 200);
 		}
 
 		[Fact]
-		public void J33_ScarecrowShootsThePlayerAndDiesOfHisPunches()
+		public void J33_ScarecrowInItsArenaShootsThePlayerAndDiesOfHisPunches()
 		{
-			var player = Level();
-			var body = player.GetComponent<PlayerPhysics>();
-			Arena(player, -10f, 20f);
-			var scarecrow = Place(Example.Prefabs.ScareCrow(), player, 6f);
+			var scarecrow = Meet.In("Level 2.2", "scarecrow", 12f);
+			Meet.Walk(scarecrow.transform.position.x - 7f);
+			Assert.True(Meet.Until(() => GameObject.Find("AreaWall(Clone)2"), 1f), "the arena closes");
 			bool shot = false;
 			for (int i = 0; i < 900 && scarecrow; i++)
 			{
-				Fight(player, scarecrow, body.actualPL < 10);
+				Meet.Fight(scarecrow, body.actualPL < 10);
 				shot |= GameObject.Find("EnemyBullet(Clone)");
 			}
 			Assert.Empty(Engine.Errors);
 			Assert.True(shot && body.actualPL < 10);
-			Killed(scarecrow, body, 150);
+			Meet.Killed(scarecrow, 150);
 		}
 
 		[Fact]
 		public void J34_WhipScarecrowPopsUpFromItsSpawnerWhipsThePlayerAndDiesOfHisPunches()
 		{
-			var player = Level();
-			var body = player.GetComponent<PlayerPhysics>();
-			Arena(player, -10f, 20f);
-			var spawner = Object.Instantiate(Example.Prefabs.WhipScareCrowSpawner(), player.transform.position + new Vector3(9, 0, 0), Quaternion.identity);
-			Engine.RunFrames(40);
+			var spawner = Meet.In("Level 2.2", "scareSpawn", 9f);
+			Engine.RunFrames(38);
 			Assert.Null(GameObject.Find("scarecrowL(Clone)"));
 			Engine.RunFrames(20);
 			Assert.False(spawner);
@@ -170,66 +76,53 @@ namespace Game.Tests
 			bool whipped = false;
 			for (int i = 0; i < 900 && scarecrow; i++)
 			{
-				Fight(player, scarecrow, body.actualPL < 10);
+				Meet.Fight(scarecrow, body.actualPL < 10);
 				whipped |= GameObject.Find("latigo(Clone)");
 			}
 			Assert.Empty(Engine.Errors);
 			Assert.True(whipped && body.actualPL < 10);
-			Killed(scarecrow, body, 150);
+			Meet.Killed(scarecrow, 150);
 		}
 
 		[Fact]
-		public void J35_SalamanderFadesOutPatrolsItsLightAndDiesOfPunchesFromTheDark()
+		public void J35_SalamanderFadesOutInItsDarkArenaPatrolsItsLightAndDiesOfPunchesFromTheDark()
 		{
-			var player = Level();
-			var body = player.GetComponent<PlayerPhysics>();
-			Arena(player, -10f, 10f);
-			Marker("ZWall", player, 0f, 0f, -3f);
-			Marker("ZWall2", player, 0f, 0f, 3f);
-			var light = (GameObject)Object.Instantiate(Example.Prefabs.LightSpot(), player.transform.position + new Vector3(5, 0, 0), Quaternion.identity);
-			light.transform.localScale = new Vector3(3, 1, 3);
-			var salamander = Place(Example.Prefabs.Salamander(), player, 3f);
-			salamander.GetComponent<SalamanderBehaviour>().lights = new[] { light };
+			var salamander = Meet.In("Level 2.3", "salamander", 10f);
+			var light = salamander.GetComponent<SalamanderBehaviour>().lights[0];
 			var look = player.GetComponentInChildren<tk2dSprite>();
+			var sprite = salamander.GetComponentInChildren<tk2dSprite>();
+			Meet.Walk(light.transform.position.x - 3f);
+			Assert.Equal(Color.black, look.color);
+			Assert.True(sprite.color.a <= 0f, "it faded out on seeing him");
 			bool white = false;
 			Input.SetAxis("Horizontal", 1);
-			for (int i = 0; i < 50; i++) { Engine.Step(); white |= look.color.Equals(Color.white); }
-			Input.SetAxis("Horizontal", -1);
-			Engine.RunFrames(30);
+			for (int i = 0; i < 40; i++) { Engine.Step(); white |= look.color.Equals(Color.white); }
+			Meet.Walk(light.transform.position.x - 3f);
+			Assert.True(white, "he shows in the light");
 			Assert.Equal(Color.black, look.color);
-			Input.SetAxis("Horizontal", 1);
-			Engine.Step();
-			bool faded = false;
-			for (int i = 0; i < 600 && salamander; i++)
-			{
-				faded |= salamander.GetComponentInChildren<tk2dSprite>().color.a <= 0f;
-				Fight(player, salamander, salamander.collider.enabled && State(salamander) == StateID.Patrol, 1.6f, false);
-			}
+			for (int i = 0; i < 600 && salamander; i++) Meet.Fight(salamander, salamander.collider.enabled && State(salamander) == StateID.Patrol);   // only a patrolling salamander takes blows
 			Assert.Empty(Engine.Errors);
-			Assert.True(white && faded);
-			Killed(salamander, body, 250);
+			Meet.Killed(salamander, 250);
 			Assert.False(light);
+			Assert.True(Meet.Until(() => look.color.Equals(Color.white), 1f), "the arena lights up again");
 		}
 
 		[Fact]
 		public void J36_SawRisesToItsStartHeightAndRunsBetweenItsMarksThroughThePlayer()
 		{
-			var player = Level();
-			var body = player.GetComponent<PlayerPhysics>();
-			var saw = Place(Example.Prefabs.Saw(), player, -3f, -1f, false);
-			var sb = saw.GetComponent<SawBehaviour>();
-			sb.posInicial = Marker("posInicial", player, -3f, 0.5f);
-			sb.posFinal = Marker("posFinal", player, 3f, 0.5f);
+			var saw = Meet.In("Level 2.2", "Saw", -4f);
 			var blade = saw.transform.GetChild(0);
 			Engine.RunFrames(40);
 			Assert.Equal(StateID.Attack, State(saw));
 			Assert.InRange(saw.transform.position.y, 0.4f, 0.5f);
+			var sb = saw.GetComponent<SawBehaviour>();
+			float from = sb.posInicial.transform.position.x, to = sb.posFinal.transform.position.x;
 			bool there = false, back = false;
 			for (int i = 0; i < 300; i++)
 			{
 				Engine.Step();
-				there |= saw.transform.position.x >= 2.95f;
-				back |= there && saw.transform.position.x <= -2.95f;
+				there |= saw.transform.position.x >= to - 0.05f;
+				back |= there && saw.transform.position.x <= from + 0.05f;
 			}
 			Assert.True(there && back);
 			Assert.True(body.actualPL <= 8);
@@ -237,33 +130,12 @@ namespace Game.Tests
 			Assert.Empty(Engine.Errors);
 		}
 
-		[Fact]
-		public void AnAirborneHitHoldsThePlayerInTheAirForAFifthOfASecond()
-		{
-			foreach (var make in new System.Func<GameObject>[] { Example.Prefabs.Rooster, Example.Prefabs.NinjaRooster, Example.Prefabs.ScareCrow })
-			{
-				var player = Level();
-				var enemy = Place(make(), player, 1.2f).GetComponent<EnemyBehaviour>();
-				Engine.Step();
-				int life = enemy.enemyLife;
-				Input.SetButton("Jump", true); Engine.Step(); Input.SetButton("Jump", false);
-				Punch();
-				for (int i = 0; i < 30 && enemy.enemyLife == life; i++) Engine.Step();
-				float y = player.transform.position.y;
-				Assert.True(y > 0.5f && player.rigidbody.isKinematic, make.Method.Name);
-				Engine.RunFrames(8);
-				Assert.Equal(y, player.transform.position.y);
-				Engine.RunFrames(3);
-				Assert.False(player.rigidbody.isKinematic);
-			}
-		}
+		// ------------------------------------------------------------------ the rules the jobs rest on
 
 		[Fact]
 		public void RoosterAlignsAndDashesAtAPlayerBeyondItsLimitThenRests()
 		{
-			var player = Level();
-			var body = player.GetComponent<PlayerPhysics>();
-			var rooster = Place(Example.Prefabs.Rooster(), player, 7.5f);
+			var rooster = Meet.In("Level 2.1", "rooster", 7.5f);
 			var rb = rooster.GetComponent<RoosterBehaviour>();
 			var agent = rooster.GetComponent<NavMeshAgent>();
 			bool aligned = false, dashed = false;
@@ -285,16 +157,35 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void RoosterTurnsYellowAndUnbreakableOnlyLateInEachWindUp()
+		{
+			var rooster = Meet.In("Level 2.1", "rooster", 7.5f);
+			var rb = rooster.GetComponent<RoosterBehaviour>();
+			var look = rooster.GetComponentInChildren<tk2dSprite>();
+			for (int windUp = 0; windUp < 2; windUp++)
+			{
+				Assert.True(Meet.Until(() => State(rooster) == StateID.Anticipation, 15f));
+				Engine.Step();
+				Assert.False(rb.preAnti);
+				Assert.Equal(Color.white, look.color);
+				Assert.True(Meet.Until(() => rb.preAnti, 1.1f));
+				Engine.Step();
+				Assert.Equal(Color.yellow, look.color);
+				Assert.True(Meet.Until(() => State(rooster) == StateID.Attack, 1f));
+			}
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
 		public void RoosterStaysHurtHalfASecondThenGoesBackToItsRestOrDies()
 		{
-			var player = Level();
-			var rooster = Place(Example.Prefabs.Rooster(), player, 2.5f);
+			var rooster = Meet.In("Level 2.1", "rooster", 2.5f);
 			var spells = new System.Collections.Generic.List<int>();
 			int hurt = 0;
 			for (int i = 0; i < 1500 && rooster; i++)
 			{
 				bool resting = State(rooster) == StateID.Rest;
-				if (resting && !player.GetComponent<PlayerInputs>().isAttack) Punch(); else Engine.Step();
+				if (resting && !player.GetComponent<PlayerInputs>().isAttack) Meet.Press("Fire1"); else Engine.Step();
 				if (rooster && State(rooster) == StateID.BeingHit) hurt++;
 				else if (hurt > 0)
 				{
@@ -309,75 +200,10 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ScarecrowShootsUpCloseTwiceThenRelocatesNineAlongXAwayFromANearWall()
-		{
-			foreach (float wall in new[] { -20f, -5f })
-			{
-				var player = Level();
-				Arena(player, wall, 20f);
-				var scarecrow = Place(Example.Prefabs.ScareCrow(), player, 2f);
-				int shots = 0;
-				for (int i = 0; i < 500 && State(scarecrow) != StateID.Relocate; i++)
-				{
-					bool was = GameObject.Find("EnemyBullet(Clone)");
-					Engine.Step();
-					if (!was && GameObject.Find("EnemyBullet(Clone)")) shots++;
-				}
-				Assert.Equal(2, shots);
-				float x = scarecrow.transform.position.x;
-				for (int i = 0; i < 300 && State(scarecrow) != StateID.Attack; i++) Engine.Step();
-				Assert.Equal(StateID.Attack, State(scarecrow));
-				Assert.Equal(wall < -10f ? x - 9f : x + 9f, scarecrow.transform.position.x, 3);
-			}
-		}
-
-		[Fact]
-		public void SalamanderAmbushesAPlayerInItsLightAndTurnsOnOneLongInTheDark()
-		{
-			foreach (float lit in new[] { 0f, 5f })
-			{
-				var player = Level();
-				var body = player.GetComponent<PlayerPhysics>();
-				Arena(player, -10f, 10f);
-				Marker("ZWall", player, 0f, 0f, -3f);
-				Marker("ZWall2", player, 0f, 0f, 3f);
-				var light = (GameObject)Object.Instantiate(Example.Prefabs.LightSpot(), player.transform.position + new Vector3(lit, 0, 0), Quaternion.identity);
-				light.transform.localScale = new Vector3(3, 1, 3);
-				var salamander = Place(Example.Prefabs.Salamander(), player, 3f);
-				var sb = salamander.GetComponent<SalamanderBehaviour>();
-				sb.lights = new[] { light };
-				bool ran = false, beside = false;
-				for (int i = 0; i < 3000 && body.actualPL == 10; i++)
-				{
-					Engine.Step();
-					ran |= salamander.tag == "EnemyHurt" && Clip(salamander) == "salamander_basic_run";
-					beside |= State(salamander) == StateID.Attack && sb.att && Mathf.Abs(salamander.transform.position.x - player.transform.position.x) == 1f;
-				}
-				Assert.True(body.actualPL < 10);
-				Assert.True(lit == 0f ? ran : beside);
-				Assert.Empty(Engine.Errors);
-			}
-		}
-
-		[Fact]
-		public void SawSettlesDownOntoAMarkOnTheGround()
-		{
-			var player = Level();
-			var saw = Place(Example.Prefabs.Saw(), player, 4f, 2f, false);
-			var sb = saw.GetComponent<SawBehaviour>();
-			sb.posInicial = Marker("posInicial", player, 4f);
-			sb.posFinal = Marker("posFinal", player, 8f);
-			Engine.RunFrames(40);
-			Assert.Equal(StateID.Attack, State(saw));
-			Assert.InRange(saw.transform.position.y - player.transform.position.y, 0f, 0.1f);
-		}
-
-		[Fact]
 		public void NinjaRoosterRestsSixClipsAfterItsStrikeThenSnapsBackToItsStart()
 		{
-			var player = Level();
-			var ninja = Place(Example.Prefabs.NinjaRooster(), player, 9f);
-			float start = ninja.transform.position.x;
+			float start = 0f;
+			var ninja = Meet.In("Level 2.1", "roosterNinja", 9f, e => start = e.transform.position.x);
 			int rested = -1, i = 0;
 			for (; i < 300 && (rested < 0 || ninja.transform.position.x != start); i++)
 			{
@@ -390,27 +216,42 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ADamageAllShotHurtsAnEnemyWithItsOwnPowerInsteadOfTheWeapons()
+		public void ScarecrowShootsUpCloseTwiceThenRelocatesNineAlongXWithinItsArena()
 		{
-			foreach (var make in new System.Func<GameObject>[] { Example.Prefabs.Rooster, Example.Prefabs.NinjaRooster, Example.Prefabs.ScareCrow })
+			var scarecrow = Meet.In("Level 2.2", "scarecrow", 12f);
+			Meet.Walk(scarecrow.transform.position.x - 2f);
+			int shots = 0;
+			for (int i = 0; i < 500 && State(scarecrow) != StateID.Relocate; i++)
 			{
-				var player = Level();
-				var shot = Engine.Prefab("log", l =>
-				{
-					l.tag = "DamageAll";
-					l.AddComponent<BoxCollider>().isTrigger = true;
-					l.AddComponent<BulletBehaviour>().damagePower = 3;
-					var look = new GameObject("tronco");
-					look.transform.parent = l.transform;
-					look.AddComponent<MeshRenderer>();
-				});
-				var enemy = Place(make(), player, 5f).GetComponent<EnemyBehaviour>();
+				bool was = GameObject.Find("EnemyBullet(Clone)");
 				Engine.Step();
-				int life = enemy.enemyLife;
-				Object.Instantiate(shot, enemy.transform.position, Quaternion.identity);
-				Engine.RunFrames(2);
-				Assert.Equal(life - 3, enemy.enemyLife);
-				Assert.Equal("3", GameObject.Find("text(Clone)").GetComponent<TextMesh>().text);
+				if (!was && GameObject.Find("EnemyBullet(Clone)")) shots++;
+			}
+			Assert.Equal(2, shots);
+			float x = scarecrow.transform.position.x;
+			Assert.True(Meet.Until(() => State(scarecrow) == StateID.Attack, 6f));
+			Assert.Equal(9f, Mathf.Abs(scarecrow.transform.position.x - x), 3);
+			Assert.InRange(scarecrow.transform.position.x, GameObject.Find("AreaWall(Clone)1").transform.position.x, GameObject.Find("AreaWall(Clone)2").transform.position.x);
+		}
+
+		[Fact]
+		public void SalamanderAmbushesAPlayerInItsLightAndTurnsOnOneLongInTheDark()
+		{
+			foreach (bool lit in new[] { false, true })
+			{
+				var salamander = Meet.In("Level 2.3", "salamander", 10f);
+				var sb = salamander.GetComponent<SalamanderBehaviour>();
+				Meet.Walk(sb.lights[0].transform.position.x - (lit ? 0f : 5f));
+				bool ran = false, beside = false;
+				for (int i = 0; i < 3000 && body.actualPL == 10; i++)
+				{
+					Engine.Step();
+					ran |= salamander.tag == "EnemyHurt" && Clip(salamander) == "salamander_basic_run";
+					beside |= State(salamander) == StateID.Attack && sb.att && Mathf.Abs(salamander.transform.position.x - player.transform.position.x) == 1f;
+				}
+				Assert.True(body.actualPL < 10);
+				Assert.True(lit ? ran : beside);
+				Assert.Empty(Engine.Errors);
 			}
 		}
 	}

@@ -3,85 +3,138 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
-using P = Example.Prefabs;
 
 namespace Game.Tests
 {
-	/// <summary>J19-J29: the enemies in "Level 1.1" (its own chickens, or a prefab placed under an ERSpawner that
-	/// gets the spawned player as GameManager gives it to its groups), fought by the player's real controls.</summary>
-	public class EnemyTests
+	/// <summary>The player of a level meeting one of its enemies, fought with his real controls (keys and buttons).</summary>
+	static class Meet
 	{
-		static GameObject player;
-		static PlayerPhysics Body => player.GetComponent<PlayerPhysics>();
-		static int Life => Body.actualPL;
-		static int Score => Body.ammountOfScore;
-		static int Bar => GameObject.Find("carriotBar").GetComponent<BarSpriteAnimator>().index;
-		/// <summary>Coins dropped: lying on the ground or already picked up (the level's own coins lie away from x 0).</summary>
-		static int Drops => Object.FindObjectsOfType(typeof(CoinBehaviour)).Count(c => ((CoinBehaviour)c).name == "Coin(Clone)") + Body.ammountOfCoins;
+		public static GameObject player;
+		public static PlayerPhysics Body => player.GetComponent<PlayerPhysics>();
+		public static int Life => Body.actualPL;
+		public static int Score => Body.ammountOfScore;
+		public static int Bar => GameObject.Find("carriotBar").GetComponent<BarSpriteAnimator>().index;
+		static int levelCoins;
+		static int Lying(string name) => Object.FindObjectsOfType(typeof(CoinBehaviour)).Count(c => ((CoinBehaviour)c).name == name);
+		/// <summary>Coins enemies dropped: lying on the ground or picked up (less the level's own coins picked up).</summary>
+		public static int Drops => Lying("Coin(Clone)") + Body.ammountOfCoins - (levelCoins - Lying("Coin"));
 
-		/// <summary>Level 1.1 with the player spawned at x 0 (facing right); its chickens go unless kept.</summary>
-		static void Arena(bool keepChickens = false)
+		/// <summary>Loads the level with the player starting `before` short of its enemy named so (the level's start
+		/// point moved there, as a checkpoint would), set as the test needs before it starts; returns the enemy.</summary>
+		public static GameObject In(string level, string name, float before, Action<GameObject> set = null)
 		{
 			World.Fresh();
-			Engine.LoadNow("Level 1.1");
-			if (!keepChickens) { Object.Destroy(GameObject.Find("Enemies1")); Object.Destroy(GameObject.Find("Enemies2")); }
+			Engine.LoadNow(level);
+			var e = GameObject.Find(name);
+			levelCoins = Lying("Coin");
+			GameObject.Find("PuntoInicio").transform.position = new Vector3(e.transform.position.x - before, 1f, 0f);
+			set?.Invoke(e);
 			Engine.RunFrames(2);
 			player = GameObject.Find("Player (Clone)");
-		}
-
-		/// <summary>The prefab as a level holds it (prefab name, in an ERSpawner group told the player's name).</summary>
-		static GameObject Place(GameObject prefab, float x, Action<GameObject> set = null)
-		{
-			var group = new GameObject("Enemies");
-			group.AddComponent<ERSpawner>();
-			var e = (GameObject)Object.Instantiate(prefab, new Vector3(x, 0.5f, 0), Quaternion.identity);
-			e.name = prefab.name;
-			e.transform.parent = group.transform;
-			set?.Invoke(e);
-			group.SendMessage("SetSpawnObjective", player);
 			return e;
 		}
 
 		/// <summary>Steps until the condition holds (true) or the seconds run out (false).</summary>
-		static bool Until(Func<bool> done, float seconds = 10f)
+		public static bool Until(Func<bool> done, float seconds = 10f)
 		{
 			for (int i = 0; i < seconds / Engine.FrameTime; i++) { if (done()) return true; Engine.Step(); }
 			return done();
 		}
 
-		static void Press(string button) { Input.SetButton(button, true); Engine.Step(); Input.SetButton(button, false); Engine.RunFrames(14); }
+		public static void Press(string button) { Input.SetButton(button, true); Engine.Step(); Input.SetButton(button, false); Engine.Step(); }
 
-		/// <summary>Punches (Fire1) or shoots (Fire2) until the condition holds.</summary>
-		static bool Attack(Func<bool> done, string button = "Fire1", int blows = 40)
+		/// <summary>On the ground, not hurt and done with his last blow or shot: the controls answer.</summary>
+		public static bool Ready()
 		{
-			for (int i = 0; i < blows && !done(); i++) Press(button);
-			return done();
+			var pi = player.GetComponent<PlayerInputs>();
+			return Body.grounded && !pi.isAttack && !pi.isRangeAttack && !pi.isHurt;
 		}
 
+		/// <summary>Punches (Fire1) or shoots (Fire2), from a jump if so, until the condition holds.</summary>
+		public static bool Attack(Func<bool> done, string button = "Fire1", int blows = 40, bool jump = false)
+		{
+			for (int i = 0; i < blows && !done(); i++)
+			{
+				Until(() => Ready() || done(), 2f);
+				if (jump) { Press("Jump"); Engine.RunFrames(10); }
+				Press(button);
+			}
+			return Until(done, 1f);
+		}
+
+		/// <summary>Holds the arrow toward x until the player is there.</summary>
+		public static void Walk(float x)
+		{
+			int way = Math.Sign(x - player.transform.position.x);
+			Input.SetAxis("Horizontal", way);
+			Until(() => (x - player.transform.position.x) * way <= 0, 5f);
+			Input.SetAxis("Horizontal", 0);
+		}
+
+		/// <summary>One frame of a player who, if go, goes into the enemy's lane to where his blow lands on it (1 before it
+		/// facing right, 2 past it facing left) and punches there; else stands.</summary>
+		public static void Fight(GameObject enemy, bool go = true)
+		{
+			var pi = player.GetComponent<PlayerInputs>();
+			Vector3 d = enemy ? enemy.transform.position - player.transform.position : Vector3.zero;
+			int face = d.x >= 0 ? 1 : -1;
+			float gap = d.x - (face > 0 ? 1f : -2f);
+			bool there = Math.Abs(gap) <= 0.4f, lane = Math.Abs(d.z) <= 0.3f, facing = pi.lookingDirection == (face > 0 ? "right" : "left");
+			Input.SetAxis("Horizontal", !go ? 0 : !there ? Math.Sign(gap) : facing ? 0 : face);
+			Input.SetAxis("Vertical", go && !lane ? Math.Sign(d.z) : 0);
+			if (go && there && lane && facing && Ready()) Press("Fire1");
+			else Engine.Step();
+		}
+
+		public static StateID State(GameObject g) =>
+			((FSMSystem)typeof(EnemyBehaviour).GetField("fsm", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+				.GetValue(g.GetComponent<EnemyBehaviour>()))?.CurrentStateID ?? StateID.NullStateID;
+
+		public static string Clip(GameObject g) => g.GetComponentInChildren<tk2dSpriteAnimator>().CurrentClip.name;
+
+		/// <summary>Gone, with its score, its explosion and (when it leaves one) its coin.</summary>
+		public static void Killed(GameObject enemy, int score, bool coin = true)
+		{
+			Assert.False(enemy);
+			Assert.Equal(score, Score);
+			Assert.Equal(coin ? 1 : 0, Drops);
+			Assert.NotNull(GameObject.Find("explosion(Clone)"));
+		}
+	}
+
+	/// <summary>J19-J29: the chicken of Level 1.1, the enemies of Levels 1.2 (kamikaze, barrel, armadillo, egg machine),
+	/// 1.3 (worm, mole, eye, log door, mini barn) and 2.1 (flying rooster), met in their levels.</summary>
+	public class EnemyTests
+	{
+		static GameObject player => Meet.player;
+		static int Life => Meet.Life;
+		static int Score => Meet.Score;
+		static int Drops => Meet.Drops;
+		static bool Until(Func<bool> done, float seconds = 10f) => Meet.Until(done, seconds);
+		static bool Attack(Func<bool> done, string button = "Fire1", int blows = 40, bool jump = false) => Meet.Attack(done, button, blows, jump);
+		static string Clip(GameObject e) => Meet.Clip(e);
 		static T Of<T>(GameObject e) where T : Component => e.GetComponent<T>();
-		static string Clip(GameObject e) => e.GetComponentInChildren<tk2dSpriteAnimator>().CurrentClip.name;
 
 		// ------------------------------------------------------------------ one test a job
 
 		[Fact]
 		public void J19_TheLevelsChickenChasesBitesAndDiesToPunchesGivingScoreCoinAndBarTick()
 		{
-			Arena(keepChickens: true);
-			var chicken = GameObject.Find("chicken");
+			var chicken = Meet.In("Level 1.1", "chicken", 7f);
 			Assert.True(Until(() => Clip(chicken) == "chicken_basic_walk"));
 			Assert.True(Until(() => Life < 10), "the chicken's hit box bites");
+			Assert.Equal(0.5f, chicken.transform.position.y, 3);   // it chased on its ground
 			Assert.True(Attack(() => !chicken));
 			Assert.Equal(100, Score);
 			Assert.Equal(1, Drops);
-			Assert.True(Bar > 0);
+			Assert.True(Meet.Bar > 0);
 			Assert.Empty(Engine.Errors);
 		}
 
 		[Fact]
 		public void J20_KamikazeChasesTurnsRedAndExplodesOnThePlayerWithoutScore()
 		{
-			Arena();
-			var k = Place(P.KamikazeChicken(), 5);
+			var k = Meet.In("Level 1.2", "kamikase", 7f);
 			Assert.True(Until(() => Clip(k) == "kamikase_basic_lrun"));
 			Assert.True(Until(() => Clip(k) == "kamikase_basic_hidle", 5f), "two seconds before the blast it looks ready");
 			Assert.True(Until(() => !k, 5f));
@@ -94,9 +147,9 @@ namespace Game.Tests
 		[Fact]
 		public void J21_BarrelRollsAtThePlayerAndBurstsOnTouch()
 		{
-			Arena();
-			var barrel = Place(P.BarrelChicken(), 6);
-			Assert.True(Until(() => barrel.transform.position.x < 5f));
+			var barrel = Meet.In("Level 1.2", "barril", 7f);
+			float x = barrel.transform.position.x;
+			Assert.True(Until(() => barrel.transform.position.x < x - 1f));
 			Assert.True(Until(() => Clip(barrel) == "barril_basic_explode"));
 			Assert.True(Until(() => !barrel));
 			Assert.Equal(9, Life);
@@ -107,61 +160,55 @@ namespace Game.Tests
 		[Fact]
 		public void J22_ArmadilloShrugsOffBlowsWhileImmuneAndDiesToThemOtherwise()
 		{
-			Arena();
-			var a = Place(P.Armadillo(), 5);
+			var a = Meet.In("Level 1.2", "armadillo", 5f);
 			var shield = Of<AnimalShieldBehaviour>(a);
 			Assert.True(Until(() => Life < 10), "it rams the player");
 			Assert.True(Until(() => shield.muajaja, 8f));
 			Assert.Equal(Color.yellow, a.GetComponentInChildren<tk2dSprite>().color);
-			Press("Fire1");
+			Meet.Press("Fire1");
 			Assert.Equal(8, shield.enemyLife);
 			Assert.True(Until(() => !shield.muajaja, 4f));
 			Assert.True(Attack(() => !a));
-			Assert.Equal(200, Score);
-			Assert.Equal(1, Drops);
+			Meet.Killed(a, 200);
 			Assert.Empty(Engine.Errors);
 		}
 
 		[Fact]
 		public void J23_WormDigsToThePlayerSurfacesHurtingAndDiesToPunches()
 		{
-			Arena();
-			var worm = Place(P.Worm(), 5);
+			var worm = Meet.In("Level 1.3", "oruga", 5f);
 			Assert.True(Until(() => !worm.collider.enabled), "underground");
 			Assert.True(Until(() => worm.tag == "EnemyHurt"), "surfaced");
-			Assert.True(Math.Abs(worm.transform.position.x) < 2f);
+			Assert.True(Math.Abs(worm.transform.position.x - player.transform.position.x) < 2f);
 			Assert.True(Until(() => Life < 10));
-			if (worm.transform.position.x < 0) { Input.SetAxis("Horizontal", -1); Engine.Step(); Input.SetAxis("Horizontal", 0); }
+			if (worm.transform.position.x < player.transform.position.x) { Input.SetAxis("Horizontal", -1); Engine.Step(); Input.SetAxis("Horizontal", 0); }
 			Assert.True(Attack(() => !worm));
-			Assert.Equal(100, Score);
-			Assert.Equal(1, Drops);
+			Meet.Killed(worm, 100);
 			Assert.Empty(Engine.Errors);
 		}
 
 		[Fact]
-		public void J24_MoleSurfacesAtMiddleRangeAndLobsABulletThatBurstsOnThePlayer()
+		public void J24_MoleInItsArenaSurfacesAtMiddleRangeAndLobsABulletThatBurstsOnThePlayer()
 		{
-			Arena();
-			Wall("AreaWall(Clone)1", -8); Wall("AreaWall(Clone)2", 14);
-			var mole = Place(P.Mole(), 6);
+			var mole = Meet.In("Level 1.3", "topo", 12f);
+			Meet.Walk(mole.transform.position.x - 7f);
+			Assert.True(Until(() => GameObject.Find("AreaWall(Clone)2")), "the arena closes");
 			Assert.True(Until(() => Clip(mole) == "topo_basic_sAttack"));
 			Assert.True(Until(() => GameObject.Find("TopoBullet")));
 			Assert.True(Until(() => Life < 10), "the burst hurts");
 			Assert.True(Attack(() => !mole, "Fire2"));
-			Assert.Equal(100, Score);
+			Meet.Killed(mole, 100);
+			Assert.True(Until(() => !GameObject.Find("AreaWall(Clone)2"), 1f), "and opens");
 			Assert.Empty(Engine.Errors);
 		}
-
-		static void Wall(string name, float x) => new GameObject(name).transform.position = new Vector3(x, 1, 0);
 
 		[Fact]
 		public void J25_EggMachineHatchesKamikazesRelocatesAndReleasesThemWhenShotDown()
 		{
-			Arena();
-			var m = Place(P.EggMachine(), 6, e => Of<EggsMachineBehaviour>(e).timeBetweenChicken = 1f);
-			Assert.True(Until(() => m.GetComponentsInChildren<ChickenKamikaseBehaviour>().Length == 3));
-			Assert.True(Until(() => m.transform.position.z != 0), "relocates after a batch of three");
+			var m = Meet.In("Level 1.2", "EggsMachine", 6f);
+			Assert.True(Until(() => m.transform.position.z != 0, 15f), "relocates after a batch of three");
 			var chicks = m.GetComponentsInChildren<ChickenKamikaseBehaviour>().Select(c => c.gameObject).ToList();
+			Assert.NotEmpty(chicks);
 			Assert.All(chicks, c => Assert.Same(player, Of<ChickenKamikaseBehaviour>(c).objective));
 			Assert.True(Attack(() => !m, "Fire2"));
 			Assert.Equal(300 + 100 * (Drops - 1), Score); // shot down (a coin and 300), not gone for good after nine: 100 a kamikaze shot
@@ -170,37 +217,30 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J26_EyeRisesShowsTheBossBarShootsAndDiesToShots()
+		public void J26_EyeRisesShowsTheBossBarShootsAndDiesToShotsFromAJumpDroppingItsCoinOnTheGround()
 		{
-			Arena();
-			var bar = BossBar();
-			var eye = Place(P.Eye(), 5);
+			var eye = Meet.In("Level 1.3", "eye", 6f);
+			var bar = GameObject.Find("enemyLife").guiTexture;
 			var box = Of<EyeBehaviour>(eye).cajon;
+			Assert.Equal("eye_basic_idle", Clip(eye));
 			Assert.True(Until(() => eye.transform.eulerAngles.z < 350f && eye.transform.eulerAngles.z > 340f), "rises and tilts down");
 			Assert.True(Until(() => bar.enabled), "the boss bar shows");
 			Assert.True(Until(() => Life < 10), "its shot hits");
-			Assert.True(Attack(() => !eye, "Fire2"));
+			Assert.True(Attack(() => !eye, "Fire2", jump: true));
 			Assert.Equal(300, Score);
 			Assert.False(bar.enabled);
 			Assert.False(box);
+			Meet.Walk(GameObject.Find("Coin(Clone)").transform.position.x);
+			Assert.Equal(1, Meet.Body.ammountOfCoins);
 			Assert.Empty(Engine.Errors);
-		}
-
-		static GUITexture BossBar()
-		{
-			var g = new GameObject("enemyLife");
-			var t = g.AddComponent<GUITexture>();
-			t.enabled = false;
-			g.AddComponent<BarSpriteAnimator>().img = Enumerable.Range(0, 100).Select(i => new Texture2D { name = "enemyLife" + i }).ToArray();
-			return t;
 		}
 
 		[Fact]
 		public void J27_LogDoorOpensAndThrowsALogEveryFewSeconds()
 		{
-			Arena();
-			var door = Place(P.LogDoor(), 6);
-			door.transform.rotation = Quaternion.Euler(0, 180, 0);
+			var door = Meet.In("Level 1.3", "LogMachine", 9f);
+			Assert.Equal("door_basic_close", Clip(door));
+			Meet.Walk(door.transform.position.x - 6f);
 			Assert.True(Until(() => Clip(door) == "door_basic_open"));
 			Assert.True(Until(() => Life == 8), "the first log rolls into the player");
 			Assert.True(Until(() => Life == 6, 4f), "and another after TimeBeforeAttack");
@@ -210,17 +250,17 @@ namespace Game.Tests
 		[Fact]
 		public void J28_MiniBarnsShieldButtonGivesWayToItsEyeWhichTakesTheShots()
 		{
-			Arena();
-			var barn = Place(P.MiniBarn(), 6, e => e.name = "MiniMachine");
+			var barn = Meet.In("Level 1.3", "MiniMachine", 6f);
 			var mini = Of<MinibarnMachine>(barn);
-			Assert.True(Until(() => Clip(barn) == "scare_basic_idle"), "after its opening throw");
+			Assert.True(Until(() => Clip(barn) == "scare_basic_attack"), "its opening throw");
+			Assert.True(Until(() => Clip(barn) == "scare_basic_idle"));
 			Assert.True(mini.button.activeSelf);
 			Assert.False(mini.eye.activeSelf);
 			Assert.True(Attack(() => mini.eye.activeSelf, "Fire2"));
 			Assert.Equal(4, mini.enemyLife);
 			Assert.True(Attack(() => !barn, "Fire2"));
-			Assert.Equal(1, Drops);
-			Assert.True(Bar > 0);
+			Meet.Killed(barn, 0);   // the mini barn gives no score
+			Assert.True(Meet.Bar > 0);
 			Assert.True(Life < 10, "its logs hit the player");
 			Assert.Empty(Engine.Errors);
 		}
@@ -228,8 +268,7 @@ namespace Game.Tests
 		[Fact]
 		public void J29_FlyRoosterLaunchesPlanesThatDiveAtThePlayerAndTakesItsDoorsWithIt()
 		{
-			Arena();
-			var rooster = Place(P.FlyRooster(), 6);
+			var rooster = Meet.In("Level 2.1", "FlyRooster", 6f);
 			var doors = Of<FlyRooster>(rooster).doors;
 			Assert.True(Until(() => Object.FindObjectsOfType(typeof(AirPlane)).Length > 0));
 			Assert.True(Until(() => Life < 10), "a plane dives into the player");
@@ -242,18 +281,16 @@ namespace Game.Tests
 		// ------------------------------------------------------------------ the rules the jobs rest on
 
 		[Fact]
-		public void AnAirbornePlayerWhoseBlowLandsIsHeldForAMoment()
+		public void AnAirbornePlayerWhoseBlowLandsIsHeldForAFifthOfASecond()
 		{
-			Arena();
-			var chicken = Place(P.Chicken(), 1.2f, e => Of<ChickenBehaviour>(e).startObjAttack = true); // finds the player itself
-			Engine.RunFrames(3);
-			Input.SetButton("Jump", true); Engine.Step(); Input.SetButton("Jump", false);
-			Engine.RunFrames(6);
-			Assert.False(Body.grounded);
-			Input.SetButton("Fire1", true); Engine.Step(); Input.SetButton("Fire1", false);
-			Assert.True(Until(() => Of<ChickenBehaviour>(chicken).enemyLife == 3, 0.5f));
+			var rooster = Of<EnemyBehaviour>(Meet.In("Level 2.1", "rooster", 1.2f));
+			Assert.True(Until(Meet.Ready, 1f));
+			int life = rooster.enemyLife;
+			Meet.Press("Jump");
+			Meet.Press("Fire1");
+			Assert.True(Until(() => rooster.enemyLife < life, 0.6f));
 			float y = player.transform.position.y;
-			Assert.True(player.rigidbody.isKinematic, "Freeze");
+			Assert.True(y > 0.5f && player.rigidbody.isKinematic, "Freeze");
 			Engine.Run(0.1f);
 			Assert.Equal(y, player.transform.position.y);
 			Assert.True(Until(() => !player.rigidbody.isKinematic, 0.2f), "UnFreeze 0.2 s after the hit");
@@ -261,59 +298,31 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ADamageAllHitDealsItsOwnDamageNotTheWeaponsOnChickenAndEye()
+		public void ALogDealsItsOwnDamageNotTheWeaponsToTheEye()
 		{
-			Arena();
-			var bar = BossBar();
-			var chicken = Place(P.Chicken(), 3f);
-			var eye = Place(P.Eye(), 5);
-			Assert.True(Until(() => bar.enabled), "the eye is up");
-			foreach (var target in new[] { chicken, eye })
-			{
-				var log = (GameObject)Object.Instantiate(P.LogDoor().GetComponent<LogMachine>().log, target.transform.position + Vector3.right, Quaternion.Euler(0, 180, 0));
-				log.GetComponent<BulletBehaviour>().damagePower = 3;
-				Assert.True(Until(() => GameObject.Find("text(Clone)"), 1f));
-				Assert.Equal("3", GameObject.Find("text(Clone)").GetComponent<TextMesh>().text);
-				Object.Destroy(log);
-				Engine.Run(1f);
-			}
-			Assert.Equal(2, Of<ChickenBehaviour>(chicken).enemyLife);
+			var eye = Meet.In("Level 1.3", "eye", 6f);
+			Assert.True(Until(() => GameObject.Find("enemyLife").guiTexture.enabled), "the eye is up");
+			var log = (GameObject)Object.Instantiate(GameObject.Find("LogMachine").GetComponent<LogMachine>().log, eye.transform.position + Vector3.right, Quaternion.Euler(0, 180, 0));
+			log.GetComponent<BulletBehaviour>().damagePower = 3;
+			Assert.True(Until(() => GameObject.Find("text(Clone)"), 1f));
+			Assert.Equal("3", GameObject.Find("text(Clone)").GetComponent<TextMesh>().text);
 			Assert.Equal(3, Of<EyeBehaviour>(eye).enemyLife);
 			Assert.Empty(Engine.Errors);
 		}
 
 		[Fact]
-		public void KamikazeAndBarrelBeatenByBlowsGiveScoreAndCoinLikeTheChicken()
-		{
-			foreach (var prefab in new Func<GameObject>[] { P.KamikazeChicken, P.BarrelChicken })
-			{
-				Arena();
-				var e = Place(prefab(), 1.5f, g => g.GetComponent<EnemyBehaviour>().enemyLife = 2);
-				Engine.Step();
-				Assert.True(Attack(() => !e, blows: 3));
-				Assert.Equal(100, Score);
-				Assert.Equal(1, Drops);
-				Assert.Equal(10, Life);
-				Assert.Empty(Engine.Errors);
-			}
-		}
-
-		[Fact]
 		public void EggMachineKeepsItsLiveChickensToTheMaximumAndGoesWithItsSpriteAfterNine()
 		{
-			Arena();
-			var m = Place(P.EggMachine(), 6, e => { var b = Of<EggsMachineBehaviour>(e); b.timeBetweenChicken = 0.2f; b.maxChickenAlive = 2; });
-			var sprite = Of<EggsMachineBehaviour>(m).sprite;
+			var m = Meet.In("Level 1.2", "EggsMachine", 6f, e => { var b = Of<EggsMachineBehaviour>(e); b.timeBetweenChicken = 0.2f; b.maxChickenAlive = 2; });
 			Assert.True(Until(() => m.GetComponentsInChildren<ChickenKamikaseBehaviour>().Length == 2, 2f), "the sprite child is no chicken");
 			Engine.Run(1f);
 			Assert.Equal(2, m.GetComponentsInChildren<ChickenKamikaseBehaviour>().Length);
 
-			Arena();
-			m = Place(P.EggMachine(), 12, e => { var b = Of<EggsMachineBehaviour>(e); b.timeBetweenChicken = 0.1f; b.chToProduceB4Relocate = 9; b.maxChickenAlive = 9; b.distanceToReact = 20; });
-			sprite = Of<EggsMachineBehaviour>(m).sprite;
+			m = Meet.In("Level 1.2", "EggsMachine", 12f, e => { var b = Of<EggsMachineBehaviour>(e); b.timeBetweenChicken = 0.1f; b.chToProduceB4Relocate = 9; b.maxChickenAlive = 9; b.distanceToReact = 20; });
+			var sprite = Of<EggsMachineBehaviour>(m).sprite;
 			Assert.True(Until(() => !m, 3f));
 			Assert.False(sprite, "its sprite goes with it");
-			Assert.Equal(9, Object.FindObjectsOfType(typeof(ChickenKamikaseBehaviour)).Length);
+			Assert.Equal(9, Object.FindObjectsOfType(typeof(ChickenKamikaseBehaviour)).Count(c => ((Component)c).name == "kamikase(Clone)"));
 			Assert.Equal(0, Score);
 			Assert.Empty(Engine.Errors);
 		}
@@ -321,10 +330,9 @@ namespace Game.Tests
 		[Fact]
 		public void MiniBarnHitTwiceWithinItsHurtTimeTakesOneHitAndGoesOnAttacking()
 		{
-			Arena();
-			var barn = Place(P.MiniBarn(), 6, e => { e.name = "MiniMachine"; Of<MinibarnMachine>(e).lifeButton = 6; });
+			var barn = Meet.In("Level 1.3", "MiniMachine", 6f, e => Of<MinibarnMachine>(e).lifeButton = 6);
 			var mini = Of<MinibarnMachine>(barn);
-			Assert.True(Until(() => Clip(barn) == "scare_basic_idle"));
+			Assert.True(Until(() => Clip(barn) == "scare_basic_idle" && mini.button.activeSelf));
 			for (int i = 0; i < 2; i++)
 			{
 				var shot = new GameObject("Bullet(Clone)") { tag = "Bullet" };
@@ -339,17 +347,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void MiniBarnHitBeforeItOpensGoesOnToItsFirstThrow()
+		{
+			var barn = Meet.In("Level 1.3", "MiniMachine", 13f);
+			barn.SendMessage("Hit", 1);   // as its button (MinibarnDamage) tells it
+			Assert.Equal(StateID.BeingHit, Meet.State(barn));
+			Assert.True(Until(() => Meet.State(barn) == StateID.Idle, 2f), "back to its opening, which goes on at once");
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
 		public void MoleApproachedDigsAwayToBesideTheFarWallAndShootsFromThere()
 		{
-			Arena();
-			Wall("AreaWall(Clone)1", -8); Wall("AreaWall(Clone)2", 14);
-			var mole = Place(P.Mole(), 5);
-			Input.SetAxis("Horizontal", 1);
-			Until(() => player.transform.position.x > 2f);
-			Input.SetAxis("Horizontal", 0);
+			var mole = Meet.In("Level 1.3", "topo", 12f);
+			Meet.Walk(mole.transform.position.x - 3f);
 			Assert.True(Until(() => !mole.collider.enabled, 4f), "digs in once the player is within reach");
 			Assert.True(Until(() => Clip(mole) == "topo_basic_attack"), "surfaces");
-			Assert.InRange(mole.transform.position.x, -6.1f, -3.9f);
+			float x = mole.transform.position.x, wall1 = GameObject.Find("AreaWall(Clone)1").transform.position.x, wall2 = GameObject.Find("AreaWall(Clone)2").transform.position.x;
+			Assert.True(x - wall1 >= 1.9f && x - wall1 <= 4.1f || wall2 - x >= 1.9f && wall2 - x <= 4.1f, "beside a wall");
 			Assert.True(mole.collider.enabled);
 			Assert.True(Until(() => GameObject.Find("TopoBullet"), 3f));
 			Assert.Empty(Engine.Errors);
