@@ -30,6 +30,7 @@ namespace Example
 					h.AddComponent<HitForceBehaviour>().lifeTime = 3f;
 					h.transform.localScale = new Vector3(2.5f, 1f, 1f);
 				});
+				// Its wind-up (1.5 s) outlasts tPreAnticip (1 s): it turns yellow and unbreakable late in it, then strikes.
 				EnemyKit.Sprite(c, EnemyKit.Clip("rooster_basic_idle", 6, 10, Loop.Loop), EnemyKit.Clip("rooster_basic_walk", 8, 12, Loop.Loop),
 					EnemyKit.Clip("rooster_basic_anti", 18, 12, Loop.Once), EnemyKit.Clip("rooster_basic_attackNear", 12, 15, Loop.Once),
 					EnemyKit.Clip("rooster_basic_attackFar", 6, 12, Loop.Loop), EnemyKit.Clip("rooster_basic_rest", 8, 10, Loop.Loop),

@@ -3,21 +3,20 @@ using UnityEngine;
 namespace Example
 {
 	/// <summary>The enemies of Levels 1.2-2.3 (J20-J30, J32-J36), each in its own room along x and in an ERSpawner group
-	/// listed in GameManager.enemy (the game hands them the player), with what their scripts look up by name.</summary>
+	/// listed in GameManager.enemy (the game hands them the player), with what their scripts look up by name. An arena's
+	/// walls close at the screen's edges around the player at its trigger: its enemies stand within 8 of the trigger.</summary>
 	public static partial class Scenes
 	{
-		static Vector3 At(float x, float y = 0.5f, float z = 0f) => new Vector3(x, y, z);
-
-		/// <summary>A named point the scripts find or are given (no body, nothing to see).</summary>
-		static GameObject Mark(string name, Vector3 at)
-		{
-			var g = new GameObject(name);
-			g.transform.position = at;
-			return g;
-		}
-
 		static partial void Enemies(int levelnumber)
 		{
+			static Vector3 At(float x, float y = 0.5f, float z = 0f) => new Vector3(x, y, z);
+			// A named point the scripts find or are given (no body, nothing to see).
+			static GameObject Mark(string name, Vector3 at)
+			{
+				var g = new GameObject(name);
+				g.transform.position = at;
+				return g;
+			}
 			float x;
 			switch (levelnumber)
 			{
@@ -32,7 +31,7 @@ namespace Example
 				x = Room(24f); Arena("Moles", x + 4f, (Prefabs.Mole(), At(x + 12f)));
 				// The eye sits 2.8 up (its coin drops 2.8, to the ground); the boss bar "enemyLife" shows its life.
 				x = Room(20f); Group("Eyes", (Prefabs.Eye(), At(x + 10f, 2.8f)));
-				BossBar();
+				EnemyLifeBar();
 				// The door and the barn face the player coming from -x.
 				x = Room(20f); Group("LogDoors", (Prefabs.LogDoor(), At(x + 10f))).transform.GetChild(0).rotation = Quaternion.Euler(0, 180, 0);
 				x = Room(22f); Group("MiniBarns", (Prefabs.MiniBarn(), At(x + 12f))).transform.GetChild(0).rotation = Quaternion.Euler(0, 180, 0);
@@ -48,6 +47,7 @@ namespace Example
 				var saw = Group("Saws", (Prefabs.Saw(), At(x + 6f, -0.5f))).GetComponentInChildren<SawBehaviour>();   // rises out of the floor
 				saw.posInicial = Mark("posInicial", At(x + 6f));
 				saw.posFinal = Mark("posFinal", At(x + 14f));
+				// In no group: it makes the scarecrow (at once: its clip plays from the start) and hands it the player.
 				x = Room(24f); Enemy(Prefabs.WhipScareCrowSpawner(), At(x + 14f));
 				break;
 			case 5:   // Level 2.3: the salamander in a dark arena, with its light spot and the lane's z bounds
@@ -66,7 +66,7 @@ namespace Example
 		}
 
 		/// <summary>The boss bar "enemyLife" (100 images, hidden until a boss or the eye shows it): one a level.</summary>
-		static void BossBar()
+		static void EnemyLifeBar()
 		{
 			if (GameObject.Find("enemyLife")) return;
 			GUITexture bar = Gui("enemyLife", 0.5f, 0.85f, 300f, 30f);

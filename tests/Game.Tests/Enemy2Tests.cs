@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Play;
 
 namespace Game.Tests
 {
@@ -7,65 +8,60 @@ namespace Game.Tests
 	/// salamander of Level 2.3, met in their levels and fought with the player's own punch (Fire1).</summary>
 	public class Enemy2Tests
 	{
-		static GameObject player => Meet.player;
-		static PlayerPhysics body => Meet.Body;
-		static StateID State(GameObject g) => Meet.State(g);
-		static string Clip(GameObject g) => Meet.Clip(g);
-
 		[Fact]
 		public void J30_RoosterPecksThePlayerShowsHisPunchesAndDiesOfThemWithScoreAndCoin()
 		{
-			var rooster = Meet.In("Level 2.1", "rooster", 4f);
+			var rooster = Meet("Level 2.1", "rooster", 4f);
 			bool hurt = false;
 			for (int i = 0; i < 1500 && rooster; i++)
 			{
 				StateID s = State(rooster);
-				Meet.Fight(rooster, body.actualPL < 10 && (s == StateID.Rest || s == StateID.Chase));
+				Fight(rooster, Life < 10 && (s == StateID.Rest || s == StateID.Chase));
 				hurt |= rooster && Clip(rooster) == "rooster_basic_hurt";
 			}
 			Assert.Empty(Engine.Errors);
-			Assert.True(body.actualPL < 10);
+			Assert.True(Life < 10);
 			Assert.True(hurt);
-			Meet.Killed(rooster, 150);
+			Killed(rooster, 150);
 		}
 
 		[Fact]
 		public void J32_NinjaRoosterDashesAheadOfTheComingPlayerStrikesAndDiesOfHisPunches()
 		{
-			var ninja = Meet.In("Level 2.1", "roosterNinja", 9f);
+			var ninja = Meet("Level 2.1", "roosterNinja", 9f);
 			bool hurt = false;
 			for (int i = 0; i < 600 && ninja; i++)
 			{
-				Meet.Fight(ninja);
+				Fight(ninja);
 				hurt |= ninja && Clip(ninja) == "rooster_basic_hurt";
 			}
 			Assert.Empty(Engine.Errors);
-			Assert.True(body.actualPL < 10);
+			Assert.True(Life < 10);
 			Assert.True(hurt);
-			Meet.Killed(ninja, 200);
+			Killed(ninja, 200);
 		}
 
 		[Fact]
 		public void J33_ScarecrowInItsArenaShootsThePlayerAndDiesOfHisPunches()
 		{
-			var scarecrow = Meet.In("Level 2.2", "scarecrow", 12f);
-			Meet.Walk(scarecrow.transform.position.x - 7f);
-			Assert.True(Meet.Until(() => GameObject.Find("AreaWall(Clone)2"), 1f), "the arena closes");
+			var scarecrow = Meet("Level 2.2", "scarecrow", 12f);
+			Walk(scarecrow.transform.position.x - 7f);
+			Assert.True(Until(() => GameObject.Find("AreaWall(Clone)2"), 1f), "the arena closes");
 			bool shot = false;
 			for (int i = 0; i < 900 && scarecrow; i++)
 			{
-				Meet.Fight(scarecrow, body.actualPL < 10);
+				Fight(scarecrow, Life < 10);
 				shot |= GameObject.Find("EnemyBullet(Clone)");
 			}
 			Assert.Empty(Engine.Errors);
-			Assert.True(shot && body.actualPL < 10);
-			Meet.Killed(scarecrow, 150);
+			Assert.True(shot && Life < 10);
+			Killed(scarecrow, 150);
 		}
 
 		[Fact]
 		public void J34_WhipScarecrowPopsUpFromItsSpawnerWhipsThePlayerAndDiesOfHisPunches()
 		{
-			var spawner = Meet.In("Level 2.2", "scareSpawn", 9f);
+			var spawner = Meet("Level 2.2", "scareSpawn", 9f);
 			Engine.RunFrames(38);
 			Assert.Null(GameObject.Find("scarecrowL(Clone)"));
 			Engine.RunFrames(20);
@@ -76,41 +72,41 @@ namespace Game.Tests
 			bool whipped = false;
 			for (int i = 0; i < 900 && scarecrow; i++)
 			{
-				Meet.Fight(scarecrow, body.actualPL < 10);
+				Fight(scarecrow, Life < 10);
 				whipped |= GameObject.Find("latigo(Clone)");
 			}
 			Assert.Empty(Engine.Errors);
-			Assert.True(whipped && body.actualPL < 10);
-			Meet.Killed(scarecrow, 150);
+			Assert.True(whipped && Life < 10);
+			Killed(scarecrow, 150);
 		}
 
 		[Fact]
 		public void J35_SalamanderFadesOutInItsDarkArenaPatrolsItsLightAndDiesOfPunchesFromTheDark()
 		{
-			var salamander = Meet.In("Level 2.3", "salamander", 10f);
+			var salamander = Meet("Level 2.3", "salamander", 10f);
 			var light = salamander.GetComponent<SalamanderBehaviour>().lights[0];
 			var look = player.GetComponentInChildren<tk2dSprite>();
 			var sprite = salamander.GetComponentInChildren<tk2dSprite>();
-			Meet.Walk(light.transform.position.x - 3f);
+			Walk(light.transform.position.x - 3f);
 			Assert.Equal(Color.black, look.color);
 			Assert.True(sprite.color.a <= 0f, "it faded out on seeing him");
 			bool white = false;
 			Input.SetAxis("Horizontal", 1);
 			for (int i = 0; i < 40; i++) { Engine.Step(); white |= look.color.Equals(Color.white); }
-			Meet.Walk(light.transform.position.x - 3f);
+			Walk(light.transform.position.x - 3f);
 			Assert.True(white, "he shows in the light");
 			Assert.Equal(Color.black, look.color);
-			for (int i = 0; i < 600 && salamander; i++) Meet.Fight(salamander, salamander.collider.enabled && State(salamander) == StateID.Patrol);   // only a patrolling salamander takes blows
+			for (int i = 0; i < 600 && salamander; i++) Fight(salamander, salamander.collider.enabled && State(salamander) == StateID.Patrol);   // only a patrolling salamander takes blows
 			Assert.Empty(Engine.Errors);
-			Meet.Killed(salamander, 250);
+			Killed(salamander, 250);
 			Assert.False(light);
-			Assert.True(Meet.Until(() => look.color.Equals(Color.white), 1f), "the arena lights up again");
+			Assert.True(Until(() => look.color.Equals(Color.white), 1f), "the arena lights up again");
 		}
 
 		[Fact]
 		public void J36_SawRisesToItsStartHeightAndRunsBetweenItsMarksThroughThePlayer()
 		{
-			var saw = Meet.In("Level 2.2", "Saw", -4f);
+			var saw = Meet("Level 2.2", "Saw", -4f);
 			var blade = saw.transform.GetChild(0);
 			Engine.RunFrames(40);
 			Assert.Equal(StateID.Attack, State(saw));
@@ -125,7 +121,7 @@ namespace Game.Tests
 				back |= there && saw.transform.position.x <= from + 0.05f;
 			}
 			Assert.True(there && back);
-			Assert.True(body.actualPL <= 8);
+			Assert.True(Life <= 8);
 			Assert.NotEqual(Quaternion.identity, blade.localRotation);
 			Assert.Empty(Engine.Errors);
 		}
@@ -135,7 +131,7 @@ namespace Game.Tests
 		[Fact]
 		public void RoosterAlignsAndDashesAtAPlayerBeyondItsLimitThenRests()
 		{
-			var rooster = Meet.In("Level 2.1", "rooster", 7.5f);
+			var rooster = Meet("Level 2.1", "rooster", 7.5f);
 			var rb = rooster.GetComponent<RoosterBehaviour>();
 			var agent = rooster.GetComponent<NavMeshAgent>();
 			bool aligned = false, dashed = false;
@@ -153,25 +149,25 @@ namespace Game.Tests
 			// The dash's blow pushes the player on (HitForceBehaviour), so he ends beyond the rooster's stop.
 			Assert.InRange(rooster.transform.position.x - player.transform.position.x, 1f, 2f);
 			Assert.InRange(rooster.transform.position.z - player.transform.position.z, -0.12f, 0.12f);
-			Assert.True(body.actualPL < 10);
+			Assert.True(Life < 10);
 		}
 
 		[Fact]
 		public void RoosterTurnsYellowAndUnbreakableOnlyLateInEachWindUp()
 		{
-			var rooster = Meet.In("Level 2.1", "rooster", 7.5f);
+			var rooster = Meet("Level 2.1", "rooster", 7.5f);
 			var rb = rooster.GetComponent<RoosterBehaviour>();
 			var look = rooster.GetComponentInChildren<tk2dSprite>();
 			for (int windUp = 0; windUp < 2; windUp++)
 			{
-				Assert.True(Meet.Until(() => State(rooster) == StateID.Anticipation, 15f));
+				Assert.True(Until(() => State(rooster) == StateID.Anticipation, 15f));
 				Engine.Step();
 				Assert.False(rb.preAnti);
 				Assert.Equal(Color.white, look.color);
-				Assert.True(Meet.Until(() => rb.preAnti, 1.1f));
+				Assert.True(Until(() => rb.preAnti, 1.1f));
 				Engine.Step();
 				Assert.Equal(Color.yellow, look.color);
-				Assert.True(Meet.Until(() => State(rooster) == StateID.Attack, 1f));
+				Assert.True(Until(() => State(rooster) == StateID.Attack, 1f));
 			}
 			Assert.Empty(Engine.Errors);
 		}
@@ -179,13 +175,13 @@ namespace Game.Tests
 		[Fact]
 		public void RoosterStaysHurtHalfASecondThenGoesBackToItsRestOrDies()
 		{
-			var rooster = Meet.In("Level 2.1", "rooster", 2.5f);
+			var rooster = Meet("Level 2.1", "rooster", 2.5f);
 			var spells = new System.Collections.Generic.List<int>();
 			int hurt = 0;
 			for (int i = 0; i < 1500 && rooster; i++)
 			{
 				bool resting = State(rooster) == StateID.Rest;
-				if (resting && !player.GetComponent<PlayerInputs>().isAttack) Meet.Press("Fire1"); else Engine.Step();
+				if (resting && !player.GetComponent<PlayerInputs>().isAttack) Press("Fire1"); else Engine.Step();
 				if (rooster && State(rooster) == StateID.BeingHit) hurt++;
 				else if (hurt > 0)
 				{
@@ -203,7 +199,7 @@ namespace Game.Tests
 		public void NinjaRoosterRestsSixClipsAfterItsStrikeThenSnapsBackToItsStart()
 		{
 			float start = 0f;
-			var ninja = Meet.In("Level 2.1", "roosterNinja", 9f, e => start = e.transform.position.x);
+			var ninja = Meet("Level 2.1", "roosterNinja", 9f, e => start = e.transform.position.x);
 			int rested = -1, i = 0;
 			for (; i < 300 && (rested < 0 || ninja.transform.position.x != start); i++)
 			{
@@ -218,8 +214,8 @@ namespace Game.Tests
 		[Fact]
 		public void ScarecrowShootsUpCloseTwiceThenRelocatesNineAlongXWithinItsArena()
 		{
-			var scarecrow = Meet.In("Level 2.2", "scarecrow", 12f);
-			Meet.Walk(scarecrow.transform.position.x - 2f);
+			var scarecrow = Meet("Level 2.2", "scarecrow", 12f);
+			Walk(scarecrow.transform.position.x - 2f);
 			int shots = 0;
 			for (int i = 0; i < 500 && State(scarecrow) != StateID.Relocate; i++)
 			{
@@ -229,7 +225,7 @@ namespace Game.Tests
 			}
 			Assert.Equal(2, shots);
 			float x = scarecrow.transform.position.x;
-			Assert.True(Meet.Until(() => State(scarecrow) == StateID.Attack, 6f));
+			Assert.True(Until(() => State(scarecrow) == StateID.Attack, 6f));
 			Assert.Equal(9f, Mathf.Abs(scarecrow.transform.position.x - x), 3);
 			Assert.InRange(scarecrow.transform.position.x, GameObject.Find("AreaWall(Clone)1").transform.position.x, GameObject.Find("AreaWall(Clone)2").transform.position.x);
 		}
@@ -239,17 +235,17 @@ namespace Game.Tests
 		{
 			foreach (bool lit in new[] { false, true })
 			{
-				var salamander = Meet.In("Level 2.3", "salamander", 10f);
+				var salamander = Meet("Level 2.3", "salamander", 10f);
 				var sb = salamander.GetComponent<SalamanderBehaviour>();
-				Meet.Walk(sb.lights[0].transform.position.x - (lit ? 0f : 5f));
+				Walk(sb.lights[0].transform.position.x - (lit ? 0f : 5f));
 				bool ran = false, beside = false;
-				for (int i = 0; i < 3000 && body.actualPL == 10; i++)
+				for (int i = 0; i < 3000 && Life == 10; i++)
 				{
 					Engine.Step();
 					ran |= salamander.tag == "EnemyHurt" && Clip(salamander) == "salamander_basic_run";
 					beside |= State(salamander) == StateID.Attack && sb.att && Mathf.Abs(salamander.transform.position.x - player.transform.position.x) == 1f;
 				}
-				Assert.True(body.actualPL < 10);
+				Assert.True(Life < 10);
 				Assert.True(lit ? ran : beside);
 				Assert.Empty(Engine.Errors);
 			}

@@ -3,11 +3,12 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
+using static Game.Tests.Play;
 
 namespace Game.Tests
 {
 	/// <summary>The player of a level meeting one of its enemies, fought with his real controls (keys and buttons).</summary>
-	static class Meet
+	static class Play
 	{
 		public static GameObject player;
 		public static PlayerPhysics Body => player.GetComponent<PlayerPhysics>();
@@ -21,7 +22,7 @@ namespace Game.Tests
 
 		/// <summary>Loads the level with the player starting `before` short of its enemy named so (the level's start
 		/// point moved there, as a checkpoint would), set as the test needs before it starts; returns the enemy.</summary>
-		public static GameObject In(string level, string name, float before, Action<GameObject> set = null)
+		public static GameObject Meet(string level, string name, float before, Action<GameObject> set = null)
 		{
 			World.Fresh();
 			Engine.LoadNow(level);
@@ -92,12 +93,12 @@ namespace Game.Tests
 
 		public static string Clip(GameObject g) => g.GetComponentInChildren<tk2dSpriteAnimator>().CurrentClip.name;
 
-		/// <summary>Gone, with its score, its explosion and (when it leaves one) its coin.</summary>
-		public static void Killed(GameObject enemy, int score, bool coin = true)
+		/// <summary>Gone, with its score, its explosion and its coin.</summary>
+		public static void Killed(GameObject enemy, int score)
 		{
 			Assert.False(enemy);
 			Assert.Equal(score, Score);
-			Assert.Equal(coin ? 1 : 0, Drops);
+			Assert.Equal(1, Drops);
 			Assert.NotNull(GameObject.Find("explosion(Clone)"));
 		}
 	}
@@ -106,13 +107,6 @@ namespace Game.Tests
 	/// 1.3 (worm, mole, eye, log door, mini barn) and 2.1 (flying rooster), met in their levels.</summary>
 	public class EnemyTests
 	{
-		static GameObject player => Meet.player;
-		static int Life => Meet.Life;
-		static int Score => Meet.Score;
-		static int Drops => Meet.Drops;
-		static bool Until(Func<bool> done, float seconds = 10f) => Meet.Until(done, seconds);
-		static bool Attack(Func<bool> done, string button = "Fire1", int blows = 40, bool jump = false) => Meet.Attack(done, button, blows, jump);
-		static string Clip(GameObject e) => Meet.Clip(e);
 		static T Of<T>(GameObject e) where T : Component => e.GetComponent<T>();
 
 		// ------------------------------------------------------------------ one test a job
@@ -120,21 +114,21 @@ namespace Game.Tests
 		[Fact]
 		public void J19_TheLevelsChickenChasesBitesAndDiesToPunchesGivingScoreCoinAndBarTick()
 		{
-			var chicken = Meet.In("Level 1.1", "chicken", 7f);
+			var chicken = Meet("Level 1.1", "chicken", 7f);
 			Assert.True(Until(() => Clip(chicken) == "chicken_basic_walk"));
 			Assert.True(Until(() => Life < 10), "the chicken's hit box bites");
 			Assert.Equal(0.5f, chicken.transform.position.y, 3);   // it chased on its ground
 			Assert.True(Attack(() => !chicken));
 			Assert.Equal(100, Score);
 			Assert.Equal(1, Drops);
-			Assert.True(Meet.Bar > 0);
+			Assert.True(Bar > 0);
 			Assert.Empty(Engine.Errors);
 		}
 
 		[Fact]
 		public void J20_KamikazeChasesTurnsRedAndExplodesOnThePlayerWithoutScore()
 		{
-			var k = Meet.In("Level 1.2", "kamikase", 7f);
+			var k = Meet("Level 1.2", "kamikase", 7f);
 			Assert.True(Until(() => Clip(k) == "kamikase_basic_lrun"));
 			Assert.True(Until(() => Clip(k) == "kamikase_basic_hidle", 5f), "two seconds before the blast it looks ready");
 			Assert.True(Until(() => !k, 5f));
@@ -147,7 +141,7 @@ namespace Game.Tests
 		[Fact]
 		public void J21_BarrelRollsAtThePlayerAndBurstsOnTouch()
 		{
-			var barrel = Meet.In("Level 1.2", "barril", 7f);
+			var barrel = Meet("Level 1.2", "barril", 7f);
 			float x = barrel.transform.position.x;
 			Assert.True(Until(() => barrel.transform.position.x < x - 1f));
 			Assert.True(Until(() => Clip(barrel) == "barril_basic_explode"));
@@ -160,44 +154,44 @@ namespace Game.Tests
 		[Fact]
 		public void J22_ArmadilloShrugsOffBlowsWhileImmuneAndDiesToThemOtherwise()
 		{
-			var a = Meet.In("Level 1.2", "armadillo", 5f);
+			var a = Meet("Level 1.2", "armadillo", 5f);
 			var shield = Of<AnimalShieldBehaviour>(a);
 			Assert.True(Until(() => Life < 10), "it rams the player");
 			Assert.True(Until(() => shield.muajaja, 8f));
 			Assert.Equal(Color.yellow, a.GetComponentInChildren<tk2dSprite>().color);
-			Meet.Press("Fire1");
+			Press("Fire1");
 			Assert.Equal(8, shield.enemyLife);
 			Assert.True(Until(() => !shield.muajaja, 4f));
 			Assert.True(Attack(() => !a));
-			Meet.Killed(a, 200);
+			Killed(a, 200);
 			Assert.Empty(Engine.Errors);
 		}
 
 		[Fact]
 		public void J23_WormDigsToThePlayerSurfacesHurtingAndDiesToPunches()
 		{
-			var worm = Meet.In("Level 1.3", "oruga", 5f);
+			var worm = Meet("Level 1.3", "oruga", 5f);
 			Assert.True(Until(() => !worm.collider.enabled), "underground");
 			Assert.True(Until(() => worm.tag == "EnemyHurt"), "surfaced");
 			Assert.True(Math.Abs(worm.transform.position.x - player.transform.position.x) < 2f);
 			Assert.True(Until(() => Life < 10));
 			if (worm.transform.position.x < player.transform.position.x) { Input.SetAxis("Horizontal", -1); Engine.Step(); Input.SetAxis("Horizontal", 0); }
 			Assert.True(Attack(() => !worm));
-			Meet.Killed(worm, 100);
+			Killed(worm, 100);
 			Assert.Empty(Engine.Errors);
 		}
 
 		[Fact]
 		public void J24_MoleInItsArenaSurfacesAtMiddleRangeAndLobsABulletThatBurstsOnThePlayer()
 		{
-			var mole = Meet.In("Level 1.3", "topo", 12f);
-			Meet.Walk(mole.transform.position.x - 7f);
+			var mole = Meet("Level 1.3", "topo", 12f);
+			Walk(mole.transform.position.x - 7f);
 			Assert.True(Until(() => GameObject.Find("AreaWall(Clone)2")), "the arena closes");
 			Assert.True(Until(() => Clip(mole) == "topo_basic_sAttack"));
 			Assert.True(Until(() => GameObject.Find("TopoBullet")));
 			Assert.True(Until(() => Life < 10), "the burst hurts");
 			Assert.True(Attack(() => !mole, "Fire2"));
-			Meet.Killed(mole, 100);
+			Killed(mole, 100);
 			Assert.True(Until(() => !GameObject.Find("AreaWall(Clone)2"), 1f), "and opens");
 			Assert.Empty(Engine.Errors);
 		}
@@ -205,7 +199,7 @@ namespace Game.Tests
 		[Fact]
 		public void J25_EggMachineHatchesKamikazesRelocatesAndReleasesThemWhenShotDown()
 		{
-			var m = Meet.In("Level 1.2", "EggsMachine", 6f);
+			var m = Meet("Level 1.2", "EggsMachine", 6f);
 			Assert.True(Until(() => m.transform.position.z != 0, 15f), "relocates after a batch of three");
 			var chicks = m.GetComponentsInChildren<ChickenKamikaseBehaviour>().Select(c => c.gameObject).ToList();
 			Assert.NotEmpty(chicks);
@@ -219,7 +213,7 @@ namespace Game.Tests
 		[Fact]
 		public void J26_EyeRisesShowsTheBossBarShootsAndDiesToShotsFromAJumpDroppingItsCoinOnTheGround()
 		{
-			var eye = Meet.In("Level 1.3", "eye", 6f);
+			var eye = Meet("Level 1.3", "eye", 6f);
 			var bar = GameObject.Find("enemyLife").guiTexture;
 			var box = Of<EyeBehaviour>(eye).cajon;
 			Assert.Equal("eye_basic_idle", Clip(eye));
@@ -230,17 +224,17 @@ namespace Game.Tests
 			Assert.Equal(300, Score);
 			Assert.False(bar.enabled);
 			Assert.False(box);
-			Meet.Walk(GameObject.Find("Coin(Clone)").transform.position.x);
-			Assert.Equal(1, Meet.Body.ammountOfCoins);
+			Walk(GameObject.Find("Coin(Clone)").transform.position.x);
+			Assert.Equal(1, Body.ammountOfCoins);
 			Assert.Empty(Engine.Errors);
 		}
 
 		[Fact]
 		public void J27_LogDoorOpensAndThrowsALogEveryFewSeconds()
 		{
-			var door = Meet.In("Level 1.3", "LogMachine", 9f);
+			var door = Meet("Level 1.3", "LogMachine", 9f);
 			Assert.Equal("door_basic_close", Clip(door));
-			Meet.Walk(door.transform.position.x - 6f);
+			Walk(door.transform.position.x - 6f);
 			Assert.True(Until(() => Clip(door) == "door_basic_open"));
 			Assert.True(Until(() => Life == 8), "the first log rolls into the player");
 			Assert.True(Until(() => Life == 6, 4f), "and another after TimeBeforeAttack");
@@ -250,7 +244,7 @@ namespace Game.Tests
 		[Fact]
 		public void J28_MiniBarnsShieldButtonGivesWayToItsEyeWhichTakesTheShots()
 		{
-			var barn = Meet.In("Level 1.3", "MiniMachine", 6f);
+			var barn = Meet("Level 1.3", "MiniMachine", 6f);
 			var mini = Of<MinibarnMachine>(barn);
 			Assert.True(Until(() => Clip(barn) == "scare_basic_attack"), "its opening throw");
 			Assert.True(Until(() => Clip(barn) == "scare_basic_idle"));
@@ -259,8 +253,8 @@ namespace Game.Tests
 			Assert.True(Attack(() => mini.eye.activeSelf, "Fire2"));
 			Assert.Equal(4, mini.enemyLife);
 			Assert.True(Attack(() => !barn, "Fire2"));
-			Meet.Killed(barn, 0);   // the mini barn gives no score
-			Assert.True(Meet.Bar > 0);
+			Killed(barn, 0);   // the mini barn gives no score
+			Assert.True(Bar > 0);
 			Assert.True(Life < 10, "its logs hit the player");
 			Assert.Empty(Engine.Errors);
 		}
@@ -268,7 +262,7 @@ namespace Game.Tests
 		[Fact]
 		public void J29_FlyRoosterLaunchesPlanesThatDiveAtThePlayerAndTakesItsDoorsWithIt()
 		{
-			var rooster = Meet.In("Level 2.1", "FlyRooster", 6f);
+			var rooster = Meet("Level 2.1", "FlyRooster", 6f);
 			var doors = Of<FlyRooster>(rooster).doors;
 			Assert.True(Until(() => Object.FindObjectsOfType(typeof(AirPlane)).Length > 0));
 			Assert.True(Until(() => Life < 10), "a plane dives into the player");
@@ -283,11 +277,11 @@ namespace Game.Tests
 		[Fact]
 		public void AnAirbornePlayerWhoseBlowLandsIsHeldForAFifthOfASecond()
 		{
-			var rooster = Of<EnemyBehaviour>(Meet.In("Level 2.1", "rooster", 1.2f));
-			Assert.True(Until(Meet.Ready, 1f));
+			var rooster = Of<EnemyBehaviour>(Meet("Level 2.1", "rooster", 1.2f));
+			Assert.True(Until(Ready, 1f));
 			int life = rooster.enemyLife;
-			Meet.Press("Jump");
-			Meet.Press("Fire1");
+			Press("Jump");
+			Press("Fire1");
 			Assert.True(Until(() => rooster.enemyLife < life, 0.6f));
 			float y = player.transform.position.y;
 			Assert.True(y > 0.5f && player.rigidbody.isKinematic, "Freeze");
@@ -300,7 +294,7 @@ namespace Game.Tests
 		[Fact]
 		public void ALogDealsItsOwnDamageNotTheWeaponsToTheEye()
 		{
-			var eye = Meet.In("Level 1.3", "eye", 6f);
+			var eye = Meet("Level 1.3", "eye", 6f);
 			Assert.True(Until(() => GameObject.Find("enemyLife").guiTexture.enabled), "the eye is up");
 			var log = (GameObject)Object.Instantiate(GameObject.Find("LogMachine").GetComponent<LogMachine>().log, eye.transform.position + Vector3.right, Quaternion.Euler(0, 180, 0));
 			log.GetComponent<BulletBehaviour>().damagePower = 3;
@@ -313,12 +307,12 @@ namespace Game.Tests
 		[Fact]
 		public void EggMachineKeepsItsLiveChickensToTheMaximumAndGoesWithItsSpriteAfterNine()
 		{
-			var m = Meet.In("Level 1.2", "EggsMachine", 6f, e => { var b = Of<EggsMachineBehaviour>(e); b.timeBetweenChicken = 0.2f; b.maxChickenAlive = 2; });
+			var m = Meet("Level 1.2", "EggsMachine", 6f, e => { var b = Of<EggsMachineBehaviour>(e); b.timeBetweenChicken = 0.2f; b.maxChickenAlive = 2; });
 			Assert.True(Until(() => m.GetComponentsInChildren<ChickenKamikaseBehaviour>().Length == 2, 2f), "the sprite child is no chicken");
 			Engine.Run(1f);
 			Assert.Equal(2, m.GetComponentsInChildren<ChickenKamikaseBehaviour>().Length);
 
-			m = Meet.In("Level 1.2", "EggsMachine", 12f, e => { var b = Of<EggsMachineBehaviour>(e); b.timeBetweenChicken = 0.1f; b.chToProduceB4Relocate = 9; b.maxChickenAlive = 9; b.distanceToReact = 20; });
+			m = Meet("Level 1.2", "EggsMachine", 12f, e => { var b = Of<EggsMachineBehaviour>(e); b.timeBetweenChicken = 0.1f; b.chToProduceB4Relocate = 9; b.maxChickenAlive = 9; b.distanceToReact = 20; });
 			var sprite = Of<EggsMachineBehaviour>(m).sprite;
 			Assert.True(Until(() => !m, 3f));
 			Assert.False(sprite, "its sprite goes with it");
@@ -330,7 +324,7 @@ namespace Game.Tests
 		[Fact]
 		public void MiniBarnHitTwiceWithinItsHurtTimeTakesOneHitAndGoesOnAttacking()
 		{
-			var barn = Meet.In("Level 1.3", "MiniMachine", 6f, e => Of<MinibarnMachine>(e).lifeButton = 6);
+			var barn = Meet("Level 1.3", "MiniMachine", 6f, e => Of<MinibarnMachine>(e).lifeButton = 6);
 			var mini = Of<MinibarnMachine>(barn);
 			Assert.True(Until(() => Clip(barn) == "scare_basic_idle" && mini.button.activeSelf));
 			for (int i = 0; i < 2; i++)
@@ -349,18 +343,18 @@ namespace Game.Tests
 		[Fact]
 		public void MiniBarnHitBeforeItOpensGoesOnToItsFirstThrow()
 		{
-			var barn = Meet.In("Level 1.3", "MiniMachine", 13f);
+			var barn = Meet("Level 1.3", "MiniMachine", 13f);
 			barn.SendMessage("Hit", 1);   // as its button (MinibarnDamage) tells it
-			Assert.Equal(StateID.BeingHit, Meet.State(barn));
-			Assert.True(Until(() => Meet.State(barn) == StateID.Idle, 2f), "back to its opening, which goes on at once");
+			Assert.Equal(StateID.BeingHit, State(barn));
+			Assert.True(Until(() => State(barn) == StateID.Idle, 2f), "back to its opening, which goes on at once");
 			Assert.Empty(Engine.Errors);
 		}
 
 		[Fact]
 		public void MoleApproachedDigsAwayToBesideTheFarWallAndShootsFromThere()
 		{
-			var mole = Meet.In("Level 1.3", "topo", 12f);
-			Meet.Walk(mole.transform.position.x - 3f);
+			var mole = Meet("Level 1.3", "topo", 12f);
+			Walk(mole.transform.position.x - 3f);
 			Assert.True(Until(() => !mole.collider.enabled, 4f), "digs in once the player is within reach");
 			Assert.True(Until(() => Clip(mole) == "topo_basic_attack"), "surfaces");
 			float x = mole.transform.position.x, wall1 = GameObject.Find("AreaWall(Clone)1").transform.position.x, wall2 = GameObject.Find("AreaWall(Clone)2").transform.position.x;
