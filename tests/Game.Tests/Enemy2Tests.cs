@@ -1,6 +1,6 @@
 using UnityEngine;
 using Xunit;
-using static Game.Tests.Play;
+using static Game.Tests.Encounter;
 
 namespace Game.Tests
 {

@@ -3,12 +3,12 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
-using static Game.Tests.Play;
+using static Game.Tests.Encounter;
 
 namespace Game.Tests
 {
 	/// <summary>The player of a level meeting one of its enemies, fought with his real controls (keys and buttons).</summary>
-	static class Play
+	static class Encounter
 	{
 		public static GameObject player;
 		public static PlayerPhysics Body => player.GetComponent<PlayerPhysics>();
