@@ -253,7 +253,7 @@ namespace UnityEngine
 			}
 			if (!additive)
 				foreach (GameObject g in SceneObjects().Where(g => g.transform.parent == null && !g.keep).ToList()) DestroyNow(g);
-			Application.loaded = name;
+			if (!additive) Application.loaded = name; // additive loads leave loadedLevelName, as the engine does
 			Build(builder);
 		}
 

@@ -70,7 +70,7 @@ namespace Game.Tests
 			Menu();
 			Click(Play);
 			Click(Level3);
-			Assert.Equal("Selectlevel", Application.loadedLevelName);
+			Assert.Equal("MainMenu", Application.loadedLevelName); // the level select is loaded additively
 			Click(Level2);
 			Assert.Equal("intermedio", Application.loadedLevelName);
 			Engine.RunFrames(12);
@@ -323,13 +323,15 @@ namespace Game.Tests
 			PlayerPrefs.SetInt("security", 2);
 			Menu();
 			Click(Play);
+			Assert.Equal(2, PlayerPrefs.GetInt("security")); // additive: "MainMenu" is still the level loaded
+			Engine.LoadNow("Selectlevel"); // opened as a level (the editor's load), it arms the reset
+			Engine.Step();
 			Assert.Equal(1, PlayerPrefs.GetInt("security"));
 			Assert.True(Gui("world2").enabled);
 			Assert.False(Gui("world3").enabled);
 			Assert.Equal("level21", Gui("level21").texture.name);
 			Assert.Equal("locked", Gui("level22").texture.name);
 			Click(new Vector2(576, 360));
-			Assert.Equal("Selectlevel", Application.loadedLevelName);
 			Click(Level21);
 			Engine.RunFrames(12);
 			Assert.Equal("Level 2.1", Application.loadedLevelName);

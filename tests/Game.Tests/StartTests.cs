@@ -31,7 +31,7 @@ namespace Game.Tests
 			Engine.Step();
 			Assert.Contains("texture play ", Example.Program.Look());
 
-			Assert.Equal("Selectlevel", Click("play")[0]);
+			Assert.Equal("MainMenu", Click("play")[0]); // the level select comes up additively
 			Assert.NotNull(GameObject.Find("level1"));
 			List<string> scenes = Click("level1", 60);
 
