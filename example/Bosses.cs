@@ -10,8 +10,8 @@ namespace Example
 	public static partial class Prefabs
 	{
 		/// <summary>The barn boss "BossBarnMachine" (its hit points find it by that name): the body sprite first, then
-		/// the pulleys "polea1"/"polea2" (Id 1/2, side by side in z at punch height) and the "eye" (Id 3, up high
-		/// until both pulleys break). Its shot turns into a BulletShootPlayer aimed where the player stood.</summary>
+		/// the pulleys "polea1"/"polea2" (Id 1/2, side by side in z at punch height) and the "eye" (Id 3, up high,
+		/// above a shot from the top of a jump, until both pulleys break and it comes down). Its shot turns into a BulletShootPlayer aimed where the player stood.</summary>
 		public static GameObject BarnBoss()
 		{
 			return Engine.Prefab("BossBarnMachine", c =>
@@ -27,7 +27,7 @@ namespace Example
 				b.texto = K.Text();
 				b.pulley1 = HitPoint(c, "polea1", 1, new Vector3(-2.5f, 0.5f, -0.3f), "polea1_basic_idle", "polea1_basic_hurt", "polea1_basic_up");
 				b.pulley2 = HitPoint(c, "polea2", 2, new Vector3(-2.5f, 0.5f, 0.3f), "polea1_basic_idle", "polea1_basic_hurt", "polea1_basic_up");
-				b.eye = HitPoint(c, "eye", 3, new Vector3(-1f, 4f, 0f), "bossBarn_basic_idle", "bossBarn_basic_exposed");
+				b.eye = HitPoint(c, "eye", 3, new Vector3(-1f, 6f, 0f), "bossBarn_basic_idle", "bossBarn_basic_exposed");
 				b.bullet = Engine.Prefab("barnBullet", t =>
 				{
 					t.tag = "DamageAll";
@@ -41,7 +41,7 @@ namespace Example
 
 		/// <summary>Jake "jake" (the intro, the hand and the conversation find him by that name): a trigger box with a
 		/// kinematic body, his clips, the rockets "r" and the two bullet spawners (children, off until the rocket
-		/// attack), his shot (jakeBulletBehaviour), the hug's hit box and the hand. He finds the player himself.</summary>
+		/// attack: antiplayer dropping bottles), his shot (jakeBulletBehaviour), the hug's hit box and the hand. He finds the player himself.</summary>
 		public static GameObject Jake()
 		{
 			return Engine.Prefab("jake", c =>
@@ -59,7 +59,7 @@ namespace Example
 				b.damagePower = 1; b.startObjAttack = true;
 				b.timeInAttack1 = 4f; b.shootingDelayInAtt1 = 1.5f; b.timeInAttack2 = 4f; b.timeToHand = 1f;
 				b.texto = K.Text(); b.hurtParticle = K.Hurt();
-				b.hit = K.HitBox("jakeHit", 0.3f);
+				b.hit = K.HitBox("jakeHit", 0.3f, 2.2f); // spawned 0.5 ahead of him, it reaches the 1.6 he hugs from
 				b.bullet = Engine.Prefab("jakeBullet", t =>
 				{
 					t.tag = "EnemyHurt";
@@ -81,10 +81,29 @@ namespace Example
 				b.r.AddComponent<MeshRenderer>();
 				b.r.AddComponent<tk2dSpriteAnimator>().Library = new tk2dSpriteAnimation(K.Clip("jake_rockets", 5, 10, Loop.Once));
 				b.r.SetActive(false);
-				b.spawnerBullets = K.Child(c, "spawnerBullets", new Vector3(-3f, 4f, 0));
-				b.spawnerBullets2 = K.Child(c, "spawnerBullets2", new Vector3(3f, 4f, 0));
+				b.spawnerBullets = Spawner(c, "spawnerBullets", new Vector3(-3f, 4f, 0));
+				b.spawnerBullets2 = Spawner(c, "spawnerBullets2", new Vector3(3f, 4f, 0));
 				b.spawnerBullets.SetActive(false); b.spawnerBullets2.SetActive(false);
 			});
+		}
+
+		/// <summary>A spawner of Jake's rocket attack (antiplayer): while it is on, a bottle (balita) drops from it every 0.4 s,
+		/// casts its shadow on the ground and bursts where it lands into a blast that hurts 1.</summary>
+		static GameObject Spawner(GameObject jake, string name, Vector3 local)
+		{
+			var a = K.Child(jake, name, local).AddComponent<antiplayer>();
+			a.timeToAttack = 0.4f;
+			a.objeto = Engine.Prefab("balita", t =>
+			{
+				t.AddComponent<SphereCollider>().radius = 0.3f;
+				t.AddComponent<Rigidbody>();
+				t.AddComponent<MeshRenderer>();
+				var bottle = t.AddComponent<balita>();
+				bottle.tiempo = 4f;
+				bottle.shadow = Engine.Prefab("shadow", h => h.AddComponent<MeshRenderer>());
+				bottle.explosion = K.HitBox("blast", 0.3f, 1.5f, 1);
+			});
+			return a.gameObject;
 		}
 
 		/// <summary>Jake's intro "sillajake" (ini): its child sprite plays "jake_ini" (66 frames: 35-59 slide, 63 pulls

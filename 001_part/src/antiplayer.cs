@@ -2,14 +2,15 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Spawns objeto every timeToAttack seconds, forever, by restarting the coroutine after each spawn.
+/// Spawns objeto every timeToAttack seconds while it is on, by restarting the coroutine after each spawn;
+/// switching it off stops the coroutine, and switching it on again starts it anew.
 /// </summary>
 public class antiplayer : MonoBehaviour {
 
 	public GameObject objeto;
     public float timeToAttack = 2f;
 
-	void Start()
+	void OnEnable()
 	{
 		StartCoroutine("Boom");
 	}

@@ -8,55 +8,31 @@ using P = Example.Prefabs;
 
 namespace Game.Tests
 {
-	/// <summary>J37-J40: the bosses (Example.Prefabs, example/Bosses.cs), each placed in "Level 1.1" (without its
-	/// chickens) with the scene objects it looks up by name, and fought with the player's own controls.</summary>
+	/// <summary>J37-J40: the bosses, each in the last room of its level (example/LevelBosses.cs), fought with the
+	/// player's own controls.</summary>
 	public class BossTests
 	{
 		static GameObject player;
 		static PlayerPhysics Body => player.GetComponent<PlayerPhysics>();
 		static PlayerInputs Inputs => player.GetComponent<PlayerInputs>();
 
-		static GUITexture Level()
+		/// <summary>The level, its player starting (as from a checkpoint saved there) the given way before the named
+		/// object of the boss's room; returns the boss's life bar.</summary>
+		static GUITexture Level(string level, string near, float before)
 		{
 			World.Fresh();
-			Engine.LoadNow("Level 1.1");
-			GameObject.Find("JoyProtected").transform.position = new Vector3(0, 0, -8);
-			Object.Destroy(GameObject.Find("Enemies1")); Object.Destroy(GameObject.Find("Enemies2"));
+			Engine.LoadNow(level);
+			PlayerPrefs.SetFloat("positionplayerx", GameObject.Find(near).transform.position.x - before);
+			PlayerPrefs.SetFloat("positionplayery", 1f);
+			Engine.LoadNow(level);
 			Engine.RunFrames(30);
 			player = GameObject.Find("Player (Clone)");
-			var bar = new GameObject("enemyLife"); // the boss bar: 100 images
-			var t = bar.AddComponent<GUITexture>();
-			t.enabled = false;
-			bar.AddComponent<BarSpriteAnimator>().img = Enumerable.Range(0, 100).Select(i => new Texture2D { name = "enemyLife" + i }).ToArray();
-			return t;
-		}
-
-		/// <summary>The boss as a level holds it (by its prefab's name), under an ERSpawner told the player's name.</summary>
-		static GameObject Place(GameObject prefab, Vector3 at)
-		{
-			var group = new GameObject("Boss");
-			group.AddComponent<ERSpawner>();
-			var e = (GameObject)Object.Instantiate(prefab, at, Quaternion.identity);
-			e.name = prefab.name;
-			e.transform.parent = group.transform;
-			group.SendMessage("SetSpawnObjective", player);
-			return e;
-		}
-
-		static GameObject Marker(string name, Vector3 at) { var g = new GameObject(name); g.transform.position = at; return g; }
-
-		static tk2dSpriteAnimator Animated(string name, Vector3 at, string clip, int frames)
-		{
-			var a = Marker(name, at).AddComponent<tk2dSpriteAnimator>();
-			a.Library = new tk2dSpriteAnimation(new tk2dSpriteAnimationClip(clip, frames, 10, tk2dSpriteAnimationClip.WrapMode.Once));
-			return a;
+			return GameObject.Find("enemyLife").guiTexture;
 		}
 
 		static StateID State(GameObject g) =>
 			((FSMSystem)typeof(EnemyBehaviour).GetField("fsm", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
 				.GetValue(g.GetComponent<EnemyBehaviour>()))?.CurrentStateID ?? StateID.NullStateID;
-
-		static string Clip(GameObject g) => g.GetComponentInChildren<tk2dSpriteAnimator>().CurrentClip.name;
 
 		static void Press(string button) { Input.SetButton(button, true); Engine.Step(); Input.SetButton(button, false); Engine.Step(); }
 
@@ -79,14 +55,28 @@ namespace Game.Tests
 			else Engine.Step();
 		}
 
+		/// <summary>Presses and releases the mouse on a GUITexture (a button of the talk).</summary>
+		static void Click(string name)
+		{
+			Rect r = GameObject.Find(name).guiTexture.GetScreenRect();
+			Input.SetMouse(new Vector3(r.x + r.width / 2, r.y + r.height / 2, 0), true);
+			Engine.Step();
+			Input.SetMouse(new Vector3(r.x + r.width / 2, r.y + r.height / 2, 0), false);
+			Engine.RunFrames(2);
+		}
+
 		// ------------------------------------------------------------------ one test a job
 
 		[Fact]
 		public void J37_BarnBossBreaksOnItsPulleysThenTakesBlowsOnItsEyeAndShootsBack()
 		{
-			var bar = Level();
-			var boss = Place(P.BarnBoss(), new Vector3(5, 0.5f, 0));
+			var bar = Level("Level 1.3", "BossBarnMachine", 9);
+			var boss = GameObject.Find("BossBarnMachine");
 			var barn = boss.GetComponent<BossBarnMachine>();
+			// Up high, the eye is out of reach of a shot from the top of a jump.
+			while (!Walk(barn.eye.transform.position - new Vector3(3, 0, 0), 0.3f)) Engine.Step();
+			Press("Jump"); Engine.RunFrames(24); Press("Fire2"); Engine.Run(1f);
+			Assert.Equal(10, barn.enemyLife);
 			bool shown = false, exposed = false, shot = false;
 			for (int i = 0; i < 4000 && boss; i++)
 			{
@@ -95,9 +85,9 @@ namespace Game.Tests
 				shot |= GameObject.Find("barnBullet(Clone)");
 				if (State(boss) == StateID.Exposed || State(boss) == StateID.BeingHit)
 				{
-					// The eye comes down to the player's height + 2: a jump and a blow at the top.
-					if (Walk(barn.eye.transform.position + new Vector3(-1f, 0, 0), 0.3f) && Body.grounded) { Press("Jump"); Engine.RunFrames(6); Press("Fire1"); }
-					else Engine.Step();
+					// The eye comes down to the player's height + 2, within a shot's reach while it is low (below 70%,
+					// when it shoots, the player holds his fire until it has hit him).
+					Fight(barn.eye, 3f, barn.enemyLife > 6 || Body.actualPL < 10 ? "Fire2" : null);
 				}
 				else if (Walk(barn.pulley1.transform.position + new Vector3(-1f, 0, 0.3f), 0.3f)) Press("Fire1");
 				else Engine.Step();
@@ -110,68 +100,62 @@ namespace Game.Tests
 			Assert.Empty(Engine.Errors);
 		}
 
-		/// <summary>Jake's room: his intro chair by the player, the lever, his points f1 (high), f2 and f3, the obstacle the
-		/// fight lowers, Miss Nice's tube and container (MissNice) and Miss Nice "mssNice", his escape (jakeScape).</summary>
-		static GameObject JakeRoom(out ini intro, out GameObject tube, out MissNice container)
-		{
-			intro = ((GameObject)Object.Instantiate(P.JakeIntro(), new Vector3(2, 0, 0.5f), Quaternion.identity)).GetComponent<ini>();
-			intro.name = "sillajake";
-			Animated("palanca", new Vector3(1, 1, 1), "jake_palanca", 6);
-			Marker("f1", new Vector3(10, 3, 0)); Marker("f2", new Vector3(15, 1, 0)); Marker("f3", new Vector3(5, 1, 0));
-			Marker("1Obstaculo", new Vector3(24, 0, 0));
-			tube = (GameObject)Object.Instantiate(P.Tube(), new Vector3(20, 1, 0), Quaternion.identity);
-			tube.name = "Tubo Ms Nice(des)";
-			container = Marker("contenedorMsNice", new Vector3(68.2f, 1, 0)).AddComponent<MissNice>();
-			container.cuboGrande = Marker("cuboGrande", new Vector3(70, 1, 0));
-			container.cuboPeke = Marker("cuboPeke", new Vector3(69, 1, 0));
-			container.tubo = tube;
-			Animated("mssNice", new Vector3(20, 1, 0), "msnice_free", 10);
-			var vanish = Marker("jakeVanish", Vector3.zero);
-			vanish.AddComponent<jakeScape>();
-			vanish.SetActive(false);
-			var jake = (GameObject)Object.Instantiate(P.Jake(), new Vector3(10, 8, 0), Quaternion.identity);
-			jake.name = "jake";
-			jake.GetComponent<BossJake>().vanish = vanish;
-			return jake;
-		}
-
 		[Fact]
-		public void J38_JakeComesInAfterHisIntroFightsThroughHisAttacksAndLeavesMissNiceToBeFreed()
+		public void J38_AfterTheTalkJakeComesInFightsThroughHisAttacksAndLeavesMissNiceToBeFreedWhichEndsTheGame()
 		{
-			var bar = Level();
-			GameObject jake = null, tube = null; ini intro = null; MissNice container = null;
-			Engine.Build(() => jake = JakeRoom(out intro, out tube, out container));
+			var bar = Level("Level 3.3", "talkJake", 3);
+			GameObject jake = GameObject.Find("jake"), tube = GameObject.Find("Tubo Ms Nice(des)"), obstacle = GameObject.Find("1Obstaculo");
 			var boss = jake.GetComponent<BossJake>();
 			var lever = GameObject.Find("palanca").GetComponent<tk2dSpriteAnimator>();
-			intro.activateAnimation = true; // as the end of the talk before the fight sets it (ConversationTests)
+			var hugging = jake.GetComponentInChildren<tk2dSpriteAnimator>();
+			float barred = obstacle.transform.position.y;
+			Input.SetAxis("Horizontal", 1);
+			for (int i = 0; i < 200 && !GameObject.Find("CameraText"); i++) Engine.Step();
+			Input.SetAxis("Horizontal", 0);
+			Engine.RunFrames(2);
+			Assert.False(Inputs.enabled);
+			Click("skip");
+			Assert.Null(GameObject.Find("CameraText"));
+			Assert.Equal("Level 3.3", Application.loadedLevelName); // a death now reloads the level, not the talk
 			var seen = new HashSet<string>();
+			int life = Body.actualPL, rockets = 0;
+			bool spawning = false, bottles = false;
 			for (int i = 0; i < 9000 && jake; i++)
 			{
 				seen.Add(State(jake).ToString());
 				if (!Inputs.enabled && !boss.forTheHonor) seen.Add("held");
 				if (lever.CurrentClip.name == "jake_palanca") seen.Add("lever");
+				if (obstacle.transform.position.y == barred) seen.Add("barred");
 				var shot = GameObject.Find("jakeBullet(Clone)");
 				if (shot && shot.transform.position.x < jake.transform.position.x) seen.Add("shotLeft");
 				if (boss.r.activeSelf) seen.Add("rockets");
-				if (boss.spawnerBullets.activeSelf) seen.Add("spawners");
-				if (GameObject.Find("jakeHit(Clone)")) seen.Add("hug");
+				if (boss.spawnerBullets.activeSelf != spawning) { spawning = !spawning; if (spawning) bottles = false; }
+				if (spawning && !bottles && GameObject.Find("balita(Clone)")) { bottles = true; rockets++; }
+				if (GameObject.Find("blast(Clone)")) seen.Add("blast");
+				var hug = GameObject.Find("jakeHit(Clone)");
+				if (hug) seen.Add("hug");
+				if (hug && Body.actualPL < life) seen.Add("hugged");
+				life = Body.actualPL;
 				var hand = GameObject.Find("hand(Clone)");
 				if (hand && hand.tag == "DamageAll") seen.Add("handBack");
 				if (hand) Fight(hand, 1.8f); // the blow lands a few frames after the press
-				else if (boss.enemyLife > 10) Fight(jake, 5f, seen.Contains("spawners") && jake.transform.position.y < 1.5f ? "Fire2" : null); // shots once his rockets are over
+				else if (rockets < 2) Fight(jake, 14f, null); // out of his shots' reach until his rockets have come twice
+				else if (boss.enemyLife > 10) Fight(jake, 5f, jake.transform.position.y < 1.5f ? "Fire2" : null); // shots when he is low
 				else if (State(jake) == StateID.Rest) Fight(jake, 4f, null);
-				else Fight(jake, 1.5f, GameObject.Find("jakeHit(Clone)") ? "Fire1" : null); // out of his hug's reach, a blow after it
+				else if (seen.Contains("handBack")) Fight(jake, 4f, "Fire2"); // shots once his hand has come back at him
+				else if (seen.Contains("hugged") && hugging.CurrentClip.name == "jake_basic_hug" && Body.grounded) Press("Jump"); // over his hugs after the first
+				else Fight(jake, 1.5f, null); // within his hug's reach
 			}
 			Assert.False(jake);
-			Assert.Subset(seen, new HashSet<string> { "held", "lever", "Think", "Relocate", "Align", "shotLeft", "rockets", "spawners",
-				"Chase", "Attack", "hug", "Rest", "handBack", "BeingHit" });
+			Assert.Subset(seen, new HashSet<string> { "held", "lever", "barred", "Think", "Relocate", "Align", "shotLeft", "rockets",
+				"blast", "Chase", "Attack", "hug", "hugged", "Rest", "handBack", "BeingHit" });
+			Assert.True(rockets >= 2, "each rocket attack drops bottles");
 			Assert.False(bar.enabled);
 			Assert.Equal(1000, Body.ammountOfScore);
-			Assert.Equal(0f, GameObject.Find("1Obstaculo").transform.position.y); // lowered for the fight, raised after it
-			Assert.True(tube.collider.enabled && container.accion);
+			Assert.Equal(barred + 10f, obstacle.transform.position.y); // the way on opens
+			Assert.True(tube.collider.enabled && GameObject.Find("contenedorMsNice").GetComponent<MissNice>().accion);
 			Engine.Run(0.5f);
 			Assert.True(GameObject.Find("jakeVanish").transform.position.y > 1.9f, "he flies off from where he fell (y 1)");
-			Assert.Equal(60f, container.cuboGrande.transform.position.x);
 			for (int i = 0; i < 600 && tube; i++) Fight(tube);
 			Assert.False(tube);
 			Assert.Equal("msnice_free", GameObject.Find("mssNice").GetComponent<tk2dSpriteAnimator>().CurrentClip.name);
@@ -184,9 +168,8 @@ namespace Game.Tests
 		[Fact]
 		public void J39_PigPacesItsLanesSlamsWavesRestsAndLeavesTheBaconThatHoldsThePlayerBriefly()
 		{
-			var bar = Level();
-			Marker("refA", new Vector3(6, 0, 1.5f)); Marker("refB", new Vector3(6, 0, -1.5f));
-			var pig = Place(P.PigBoss(), new Vector3(6, 0.5f, 0));
+			var bar = Level("Level 2.4", "refA", 8);
+			var pig = GameObject.Find("pigBoss");
 			var seen = new HashSet<string>();
 			for (int i = 0; i < 6000 && pig; i++)
 			{
@@ -216,44 +199,11 @@ namespace Game.Tests
 			Assert.Empty(Engine.Errors);
 		}
 
-		/// <summary>A runner section as a level holds one: the platform (PlataformRun; its walls "Wall(Clone)"/"Wall(Clone)2"
-		/// come up at the screen's edges) that the start trigger (Runner) sets moving with the player on it.</summary>
-		static void RunnerSection()
-		{
-			var plat = Marker("Plataform", new Vector3(0, -0.4f, 0));
-			plat.AddComponent<BoxCollider>().size = new Vector3(16, 1, 4);
-			plat.AddComponent<PlataformRun>().wall = Engine.Prefab("Wall", w => w.AddComponent<BoxCollider>().size = new Vector3(1, 10, 8));
-			var start = Marker("RunnerStart", new Vector3(2, 1, 0));
-			var box = start.AddComponent<BoxCollider>(); box.size = new Vector3(1, 4, 8); box.isTrigger = true;
-			var r = start.AddComponent<Runner>();
-			r.runnerPlayerAndCameraMoves = true; r.plataform = plat; r.speedRunner = 1;
-		}
-
-		/// <summary>Nina's section: the runner, the level's end far ahead, the effects she shows ("Min", "chispas",
-		/// "rayos"), the mines' sound "BOOM", a good mine "Mina" on the way, and Nina behind, off screen.</summary>
-		static GameObject NinaSection()
-		{
-			GameObject nina = null;
-			Engine.Build(() =>
-			{
-				RunnerSection();
-				GameObject.Find("puntofinal").transform.position = new Vector3(400, 1, 0);
-				Animated("Min", new Vector3(-20, 3, 0), "nina_basic_granadas", 6);
-				foreach (var n in new[] { "chispas", "rayos" })
-					Animated(n, new Vector3(-20, 2, 0), "nina_ninaAtacada_rayos", 6).gameObject.AddComponent<MeshRenderer>().enabled = false;
-				Marker("BOOM", Vector3.zero).AddComponent<AudioSource>();
-				Object.Instantiate(P.GoodMine(), new Vector3(14, 0.6f, 0), Quaternion.identity).name = "Mina";
-				nina = (GameObject)Object.Instantiate(P.NinaSpider(), new Vector3(-20, 1, 0), Quaternion.identity);
-				nina.name = "ninaSpider";
-			});
-			return nina;
-		}
-
 		[Fact]
 		public void J40_NinaFollowsTheRunnerIsExposedByAKickedMineAndDiesOfShotsWhileExposed()
 		{
-			var bar = Level();
-			var nina = NinaSection();
+			var bar = Level("Level 3.2", "RunnerStart", 3);
+			var nina = GameObject.Find("ninaSpider");
 			var boss = nina.GetComponent<NinaSpiderBehaviour>();
 			var seen = new HashSet<string>();
 			Vector3 end = Vector3.zero;
@@ -265,10 +215,10 @@ namespace Game.Tests
 				foreach (var n in new[] { "aguaMina(Clone)", "obstaculo(Clone)", "Mina(Clone)" }) if (GameObject.Find(n)) seen.Add(n);
 				if (bar.enabled) seen.Add("bar");
 				end = boss.spawnerGoodMine.transform.position;
-				// On the platform 9 ahead of her (where the mines come), facing back to shoot while she is exposed.
-				if (i < 20) Engine.Step();
+				// On the platform 9 ahead of her at the left wall (where the mines come), facing back to shoot while she is exposed.
+				if (!Inputs.activateRunner) Engine.Step();
 				else if (boss.exp) Fight(nina, 6f, "Fire2");
-				else { Walk(nina.transform.position + new Vector3(9, 0, 0), 0.3f); Engine.Step(); }
+				else { Walk(GameObject.Find("Wall(Clone)").transform.position + new Vector3(10, 0, 0), 0.3f); Engine.Step(); }
 			}
 			Assert.False(nina);
 			Assert.Subset(seen, new HashSet<string> { "bar", "Idle", "Exposed", "BeingHit", "Chase", "Attack", "tentacle",
@@ -276,7 +226,10 @@ namespace Game.Tests
 			Assert.True(Body.actualPL < 10, "her water mines hit");
 			Assert.Equal(3000, Body.ammountOfScore);
 			Assert.False(bar.enabled);
-			Assert.True(Vector3.Distance(end, GameObject.Find("puntofinal").transform.position) < 0.5f, "the level's end comes up ahead of where she fell");
+			var final = GameObject.Find("puntofinal");
+			Assert.True(Vector3.Distance(end, final.transform.position) < 0.5f, "the level's end comes up ahead of where she fell");
+			for (int i = 0; i < 300 && Application.loadedLevelName == "Level 3.2"; i++) Engine.Step();
+			Assert.Equal("Store2", Application.loadedLevelName);
 			Assert.Empty(Engine.Errors);
 		}
 
@@ -285,11 +238,10 @@ namespace Game.Tests
 		[Fact]
 		public void Barn_APulleyAloneGrowsBackBothOpenTheEyeForAWhileAndItShootsOnlyBelow70Percent()
 		{
-			Level();
-			var boss = Place(P.BarnBoss(), new Vector3(5, 0.5f, 0));
+			Level("Level 1.3", "BossBarnMachine", 9);
+			var boss = GameObject.Find("BossBarnMachine");
 			var barn = boss.GetComponent<BossBarnMachine>();
 			Vector3 eyeAt = barn.eye.transform.position;
-			Engine.RunFrames(2);
 			void Hit(int id, int times) { for (int i = 0; i < times; i++) boss.SendMessage("Hit", id); } // as its hit points forward blows (2 each)
 			Hit(1, 2);
 			Engine.RunFrames(5);
@@ -308,7 +260,7 @@ namespace Game.Tests
 			Engine.RunFrames(20);
 			Hit(3, 1);
 			Assert.Equal(6, barn.enemyLife);
-			Assert.Equal("enemyLife40", GameObject.Find("enemyLife").guiTexture.texture.name);
+			Assert.Equal("enemyLife_40", GameObject.Find("enemyLife").guiTexture.texture.name);
 			Engine.Run(3f);
 			Assert.Equal(StateID.Idle, State(boss));
 			Assert.Equal(eyeAt, barn.eye.transform.position);
@@ -320,7 +272,7 @@ namespace Game.Tests
 			Input.SetAxis("Horizontal", -1);
 			Engine.RunFrames(10);
 			Input.SetAxis("Horizontal", 0);
-			for (int i = 0; i < 100 && shot; i++) Engine.Step();
+			for (int i = 0; i < 300 && shot; i++) Engine.Step();
 			Assert.False(shot);
 			Assert.Equal(10, Body.actualPL); // it flew to where the player stood, and he had left
 			Assert.Empty(Engine.Errors);
@@ -329,11 +281,9 @@ namespace Game.Tests
 		[Fact]
 		public void Jake_ShootsAndHugsTowardThePlayerOnHisLeftThoughHeFacesThatWayAlready()
 		{
-			Level();
-			GameObject jake = null;
-			Engine.Build(() => jake = JakeRoom(out _, out _, out _));
+			Level("Level 3.3", "talkJake", 1);
+			var jake = GameObject.Find("jake");
 			var boss = jake.GetComponent<BossJake>();
-			Engine.Step();
 			boss.forTheHonor = true; // as the intro sets it when it is over
 			GameObject shot = null;
 			for (int i = 0; i < 1000 && !shot; i++) { Engine.Step(); shot = GameObject.Find("jakeBullet(Clone)"); }
@@ -352,13 +302,12 @@ namespace Game.Tests
 		[Fact]
 		public void Intro_WaitsForTheTalkAndANearGroundedPlayer_AndAnUntouchedHandBurstsOnThePlayerOrWithersAway()
 		{
-			Level();
-			ini intro = null;
-			Engine.Build(() => { JakeRoom(out intro, out _, out _); intro.transform.position = new Vector3(5, 0, 0.5f); });
+			Level("Level 3.3", "sillajake", 6);
+			ini intro = GameObject.Find("sillajake").GetComponent<ini>();
 			var chair = intro.GetComponentInChildren<tk2dSpriteAnimator>();
 			Engine.Run(1f);
 			Assert.False(chair.Playing);
-			intro.activateAnimation = true;
+			intro.activateAnimation = true; // as the end of the talk sets it (ConversationTests)
 			Engine.Run(1f);
 			Assert.False(chair.Playing);
 			Assert.True(Inputs.enabled);
@@ -366,7 +315,7 @@ namespace Game.Tests
 			for (int i = 0; i < 100 && Inputs.enabled; i++) Engine.Step();
 			Input.SetAxis("Horizontal", 0);
 			Assert.True(chair.Playing);
-			Assert.True(Math.Abs(player.transform.position.x - 5f) < 3.1f);
+			Assert.True(Math.Abs(player.transform.position.x - intro.transform.position.x) < 3.1f);
 
 			var near = (GameObject)Object.Instantiate(P.Jake().GetComponent<BossJake>().hand, player.transform.position + new Vector3(3, 1, 0), Quaternion.identity);
 			var far = (GameObject)Object.Instantiate(P.Jake().GetComponent<BossJake>().hand, player.transform.position + new Vector3(30, 1, 0), Quaternion.identity);
@@ -381,20 +330,24 @@ namespace Game.Tests
 
 		/// <summary>Its lineal waves go toward the side the player was on and hurt 2, or 3 once the pig is aggressive (at
 		/// percentageToBeAgresive of its life: here from the start), when it also chases with a slam and rests half as
-		/// long; blows do not count while it slams or chases.</summary>
+		/// long; blows do not count while it slams or chases. The level's pig, given lineal waves before it starts.</summary>
 		[Theory]
 		[InlineData(false, 2)]
 		[InlineData(true, 3)]
 		public void Pig_LinealWavesGoThePlayersWayHarderWhenItIsAggressiveAndSlamsShrugOffBlows(bool aggressive, int damage)
 		{
-			Level();
-			Marker("refA", new Vector3(6, 0, 1.5f)); Marker("refB", new Vector3(6, 0, -1.5f));
-			var pig = Place(P.PigBoss(lineal: true), new Vector3(6, 0.5f, 0));
+			World.Fresh();
+			Engine.LoadNow("Level 2.4");
+			var pig = GameObject.Find("pigBoss");
 			var boss = pig.GetComponent<PigBossBehaviour>();
+			var lineal = P.PigBoss(lineal: true).GetComponent<PigBossBehaviour>();
+			boss.wave = lineal.wave; boss.waveSpeed = lineal.waveSpeed;
 			if (aggressive) boss.percentageToBeAgresive = 1f;
+			Engine.RunFrames(2);
+			player = GameObject.Find("Player (Clone)");
 			GameObject wave = null;
 			bool chased = false;
-			for (int i = 0; i < 1500 && !wave; i++)
+			for (int i = 0; i < 2500 && !wave; i++)
 			{
 				StateID s = State(pig);
 				int life = boss.enemyLife;
@@ -411,13 +364,23 @@ namespace Game.Tests
 			Assert.True(wave.transform.position.x < x, "toward the player on its left");
 		}
 
+		/// <summary>The level's Nina, brought by the player before her runner starts.</summary>
+		static NinaSpiderBehaviour NinaNearby()
+		{
+			World.Fresh();
+			Engine.LoadNow("Level 3.2");
+			Engine.RunFrames(30);
+			player = GameObject.Find("Player (Clone)");
+			var nina = GameObject.Find("ninaSpider");
+			nina.transform.position = player.transform.position + new Vector3(-4, 1, 0);
+			return nina.GetComponent<NinaSpiderBehaviour>();
+		}
+
 		[Fact]
 		public void Nina_BlowsCountOnlyWhileExposed_HerArmsReachFartherBelowHalfLife_ArmsAndWaterMinesHurtWithTheirOwnDamage()
 		{
-			Level();
-			var nina = (GameObject)Object.Instantiate(P.NinaSpider(), new Vector3(-4, 1, 0), Quaternion.identity);
-			nina.name = "ninaSpider";
-			var boss = nina.GetComponent<NinaSpiderBehaviour>();
+			var boss = NinaNearby();
+			var nina = boss.gameObject;
 			for (int i = 0; i < 100; i++) Fight(nina, 3f, "Fire2");
 			Assert.Equal(16, boss.enemyLife);
 			var arm = boss.tentaculos[0].transform.GetChild(0);
@@ -429,12 +392,13 @@ namespace Game.Tests
 			Assert.Equal(1f, arm.localScale.x);
 			Assert.False(arm.collider.enabled);
 			Assert.Equal("nina_basic_backA1", boss.tentaculos[0].GetComponent<tk2dSpriteAnimator>().CurrentClip.name);
-			for (int i = 0; i < 200; i++) { Walk(new Vector3(6, 0, 1), 0.2f); Engine.Step(); } // in line with that tentacle
+			Vector3 origin = nina.transform.position - new Vector3(-4, 1, 0);
+			for (int i = 0; i < 200; i++) { Walk(origin + new Vector3(6, 0, 1), 0.2f); Engine.Step(); } // in line with that tentacle
 			tentacle.ActivaTentaculo(true); // and at or below it
 			Engine.RunFrames(20);
 			Assert.True(arm.localScale.x >= 9f);
 			Assert.Equal(6, Body.actualPL); // 2 from each of its two arms
-			var water = (GameObject)Object.Instantiate(boss.waterMine[0].GetComponent<SpawnerMine>().waterMine, new Vector3(10, 0.5f, 1), Quaternion.identity);
+			var water = (GameObject)Object.Instantiate(boss.waterMine[0].GetComponent<SpawnerMine>().waterMine, origin + new Vector3(10, 0.5f, 1), Quaternion.identity);
 			Input.SetAxis("Horizontal", 1);
 			Engine.Run(1f);
 			Input.SetAxis("Horizontal", 0);
@@ -446,25 +410,22 @@ namespace Game.Tests
 		[Fact]
 		public void Nina_AKickedMineOpensASecondsWindowFromIdle_ObstaclesPushMinesEatShotsAndGoAsSheComes()
 		{
-			Level();
-			Marker("Wall(Clone)", new Vector3(-10, 0, 0));
-			foreach (var n in new[] { "chispas", "rayos" }) Animated(n, Vector3.zero, "nina_ninaAtacada_rayos", 6).gameObject.AddComponent<MeshRenderer>();
-			Marker("BOOM", Vector3.zero).AddComponent<AudioSource>();
-			var nina = (GameObject)Object.Instantiate(P.NinaSpider(), new Vector3(-4, 1, 0), Quaternion.identity);
-			nina.name = "ninaSpider";
-			var boss = nina.GetComponent<NinaSpiderBehaviour>();
-			var block = (GameObject)Object.Instantiate(boss.obstacle, new Vector3(4, 0.6f, 0), Quaternion.identity);
-			var gone = (GameObject)Object.Instantiate(boss.obstacle, new Vector3(-1, 0.6f, 0), Quaternion.identity);
-			var pushed = (GameObject)Object.Instantiate(P.GoodMine(), new Vector3(4, 0.6f, 0), Quaternion.identity);
+			var boss = NinaNearby();
+			var nina = boss.gameObject;
+			Vector3 at = player.transform.position;
+			new GameObject("Wall(Clone)").transform.position = at + new Vector3(-10, 0, 0); // as her runner's wall
+			var block = (GameObject)Object.Instantiate(boss.obstacle, at + new Vector3(4, 0.6f, 0), Quaternion.identity);
+			var gone = (GameObject)Object.Instantiate(boss.obstacle, at + new Vector3(-1, 0.6f, 0), Quaternion.identity);
+			var pushed = (GameObject)Object.Instantiate(P.GoodMine(), at + new Vector3(4, 0.6f, 0), Quaternion.identity);
 			Engine.RunFrames(2);
 			Assert.False(gone);
-			Assert.Equal(9f, pushed.transform.position.x);
+			Assert.Equal(at.x + 9f, pushed.transform.position.x, 3);
 			float reach = 0;
 			for (int i = 0; i < 60; i++)
 			{
 				if (i == 0) Press("Fire2"); else Engine.Step();
 				var b = GameObject.Find("Bullet(Clone)");
-				if (b) reach = Math.Max(reach, b.transform.position.x);
+				if (b) reach = Math.Max(reach, b.transform.position.x - at.x);
 			}
 			Assert.InRange(reach, 1f, 4f);
 			Assert.True(block);
