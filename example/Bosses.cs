@@ -10,8 +10,9 @@ namespace Example
 	public static partial class Prefabs
 	{
 		/// <summary>The barn boss "BossBarnMachine" (its hit points find it by that name): the body sprite first, then
-		/// the pulleys "polea1"/"polea2" (Id 1/2, side by side in z at punch height) and the "eye" (Id 3, up high,
-		/// above a shot from the top of a jump, until both pulleys break and it comes down). Its shot turns into a BulletShootPlayer aimed where the player stood.</summary>
+		/// the pulleys "polea1"/"polea2" (Id 1/2, side by side in z at punch height) and the "eye" (Id 3, up high, out of
+		/// reach of a shot from the top of a jump, until both pulleys break and it comes down). Its shot turns into a
+		/// BulletShootPlayer aimed where the player stood.</summary>
 		public static GameObject BarnBoss()
 		{
 			return Engine.Prefab("BossBarnMachine", c =>
@@ -41,7 +42,8 @@ namespace Example
 
 		/// <summary>Jake "jake" (the intro, the hand and the conversation find him by that name): a trigger box with a
 		/// kinematic body, his clips, the rockets "r" and the two bullet spawners (children, off until the rocket
-		/// attack: antiplayer dropping bottles), his shot (jakeBulletBehaviour), the hug's hit box and the hand. He finds the player himself.</summary>
+		/// attack: antiplayer dropping bottles), his shot (jakeBulletBehaviour), the hug's hit box and the hand. He finds
+		/// the player himself.</summary>
 		public static GameObject Jake()
 		{
 			return Engine.Prefab("jake", c =>
@@ -87,8 +89,8 @@ namespace Example
 			});
 		}
 
-		/// <summary>A spawner of Jake's rocket attack (antiplayer): while it is on, a bottle (balita) drops from it every 0.4 s,
-		/// casts its shadow on the ground and bursts where it lands into a blast that hurts 1.</summary>
+		/// <summary>A spawner of Jake's rocket attack (antiplayer): while it is on, a bottle (balita) drops from it every
+		/// 0.4 s, casts its shadow on the ground and bursts where it lands into a blast that hurts 1.</summary>
 		static GameObject Spawner(GameObject jake, string name, Vector3 local)
 		{
 			var a = K.Child(jake, name, local).AddComponent<antiplayer>();

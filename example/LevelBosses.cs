@@ -62,17 +62,17 @@ namespace Example
 		/// Level 3.2's runner section with Nina: the platform "Plataform" (PlataformRun; its walls "Wall(Clone)" and
 		/// "Wall(Clone)2" come up at the screen's edges), flush with the ground and wider than the screen, that the start
 		/// trigger "RunnerStart" (Runner) sets moving with the player on it; a good mine "Mina" on the way, the mines'
-		/// sound "BOOM", and Nina "ninaSpider" (in her group) waiting off the path (behind in z), with the effects she shows ("Min",
-		/// "chispas", "rayos"), who comes after the player once the walls are up. The section runs far: the level's
-		/// end comes up ahead of the player where she falls.
+		/// sound "BOOM", and Nina "ninaSpider" in her group (the carrot bar counts the groups she adds to), waiting off
+		/// the path (behind in z) with the effects she shows ("Min", "chispas", "rayos"), who comes after the player
+		/// once the walls are up. The section runs far: the level's end comes up ahead of the player where she falls.
 		/// </summary>
 		static void NinaRunner()
 		{
 			BossLifeBar();
 			float x = Room(700f);
-			GameObject plat = Thing("Plataform", new Vector3(x + 16f, -0.5f, 0f), new Vector3(24f, 1f, 4f));
+			GameObject plat = Thing("Plataform", new Vector3(x + 24f, -0.5f, 0f), new Vector3(24f, 1f, 4f));
 			plat.AddComponent<PlataformRun>().wall = Engine.Prefab("Wall", w => w.AddComponent<BoxCollider>().size = new Vector3(1f, 10f, 8f));
-			GameObject start = BossMarker("RunnerStart", new Vector3(x + 16f, 1f, 0f));
+			GameObject start = BossMarker("RunnerStart", new Vector3(x + 24f, 1f, 0f));
 			var box = start.AddComponent<BoxCollider>();
 			box.size = new Vector3(1f, 4f, 8f);
 			box.isTrigger = true;
@@ -80,9 +80,9 @@ namespace Example
 			runner.runnerPlayerAndCameraMoves = true;
 			runner.plataform = plat;
 			runner.speedRunner = 1f;
-			Enemy(Prefabs.GoodMine(), new Vector3(x + 28f, 0.6f, 0f));
+			Enemy(Prefabs.GoodMine(), new Vector3(x + 36f, 0.6f, 0f));
 			BossMarker("BOOM", new Vector3(x, 1f, 0f)).AddComponent<AudioSource>();
-			GameObject nina = Group("NinaBoss", (Prefabs.NinaSpider(), new Vector3(x + 2f, 1f, 3f))).transform.GetChild(0).gameObject;
+			GameObject nina = Group("NinaBoss", (Prefabs.NinaSpider(), new Vector3(x + 10f, 1f, 3f))).transform.GetChild(0).gameObject;
 			BossSprite("Min", nina.transform.position + new Vector3(0f, 2f, 0f), "nina_basic_granadas", 6, nina);
 			foreach (string n in new[] { "chispas", "rayos" })
 				BossSprite(n, nina.transform.position + new Vector3(1f, 1f, -0.5f), "nina_ninaAtacada_rayos", 6, nina).renderer.enabled = false;
@@ -90,10 +90,11 @@ namespace Example
 
 		/// <summary>
 		/// Level 3.3: Jake's room. The talk before him (InstanceSceneTalk, the "Dialogue" scene) by the way in, his intro
-		/// "sillajake" by where it leaves the player and its lever "palanca", Jake "jake" up high in his group with his
-		/// escape "jakeVanish" (jakeScape), the points he flies to ("f1" high, "f2", "f3"), Miss Nice "mssNice" in her
-		/// tube "Tubo Ms Nice(des)" that the player breaks once Jake is gone, her container "contenedorMsNice"
-		/// (MissNice, which loads "final"), and the obstacle "1Obstaculo" that bars the way on while they fight.
+		/// "sillajake" by where it leaves the player and its lever "palanca", Jake "jake" up high in his group (which
+		/// hands him the player: his Start comes before the player's spawn) with his escape "jakeVanish" (jakeScape),
+		/// the points he flies to ("f1" high, "f2", "f3"), Miss Nice "mssNice" in her tube "Tubo Ms Nice(des)" that the
+		/// player breaks once Jake is gone, her container "contenedorMsNice" (MissNice, which loads "final"), and the
+		/// obstacle "1Obstaculo" that bars the way on while they fight.
 		/// </summary>
 		static void JakeRoom()
 		{
