@@ -31,7 +31,6 @@ namespace Example
 				x = Room(24f); Arena("Moles", x + 4f, (Prefabs.Mole(), At(x + 12f)));
 				// The eye sits 2.8 up (its coin drops 2.8, to the ground); the boss bar "enemyLife" shows its life.
 				x = Room(20f); Group("Eyes", (Prefabs.Eye(), At(x + 10f, 2.8f)));
-				EnemyLifeBar();
 				// The door and the barn face the player coming from -x.
 				x = Room(20f); Group("LogDoors", (Prefabs.LogDoor(), At(x + 10f))).transform.GetChild(0).rotation = Quaternion.Euler(0, 180, 0);
 				x = Room(22f); Group("MiniBarns", (Prefabs.MiniBarn(), At(x + 12f))).transform.GetChild(0).rotation = Quaternion.Euler(0, 180, 0);
@@ -63,15 +62,6 @@ namespace Example
 				area.sceneColor = area.playerColor = Color.white;
 				break;
 			}
-		}
-
-		/// <summary>The boss bar "enemyLife" (100 images, hidden until a boss or the eye shows it): one a level.</summary>
-		static void EnemyLifeBar()
-		{
-			if (GameObject.Find("enemyLife")) return;
-			GUITexture bar = Gui("enemyLife", 0.5f, 0.85f, 300f, 30f);
-			bar.enabled = false;
-			bar.gameObject.AddComponent<BarSpriteAnimator>().img = Frames("enemyLife", 100);
 		}
 	}
 }

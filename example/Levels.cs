@@ -224,6 +224,9 @@ namespace Example
 			// ---- the HUD
 			var life = Gui("LifeBar", 0.15f, 0.93f, 300f, 40f).gameObject.AddComponent<BarSpriteAnimator>();
 			life.img = Frames("LifeBar", 10);
+			GUITexture bossBar = Gui("enemyLife", 0.5f, 0.85f, 300f, 30f, 2f);   // the boss bar: hidden until a boss or the eye shows it
+			bossBar.enabled = false;
+			bossBar.gameObject.AddComponent<BarSpriteAnimator>().img = Frames("enemyLife", 100);
 			gui.coinPicture = Gui("coinPicture", 0.27f, 0.84f, 40f, 40f);
 			gui.gunIcon = Gui("gunIcon", 0.06f, 0.8f, 80f, 80f);
 			gui.backRangeAmmo = Gui("backRangeAmmo", 0.9f, 0.8f, 100f, 80f, 1f);
