@@ -59,7 +59,7 @@ namespace Example
 				b.damagePower = 1; b.startObjAttack = true;
 				b.timeInAttack1 = 4f; b.shootingDelayInAtt1 = 1.5f; b.timeInAttack2 = 4f; b.timeToHand = 1f;
 				b.texto = K.Text(); b.hurtParticle = K.Hurt();
-				b.hit = K.HitBox("jakeHit", 0.3f);
+				b.hit = K.HitBox("EnemyHit", 0.3f);
 				b.bullet = Engine.Prefab("jakeBullet", t =>
 				{
 					t.tag = "EnemyHurt";

@@ -16,7 +16,7 @@ namespace Example
 				EnemyKit.Body(c, true, "gallina atacada sp", "Sonido efecto gallina ataque");
 				var b = c.AddComponent<ChickenBehaviour>();
 				EnemyKit.Common(b, 5, 100);
-				b.text = EnemyKit.Text(); b.hit = EnemyKit.HitBox("chickenHit", 0.3f, 4.5f); b.hurtParticle = EnemyKit.Hurt();
+				b.text = EnemyKit.Text(); b.hit = EnemyKit.HitBox("EnemyHit", 0.3f, 4.5f); b.hurtParticle = EnemyKit.Hurt();
 				EnemyKit.Sprite(c, EnemyKit.Clip("chicken_basic_idle", 6, 10, Loop.Loop), EnemyKit.Clip("chicken_basic_walk", 8, 12, Loop.Loop),
 					EnemyKit.Clip("chicken_basic_attack", 16, 20, Loop.Once), EnemyKit.Clip("chicken_basic_idleAttack", 6, 10, Loop.Loop),
 					EnemyKit.Clip("chicken_basic_hurt", 3, 15, Loop.Once), EnemyKit.Clip("chicken_basic_dead", 4, 15, Loop.Once));
@@ -31,7 +31,7 @@ namespace Example
 				EnemyKit.Body(c, true, "gallina k explosion", "gallina atacada sp");
 				var b = c.AddComponent<ChickenKamikaseBehaviour>();
 				EnemyKit.Common(b, 3, 100);
-				b.BOOM = 4; b.text = EnemyKit.Text(); b.hit = EnemyKit.HitBox("kamikaseHit", 0.3f, 1.7f); b.hurtParticle = EnemyKit.Hurt();
+				b.BOOM = 4; b.text = EnemyKit.Text(); b.hit = EnemyKit.HitBox("EnemyHit", 0.3f, 1.7f); b.hurtParticle = EnemyKit.Hurt();
 				EnemyKit.Sprite(c, EnemyKit.Clip("kamikase_basic_lidle", 6, 10, Loop.Loop), EnemyKit.Clip("kamikase_basic_hidle", 6, 10, Loop.Loop),
 					EnemyKit.Clip("kamikase_basic_lrun", 8, 12, Loop.Loop), EnemyKit.Clip("kamikase_basic_hrun", 8, 12, Loop.Loop),
 					EnemyKit.Clip("kamikase_basic_explode", 8, 15, Loop.Once), EnemyKit.Clip("kamikase_basic_hurt", 3, 15, Loop.Once));
@@ -46,7 +46,7 @@ namespace Example
 				EnemyKit.Body(c, true, "gallina barril explota");
 				var b = c.AddComponent<chickenBarrel>();
 				EnemyKit.Common(b, 3, 100);
-				b.distanceToDestroy = 12f; b.text = EnemyKit.Text(); b.hit = EnemyKit.HitBox("barrilHit", 0.3f); b.hurtParticle = EnemyKit.Hurt();
+				b.distanceToDestroy = 12f; b.text = EnemyKit.Text(); b.hit = EnemyKit.HitBox("EnemyHit", 0.3f); b.hurtParticle = EnemyKit.Hurt();
 				EnemyKit.Sprite(c, EnemyKit.Clip("barril_basic_run", 8, 12, Loop.Loop), EnemyKit.Clip("barril_basic_explode", 8, 15, Loop.Once));
 			});
 		}
@@ -59,7 +59,7 @@ namespace Example
 				EnemyKit.Body(c, true, "motor", "armadillo andando", "armadillo golpe", "armadillo armadura atacado sin motor", "armadillo atacado");
 				var b = c.AddComponent<AnimalShieldBehaviour>();
 				EnemyKit.Common(b, 8, 200);
-				b.text = EnemyKit.Text(); b.hit = EnemyKit.HitBox("armadilloHit", 0.3f);
+				b.text = EnemyKit.Text(); b.hit = EnemyKit.HitBox("EnemyHit", 0.3f);
 				var clips = new System.Collections.Generic.List<tk2dSpriteAnimationClip>();
 				foreach (string k in new[] { "1", "2", "3" })
 					clips.AddRange(new[] { EnemyKit.Clip("armadillo_basic_idle" + k, 6, 10, Loop.Loop), EnemyKit.Clip("armadillo_basic_run" + k, 8, 12, Loop.Loop),
@@ -307,8 +307,8 @@ namespace Example
 			k.AddComponent<CoinBehaviour>().particle = Engine.Prefab("CoinParticle", p => p.AddComponent<DeadParticle>().timeParticle = 0.5f);
 		});
 
-		/// <summary>An enemy's hit box (tag EnemyHurt) for lifeTime seconds: spawned as the enemy's child it hurts the
-		/// player with the enemy's damagePower, else with its own.</summary>
+		/// <summary>An enemy's hit box (tag EnemyHurt) for lifeTime seconds: spawned as the enemy's child ("EnemyHit", the name
+		/// PartnerLife knows a blow by) it hurts the player with the enemy's damagePower, else with its own.</summary>
 		public static GameObject HitBox(string name, float lifeTime, float width = 1f, int ownDamage = 0, float height = 1.5f) => Engine.Prefab(name, h =>
 		{
 			h.tag = "EnemyHurt";

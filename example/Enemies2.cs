@@ -21,9 +21,9 @@ namespace Example
 				EnemyKit.Common(b, 5, 150);
 				b.text = EnemyKit.Text(); b.hurtParticle = EnemyKit.Hurt();
 				// The peck reaches the player it stopped distanceToAttack from.
-				b.hit = EnemyKit.HitBox("roosterHit", 0.3f);
+				b.hit = EnemyKit.HitBox("EnemyHit", 0.3f);
 				b.hit.transform.localScale = new Vector3(2f * b.distanceToAttack + 0.5f, 1f, 1f);
-				b.RangeHit = Engine.Prefab("roosterRangeHit", h =>
+				b.RangeHit = Engine.Prefab("EnemyHitRange", h =>
 				{
 					h.tag = "EnemyHurt";
 					h.AddComponent<BoxCollider>().isTrigger = true;
@@ -39,7 +39,7 @@ namespace Example
 
 		/// <summary>The mine rooster of a runner section: it rides "Plataform 2" between the lanes of "ZWall" and "ZWall2"
 		/// until it reaches "Wall(Clone)"; its helmet ("casco") and mine ("mina") show while it is hurt, and it leaves its
-		/// mine, flying, under its root when it dies.</summary>
+		/// mine, a runner mine "MinaRunner", flying under its root (the strip with TirillasT) when it dies.</summary>
 		public static GameObject MineRooster()
 		{
 			return Engine.Prefab("roosterMine", c =>
@@ -52,13 +52,7 @@ namespace Example
 				EnemyKit.Sprite(c, EnemyKit.Clip("rooster_mina_idle", 6, 10, Loop.Loop), EnemyKit.Clip("rooster_mina_hurt", 4, 10, Loop.Once));
 				b.casco = Overlay(c, "casco");
 				b.mina = Overlay(c, "mina");
-				b.mine = Engine.Prefab("mine", m =>
-				{
-					m.tag = "EnemyHurt";
-					m.AddComponent<SphereCollider>().isTrigger = true;
-					m.AddComponent<MeshRenderer>();
-					m.AddComponent<MineBehaviour>().explosion = EnemyKit.Explosion();
-				});
+				b.mine = RunnerMine();
 			});
 		}
 
@@ -90,7 +84,7 @@ namespace Example
 				EnemyKit.Common(b, 4, 200);
 				b.distanceToReact = 10f;
 				b.text = EnemyKit.Text(); b.hurtParticle = EnemyKit.Hurt();
-				b.hit = EnemyKit.HitBox("ninjaHit", 0.5f);
+				b.hit = EnemyKit.HitBox("EnemyHit", 0.5f);
 				EnemyKit.Sprite(c, EnemyKit.Clip("rooster_basic_idle", 6, 10, Loop.Loop), EnemyKit.Clip("rooster_basic_rest", 4, 10, Loop.Once),
 					EnemyKit.Clip("rooster_basic_attackNear", 12, 15, Loop.Once), EnemyKit.Clip("rooster_basic_hurt", 4, 10, Loop.Once));
 			});
@@ -135,7 +129,7 @@ namespace Example
 				EnemyKit.Common(b, 4, 150);
 				b.text = EnemyKit.Text(); b.hurtParticle = EnemyKit.Hurt();
 				// The whip, made 2.5 before the scarecrow, reaches the player it stands 5.5 from.
-				b.enemyBullet = EnemyKit.HitBox("latigo", 0.3f);
+				b.enemyBullet = EnemyKit.HitBox("EnemyHit", 0.3f);
 				b.enemyBullet.transform.localScale = new Vector3(6f, 1f, 1f);
 				EnemyKit.Sprite(c, EnemyKit.Clip("scareL_basic_idle", 6, 10, Loop.Loop), EnemyKit.Clip("scareL_basic_forward", 8, 12, Loop.Loop),
 					EnemyKit.Clip("scareL_basic_back", 8, 12, Loop.Loop), EnemyKit.Clip("scareL_basic_attack", 16, 15, Loop.Once),
@@ -173,7 +167,7 @@ namespace Example
 				var b = c.AddComponent<SalamanderBehaviour>();
 				EnemyKit.Common(b, 3, 250);
 				b.text = EnemyKit.Text(); b.hurtParticle = EnemyKit.Hurt();
-				b.enemyHit = EnemyKit.HitBox("salamanderHit", 0.3f);
+				b.enemyHit = EnemyKit.HitBox("EnemyHit", 0.3f);
 				EnemyKit.Sprite(c, EnemyKit.Clip("salamander_basic_idle0", 6, 10, Loop.Once), EnemyKit.Clip("salamander_basic_see", 6, 10, Loop.Once),
 					EnemyKit.Clip("salamander_basic_walk", 8, 12, Loop.Loop), EnemyKit.Clip("salamander_basic_attack", 8, 12, Loop.Once),
 					EnemyKit.Clip("salamander_basic_run", 8, 12, Loop.Loop), EnemyKit.Clip("salamander_basic_hurt", 3, 15, Loop.Once));

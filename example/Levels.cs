@@ -13,9 +13,9 @@ namespace Example
 
 		static void RegisterLevels()
 		{
-			// HUD icons GUIBehaviour and Casillas load by weapon or carrot name: blank placeholders.
+			// HUD icons GUIBehaviour and Casillas load by weapon or carrot name, and GoSignal's shout and arrows: blank placeholders.
 			foreach (string n in new[] { "Punch", "Machete", "NullPunch", "Generic", "Carrot Gun", "Submachine Corn", "Rocket",
-				"Fire Carrot", "Hulk Carrot", "Ice Carrot", "Electric Carrot" })
+				"Fire Carrot", "Hulk Carrot", "Ice Carrot", "Electric Carrot", "grito", "goSignalR", "goSignalL" })
 				Engine.RegisterResource("GuiLevel/" + n, Blank(n));
 			for (int i = 0; i < LevelNames.Length; i++)
 			{
@@ -91,6 +91,8 @@ namespace Example
 		static readonly System.Collections.Generic.List<GameObject> groups = new System.Collections.Generic.List<GameObject>();
 		/// <summary>How far along x the contents of the level being built reach; the end point comes after them.</summary>
 		static float reach;
+		/// <summary>What the parts of the level being built add to its "Main Camera" once it stands (a fade, a clip).</summary>
+		static System.Action<GameObject> cameraParts;
 
 		/// <summary>Room for the next part of the level being built: width along x after the parts before it; returns where it starts.</summary>
 		public static float Room(float width)
@@ -120,13 +122,13 @@ namespace Example
 			return e;
 		}
 
-		/// <summary>A combat arena (InvisibleAreaBehaviour "Arena") in an ERSpawner group listed in GameManager.enemy, its
-		/// enemies its children at the points: the player walking into its trigger at triggerX closes the walls
+		/// <summary>A combat arena (InvisibleAreaBehaviour "Arena") in an ERSpawner group listed in GameManager.enemy (none
+		/// for a group named null: an arena with no enemies of its own), its enemies its children at the points: the player walking into its trigger at triggerX closes the walls
 		/// "AreaWall(Clone)1"/"AreaWall(Clone)2" at the screen's edges, which open once its children are gone.</summary>
 		public static InvisibleAreaBehaviour Arena(string group, float triggerX, params (GameObject prefab, Vector3 at)[] enemies)
 		{
 			var a = new GameObject("Arena");
-			a.transform.parent = Group(group).transform;
+			if (group != null) a.transform.parent = Group(group).transform;
 			a.transform.position = new Vector3(triggerX + 4f, 1f, 0f);
 			var area = a.AddComponent<InvisibleAreaBehaviour>();
 			area.wallToInstate = Engine.Prefab("AreaWall", w => w.AddComponent<BoxCollider>().size = new Vector3(1f, 10f, 8f));
@@ -174,6 +176,7 @@ namespace Example
 			// ---- the world
 			groups.Clear();
 			reach = 6f;
+			cameraParts = null;
 			var start = new GameObject("PuntoInicio");
 			start.transform.position = new Vector3(0f, 1f, 0f);
 
@@ -219,6 +222,7 @@ namespace Example
 			cam.AddComponent<GameCamera>().tempControl = true; // steps back 10 on z from the spawn point GameManager puts it at
 			var gui = cam.AddComponent<GUIBehaviour>();
 			cam.AddComponent<SaveStoreUpgrade>();
+			cameraParts?.Invoke(cam);
 
 			// ---- the HUD
 			var life = Gui("LifeBar", 0.15f, 0.93f, 300f, 40f).gameObject.AddComponent<BarSpriteAnimator>();

@@ -1,6 +1,6 @@
 // Stand-in of the Unity engine (not the engine itself): the built-in components — camera, colliders and
 // physics contacts, rigidbodies, the plain NavMeshAgent mover, GUI elements and mouse events, and the state
-// holders of rendering, sound and legacy animation.
+// holders of rendering, sound and legacy animation (whose clips' events it sends).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -348,21 +348,48 @@ namespace UnityEngine
 		public void PlayOneShot(AudioClip clip, float volumeScale) => PlayOneShot(clip);
 	}
 
-	public sealed class AnimationClip : Object { public float length { get; set; } }
+	/// <summary>A clip's event: the engine calls functionName on the animated object's scripts when the clip passes time.</summary>
+	public sealed class AnimationEvent { public string functionName { get; set; } public float time { get; set; } }
+	public sealed class AnimationClip : Object
+	{
+		internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
+		public float length { get; set; }
+		public void AddEvent(AnimationEvent e) => events.Add(e);
+	}
 	public sealed class Animation : Behaviour
 	{
-		readonly Dictionary<string, float> lengths = new Dictionary<string, float>();
+		readonly Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
 		string playing;
-		float startedAt;
+		float startedAt, passed;
+		bool begun;
 		public AnimationClip clip { get; set; }
-		/// <summary>Host: gives a clip its length (a clip without one ends at once).</summary>
-		public void AddClip(AnimationClip c, string newName) => lengths[newName] = c?.length ?? 0f;
-		public bool Play() => Play(clip?.name ?? lengths.Keys.FirstOrDefault() ?? "");
-		public bool Play(string animation) { playing = animation; startedAt = Time.time; return true; }
+		public bool playAutomatically { get; set; } = true;
+		/// <summary>Host: gives a clip its length (a clip without one ends at once) and its events.</summary>
+		public void AddClip(AnimationClip c, string newName) => clips[newName] = c;
+		public bool Play() => Play(clip?.name ?? clips.Keys.FirstOrDefault() ?? "");
+		public bool Play(string animation)
+		{
+			if (clip != null && animation == clip.name && !clips.ContainsKey(animation)) clips[animation] = clip;
+			playing = animation; startedAt = Time.time; passed = -1f; return true;
+		}
 		public void CrossFade(string animation) => Play(animation);
 		public void Stop() => playing = null;
 		public bool IsPlaying(string name) => isPlaying && playing == name;
-		public bool isPlaying => playing != null && lengths.TryGetValue(playing, out float l) && Time.time - startedAt < l;
+		public bool isPlaying => playing != null && Time.time - startedAt < Length(playing);
+		float Length(string name) => clips.TryGetValue(name, out AnimationClip c) && c != null ? c.length : 0f;
+
+		/// <summary>Each frame: the default clip starts on the first one (playAutomatically), then the playing clip's
+		/// events that its time has passed are sent to the object.</summary>
+		internal void Tick()
+		{
+			if (!begun && playAutomatically && clip != null && playing == null) Play();
+			begun = true;
+			if (playing == null || !clips.TryGetValue(playing, out AnimationClip c) || c == null || passed >= c.length) return;
+			float from = passed, t = Math.Min(Time.time - startedAt, c.length);
+			passed = t;
+			foreach (AnimationEvent e in c.events.ToList())
+				if (e.time > from && e.time <= t) gameObject.SendMessage(e.functionName);
+		}
 	}
 
 	/// <summary>Mouse messages: the topmost GUITexture under the mouse, else the collider the main camera's ray hits.</summary>

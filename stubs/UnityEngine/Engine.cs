@@ -258,7 +258,7 @@ namespace UnityEngine
 		}
 
 		// ------------------------------------------------------------------ the frame
-		/// <summary>One frame: Start, FixedUpdate, physics, mouse, Update, coroutines and invokes, LateUpdate, OnGUI, destroys, loads.</summary>
+		/// <summary>One frame: Start, FixedUpdate, physics, mouse, Update, coroutines and invokes, animation events, LateUpdate, OnGUI, destroys, loads.</summary>
 		public static void Step()
 		{
 			Input.BeginFrame();
@@ -290,6 +290,7 @@ namespace UnityEngine
 			Call<MonoBehaviour>("Update");
 			RunInvokes();
 			RunCoroutines(w => !(w is WaitForFixedUpdate));
+			foreach (Animation a in Active<Animation>()) if (!a.destroyed) a.Tick();
 			Call<MonoBehaviour>("LateUpdate");
 			GUI.BeginFrame();
 			Call<MonoBehaviour>("OnGUI");

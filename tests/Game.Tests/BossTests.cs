@@ -154,13 +154,13 @@ namespace Game.Tests
 				if (shot && shot.transform.position.x < jake.transform.position.x) seen.Add("shotLeft");
 				if (boss.r.activeSelf) seen.Add("rockets");
 				if (boss.spawnerBullets.activeSelf) seen.Add("spawners");
-				if (GameObject.Find("jakeHit(Clone)")) seen.Add("hug");
+				if (GameObject.Find("EnemyHit(Clone)")) seen.Add("hug");
 				var hand = GameObject.Find("hand(Clone)");
 				if (hand && hand.tag == "DamageAll") seen.Add("handBack");
 				if (hand) Fight(hand, 1.8f); // the blow lands a few frames after the press
 				else if (boss.enemyLife > 10) Fight(jake, 5f, seen.Contains("spawners") && jake.transform.position.y < 1.5f ? "Fire2" : null); // shots once his rockets are over
 				else if (State(jake) == StateID.Rest) Fight(jake, 4f, null);
-				else Fight(jake, 1.5f, GameObject.Find("jakeHit(Clone)") ? "Fire1" : null); // out of his hug's reach, a blow after it
+				else Fight(jake, 1.5f, GameObject.Find("EnemyHit(Clone)") ? "Fire1" : null); // out of his hug's reach, a blow after it
 			}
 			Assert.False(jake);
 			Assert.Subset(seen, new HashSet<string> { "held", "lever", "Think", "Relocate", "Align", "shotLeft", "rockets", "spawners",
@@ -344,7 +344,7 @@ namespace Game.Tests
 			Assert.True(shot.transform.position.x < x);
 			boss.enemyLife = 9; // below half of 20, as after the player's blows
 			GameObject hug = null;
-			for (int i = 0; i < 1500 && !hug; i++) { Engine.Step(); hug = GameObject.Find("jakeHit(Clone)"); }
+			for (int i = 0; i < 1500 && !hug; i++) { Engine.Step(); hug = GameObject.Find("EnemyHit(Clone)"); }
 			Assert.Equal(StateID.Attack, State(jake));
 			Assert.True(hug.transform.position.x < jake.transform.position.x);
 		}

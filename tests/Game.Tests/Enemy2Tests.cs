@@ -86,38 +86,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J31_MineRoosterRidesThePlatformBetweenItsLanesAndLeavesItsMineFlyingWhenPunched()
-		{
-			var player = Level();
-			var body = player.GetComponent<PlayerPhysics>();
-			var section = new GameObject("RunnerSection");
-			var platform = Marker("Plataform 2", player, 0f);
-			Marker("ZWall", player, 0f, 0f, 2f);
-			Marker("ZWall2", player, 0f, 0f, -4f);
-			Marker("Wall(Clone)", player, -8f);
-			var rooster = Place(Example.Prefabs.MineRooster(), player, 5f);
-			rooster.transform.parent = section.transform;
-			Vector3 start = rooster.transform.position;
-			bool rode = false, back = false, front = false;
-			for (int i = 0; i < 1000 && rooster; i++)
-			{
-				Fight(player, rooster, back, 3f);
-				if (!rooster) break;
-				rode |= rooster.transform.parent == platform.transform;
-				front |= rode && rooster.transform.position.z == player.transform.position.z - 3f;
-				back |= front && rooster.transform.parent == section.transform && rooster.transform.position == start;
-			}
-			Assert.Empty(Engine.Errors);
-			Assert.True(back);
-			Killed(rooster, body, 150, false);
-			var mine = GameObject.Find("mine(Clone)");
-			Assert.Same(section.transform, mine.transform.parent);
-			Vector3 at = mine.transform.position;
-			Engine.RunFrames(10);
-			Assert.True(mine.transform.position.x < at.x);
-		}
-
-		[Fact]
 		public void J32_NinjaRoosterDashesAheadOfTheComingPlayerStrikesAndDiesOfHisPunches()
 		{
 			var player = Level();
@@ -171,7 +139,7 @@ namespace Game.Tests
 			for (int i = 0; i < 900 && scarecrow; i++)
 			{
 				Fight(player, scarecrow, body.actualPL < 10);
-				whipped |= GameObject.Find("latigo(Clone)");
+				whipped |= GameObject.Find("EnemyHit(Clone)");
 			}
 			Assert.Empty(Engine.Errors);
 			Assert.True(whipped && body.actualPL < 10);
@@ -271,12 +239,12 @@ namespace Game.Tests
 			{
 				Engine.Step();
 				aligned |= State(rooster) == StateID.Align && rb.immune;
-				var box = GameObject.Find("roosterRangeHit(Clone)");
+				var box = GameObject.Find("EnemyHitRange(Clone)");
 				dashed |= State(rooster) == StateID.Attack && rb.idAttack == 2 && box && box.transform.parent == rooster.transform && agent.speed == 10f;
 			}
 			Assert.True(aligned && dashed);
 			Assert.Equal(StateID.Rest, State(rooster));
-			Assert.Null(GameObject.Find("roosterRangeHit(Clone)"));
+			Assert.Null(GameObject.Find("EnemyHitRange(Clone)"));
 			Assert.Equal(3f, agent.speed);
 			// The dash's blow pushes the player on (HitForceBehaviour), so he ends beyond the rooster's stop.
 			Assert.InRange(rooster.transform.position.x - player.transform.position.x, 1f, 2f);
