@@ -70,7 +70,6 @@ namespace Game.Tests
 				Input.SetAxis("Vertical", foe && Mathf.Abs(d.x) < 3f && Mathf.Abs(d.z) > zReach - 0.2f ? Mathf.Sign(d.z) : 0);
 				Input.SetButton("Fire1", foe && reach && facing && !Inputs.isAttack && i % 4 == 0);
 				Engine.Step();
-				if (i % 25 == 0) Console.WriteLine($"t{i} life {Body.actualPL} p {player.transform.position} foe {(foe ? foe.transform.position.ToString() : "-")} n {foes().Length} dir {Inputs.lookingDirection} att {Inputs.isAttack}");
 			}
 			Input.SetAxis("Horizontal", 0);
 			Input.SetAxis("Vertical", 0);
@@ -305,6 +304,7 @@ namespace Game.Tests
 			Level("Level 2.1");
 			var crates = GameObject.Find("Cajas").GetComponent<BoxCount>();
 			var boxes = crates.GetComponentsInChildren<DestructibleObj>().OrderBy(b => b.transform.position.x).ToArray();
+			Vector3 at = boxes.Single(b => b.isWeapon).transform.position;
 			Near(boxes[0].transform.position.x - 4f);
 			Assert.True(crates.num.enabled);
 			Assert.Equal("3", crates.num.text);
@@ -313,9 +313,7 @@ namespace Game.Tests
 			Assert.True(Until(() => boxes[0].life < life, 2f));
 			Assert.Null(GameObject.Find("Bullet(Clone)"));
 			Assert.True(Fight(() => boxes.Select(b => b ? b.gameObject : null).ToArray(), () => boxes.All(b => !b), 30f));
-			var weapon = GameObject.Find("Machete");
-			Assert.Equal(boxes[1] ? 0 : 0, 0);
-			Assert.NotNull(weapon);
+			Assert.True(Vector3.Distance(at + new Vector3(0, -0.7f, 0.5f), GameObject.Find("Machete").transform.position) < 0.001f);
 			Assert.Equal(150, Body.ammountOfScore);
 			Engine.Step();
 			Assert.Equal("0", crates.num.text);
@@ -338,10 +336,99 @@ namespace Game.Tests
 			Assert.Equal(2, spawned.Length);
 			Assert.All(spawned, c => Assert.True(c.startObjAttack));
 			Assert.True(Until(() => partner.life < 6, 20f));
-			Assert.Equal((partner.life).ToString(), "5");
+			Assert.Equal(5, partner.life);
+			Assert.Contains(All<TextMesh>(), t => t.text == "1");
 			Assert.True(Until(() => !partner, 60f));
 			Assert.NotNull(GameObject.Find("explosion(Clone)"));
 			Assert.Empty(Engine.Errors);
+		}
+
+		// ---------------------------------------------------------------- J42 runner section, J31 mine rooster
+
+		[Fact]
+		public void J42_TheRunnerCarriesThePlayerPastItsStripsWaterAndMineCheckpointUntilItsStop()
+		{
+			Level("Level 3.1");
+			GameObject plat = GameObject.Find("Plataform 2"), strip = GameObject.Find("Tira"), water = GameObject.Find("agua");
+			var cam = Cam.GetComponent<GameCamera>();
+			Assert.Same(player.transform, GameObject.Find("dron").transform.parent);
+			Near(GameObject.Find("RunnerStart").transform.position.x - 2f);
+			Assert.True(Walk(KeyCode.RightArrow, () => Inputs.activateRunner));
+			Engine.Step();
+			Assert.True(cam.runner);
+			Assert.Same(plat.transform, player.transform.parent);
+			Assert.True(GameObject.Find("Wall(Clone)") && GameObject.Find("Wall(Clone)2"));
+			float camX = cam.transform.position.x, platX = plat.transform.position.x, playerX = player.transform.position.x;
+			Engine.Run(1f);
+			Assert.Equal(camX + 10f, cam.transform.position.x, 1);
+			Assert.Equal(platX + 10f, plat.transform.position.x, 1);
+			Assert.Equal(playerX + 10f, player.transform.position.x, 1);
+			Assert.Equal(strip.transform.position.x + 30f, GameObject.Find("TiraLoop").transform.position.x);
+			Assert.Equal(GameObject.Find("TiraLoop").transform.position.x, GameObject.Find("ZWall").transform.position.x);
+			Assert.True(water.collider.enabled);
+			Assert.Same(plat.transform, water.transform.parent);
+
+			Assert.True(Until(() => water.GetComponent<WaterRunner>().desactivate, 3f));
+			Assert.Equal(strip.transform.position.x + 25f, GameObject.Find("TiraMitad").transform.position.x);
+			Assert.Equal(strip.transform.position.x + 40f, GameObject.Find("TiraLoop2").transform.position.x);
+			Assert.Null(GameObject.Find("activaTira"));
+			Assert.True(Until(() => !water, 2f));
+			GameObject debris = null;
+			Assert.True(Until(() => debris = GameObject.Find("escombros(Clone)"), 5f));
+			Assert.True(GameObject.Find("BOOM").audio.isPlaying);
+			Assert.True(Until(() => !debris, 1.1f));
+
+			Assert.True(Until(() => !plat, 10f));
+			Assert.False(Inputs.activateRunner || cam.runner);
+			Assert.Null(player.transform.parent);
+			Assert.Null(GameObject.Find("Wall(Clone)"));
+			Hold(KeyCode.LeftArrow, 20);
+			Engine.Run(1f);
+			Assert.Equal(player.transform.position.x, cam.transform.position.x, 1);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void J31_TheMineRoosterRidesThePlatformBetweenItsLanesAndDiesLeavingItsRunnerMineToBurst()
+		{
+			Level("Level 3.1");
+			var rooster = Find<RoosterMineBehaviour>();
+			GameObject plat = GameObject.Find("Plataform 2"), strip = GameObject.Find("Tira");
+			Near(GameObject.Find("RunnerStart").transform.position.x - 2f);
+			Assert.True(Walk(KeyCode.RightArrow, () => Inputs.activateRunner));
+			bool rode = false, lanes = false;
+			Assert.True(Fight(() =>
+			{
+				if (rooster && rooster.transform.parent == plat.transform) rode = true;
+				lanes |= rooster && rooster.transform.position.z == GameObject.Find("ZWall2").transform.position.z + 1f;
+				return rode ? new[] { rooster.gameObject } : new GameObject[0];
+			}, () => !rooster, 10f));
+			Assert.True(rode && lanes);
+			Assert.Equal(150, Body.ammountOfScore);
+			var mine = GameObject.Find("MinaRunner(Clone)");
+			Assert.Same(strip.transform, mine.transform.parent);
+			Vector3 at = mine.transform.position;
+			Engine.RunFrames(10);
+			Assert.True(mine.transform.position.x < at.x && mine.transform.position.y < at.y);
+			Assert.True(Until(() => !mine, 5f));
+			Assert.True(GameObject.Find("BOOM").audio.isPlaying);
+			Assert.NotNull(GameObject.Find("escombros(Clone)"));
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void TheRunnerEnteredInTheAirStartsWhenThePlayerLands()
+		{
+			Level("Level 3.1");
+			var start = GameObject.Find("RunnerStart");
+			Near(start.transform.position.x - 1.5f);
+			Input.SetButton("Jump", true); Engine.Step(); Input.SetButton("Jump", false);
+			Assert.True(Walk(KeyCode.RightArrow, () => player.transform.position.x > start.transform.position.x + 0.5f));
+			Assert.False(Body.grounded || Inputs.activateRunner);
+			Assert.True(start);
+			Assert.True(Until(() => Inputs.activateRunner, 2f));
+			Assert.True(Body.grounded);
+			Assert.Equal(2f, Cam.GetComponent<GameCamera>().vel);
 		}
 	}
 }
