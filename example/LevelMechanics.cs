@@ -23,8 +23,8 @@ namespace Example
 			}
 		}
 
-		/// <summary>"GoSignal", the shout and then the arrow an arena shows when it clears, under the holder that puts where
-		/// GoSignal moves it (local x 26.53 for the right arrow, 25.80 for the left) at the screen's right and left.</summary>
+		/// <summary>"GoSignal", the shout and then the arrow an arena shows when it clears. It moves itself to local x 26.53
+		/// (right arrow) or 25.80 (left arrow) of its holder, which puts those at the screen's right and left (0.87, 0.13).</summary>
 		static void GoSignal()
 		{
 			var holder = new GameObject("GoSignalHolder");
@@ -93,7 +93,7 @@ namespace Example
 			float x = Room(24f);
 			var hay = Arena(null, x + 2f);
 			hay.isHeno = true;
-			hay.transform.position = new Vector3(x + 10f, 7f, 0f);
+			hay.transform.position = new Vector3(x + 6f, 7f, 0f);
 			hay.wallTrigger.transform.position = new Vector3(x + 2f, 1f, 0f);
 			hay.gameObject.AddComponent<AudioSource>();
 			var fall = Marker("FallObj", hay.transform.position, hay.gameObject).AddComponent<FallObj>();
@@ -242,7 +242,7 @@ namespace Example
 			strip.AddComponent<MeshRenderer>();
 			strip.AddComponent<TirillasT>();
 
-			var plat = Thing("Plataform 2", new Vector3(x + 4f, -0.4f, 0f), new Vector3(6f, 1f, 4f), false, strip);
+			var plat = Thing("Plataform 2", new Vector3(x + 4f, -0.5f, 0f), new Vector3(6f, 1f, 4f), false, strip);
 			plat.AddComponent<PlataformRun>().wall = Engine.Prefab("Wall", w => w.AddComponent<BoxCollider>().size = new Vector3(1f, 10f, 8f));
 			foreach (bool start in new[] { true, false })
 			{
@@ -254,15 +254,15 @@ namespace Example
 
 			var tira = Thing("activaTira", new Vector3(x + 9f, 1f, 0f), new Vector3(1f, 8f, 8f), true, strip).AddComponent<TirillasRunner>();
 			tira.come = true;
-			tira.tirillaloop = Strip("TiraLoop", 20f);
-			tira.tiraMitad = Strip("TiraMitad", 10f);
-			tira.tirillaloop2 = Strip("TiraLoop2", 20f);
+			tira.tirillaloop = Strip("TiraLoop", x + 26f, 20f);
+			tira.tiraMitad = Strip("TiraMitad", x + 26f, 10f);
+			tira.tirillaloop2 = Strip("TiraLoop2", x + 26f, 20f);
 			Thing("ZWall", new Vector3(x + 26f, 1f, 2f), new Vector3(40f, 4f, 1f));
 			Thing("ZWall2", new Vector3(x + 26f, 1f, -4f), new Vector3(40f, 4f, 1f));
 			Thing("FondoRojo", new Vector3(x + 26f, 3f, 6f));
 			Marker("BOOM", new Vector3(x, 0f, 0f)).AddComponent<AudioSource>().clip = new AudioClip { name = "explosion mina", length = 1f };
 
-			var water = Thing("agua", new Vector3(x - 4f, 1f, 0f), new Vector3(1f, 3f, 4f), true, strip);
+			var water = Thing("agua", new Vector3(x + 0.5f, 1f, 0f), new Vector3(1f, 3f, 4f), true, strip);
 			water.tag = "EnemyHurt";
 			water.GetComponent<BoxCollider>().enabled = false;
 			water.AddComponent<EnemyBehaviour>().damagePower = 1;
@@ -277,9 +277,9 @@ namespace Example
 		}
 
 		/// <summary>A strip of a runner section, as long as its x scale, out of sight until TirillasRunner puts it ahead.</summary>
-		static GameObject Strip(string name, float length)
+		static GameObject Strip(string name, float at, float length)
 		{
-			GameObject s = Thing(name, new Vector3(0f, -20f, 0f));
+			GameObject s = Thing(name, new Vector3(at, -20f, 0f));
 			s.transform.localScale = new Vector3(length, 1f, 1f);
 			return s;
 		}

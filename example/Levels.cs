@@ -122,9 +122,10 @@ namespace Example
 			return e;
 		}
 
-		/// <summary>A combat arena (InvisibleAreaBehaviour "Arena") in an ERSpawner group listed in GameManager.enemy (none
-		/// for a group named null: an arena with no enemies of its own), its enemies its children at the points: the player walking into its trigger at triggerX closes the walls
-		/// "AreaWall(Clone)1"/"AreaWall(Clone)2" at the screen's edges, which open once its children are gone.</summary>
+		/// <summary>A combat arena (InvisibleAreaBehaviour "Arena") in an ERSpawner group listed in GameManager.enemy, its
+		/// enemies its children at the points: the player walking into its trigger at triggerX closes the walls
+		/// "AreaWall(Clone)1"/"AreaWall(Clone)2" at the screen's edges, which open once its children are gone. An arena
+		/// with no enemies of its own (group null) stands in no group.</summary>
 		public static InvisibleAreaBehaviour Arena(string group, float triggerX, params (GameObject prefab, Vector3 at)[] enemies)
 		{
 			var a = new GameObject("Arena");

@@ -98,10 +98,12 @@ namespace Example
 			d.weapon = Engine.Prefab("Machete", w => w.AddComponent<MeshRenderer>());
 		});
 
-		/// <summary>A jail "JaulaDestruible" (DestructibleObj, one blow): broken it lets out a prisoner, who runs off.</summary>
+		/// <summary>A jail "JaulaDestruible" (DestructibleObj, one blow): broken it lets out a prisoner, who runs off. Like what
+		/// else a conveyor line makes it is a trigger: the belt holds it, nothing else stops or pushes it.</summary>
 		public static GameObject Jail() => Engine.Prefab("JaulaDestruible", j =>
 		{
 			DestructibleObj d = Breakable(j, 1, 30);
+			j.collider.isTrigger = true;
 			d.isJail = true;
 			d.prisoner = new[] { Engine.Prefab("prisionero", p => { p.AddComponent<MeshRenderer>(); p.AddComponent<Prisoner>().runFactor = 0.05f; }) };
 		});
@@ -122,7 +124,7 @@ namespace Example
 		/// <summary>What a conveyor line makes between its jails: a crate that falls onto the belt.</summary>
 		public static GameObject ConveyorCrate() => Engine.Prefab("caja", c =>
 		{
-			c.AddComponent<BoxCollider>();
+			c.AddComponent<BoxCollider>().isTrigger = true;
 			c.AddComponent<Rigidbody>();
 			c.AddComponent<MeshRenderer>();
 		});

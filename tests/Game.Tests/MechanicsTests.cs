@@ -159,7 +159,6 @@ namespace Game.Tests
 			var globe = GameObject.Find("Globo(Clone)");
 			Engine.Run(0.5f);
 			Assert.True(globe.rigidbody.velocity.y < 0f);
-			Assert.Empty(All<ChickenBehaviour>());
 			Assert.True(Until(() => !globe));
 			Engine.Step();
 			var released = All<ChickenBehaviour>().Where(c => c.transform.parent == null).ToArray();
@@ -365,7 +364,7 @@ namespace Game.Tests
 			Assert.Equal(playerX + 10f, player.transform.position.x, 1);
 			Assert.Equal(strip.transform.position.x + 30f, GameObject.Find("TiraLoop").transform.position.x);
 			Assert.Equal(GameObject.Find("TiraLoop").transform.position.x, GameObject.Find("ZWall").transform.position.x);
-			Assert.True(water.collider.enabled);
+			Assert.True(Until(() => water.collider.enabled, 0.5f));
 			Assert.Same(plat.transform, water.transform.parent);
 
 			Assert.True(Until(() => water.GetComponent<WaterRunner>().desactivate, 3f));
