@@ -122,6 +122,7 @@ namespace Example
 		{
 			var g = new GameObject(name);
 			g.transform.position = new Vector3(x, 0.68f, 2f);
+			g.transform.localScale = Vector3.zero;
 			var t = g.AddComponent<GUIText>();
 			t.text = text;
 			return t;
@@ -225,11 +226,12 @@ namespace Example
 
 		/// <summary>Level 3.1: a runner section. Walking onto the platform "Plataform 2" past "RunnerStart" (Runner) makes it
 		/// carry the player and the camera (walls "Wall(Clone)"/"Wall(Clone)2" at the screen's edges) until "RunnerStop".
-		/// The section's root is the strip "Tira" (TirillasT, an ERSpawner group): the player passing its "activaTira"
-		/// (TirillasRunner) brings the next strip "TiraLoop" ahead, with the lanes "ZWall"/"ZWall2" and the background
-		/// "FondoRojo"; the water "agua" (WaterRunner) rides behind him; the first mine "MinaRunner" he touches is the
-		/// checkpoint: the water goes back and the strips "TiraMitad", "TiraLoop2" follow. The mine rooster rides the
-		/// platform between the lanes; a jail holds a prisoner; the drone "dron" follows the player.</summary>
+		/// The section's root is the strip "Tira" (TirillasT; an ERSpawner group, which hands its rooster the player): the
+		/// player passing its "activaTira" (TirillasRunner) brings the next strip "TiraLoop" ahead, with the lanes
+		/// "ZWall"/"ZWall2" and the background "FondoRojo"; the water "agua" (WaterRunner) rides behind him; the first mine
+		/// "MinaRunner" he touches is the checkpoint: the water goes back and the strips "TiraMitad", "TiraLoop2" follow.
+		/// The mine rooster rides the platform between the lanes; a jail holds a prisoner; the drone "dron" follows the
+		/// player.</summary>
 		static void RunnerSection()
 		{
 			float x = Room(76f);
@@ -274,14 +276,14 @@ namespace Example
 			Enemy(Prefabs.MineRooster(), new Vector3(x + 32f, 0.5f, 0f), strip);
 			Enemy(Prefabs.Jail(), new Vector3(x + 44f, 0.5f, -1.3f), strip).rigidbody.isKinematic = true;
 			Thing("dron", new Vector3(x, 2f, 0f)).AddComponent<dron>();
-		}
 
-		/// <summary>A strip of a runner section, as long as its x scale, out of sight until TirillasRunner puts it ahead.</summary>
-		static GameObject Strip(string name, float at, float length)
-		{
-			GameObject s = Thing(name, new Vector3(at, -20f, 0f));
-			s.transform.localScale = new Vector3(length, 1f, 1f);
-			return s;
+			// A strip as long as its x scale, out of sight until TirillasRunner puts it ahead.
+			GameObject Strip(string name, float at, float length)
+			{
+				GameObject s = Thing(name, new Vector3(at, -20f, 0f));
+				s.transform.localScale = new Vector3(length, 1f, 1f);
+				return s;
+			}
 		}
 	}
 }
