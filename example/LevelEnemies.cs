@@ -38,7 +38,7 @@ namespace Example
 			case 3:   // Level 2.1: rooster, ninja rooster, flying rooster
 				x = Room(20f); Group("Roosters", (Prefabs.Rooster(), At(x + 10f)));
 				x = Room(22f); Group("Ninjas", (Prefabs.NinjaRooster(), At(x + 12f)));
-				x = Room(22f); Group("FlyRoosters", (Prefabs.FlyRooster(), At(x + 12f)));
+				x = Room(30f); Group("FlyRoosters", (Prefabs.FlyRooster(), At(x + 12f)));   // its planes come for a player within 10
 				break;
 			case 4:   // Level 2.2: the shooting scarecrow in an arena, the saw running between its marks, the whip scarecrow's pop-up
 				x = Room(24f); Arena("Scarecrows", x + 4f, (Prefabs.ScareCrow(), At(x + 12f)));

@@ -132,7 +132,7 @@ namespace Game.Tests
 				if (boss.spawnerBullets.activeSelf != spawning) { spawning = !spawning; if (spawning) bottles = false; }
 				if (spawning && !bottles && GameObject.Find("balita(Clone)")) { bottles = true; rockets++; }
 				if (GameObject.Find("blast(Clone)")) seen.Add("blast");
-				var hug = GameObject.Find("jakeHit(Clone)");
+				var hug = GameObject.Find("EnemyHit(Clone)");
 				if (hug) seen.Add("hug");
 				if (hug && Body.actualPL < life) seen.Add("hugged");
 				life = Body.actualPL;
@@ -294,7 +294,7 @@ namespace Game.Tests
 			Assert.True(shot.transform.position.x < x);
 			boss.enemyLife = 9; // below half of 20, as after the player's blows
 			GameObject hug = null;
-			for (int i = 0; i < 1500 && !hug; i++) { Engine.Step(); hug = GameObject.Find("jakeHit(Clone)"); }
+			for (int i = 0; i < 1500 && !hug; i++) { Engine.Step(); hug = GameObject.Find("EnemyHit(Clone)"); }
 			Assert.Equal(StateID.Attack, State(jake));
 			Assert.True(hug.transform.position.x < jake.transform.position.x);
 		}

@@ -73,7 +73,7 @@ namespace Game.Tests
 			for (int i = 0; i < 900 && scarecrow; i++)
 			{
 				Fight(scarecrow, Life < 10);
-				whipped |= GameObject.Find("latigo(Clone)");
+				whipped |= GameObject.Find("EnemyHit(Clone)");
 			}
 			Assert.Empty(Engine.Errors);
 			Assert.True(whipped && Life < 10);
@@ -139,12 +139,12 @@ namespace Game.Tests
 			{
 				Engine.Step();
 				aligned |= State(rooster) == StateID.Align && rb.immune;
-				var box = GameObject.Find("roosterRangeHit(Clone)");
+				var box = GameObject.Find("EnemyHitRange(Clone)");
 				dashed |= State(rooster) == StateID.Attack && rb.idAttack == 2 && box && box.transform.parent == rooster.transform && agent.speed == 10f;
 			}
 			Assert.True(aligned && dashed);
 			Assert.Equal(StateID.Rest, State(rooster));
-			Assert.Null(GameObject.Find("roosterRangeHit(Clone)"));
+			Assert.Null(GameObject.Find("EnemyHitRange(Clone)"));
 			Assert.Equal(3f, agent.speed);
 			// The dash's blow pushes the player on (HitForceBehaviour), so he ends beyond the rooster's stop.
 			Assert.InRange(rooster.transform.position.x - player.transform.position.x, 1f, 2f);
