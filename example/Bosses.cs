@@ -89,22 +89,13 @@ namespace Example
 			});
 		}
 
-		/// <summary>A spawner of Jake's rocket attack (antiplayer): while it is on, a bottle (balita) drops from it every
+		/// <summary>A spawner of Jake's rocket attack (antiplayer): while it is on, a shot (balita) drops from it every
 		/// 0.4 s, casts its shadow on the ground and bursts where it lands into a blast that hurts 1.</summary>
 		static GameObject Spawner(GameObject jake, string name, Vector3 local)
 		{
 			var a = K.Child(jake, name, local).AddComponent<antiplayer>();
 			a.timeToAttack = 0.4f;
-			a.objeto = Engine.Prefab("balita", t =>
-			{
-				t.AddComponent<SphereCollider>().radius = 0.3f;
-				t.AddComponent<Rigidbody>();
-				t.AddComponent<MeshRenderer>();
-				var bottle = t.AddComponent<balita>();
-				bottle.tiempo = 4f;
-				bottle.shadow = Engine.Prefab("shadow", h => h.AddComponent<MeshRenderer>());
-				bottle.explosion = K.HitBox("blast", 0.3f, 1.5f, 1);
-			});
+			a.objeto = Shot();
 			return a.gameObject;
 		}
 

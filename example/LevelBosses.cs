@@ -16,14 +16,6 @@ namespace Example
 			else if (levelnumber == 9) JakeRoom();
 		}
 
-		static GameObject BossMarker(string name, Vector3 at, GameObject parent = null)
-		{
-			var g = new GameObject(name);
-			if (parent) g.transform.parent = parent.transform;
-			g.transform.position = at;
-			return g;
-		}
-
 		/// <summary>A seen object playing a clip its script asks for by name.</summary>
 		static GameObject BossSprite(string name, Vector3 at, string clip, int frames, GameObject parent = null)
 		{
@@ -43,8 +35,8 @@ namespace Example
 		static void PigRoom()
 		{
 			float x = Room(16f);
-			BossMarker("refA", new Vector3(x + 8f, 0f, 1.5f));
-			BossMarker("refB", new Vector3(x + 8f, 0f, -1.5f));
+			Marker("refA", new Vector3(x + 8f, 0f, 1.5f));
+			Marker("refB", new Vector3(x + 8f, 0f, -1.5f));
 			Group("PigBoss", (Prefabs.PigBoss(), new Vector3(x + 8f, 0.5f, 0f)));
 		}
 
@@ -59,18 +51,9 @@ namespace Example
 		static void NinaRunner()
 		{
 			float x = Room(700f);
-			GameObject plat = Thing("Plataform", new Vector3(x + 24f, -0.5f, 0f), new Vector3(24f, 1f, 4f));
-			plat.AddComponent<PlataformRun>().wall = Engine.Prefab("Wall", w => w.AddComponent<BoxCollider>().size = new Vector3(1f, 10f, 8f));
-			GameObject start = BossMarker("RunnerStart", new Vector3(x + 24f, 1f, 0f));
-			var box = start.AddComponent<BoxCollider>();
-			box.size = new Vector3(1f, 4f, 8f);
-			box.isTrigger = true;
-			var runner = start.AddComponent<Runner>();
-			runner.runnerPlayerAndCameraMoves = true;
-			runner.plataform = plat;
-			runner.speedRunner = 1f;
+			RunnerPlatform("Plataform", new Vector3(x + 24f, -0.5f, 0f), 24f, x + 24f).speedRunner = 1f;
 			Enemy(Prefabs.GoodMine(), new Vector3(x + 36f, 0.6f, 0f));
-			BossMarker("BOOM", new Vector3(x, 1f, 0f)).AddComponent<AudioSource>();
+			Marker("BOOM", new Vector3(x, 1f, 0f)).AddComponent<AudioSource>();
 			GameObject nina = Group("NinaBoss", (Prefabs.NinaSpider(), new Vector3(x + 10f, 1f, 3f))).transform.GetChild(0).gameObject;
 			BossSprite("Min", nina.transform.position + new Vector3(0f, 2f, 0f), "nina_basic_granadas", 6, nina);
 			foreach (string n in new[] { "chispas", "rayos" })
@@ -88,7 +71,7 @@ namespace Example
 		static void JakeRoom()
 		{
 			float x = Room(32f);
-			GameObject trigger = BossMarker("talkJake", new Vector3(x + 2f, 1f, 0f));
+			GameObject trigger = Marker("talkJake", new Vector3(x + 2f, 1f, 0f));
 			var box = trigger.AddComponent<BoxCollider>();
 			box.size = new Vector3(1f, 4f, 8f);
 			box.isTrigger = true;
@@ -99,13 +82,13 @@ namespace Example
 
 			Enemy(Prefabs.JakeIntro(), new Vector3(x + 3f, 0f, 0.5f));
 			BossSprite("palanca", new Vector3(x + 2.5f, 1f, 1f), "jake_palanca", 6);
-			BossMarker("f1", new Vector3(x + 12f, 3f, 0f));
-			BossMarker("f2", new Vector3(x + 17f, 1f, 0f));
-			BossMarker("f3", new Vector3(x + 7f, 1f, 0f));
+			Marker("f1", new Vector3(x + 12f, 3f, 0f));
+			Marker("f2", new Vector3(x + 17f, 1f, 0f));
+			Marker("f3", new Vector3(x + 7f, 1f, 0f));
 			Thing("1Obstaculo", new Vector3(x + 26f, 2f, 0f), new Vector3(1f, 4f, 8f));
 			GameObject tube = Enemy(Prefabs.Tube(), new Vector3(x + 22f, 1f, 0f));
 			BossSprite("mssNice", new Vector3(x + 22f, 1f, 0.2f), "msnice_free", 10);
-			var container = BossMarker("contenedorMsNice", new Vector3(x + 28f, 1f, 0f)).AddComponent<MissNice>();
+			var container = Marker("contenedorMsNice", new Vector3(x + 28f, 1f, 0f)).AddComponent<MissNice>();
 			container.cuboGrande = Thing("cuboGrande", new Vector3(x + 30f, 1f, 0f));
 			container.cuboPeke = Thing("cuboPeke", new Vector3(x + 29f, 1f, 0f));
 			container.tubo = tube;

@@ -10,13 +10,6 @@ namespace Example
 		static partial void Enemies(int levelnumber)
 		{
 			static Vector3 At(float x, float y = 0.5f, float z = 0f) => new Vector3(x, y, z);
-			// A named point the scripts find or are given (no body, nothing to see).
-			static GameObject Mark(string name, Vector3 at)
-			{
-				var g = new GameObject(name);
-				g.transform.position = at;
-				return g;
-			}
 			float x;
 			switch (levelnumber)
 			{
@@ -44,8 +37,8 @@ namespace Example
 				x = Room(24f); Arena("Scarecrows", x + 4f, (Prefabs.ScareCrow(), At(x + 12f)));
 				x = Room(20f);
 				var saw = Group("Saws", (Prefabs.Saw(), At(x + 6f, -0.5f))).GetComponentInChildren<SawBehaviour>();   // rises out of the floor
-				saw.posInicial = Mark("posInicial", At(x + 6f));
-				saw.posFinal = Mark("posFinal", At(x + 14f));
+				saw.posInicial = Marker("posInicial", At(x + 6f));
+				saw.posFinal = Marker("posFinal", At(x + 14f));
 				// In no group: it makes the scarecrow (at once: its clip plays from the start) and hands it the player.
 				x = Room(24f); Enemy(Prefabs.WhipScareCrowSpawner(), At(x + 14f));
 				break;
@@ -55,8 +48,8 @@ namespace Example
 				var spot = Enemy(Prefabs.LightSpot(), At(x + 10f));
 				spot.transform.localScale = new Vector3(3f, 1f, 3f);
 				area.GetComponentInChildren<SalamanderBehaviour>().lights = new[] { spot };
-				Mark("ZWall", At(x + 8f, 0.5f, -3f));
-				Mark("ZWall2", At(x + 8f, 0.5f, 3f));
+				Marker("ZWall", At(x + 8f, 0.5f, -3f));
+				Marker("ZWall2", At(x + 8f, 0.5f, 3f));
 				area.salamanderModule = true;
 				area.module = Thing("DarkRoom", At(x + 8f, 2f, 2f));
 				area.sceneColor = area.playerColor = Color.white;

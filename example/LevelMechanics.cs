@@ -37,14 +37,6 @@ namespace Example
 			s.sizePercentX = s.sizePercentY = 10f;
 		}
 
-		static GameObject Marker(string name, Vector3 at, GameObject parent = null)
-		{
-			var m = new GameObject(name);
-			if (parent) m.transform.parent = parent.transform;
-			m.transform.position = at;
-			return m;
-		}
-
 		static GameObject[] Markers(GameObject parent, (GameObject prefab, Vector3 at)[] spawns) =>
 			System.Array.ConvertAll(spawns, s => Marker("marca", s.at, parent));
 
@@ -232,6 +224,18 @@ namespace Example
 		/// "MinaRunner" he touches is the checkpoint: the water goes back and the strips "TiraMitad", "TiraLoop2" follow.
 		/// The mine rooster rides the platform between the lanes; a jail holds a prisoner; the drone "dron" follows the
 		/// player.</summary>
+		/// <summary>A runner section's platform (PlataformRun: its walls "Wall(Clone)" and "Wall(Clone)2" come up at the
+		/// screen's edges) and the start trigger "RunnerStart" (Runner) at startX that sets it moving with the player on it.</summary>
+		static Runner RunnerPlatform(string name, Vector3 at, float width, float startX, GameObject parent = null)
+		{
+			var plat = Thing(name, at, new Vector3(width, 1f, 4f), false, parent);
+			plat.AddComponent<PlataformRun>().wall = Engine.Prefab("Wall", w => w.AddComponent<BoxCollider>().size = new Vector3(1f, 10f, 8f));
+			var r = Thing("RunnerStart", new Vector3(startX, 2f, 0f), new Vector3(1f, 6f, 8f), true).AddComponent<Runner>();
+			r.runnerPlayerAndCameraMoves = true;
+			r.plataform = plat;
+			return r;
+		}
+
 		static void RunnerSection()
 		{
 			float x = Room(76f);
@@ -244,15 +248,10 @@ namespace Example
 			strip.AddComponent<MeshRenderer>();
 			strip.AddComponent<TirillasT>();
 
-			var plat = Thing("Plataform 2", new Vector3(x + 4f, -0.5f, 0f), new Vector3(6f, 1f, 4f), false, strip);
-			plat.AddComponent<PlataformRun>().wall = Engine.Prefab("Wall", w => w.AddComponent<BoxCollider>().size = new Vector3(1f, 10f, 8f));
-			foreach (bool start in new[] { true, false })
-			{
-				var r = Thing(start ? "RunnerStart" : "RunnerStop", new Vector3(x + (start ? 3f : 70f), 2f, 0f), new Vector3(1f, 6f, 8f), true)
-					.AddComponent<Runner>();
-				r.runnerPlayerAndCameraMoves = true;
-				if (start) r.plataform = plat; else r.plataformToDestroy = plat;
-			}
+			GameObject plat = RunnerPlatform("Plataform 2", new Vector3(x + 4f, -0.5f, 0f), 6f, x + 3f, strip).plataform;
+			var stop = Thing("RunnerStop", new Vector3(x + 70f, 2f, 0f), new Vector3(1f, 6f, 8f), true).AddComponent<Runner>();
+			stop.runnerPlayerAndCameraMoves = true;
+			stop.plataformToDestroy = plat;
 
 			var tira = Thing("activaTira", new Vector3(x + 9f, 1f, 0f), new Vector3(1f, 8f, 8f), true, strip).AddComponent<TirillasRunner>();
 			tira.come = true;

@@ -46,12 +46,19 @@ namespace Example
 			return t;
 		}
 
-		/// <summary>A world object a player sees (a renderer), optionally with a box collider.</summary>
-		static GameObject Thing(string name, Vector3 at, Vector3? box = null, bool trigger = false, GameObject parent = null)
+		/// <summary>A named point the scripts find or are given (nothing to see).</summary>
+		static GameObject Marker(string name, Vector3 at, GameObject parent = null)
 		{
 			var g = new GameObject(name);
 			if (parent) g.transform.parent = parent.transform;
 			g.transform.position = at;
+			return g;
+		}
+
+		/// <summary>A world object a player sees (a renderer), optionally with a box collider.</summary>
+		static GameObject Thing(string name, Vector3 at, Vector3? box = null, bool trigger = false, GameObject parent = null)
+		{
+			var g = Marker(name, at, parent);
 			g.AddComponent<MeshRenderer>();
 			if (box.HasValue)
 			{

@@ -131,7 +131,7 @@ namespace Game.Tests
 				if (boss.r.activeSelf) seen.Add("rockets");
 				if (boss.spawnerBullets.activeSelf != spawning) { spawning = !spawning; if (spawning) bottles = false; }
 				if (spawning && !bottles && GameObject.Find("balita(Clone)")) { bottles = true; rockets++; }
-				if (GameObject.Find("blast(Clone)")) seen.Add("blast");
+				if (GameObject.Find("estallido(Clone)")) seen.Add("blast");
 				var hug = GameObject.Find("EnemyHit(Clone)");
 				if (hug) seen.Add("hug");
 				if (hug && Body.actualPL < life) seen.Add("hugged");
