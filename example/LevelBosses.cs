@@ -12,6 +12,7 @@ namespace Example
 		{
 			if (levelnumber == 2) BarnRoom();
 			else if (levelnumber == 6) PigRoom();
+			else if (levelnumber == 7) PigRoom(lineal: true);
 			else if (levelnumber == 8) NinaRunner();
 			else if (levelnumber == 9) JakeRoom();
 		}
@@ -31,13 +32,14 @@ namespace Example
 			Group("BarnBoss", (Prefabs.BarnBoss(), new Vector3(x + 7f, 0.5f, 0f)));
 		}
 
-		/// <summary>Level 2.4: the pig in its group, pacing between its lanes "refA" and "refB".</summary>
-		static void PigRoom()
+		/// <summary>Level 2.4: the pig in its group, pacing between its lanes "refA" and "refB"; Level 3.1 ends with its
+		/// twin, whose waves run along the ground the player's way (PigWaveLineal).</summary>
+		static void PigRoom(bool lineal = false)
 		{
 			float x = Room(16f);
 			Marker("refA", new Vector3(x + 8f, 0f, 1.5f));
 			Marker("refB", new Vector3(x + 8f, 0f, -1.5f));
-			Group("PigBoss", (Prefabs.PigBoss(), new Vector3(x + 8f, 0.5f, 0f)));
+			Group("PigBoss", (Prefabs.PigBoss(lineal), new Vector3(x + 8f, 0.5f, 0f)));
 		}
 
 		/// <summary>

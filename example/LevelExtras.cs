@@ -32,7 +32,7 @@ namespace Example
 					Farmer(Room(20f) + 6f);
 					break;
 				case 6:
-					Talk(Room(24f) + 4f);
+					Talk(Room(34f) + 14f);
 					break;
 				case 7:
 					Steps(Room(20f) + 3f, "right");
@@ -120,7 +120,8 @@ namespace Example
 
 		/// <summary>
 		/// The rabbit's talk: walking into the trigger loads "Dialogue" with the lines, the name plates and portraits
-		/// of Nice and the rabbit, the carrot picture on the second line and the wide background (a row of 40).
+		/// of Nice and the rabbit, the carrot picture on the second line and the wide background (a row of 40). The arena
+		/// before it ("RabbitGuard", a chicken) opens the talk once cleared and makes the rabbit ready: he turns to the player.
 		/// </summary>
 		static void Talk(float x)
 		{
@@ -139,6 +140,11 @@ namespace Example
 			talk.ipadBackground = Blank("talkBackground_ipad");
 			talk.iphoneBackground2 = Blank("talkBackground_wide");
 			talk.character = rabbit;
+			var guard = Arena("RabbitGuard", x - 8f, (Prefabs.Chicken(), new Vector3(x - 3f, 0.5f, 0f)));
+			guard.conversationSend = true;
+			guard.conversationTarget = rabbit;
+			guard.dialogue = talk.gameObject;
+			talk.gameObject.SetActive(false);
 		}
 
 		/// <summary>Stairs of 12 low steps going back (z) from the way up to a landing, in the trigger Stairs that keeps the

@@ -196,6 +196,13 @@ namespace Example
 			count.productionLines = new[] { belt };
 			count.boxWalls = new[] { Thing("BoxWall", new Vector3(x + 20f, 2f, 0f), new Vector3(1f, 4f, 8f)) };
 			Thing("ActiveBoxOff", new Vector3(x + 24f, 1f, 0f), new Vector3(1f, 4f, 8f), true).AddComponent<ActiveBoxCount>().manager = count.gameObject;
+			// The mother line: the rabbit's talk before it, once over, switches the lines and the counter on through it.
+			var mom = Marker("LineaMadre", belt.transform.position).AddComponent<TransporLine>();
+			mom.isMom = true;
+			mom.lines = new[] { belt };
+			mom.boxManager = count.gameObject;
+			var rabbit = Object.FindObjectOfType<PrivateRabbit>();
+			if (rabbit) { rabbit.activeLines = true; rabbit.momLine = mom.gameObject; }
 		}
 
 		/// <summary>Level 2.4: the partner "Partner" in the back lane (PartnerLife: enemy blows and shots cost him life, he
@@ -216,14 +223,6 @@ namespace Example
 			Surprise(chicken, guard, partner, (Prefabs.Chicken(), new Vector3(x + 17f, 0.5f, 2f)), (Prefabs.Chicken(), new Vector3(x + 18f, 0.5f, 2f)));
 		}
 
-		/// <summary>Level 3.1: a runner section. Walking onto the platform "Plataform 2" past "RunnerStart" (Runner) makes it
-		/// carry the player and the camera (walls "Wall(Clone)"/"Wall(Clone)2" at the screen's edges) until "RunnerStop".
-		/// The section's root is the strip "Tira" (TirillasT; an ERSpawner group, which hands its rooster the player): the
-		/// player passing its "activaTira" (TirillasRunner) brings the next strip "TiraLoop" ahead, with the lanes
-		/// "ZWall"/"ZWall2" and the background "FondoRojo"; the water "agua" (WaterRunner) rides behind him; the first mine
-		/// "MinaRunner" he touches is the checkpoint: the water goes back and the strips "TiraMitad", "TiraLoop2" follow.
-		/// The mine rooster rides the platform between the lanes; a jail holds a prisoner; the drone "dron" follows the
-		/// player.</summary>
 		/// <summary>A runner section's platform (PlataformRun: its walls "Wall(Clone)" and "Wall(Clone)2" come up at the
 		/// screen's edges) and the start trigger "RunnerStart" (Runner) at startX that sets it moving with the player on it.</summary>
 		static Runner RunnerPlatform(string name, Vector3 at, float width, float startX, GameObject parent = null)
@@ -236,6 +235,14 @@ namespace Example
 			return r;
 		}
 
+		/// <summary>Level 3.1: a runner section. Walking onto the platform "Plataform 2" past "RunnerStart" (Runner) makes it
+		/// carry the player and the camera (walls "Wall(Clone)"/"Wall(Clone)2" at the screen's edges) until "RunnerStop".
+		/// The section's root is the strip "Tira" (TirillasT; an ERSpawner group, which hands its rooster the player): the
+		/// player passing its "activaTira" (TirillasRunner) brings the next strip "TiraLoop" ahead, with the lanes
+		/// "ZWall"/"ZWall2" and the background "FondoRojo"; the water "agua" (WaterRunner) rides behind him; the first mine
+		/// "MinaRunner" he touches is the checkpoint: the water goes back and the strips "TiraMitad", "TiraLoop2" follow.
+		/// The mine rooster rides the platform between the lanes; a jail holds a prisoner; the drone "dron" follows the
+		/// player.</summary>
 		static void RunnerSection()
 		{
 			float x = Room(76f);

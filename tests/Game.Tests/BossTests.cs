@@ -17,14 +17,15 @@ namespace Game.Tests
 		static PlayerInputs Inputs => player.GetComponent<PlayerInputs>();
 
 		/// <summary>The level, its player starting (as from a checkpoint saved there) the given way before the named
-		/// object of the boss's room; returns the boss's life bar.</summary>
-		static GUITexture Level(string level, string near, float before)
+		/// object of the boss's room (and what a rule test sets before its first frame); returns the boss's life bar.</summary>
+		static GUITexture Level(string level, string near, float before, System.Action set = null)
 		{
 			World.Fresh();
 			Engine.LoadNow(level);
 			PlayerPrefs.SetFloat("positionplayerx", GameObject.Find(near).transform.position.x - before);
 			PlayerPrefs.SetFloat("positionplayery", 1f);
 			Engine.LoadNow(level);
+			set?.Invoke();
 			Engine.RunFrames(30);
 			player = GameObject.Find("Player (Clone)");
 			return GameObject.Find("enemyLife").guiTexture;
@@ -336,15 +337,9 @@ namespace Game.Tests
 		[InlineData(true, 3)]
 		public void Pig_LinealWavesGoThePlayersWayHarderWhenItIsAggressiveAndSlamsShrugOffBlows(bool aggressive, int damage)
 		{
-			World.Fresh();
-			Engine.LoadNow("Level 2.4");
+			Level("Level 3.1", "refA", 8, () => { if (aggressive) GameObject.Find("pigBoss").GetComponent<PigBossBehaviour>().percentageToBeAgresive = 1f; });
 			var pig = GameObject.Find("pigBoss");
 			var boss = pig.GetComponent<PigBossBehaviour>();
-			var lineal = P.PigBoss(lineal: true).GetComponent<PigBossBehaviour>();
-			boss.wave = lineal.wave; boss.waveSpeed = lineal.waveSpeed;
-			if (aggressive) boss.percentageToBeAgresive = 1f;
-			Engine.RunFrames(2);
-			player = GameObject.Find("Player (Clone)");
 			GameObject wave = null;
 			bool chased = false;
 			for (int i = 0; i < 2500 && !wave; i++)

@@ -8,14 +8,33 @@ namespace Game.Tests
 	{
 		static GameObject player, cam;
 
-		/// <summary>Level 2.4 with its talk trigger ahead of the player.</summary>
-		static InstanceSceneTalk Level()
+		static void Load()
 		{
 			Engine.LoadNow("Level 2.4");
 			Engine.Step();
 			player = GameObject.Find("Player (Clone)");
 			cam = GameObject.Find("Main Camera");
+		}
+
+		/// <summary>The player walks into the arena before the talk and punches its chicken until it opens the talk.</summary>
+		static InstanceSceneTalk ClearGuard()
+		{
+			var guard = GameObject.Find("RabbitGuard").GetComponentInChildren<InvisibleAreaBehaviour>();
+			HoldUntil(KeyCode.RightArrow, () => !guard.wallTrigger);
+			for (int i = 0; i < 100 && guard.enabled; i++)
+			{
+				Input.SetButton("Fire1", true); Engine.Step();
+				Input.SetButton("Fire1", false); Engine.RunFrames(5);
+			}
+			Assert.False(guard.enabled);
 			return Object.FindObjectOfType<InstanceSceneTalk>();
+		}
+
+		/// <summary>Level 2.4 with its talk trigger ahead of the player, the arena before it cleared.</summary>
+		static InstanceSceneTalk Level()
+		{
+			Load();
+			return ClearGuard();
 		}
 
 		/// <summary>Holds the key until the condition holds.</summary>
@@ -31,7 +50,8 @@ namespace Game.Tests
 		/// found, then filled.</summary>
 		static Conversation Enter()
 		{
-			HoldUntil(KeyCode.RightArrow, () => player.transform.position.x >= 10f);
+			float x = Object.FindObjectOfType<InstanceSceneTalk>().transform.position.x;
+			HoldUntil(KeyCode.RightArrow, () => player.transform.position.x >= x);
 			HoldUntil(KeyCode.UpArrow, () => GameObject.Find("CameraText"));
 			Engine.RunFrames(2);
 			return GameObject.Find("CameraText").GetComponent<Conversation>();
@@ -161,24 +181,29 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheRabbitTurnsToThePlayerOnlyWhileItsTalkIsReady()
+		public void TheClearedArenaMakesTheRabbitTurnToThePlayerUntilHisTalkEndsAndSwitchesTheConveyorOn()
 		{
 			World.Fresh();
-			Level();
+			Load();
 			GameObject rabbit = GameObject.Find("Rabbit");
 			var sprite = rabbit.GetComponent<tk2dSprite>();
 			var animator = rabbit.GetComponent<tk2dSpriteAnimator>();
 			Engine.Step();
 			Assert.Equal("rabbit_idle", animator.CurrentClip.name);
-			Assert.Equal(1f, sprite.scale.x);
-			rabbit.SendMessage("ReadyToConversation");   // what the arena before a talk sends when it is cleared
+			Assert.Null(Object.FindObjectOfType<InstanceSceneTalk>());
+			ClearGuard();
 			Engine.Step();
 			Assert.Equal("rabbit_talk", animator.CurrentClip.name);
 			Assert.Equal(-1f, sprite.scale.x);
-			rabbit.SendMessage("EndConversation");
+			var counter = GameObject.Find("BoxManagerImg").guiTexture;
+			Assert.False(counter.enabled);
+			Enter();
+			Click("skip");
+			Assert.True(counter.enabled, "the talk's end switches the conveyor's lines and counter on");
 			player.transform.position = rabbit.transform.position + Vector3.right;
 			Engine.Step();
 			Assert.Equal(-1f, sprite.scale.x);
+			Assert.Empty(Engine.Errors);
 		}
 
 		[Fact]
