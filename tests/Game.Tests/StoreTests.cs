@@ -16,13 +16,9 @@ namespace Game.Tests
 			Input.SetMouse(new Vector2(p.x, p.y), false); Engine.Step();
 		}
 
-		static void Touch(Vector2 from, Vector2 to)
-		{
-			Input.SetTouches(new Touch(0, from, TouchPhase.Began)); Engine.Step();
-			Input.SetTouches(new Touch(0, to, TouchPhase.Moved)); Engine.Step();
-			Input.SetTouches(new Touch(0, to, TouchPhase.Ended)); Engine.Step();
-			Input.SetTouches(); Engine.Step();
-		}
+		/// <summary>A finger from one point to another (the example's swipe command).</summary>
+		static void Touch(Vector2 from, Vector2 to) =>
+			Example.Program.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "swipe {0} {1} {2} {3} 1", from.x, from.y, to.x, to.y).Split(' '));
 
 		static Vector2 At(string name) { Vector3 p = Camera.main.WorldToScreenPoint(GameObject.Find(name).transform.position); return new Vector2(p.x, p.y); }
 
@@ -37,7 +33,7 @@ namespace Game.Tests
 		static Texture Icon(int u) => GameObject.Find("upgrade" + u).transform.GetChild(0).GetComponent<GUITexture>().texture;
 
 		[Fact]
-		public void TabStoreBrowsesAWeaponBuysItsUpgradeWithCoinsShowsItSoldAndRefusesOneItCannotPay()
+		public void J49_TabStoreBrowsesAWeaponBuysItsUpgradeWithCoinsShowsItSoldAndRefusesOneItCannotPay()
 		{
 			World.Fresh();
 			OpenTabStore(300);
@@ -77,7 +73,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void GlassStorePagesToAnUpgradeShowsItsPriceBuysItWithCoinsAndShowsItSoldAfterReload()
+		public void J50_GlassStorePagesToAnUpgradeShowsItsPriceBuysItWithCoinsAndShowsItSoldAfterReload()
 		{
 			OpenGlassStore(500);
 			Click(GameObject.Find("downArrow"));
@@ -188,7 +184,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void InAppPurchaseOfACoinPackOnTheCoinsTabIsAnsweredUnpaidAndGivesNoCoins()
+		public void J53_InAppPurchaseOfACoinPackOnTheCoinsTabIsAnsweredUnpaidAndGivesNoCoins()
 		{
 			OpenGlassStore(10);
 			Assert.Contains("onBillerReady:SUCCESS", Engine.Log);
@@ -268,7 +264,7 @@ namespace Game.Tests
 		static bool[] Rendered(GameObject items) => items.transform.Cast<Transform>().Select(t => t.renderer.enabled).ToArray();
 
 		[Fact]
-		public void ScrollStoreArrowsScrollTheFrameToItsNextPointAndTheMaskShowsOnlyTheItemsInside()
+		public void J51_ScrollStoreArrowsScrollTheFrameToItsNextPointAndTheMaskShowsOnlyTheItemsInside()
 		{
 			var items = OpenScrollStore();
 			Click(GameObject.Find("up"));
