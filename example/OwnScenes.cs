@@ -21,14 +21,7 @@ namespace Example
 		/// comprar (1088, 108).</summary>
 		static void BuildStoreTabs()
 		{
-			var cam = new GameObject("CAMERA STORE");
-			cam.tag = "MainCamera";
-			cam.transform.position = new Vector3(0f, 0f, -10f);
-			cam.AddComponent<Camera>();
-			cam.AddComponent<SaveStoreUpgrade>();
-			cam.AddComponent<Shopping>();
-			cam.AddComponent<storeicon>();
-			cam.AddComponent<StoreMaster>().userCoins = Text("userCoins", -8f, 5f);
+			StoreCamera().AddComponent<StoreMaster>().userCoins = Text("userCoins", -8f, 5f);
 
 			var contenedor = StoreGui("contenedor", 0.5f, 0.5f, 0f);
 			Img<ImgStore>(contenedor, 95f, 70f);

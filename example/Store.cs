@@ -56,7 +56,8 @@ namespace Example
 			return g.AddComponent<TextMesh>();
 		}
 
-		static void BuildStore2()
+		/// <summary>A store's camera "CAMERA STORE" with the saved upgrades, the coins (Shopping) and storeicon's buttons.</summary>
+		static GameObject StoreCamera()
 		{
 			var cam = new GameObject("CAMERA STORE");
 			cam.tag = "MainCamera";
@@ -65,6 +66,12 @@ namespace Example
 			cam.AddComponent<SaveStoreUpgrade>();
 			cam.AddComponent<Shopping>();
 			cam.AddComponent<storeicon>();
+			return cam;
+		}
+
+		static void BuildStore2()
+		{
+			StoreCamera();
 
 			var mg = new GameObject("StoreManager");
 			var sm = mg.AddComponent<StoreManager>();
