@@ -11,19 +11,11 @@ namespace Game.Tests
 		static PlayerInputs pi;
 		static tk2dSpriteAnimator anim;
 
-		/// <summary>Level 1.1 and its hero. TODO(level): the touch guard "JoyProtected" at the origin pushes the hero
-		/// aside; the HUD slots "Casilla"/"CasillaRange" need a parent (Casillas.TheGrand parents the copies to it);
-		/// "carrotAnim"/"carrotAnimLoop" (z 4) cover the tap on "carrotIcon" (z 3). Set here as the scene would.</summary>
+		/// <summary>Level 1.1 and its hero.</summary>
 		static GameObject Spawn(params (string key, int value)[] prefs)
 		{
 			foreach (var (key, value) in prefs) PlayerPrefs.SetInt(key, value);
 			Engine.LoadNow("Level 1.1");
-			GameObject.Find("JoyProtected").transform.position = new Vector3(0, 0, -9f);
-			var hud = new GameObject("HUD");
-			foreach (string n in new[] { "Casilla", "CasillaRange" })
-				GameObject.Find(n).transform.parent = hud.transform;
-			foreach (string n in new[] { "carrotAnim", "carrotAnimLoop" })
-				GameObject.Find(n).transform.position += new Vector3(0, 0, -2f);
 			Engine.Run(0.6f);
 			GameObject p = GameObject.Find("Player (Clone)");
 			pi = p.GetComponent<PlayerInputs>();
