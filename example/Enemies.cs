@@ -38,15 +38,16 @@ namespace Example
 			});
 		}
 
-		/// <summary>The barrel chicken: it rolls distanceToDestroy along x (to -x, or +x when left) and explodes.</summary>
-		public static GameObject BarrelChicken()
+		/// <summary>The barrel chicken: it rolls distanceToDestroy along x (to -x, or +x when left: one that comes from the
+		/// player's left) and explodes.</summary>
+		public static GameObject BarrelChicken(bool left = false)
 		{
 			return Engine.Prefab("barril", c =>
 			{
 				EnemyKit.Body(c, true, "gallina barril explota");
 				var b = c.AddComponent<chickenBarrel>();
 				EnemyKit.Common(b, 3, 100);
-				b.distanceToDestroy = 12f; b.text = EnemyKit.Text(); b.hit = EnemyKit.HitBox("EnemyHit", 0.3f); b.hurtParticle = EnemyKit.Hurt();
+				b.distanceToDestroy = 12f; b.left = left; b.text = EnemyKit.Text(); b.hit = EnemyKit.HitBox("EnemyHit", 0.3f); b.hurtParticle = EnemyKit.Hurt();
 				EnemyKit.Sprite(c, EnemyKit.Clip("barril_basic_run", 8, 12, Loop.Loop), EnemyKit.Clip("barril_basic_explode", 8, 15, Loop.Once));
 			});
 		}

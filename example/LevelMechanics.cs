@@ -60,12 +60,14 @@ namespace Example
 			s.alternativePlayer = partner;
 		}
 
-		/// <summary>Level 1.2: an arena of waves (group "Oleadas"): a chicken, then a chicken at each of two markers in turn.</summary>
+		/// <summary>Level 1.2: an arena of waves (group "Oleadas"): a chicken, then a chicken at each of two markers in turn,
+		/// then a barrel that rolls in from behind the player (left).</summary>
 		static void WaveArena()
 		{
 			float x = Room(24f);
 			var area = Arena("Oleadas", x + 2f, (Prefabs.Chicken(), new Vector3(x + 8f, 0.5f, 0f)));
-			Waves(area, new[] { 1, 1 }, (Prefabs.Chicken(), new Vector3(x + 7f, 0.5f, 0f)), (Prefabs.Chicken(), new Vector3(x + 9f, 0.5f, 0f)));
+			Waves(area, new[] { 1, 1, 1 }, (Prefabs.Chicken(), new Vector3(x + 7f, 0.5f, 0f)), (Prefabs.Chicken(), new Vector3(x + 9f, 0.5f, 0f)),
+				(Prefabs.BarrelChicken(left: true), new Vector3(x - 2f, 0.5f, 0f)));
 		}
 
 		/// <summary>Level 1.3: an arena with no enemies of its own: a bomb falls into it as the player walks in (the first

@@ -94,8 +94,16 @@ namespace Game.Tests
 			Assert.False(Cam.GetComponent<GameCamera>().enabled);
 
 			var seen = new System.Collections.Generic.HashSet<ChickenBehaviour>();
-			Assert.True(Fight(() => { seen.UnionWith(area.GetComponentsInChildren<ChickenBehaviour>()); return Chickens(); }, () => !area.enabled));
+			var rolled = new System.Collections.Generic.List<float>();
+			Assert.True(Fight(() =>
+			{
+				seen.UnionWith(area.GetComponentsInChildren<ChickenBehaviour>());
+				var barrel = area.GetComponentInChildren<chickenBarrel>();
+				if (barrel) rolled.Add(barrel.transform.position.x);
+				return Chickens();
+			}, () => !area.enabled));
 			Assert.Equal(3, seen.Count);
+			Assert.True(rolled.Count > 1 && rolled.Last() > rolled.First() + 1f, "the last wave's barrel rolls in from the player's left");
 			Assert.True(left == null && right == null);
 			Assert.True(Cam.GetComponent<GameCamera>().enabled);
 			var go = GameObject.Find("GoSignal").guiTexture;
