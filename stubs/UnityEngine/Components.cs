@@ -239,7 +239,8 @@ namespace UnityEngine
 		public float stoppingDistance { get; set; }
 		public bool updateRotation { get; set; } = true;
 		public Vector3 velocity { get; set; }
-		public Vector3 destination { get => hasDest ? dest : transform.position; set { dest = value; hasDest = true; } }
+		/// <summary>A new destination moves a stopped agent again, as the engine the scripts were written for does.</summary>
+		public Vector3 destination { get => hasDest ? dest : transform.position; set { dest = value; hasDest = true; stopped = false; } }
 		/// <summary>The destination on the agent's ground: an agent keeps its height.</summary>
 		Vector3 Goal => new Vector3(dest.x, transform.position.y, dest.z);
 		public float remainingDistance => hasDest ? Vector3.Distance(transform.position, Goal) : 0f;

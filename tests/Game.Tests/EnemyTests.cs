@@ -175,6 +175,11 @@ namespace Game.Tests
 			Assert.True(Until(() => worm.tag == "EnemyHurt"), "surfaced");
 			Assert.True(Math.Abs(worm.transform.position.x - player.transform.position.x) < 2f);
 			Assert.True(Until(() => Life < 10));
+			Walk(player.transform.position.x + 4f);
+			int life = Life;
+			Assert.True(Until(() => !worm.collider.enabled), "digs in again");
+			Assert.True(Until(() => worm.tag == "EnemyHurt" && Math.Abs(worm.transform.position.x - player.transform.position.x) < 2f), "to the player who walked on");
+			Assert.True(Until(() => Life < life), "and bites again");
 			if (worm.transform.position.x < player.transform.position.x) { Input.SetAxis("Horizontal", -1); Engine.Step(); Input.SetAxis("Horizontal", 0); }
 			Assert.True(Attack(() => !worm));
 			Killed(worm, 100);
@@ -201,6 +206,9 @@ namespace Game.Tests
 		{
 			var m = Meet("Level 1.2", "EggsMachine", 6f);
 			Assert.True(Until(() => m.transform.position.z != 0, 15f), "relocates after a batch of three");
+			Assert.True(Until(() => State(m) == StateID.Produce));
+			float z = m.transform.position.z;
+			Assert.True(Until(() => m.transform.position.z != z, 15f), "and again after the next batch");
 			var chicks = m.GetComponentsInChildren<ChickenKamikaseBehaviour>().Select(c => c.gameObject).ToList();
 			Assert.NotEmpty(chicks);
 			Assert.All(chicks, c => Assert.Same(player, Of<ChickenKamikaseBehaviour>(c).objective));
