@@ -65,7 +65,8 @@ public class RoosterAnticipationState : FSMState
 	}
 	public override void DoBeforeLeaving()
 	{
-		// Cleared on leave so the next wind-up waits the full tPreAnticip again.
+		// Stopped and cleared on leave so the next wind-up waits the full tPreAnticip again.
+		rb.StopCoroutine("preAnticipate");
 		rb.preAnti = false;
 	}
 }

@@ -173,6 +173,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void RoosterPunchedInAWindUpWaitsTheFullTimeBeforeTurningUnbreakableInTheNext()
+		{
+			var rooster = Meet("Level 2.1", "rooster", 2.5f);
+			var rb = rooster.GetComponent<RoosterBehaviour>();
+			Assert.True(Until(() => State(rooster) == StateID.Anticipation, 15f));
+			for (int i = 0; i < 40 && State(rooster) == StateID.Anticipation; i++) Fight(rooster);
+			Assert.Equal(StateID.BeingHit, State(rooster));
+			Assert.True(Until(() => State(rooster) == StateID.Anticipation, 15f));
+			Engine.RunFrames((int)(0.25f / Engine.FrameTime));
+			Assert.False(rb.preAnti);
+			Assert.Equal(Color.white, rooster.GetComponentInChildren<tk2dSprite>().color);
+			for (int i = 0; i < 25 && State(rooster) == StateID.Anticipation; i++) Fight(rooster);
+			Assert.Equal(StateID.BeingHit, State(rooster));   // a punch early in the next wind-up lands
+		}
+
+		[Fact]
 		public void RoosterStaysHurtHalfASecondThenGoesBackToItsRestOrDies()
 		{
 			var rooster = Meet("Level 2.1", "rooster", 2.5f);
