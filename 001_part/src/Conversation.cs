@@ -206,10 +206,12 @@ public class Conversation : MonoBehaviour
 							EnabledOrDisabled();
 							textIsScrolling = false;
 						}
+						eva = false;
 					}
 					else
 					{
 						Debug.Log("borre y escriba");
+						fast = true;
 						if(talkText2.enabled){talkText2.enabled = false;}
 						positionLine --;
 						aux = 0;

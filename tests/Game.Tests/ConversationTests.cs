@@ -109,11 +109,17 @@ namespace Game.Tests
 			Assert.Equal("carrot", talk.mini.texture.name);
 			float side = 1280 * (20 - 3) / 100f;
 			Assert.Equal(new Rect(-side / 2, -side / 2, side, side), talk.mini.pixelInset);
-			Engine.Run(2f);
-			Assert.Equal("Take this carrot.", talk.talkText.text);
+			Click("before");   // used up: the wrapped line before moved its break (eva)
+			Assert.Equal(1, talk.positionLine);
+			Assert.NotEqual("Take this carrot.", talk.talkText.text);
+			Click("before");
+			Assert.Equal("Take this carrot.", talk.talkText.text);   // filled at once
+			Engine.Run(0.2f);
 			Click("before");
 			Assert.Equal(0, talk.positionLine);
 			Assert.Equal("N", talk.talkText.text);
+			Engine.Run(0.5f);
+			Assert.Equal("Nice, ", talk.talkText.text);
 
 			Click("skip");
 			AssertEnded();
