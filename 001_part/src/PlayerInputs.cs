@@ -458,8 +458,7 @@ public class PlayerInputs : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Applies the upgrades bought in the store. A restored ranged weapon keeps its saved ammo (UpgradeWeapon2);
-	/// a new one takes the full upgrade, which refills a raised capacity.
+	/// Applies the upgrades bought in the store; a capacity bought is raised and refilled in every level after it.
 	/// </summary>
 	public void UpdateUpgrade ()
 	{
@@ -476,14 +475,7 @@ public class PlayerInputs : MonoBehaviour {
 		for(int i = 0; i < weapons2.Count; i++)
 		{
 			store.ExitsUpgrade(weapons2[i].name);
-			if(restored)
-			{
-				weapons2[i].GetComponent<BasicWeaponBehaviour>().UpgradeWeapon2((int)store.result, (int)store.result2, (int)store.result3);
-			}
-			else
-			{
-				weapons2[i].GetComponent<BasicWeaponBehaviour>().UpgradeWeapon((int)store.result, (int)store.result2, (int)store.result3);
-			}
+			weapons2[i].GetComponent<BasicWeaponBehaviour>().UpgradeWeapon((int)store.result, (int)store.result2, (int)store.result3);
 		}
 		for(int i = 0; i < carrots.Count; i++)
 		{

@@ -404,14 +404,19 @@ namespace Game.Tests
 			Engine.Run(0.55f);
 			Button("Fire1");
 			Assert.Equal("nice_basic_attack1", anim.CurrentClip.name);
+
+			World.Fresh();   // the gun's capacity bought after a level was saved
+			Spawn(Saved.Concat(new[] { ("NumberListWeapons2", 1), ("SCG", 1), ("ammoCG", 7), ("upgradeW2", 2) }).ToArray());
+			Assert.Equal(100, Gun().amountMunition);
+			Assert.Equal(100, Hud().weaponAmmoGUI);
 			NoErrors();
 		}
 
 		[Fact]
-		public void ARestoredGameKeepsItsSavedAmmoTakesOnlyTheOtherUpgradesAndTheRocketBlastIsWider()
+		public void ARestoredGameKeepsItsSavedAmmoTakesItsOtherUpgradesAndTheRocketBlastIsWider()
 		{
 			World.Fresh();
-			var flags = Enumerable.Range(0, 5).Select(i => ("upgradeW" + i, 3));
+			var flags = Enumerable.Range(0, 5).Select(i => ("upgradeW" + i, 1));
 			Spawn(Saved.Concat(new[] { ("NumberListWeapons2", 2), ("SR", 1), ("ammoR", 3), ("SCG", 2), ("ammoCG", 7) })
 				.Concat(flags).ToArray());
 			Assert.Equal(new[] { 3, 7 }, pi.weapons2.Select(x => x.GetComponent<BasicWeaponBehaviour>().weaponAmmo));
