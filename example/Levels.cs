@@ -166,11 +166,11 @@ namespace Example
 		static partial void Mechanics(int levelnumber);
 		static partial void Bosses(int levelnumber);
 
-		/// <summary>Level 1.1: two groups, "Enemies1" and "Enemies2", a chicken each.</summary>
+		/// <summary>Level 1.1: two groups, "Enemies1" and "Enemies2", a chicken each, the first out of its reach (8) of the start.</summary>
 		static void Chickens()
 		{
 			float x = Room(16f);
-			Group("Enemies1", (Prefabs.Chicken(), new Vector3(x + 1f, 0.5f, 0f)));
+			Group("Enemies1", (Prefabs.Chicken(), new Vector3(x + 4f, 0.5f, 0f)));
 			Group("Enemies2", (Prefabs.Chicken(), new Vector3(x + 11f, 0.5f, 0f)));
 		}
 

@@ -56,10 +56,11 @@ namespace Game.Tests
 			Object.Destroy(hit);
 		}
 
-		/// <summary>Punches the chicken of the first group, waiting for it to come, until it dies.</summary>
+		/// <summary>Punches the chicken of the first group, walking 3 on into its sight and waiting for it to come, until it dies.</summary>
 		static void PunchFirstChicken()
 		{
 			GameObject chicken = GameObject.Find("Enemies1").transform.GetChild(0).gameObject;
+			Hold(KeyCode.RightArrow, 30);
 			for (int i = 0; i < 60 && chicken; i++)
 			{
 				Input.SetButton("Fire1", true); Engine.Step();
@@ -225,9 +226,10 @@ namespace Game.Tests
 			Assert.NotNull(GameObject.Find("explosion(Clone)"));
 
 			float dx = coin.transform.position.x - Player().transform.position.x;
+			int coins = pp.ammountOfCoins;
 			Hold(dx > 0 ? KeyCode.RightArrow : KeyCode.LeftArrow, (int)System.Math.Ceiling(System.Math.Abs(dx) / 0.1f));
 			Assert.Null(GameObject.Find("Coin(Clone)"));
-			Assert.Equal(1, pp.ammountOfCoins);
+			Assert.True(pp.ammountOfCoins > coins);   // with any of the level's coins on the way
 			Assert.Contains("label " + pp.ammountOfCoins, GUI.Drawn);
 			Engine.Run(1f);
 			Assert.Null(GameObject.Find("explosion(Clone)"));

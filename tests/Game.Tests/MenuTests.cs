@@ -165,6 +165,8 @@ namespace Game.Tests
 			GUITexture page = Gui("panningBackground");
 			Assert.Equal("comic1.1_1", page.texture.name);
 			Assert.False(inputs.enabled);
+			Engine.Run(20f);   // no enemy reaches the waiting hero
+			Assert.Equal(10, inputs.GetComponent<PlayerPhysics>().actualPL);
 			Click(Next);
 			Assert.Equal("comic1.1_2", page.texture.name);
 			Click(Skip);

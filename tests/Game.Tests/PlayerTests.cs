@@ -6,9 +6,11 @@ namespace Game.Tests
 	/// <summary>J12: the hero by keyboard (PlayerInputs, PlayerPhysics, InputManager), spawned by GameManager in Level 1.1.</summary>
 	public class PlayerTests
 	{
-		static GameObject Spawn()
+		/// <summary>Level 1.1's hero, started `at` (as a checkpoint would: 3 on, the first chicken sees him).</summary>
+		static GameObject Spawn(float at = 0f)
 		{
 			Engine.LoadNow("Level 1.1");
+			GameObject.Find("PuntoInicio").transform.position = new Vector3(at, 1f, 0f);
 			Engine.Run(0.6f);
 			return GameObject.Find("Player (Clone)");
 		}
@@ -71,9 +73,9 @@ namespace Game.Tests
 		public void PunchesKillTheChickenForScoreAndAShotSpendsAmmoOnTheHud()
 		{
 			World.Fresh();
-			GameObject p = Spawn();
+			GameObject p = Spawn(3f);
 			var chicken = GameObject.Find("chicken").GetComponent<ChickenBehaviour>();
-			while (chicken.transform.position.x > 2f) Engine.Step();
+			while (chicken.transform.position.x > 5f) Engine.Step();
 			Button("Fire1");
 			Assert.True(p.GetComponent<PlayerInputs>().isAttack);
 			Assert.Equal("nice_basic_attack0", Clip(p));
@@ -97,7 +99,7 @@ namespace Game.Tests
 		public void AChickensHitLowersLifeAndTheHudAndDeathRestartsTheLevel()
 		{
 			World.Fresh();
-			GameObject p = Spawn();
+			GameObject p = Spawn(3f);
 			var pp = p.GetComponent<PlayerPhysics>();
 			while (pp.actualPL == 10) Engine.Step();
 			Assert.Equal(9, pp.actualPL);

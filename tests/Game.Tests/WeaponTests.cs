@@ -11,11 +11,12 @@ namespace Game.Tests
 		static PlayerInputs pi;
 		static tk2dSpriteAnimator anim;
 
-		/// <summary>Level 1.1 and its hero.</summary>
+		/// <summary>Level 1.1 and its hero, started 3 on (as a checkpoint would), where the first chicken sees him.</summary>
 		static GameObject Spawn(params (string key, int value)[] prefs)
 		{
 			foreach (var (key, value) in prefs) PlayerPrefs.SetInt(key, value);
 			Engine.LoadNow("Level 1.1");
+			GameObject.Find("PuntoInicio").transform.position = new Vector3(3f, 1f, 0f);
 			Engine.Run(0.6f);
 			GameObject p = GameObject.Find("Player (Clone)");
 			pi = p.GetComponent<PlayerInputs>();
@@ -81,7 +82,7 @@ namespace Game.Tests
 			World.Fresh();
 			GameObject p = Spawn();
 			ChickenBehaviour chicken = Chicken(1);
-			StepUntil(() => chicken.transform.position.x < 2f);
+			StepUntil(() => chicken.transform.position.x < 5f);
 
 			Button("Fire1");
 			Assert.Equal("nice_basic_attack0", anim.CurrentClip.name);
@@ -133,7 +134,7 @@ namespace Game.Tests
 			World.Fresh();
 			Spawn();
 			ChickenBehaviour chicken = Chicken(1);
-			StepUntil(() => chicken.transform.position.x < 3f);
+			StepUntil(() => chicken.transform.position.x < 6f);
 			Button("Fire2");
 			GameObject bullet = Found("Bullet(Clone)");
 			Assert.Equal(4, anim.CurrentFrame);
@@ -152,7 +153,7 @@ namespace Game.Tests
 			World.Fresh();
 			Spawn(Saved.Concat(new[] { ("NumberListWeapons2", 1), ("SR", 1), ("ammoR", 3) }).ToArray());
 			ChickenBehaviour chicken = Chicken(1);
-			StepUntil(() => chicken.transform.position.x < 4f);
+			StepUntil(() => chicken.transform.position.x < 7f);
 			Button("Fire2");
 			Found("Bullet(Clone)");
 			Assert.Equal(11, anim.CurrentFrame);
@@ -349,7 +350,7 @@ namespace Game.Tests
 				ChickenBehaviour chicken = Chicken(1);
 				GameObject.Find("carriotBar").GetComponent<BarSpriteAnimator>().index = 19;
 				Engine.Run(1.5f);
-				StepUntil(() => chicken.transform.position.x < 2f);
+				StepUntil(() => chicken.transform.position.x < 5f);
 				Click(GameObject.Find("carrotIcon").guiTexture);   // the mouse button is also Fire1: a blow with the power
 				if (level > 0)
 				{
@@ -423,7 +424,7 @@ namespace Game.Tests
 			Assert.Equal(new[] { 10, 50 }, pi.weapons2.Select(x => x.GetComponent<BasicWeaponBehaviour>().amountMunition));
 			Assert.Equal(4, Gun(1).ammountOfDamage);
 			ChickenBehaviour chicken = Chicken(1);
-			StepUntil(() => chicken.transform.position.x < 4f);
+			StepUntil(() => chicken.transform.position.x < 7f);
 			Button("Fire2");
 			Assert.Equal(3f, Blast().transform.localScale.x, 2);
 			NoErrors();
