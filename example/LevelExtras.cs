@@ -151,15 +151,15 @@ namespace Example
 		/// hero facing their side; on the landing the trigger "StopPoint" (stop) holds him 3 seconds.</summary>
 		static void Steps(float x, string side)
 		{
-			var stairs = Thing("Stairs", new Vector3(x + 1.5f, 2f, 3.05f), new Vector3(3f, 4f, 4.5f), true);
+			var stairs = Thing("Stairs", new Vector3(x + 1.5f, 2f, 2.4f), new Vector3(3f, 4f, 3.2f), true);
 			stairs.AddComponent<Stairs>().side = side;
 			for (int i = 0; i < 12; i++)
 			{
 				float h = 0.08f * (i + 1);
-				Thing("Step", new Vector3(x + 1.5f, h / 2f, 0.925f + 0.25f * i), new Vector3(3f, h, 0.25f), parent: stairs);
+				Thing("Step", new Vector3(x + 1.5f, h / 2f, 0.9f + 0.2f * i), new Vector3(3f, h, 0.2f), parent: stairs);
 			}
-			Thing("Landing", new Vector3(x + 1.5f, 0.48f, 4.55f), new Vector3(3f, 0.96f, 1.5f), parent: stairs);
-			Thing("StopPoint", new Vector3(x + 1.5f, 2f, 4.8f), new Vector3(3f, 2f, 1f), true).AddComponent<stop>();
+			Thing("Landing", new Vector3(x + 1.5f, 0.48f, 3.6f), new Vector3(3f, 0.96f, 0.8f), parent: stairs);   // on the ground, within its bounds
+			Thing("StopPoint", new Vector3(x + 1.5f, 2f, 3.7f), new Vector3(3f, 2f, 0.2f), true).AddComponent<stop>();
 		}
 
 		/// <summary>The debug helpers: the box "caja" (back from the way) that logs what it hits and logs a step message,

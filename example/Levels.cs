@@ -199,6 +199,15 @@ namespace Example
 			var spawners = groups.ToArray();
 			var ground = Thing("Ground", new Vector3((reach + 8f) / 2f, -0.5f, 0f), new Vector3(reach + 38f, 1f, 8f));
 			ground.layer = 8;
+			// The way's bounds round the ground's edges (as "ZWall"/"ZWall2" bound a runner's lanes): the hero can't walk off
+			// it; on the "Ignore Raycast" layer, so a touch goes through them
+			foreach (var (at, size) in new[] { (new Vector3(-15.5f, 4f, 0f), new Vector3(1f, 10f, 10f)), (new Vector3(reach + 23.5f, 4f, 0f), new Vector3(1f, 10f, 10f)),
+				(new Vector3(ground.transform.position.x, 4f, -4.5f), new Vector3(reach + 38f, 10f, 1f)), (new Vector3(ground.transform.position.x, 4f, 4.5f), new Vector3(reach + 38f, 10f, 1f)) })
+			{
+				var bound = Marker("Bound", at);
+				bound.layer = 2;
+				bound.AddComponent<BoxCollider>().size = size;
+			}
 
 			// The lamp by the start: red "stop" on a fresh start, green "saved" when GameManager moved the start point
 			// to a saved checkpoint (nothing in the level is tagged "checkPoint", so it decides at once).

@@ -66,6 +66,13 @@ namespace Game.Tests
 			Assert.Equal(0f, p.transform.position.y, 2);
 			Assert.False(pi.isJump);
 			Assert.Equal("nice_basic_idle", Clip(p));
+
+			foreach (KeyCode way in new[] { KeyCode.UpArrow, KeyCode.DownArrow, KeyCode.LeftArrow })
+			{
+				Press(way, 200);   // the way's bounds hold him on its ground
+				Assert.True(pp.grounded);
+				Assert.Equal(0f, p.transform.position.y, 2);
+			}
 			Assert.Empty(Engine.Errors);
 		}
 
@@ -141,7 +148,7 @@ namespace Game.Tests
 			GameObject p = GameObject.Find("Player (Clone)");
 			var pi = p.GetComponent<PlayerInputs>();
 			HoldUntil(KeyCode.RightArrow, () => p.transform.position.x >= 10.5f);
-			HoldUntil(KeyCode.UpArrow, () => p.transform.position.z > 2f);
+			HoldUntil(KeyCode.UpArrow, () => p.transform.position.z > 1.6f);
 			Assert.True(pi.inStairs);
 			Assert.Equal("right", pi.stairOri);
 			Assert.InRange(p.transform.position.y, 0.3f, 0.7f);
