@@ -190,8 +190,8 @@ namespace Example
 
 			var sound = new GameObject("Sound");
 			sound.tag = "sound";
-			var music = sound.AddComponent<AudioSource>();
-			var menuMusic = sound.AddComponent<AudioSource>();
+			var music = Music(sound, "level music");
+			var menuMusic = Music(sound, "menu music");
 
 			for (int i = 0; i < 3; i++) Coin(new Vector3(3f + i, 1f, 0f));
 

@@ -127,6 +127,11 @@ namespace Game.Tests
 			sounds.soundPlay("Sonido Scarecrow dañado", 0.5f, false);
 			Assert.Equal(0.75f, source.volume, 2);
 			Assert.Equal("Sonido Scarecrow dañado", source.oneShots.Single().name);
+
+			Level();
+			music = GameObject.Find("SoundOptions").GetComponent<soundoptions>().soundlevel1;
+			Assert.True(music.isPlaying);   // the level's music, at the saved volume
+			Assert.Equal(0.25f, music.volume, 2);
 			Assert.Empty(Engine.Errors);
 		}
 
