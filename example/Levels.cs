@@ -257,6 +257,7 @@ namespace Example
 			carrotBack.enabled = false;
 			Sized(carrotBack, 17f, 5.5f);
 			GUITexture bar = Gui("carriotBar", 0.5f, 0.93f, 200f, 30f, 2f);
+			bar.enabled = false;   // shown with its background while a carrot is held (GameManager.SetColorCarrot)
 			var carrots = bar.gameObject.AddComponent<BarSpriteAnimator>();
 			carrots.img = Frames("carriotBar", 20);
 			carrots.enemys = spawners.Length;

@@ -366,6 +366,7 @@ namespace Game.Tests
 				StepUntil(() => Application.loadedLevelName == "Store2", 10);
 			}
 			Assert.Null(GameObject.Find("carrotIcon").guiTexture.texture);
+			Assert.False(GameObject.Find("carriotBar").guiTexture.enabled);
 			NoErrors();
 		}
 
