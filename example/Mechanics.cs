@@ -50,7 +50,16 @@ namespace Example
 			b.AddComponent<Animation>().AddClip(new AnimationClip { name = "cuentaAtras", length = 1f }, "cuentaAtras");
 			var e = b.AddComponent<EnemyBomb>();
 			e.EnemyChilds = new[] { Chicken(), Chicken() };
-			e.exp = EnemyKit.Explosion(); e.text = EnemyKit.Text(); e.isAnimate = true;
+			e.text = EnemyKit.Text(); e.isAnimate = true;
+			e.exp = Engine.Prefab("explosion", x =>   // its burst as a sprite: played once, raised, gone when it stops
+			{
+				x.AddComponent<MeshRenderer>();
+				x.AddComponent<tk2dSprite>();
+				var a = x.AddComponent<tk2dSpriteAnimator>();
+				a.Library = new tk2dSpriteAnimation(EnemyKit.Clip("explosion", 10, 20, Loop.Once));
+				a.playAutomatically = true;
+				x.AddComponent<ExplosionSprite>();
+			});
 			var area = EnemyKit.Child(b, "area", Vector3.zero).AddComponent<BoxCollider>();
 			area.isTrigger = true;
 			area.size = new Vector3(5f, 4f, 8f);

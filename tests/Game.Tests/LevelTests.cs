@@ -246,13 +246,7 @@ namespace Game.Tests
 			particles.particles = new[] { Engine.Prefab("blood", p => p.AddComponent<ParticleEmitter>()) };
 			particles.numParticles = 3;
 			particles.timeDestroy = 0.3f;
-			var boom = Object.Instantiate(Engine.Prefab("boom", b =>
-			{
-				b.AddComponent<tk2dSpriteAnimator>().Library = new tk2dSpriteAnimation(
-					new tk2dSpriteAnimationClip("explode", 10, 20, tk2dSpriteAnimationClip.WrapMode.Once));
-				b.GetComponent<tk2dSpriteAnimator>().playAutomatically = true;
-				b.AddComponent<ExplosionSprite>();
-			}), new Vector3(2, 1, 0), Quaternion.identity) as GameObject;
+			var boom = Object.Instantiate(Example.Prefabs.EnemyBox().GetComponent<EnemyBomb>().exp, new Vector3(2, 1, 0), Quaternion.identity) as GameObject;   // a bomb's burst
 
 			particles.SendMessage("particleGenerate");
 			GameObject[] blood = Object.FindObjectsOfType(typeof(ParticleEmitter)).Select(e => ((Component)e).gameObject).ToArray();
