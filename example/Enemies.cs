@@ -256,8 +256,7 @@ namespace Example
 		/// the first of which (the one its first state shows) plays on start, and its child "shadow" (a Projector).</summary>
 		public static tk2dSpriteAnimator Sprite(GameObject c, params tk2dSpriteAnimationClip[] clips)
 		{
-			var s = new GameObject("sprite");
-			s.transform.parent = c.transform;
+			var s = Child(c, "sprite", Vector3.zero);
 			s.AddComponent<MeshRenderer>();
 			s.AddComponent<tk2dSprite>();
 			var a = s.AddComponent<tk2dSpriteAnimator>();

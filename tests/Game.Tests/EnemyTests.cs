@@ -272,6 +272,7 @@ namespace Game.Tests
 		{
 			var rooster = Meet("Level 2.1", "FlyRooster", 6f);
 			var doors = Of<FlyRooster>(rooster).doors;
+			Assert.All(doors, d => Assert.Equal(d.transform.position, Of<FlyDoor>(d).sprite.transform.position));   // each drawn at its door
 			Assert.True(Until(() => Object.FindObjectsOfType(typeof(AirPlane)).Length > 0));
 			Assert.True(Until(() => Life < 10), "a plane dives into the player");
 			Assert.True(Attack(() => !rooster, "Fire2"));
