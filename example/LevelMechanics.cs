@@ -10,7 +10,7 @@ namespace Example
 		/// levels with arenas show the go signal.</summary>
 		static partial void Mechanics(int levelnumber)
 		{
-			if (levelnumber >= 1 && levelnumber <= 5) GoSignal();
+			if (levelnumber >= 1 && levelnumber <= 6) GoSignal();
 			switch (levelnumber)
 			{
 				case 1: WaveArena(); break;

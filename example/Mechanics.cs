@@ -86,7 +86,7 @@ namespace Example
 		});
 
 		/// <summary>A hay bale "heno" of the hay section: it falls (Rigidbody), scatters straw on what it lands on and goes
-		/// after tiempo.</summary>
+		/// after tiempo; its hit area (tag EnemyHurt, a child) hurts the hero it falls on by the bale's damagePower.</summary>
 		public static GameObject Hay() => Engine.Prefab("heno", h =>
 		{
 			h.AddComponent<BoxCollider>();
@@ -95,6 +95,11 @@ namespace Example
 			var t = h.AddComponent<HenoTime>();
 			t.tiempo = 4f;
 			t.particles = Engine.Prefab("paja", p => p.AddComponent<DeadParticle>().timeParticle = 0.5f);
+			var hit = EnemyKit.Child(h, "hit", Vector3.zero);
+			hit.tag = "EnemyHurt";
+			var area = hit.AddComponent<BoxCollider>();
+			area.isTrigger = true;
+			area.size = new Vector3(1.1f, 1.1f, 1.1f);
 		});
 
 		/// <summary>A box "Caja" the player breaks (DestructibleObj, life 4, 50 points); the weapon box drops a machete.</summary>

@@ -27,6 +27,7 @@ namespace Game.Tests
 				Input.SetButton("Fire1", false); Engine.RunFrames(5);
 			}
 			Assert.False(guard.enabled);
+			Assert.Equal("grito(Clone)", GameObject.Find("GoSignal").guiTexture.texture.name);   // the go signal
 			return Object.FindObjectOfType<InstanceSceneTalk>();
 		}
 

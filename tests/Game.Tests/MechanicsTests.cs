@@ -118,7 +118,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void HaySectionHoldsThePlayerTurnsTheCameraAndDropsHayForFifteenSeconds()
+		public void HaySectionHoldsThePlayerTurnsTheCameraAndDropsHurtingHayForFifteenSeconds()
 		{
 			Level("Level 2.1");
 			var area = All<InvisibleAreaBehaviour>().Single(a => a.isHeno);
@@ -135,6 +135,7 @@ namespace Game.Tests
 			Engine.Run(2f);
 			Assert.True(All<HenoTime>().Length >= 2);
 			Engine.Run(13f);
+			Assert.True(player.GetComponent<PlayerPhysics>().actualPL < 10, "the bales that fell on him hurt");
 			Assert.True(area == null);
 			Assert.True(Cam.GetComponent<GameCamera>().enabled);
 			Assert.Empty(Engine.Errors);
