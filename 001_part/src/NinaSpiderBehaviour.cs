@@ -409,10 +409,9 @@ public class NinaSpiderBehaviour : EnemyBehaviour
 					ready = true;
 				}
 				if(ready){
-					// Leaving Idle depends on the boss having crossed to the right of wall.x + 1,
-					// yet the step below only moves it toward that x, so an exact float stop at
-					// wall.x + 1 keeps it in Idle.
-					if(nina.transform.position.x > wall.transform.position.x + 1){
+					// Leaving Idle depends on the boss having reached wall.x + 1, where the step
+					// below stops it.
+					if(nina.transform.position.x >= wall.transform.position.x + 1){
 						GameObject plataform = GameObject.Find("Plataform");
 						
 						playerNear = true;
@@ -635,10 +634,10 @@ public class NinaSpiderBehaviour : EnemyBehaviour
 			}
 			if(n.at2 && n.which1or2){
 
-				// Mine attack ends by calling Activate on the water-mine spawners once more before
-				// returning to Chase.
+				// Mine attack ends by switching the water-mine spawners off before returning to
+				// Chase.
 				for(int i = 0; i < n.waterMine.Length;i++){
-					n.waterMine[i].GetComponent<SpawnerMine>().Activate();
+					n.waterMine[i].GetComponent<SpawnerMine>().Desactivate();
 				}
 				
 				n.at2 = false;

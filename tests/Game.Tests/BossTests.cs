@@ -438,5 +438,23 @@ namespace Game.Tests
 			Assert.Equal(3, boss.exposedTime); // its own again after the forced one-second window
 			Assert.Empty(Engine.Errors);
 		}
+
+		[Fact]
+		public void Nina_ReachesTheWallAndChases_HerMineAttackSwitchesTheSpawnersOffBackInChase()
+		{
+			var boss = NinaNearby();
+			var nina = boss.gameObject;
+			var wall = new GameObject("Wall(Clone)"); // as her runner's wall, standing
+			wall.transform.position = player.transform.position - new Vector3(10, 0, 0);
+			nina.transform.position = wall.transform.position - new Vector3(3, -1, 0);
+			boss.which1or2 = true; // her mine attack first
+			Engine.Run(1f);
+			Assert.Equal(StateID.Chase, State(nina));
+			for (int i = 0; i < 500 && State(nina) != StateID.Attack; i++) Engine.Step();
+			for (int i = 0; i < 500 && State(nina) == StateID.Attack; i++) Engine.Step();
+			Assert.Equal(StateID.Chase, State(nina));
+			var active = typeof(SpawnerMine).GetField("active", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+			Assert.All(boss.waterMine, w => Assert.False((bool)active.GetValue(w.GetComponent<SpawnerMine>())));
+		}
 	}
 }
