@@ -106,8 +106,8 @@ public class BossBarnMachine : EnemyBehaviour {
 		if(id == 3)
 		{
 			// Saved before the transition so the hit state can return to the state the boss was
-			// in.
-			previousState = fsm.CurrentStateID;
+			// in (a hit during the hit reaction keeps it).
+			if (fsm.CurrentStateID != StateID.BeingHit) previousState = fsm.CurrentStateID;
 			if (fsm.CurrentStateID == StateID.Idle)
 			{
 				SetTransition(Transition.From0to3);

@@ -280,6 +280,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void Barn_AnEyeHitDuringItsHitReactionFromIdleSendsItBackToIdle()
+		{
+			Level("Level 1.3", "BossBarnMachine", 9);
+			var boss = GameObject.Find("BossBarnMachine");
+			boss.SendMessage("Hit", 3); // as its eye's hit point forwards a blow while it idles
+			Engine.RunFrames(5);
+			boss.SendMessage("Hit", 3);
+			for (int i = 0; i < 100 && State(boss) == StateID.BeingHit; i++) Engine.Step();
+			Assert.Equal(StateID.Idle, State(boss));
+		}
+
+		[Fact]
 		public void Jake_ShootsAndHugsTowardThePlayerOnHisLeftThoughHeFacesThatWayAlready()
 		{
 			Level("Level 3.3", "talkJake", 1);
