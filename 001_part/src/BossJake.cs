@@ -1829,6 +1829,7 @@ public class BossJake : EnemyBehaviour {
 			
 			// Objects tagged "DamageAll" must carry either BulletBehaviour or hand. Without
 			// BulletBehaviour, the hand component is read directly.
+			all = false;
 			if(obj.gameObject.tag == "DamageAll" && obj.GetComponent<BulletBehaviour>() != null)
 			{
 				all = true;

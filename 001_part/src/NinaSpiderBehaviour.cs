@@ -162,8 +162,9 @@ public class NinaSpiderBehaviour : EnemyBehaviour
 						
 					StartCoroutine ("Unfreeze");
 
-					// DamageAll projectiles carry their own damage; the next BeingHit entry uses
+					// DamageAll projectiles carry their own damage; the BeingHit entry of this hit uses
 					// otherDamage and then clears all, instead of the player weapon damage.
+					all = false;
 					if (	obj.gameObject.tag == "DamageAll" &&
 							obj.GetComponent<BulletBehaviour> () != null) {
 						all =true;
