@@ -80,6 +80,7 @@ using System.Collections;
             active = false;
             at = false;
             once = false;
+            StopCoroutine("Attack");
         }
 
     }
