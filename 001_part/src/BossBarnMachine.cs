@@ -412,7 +412,7 @@ public class BossBarnMachine : EnemyBehaviour {
 		}
 		public override void Reason(GameObject player, GameObject theMachine)
 		{
-			if (animator.CurrentClip.name == "scare_basic_attack" && animator.CurrentFrame == 10)
+			if (animator.CurrentClip.name == "bossBarn_basic_idle" && animator.CurrentFrame == 10)
 				{
 					SoundManager sound = thisMachine.GetComponent<SoundManager>();
 					sound.soundPlay("scare_attack", 0.2f, false);
