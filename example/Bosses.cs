@@ -151,7 +151,7 @@ namespace Example
 				b.bacon = Engine.Prefab("bacon", k =>
 				{
 					var bb = k.AddComponent<PigBaconBehaviour>();
-					bb.runFactor = 0.05f; bb.startTime = 1f; bb.timeFreezePlayer = 2f;
+					bb.runFactor = 2.5f; bb.startTime = 1f; bb.timeFreezePlayer = 2f;
 					K.Sprite(k, K.Clip("pig_basic_start", 6, 10, Loop.Once), K.Clip("pig_basic_stand", 6, 10, Loop.Once),
 						K.Clip("pig_basic_run", 8, 12, Loop.Loop));
 				});

@@ -42,7 +42,7 @@ public class PigBaconBehaviour : MonoBehaviour {
 		if(isRun)
 		{
 			animator.Play("pig_basic_run");
-			transform.Translate(runFactor,0,0);
+			transform.Translate(runFactor * Time.deltaTime,0,0);
 		}
 	}
 	public IEnumerator StartFreeze()
