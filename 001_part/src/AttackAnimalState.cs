@@ -129,7 +129,8 @@ public class AttackAnimalState : FSMState
 			if ((Time.time - timeRemaining) >= time2Wait2Attack){ 
 				if (!hasAttackAnimationStarted){
 					hasAttackAnimationStarted = true;
-					
+					// The blow's time counts from the swing's start, and again from its hit.
+					timeAttackRemains = Time.time;
 					attack = true;
 					AnimaAttack();
 					stop = false;

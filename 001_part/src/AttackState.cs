@@ -124,15 +124,15 @@ public class AttackState : FSMState
 				if(!hasAttackAnimationStarted)
 				{	
 					hasAttackAnimationStarted = true;
+					timeAttackRemains = Time.time;
 					attack = true;
 					animator.GetClipByName("chicken_basic_attack");
 					animator.Play("chicken_basic_attack"); 
 
 					stop = false;
 				}
-				// timeAttackRemains is 0 until the hit spawns, so right after a swing starts this
-				// check already passes and resets the cycle early; the cycle is set by elapsed
-				// game time, not by the clip length.
+				// timeAttackRemains is the swing's start until the hit spawns, then the hit's time,
+				// so the cycle resets timeTheAttackLast after the hit.
 				if(Time.time - timeAttackRemains >= timeTheAttackLast)
 				{
 					timeRemaining = Time.time;

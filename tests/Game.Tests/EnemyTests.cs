@@ -360,6 +360,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ArmadilloSoundsItsBlowOnceASwingAndSwingsAgainOnlyAfterTheBlowsTime()
+		{
+			var a = Meet("Level 1.2", "armadillo", 5f);
+			Func<int> blows = () => a.audio.oneShots.Count(s => s.name == "armadillo golpe");
+			Assert.True(Until(() => blows() == 1));
+			float t = Time.time;
+			Assert.True(Until(() => blows() == 2, 3f));
+			Assert.True(Time.time - t > 1f, "not again at the next wait");
+			Assert.Equal(0, a.GetComponentInChildren<tk2dSpriteAnimator>().CurrentFrame);   // with a new swing
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
 		public void MoleApproachedDigsAwayToBesideTheFarWallAndShootsFromThere()
 		{
 			var mole = Meet("Level 1.3", "topo", 12f);
