@@ -39,9 +39,8 @@ public class BulletShootPlayer : MonoBehaviour
         transform.LookAt(target,transform.up);
         
         transform.position += bulletSpeed * Time.deltaTime * transform.forward;
-        // Only the vertical gap is checked. The bullet is destroyed once it gets within 0.1 in y,
-        // whatever the horizontal distance.
-        sum = ((Mathf.Abs(transform.position.y - target.y)));
+        // The bullet is destroyed once it gets within 0.1 of the target.
+        sum = Vector3.Distance(transform.position, target);
 
         if (sum < 0.1f)
         {

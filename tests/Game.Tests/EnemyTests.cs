@@ -373,6 +373,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheBarnsShotFiredLevelWithThePlayerFliesIntoHim()
+		{
+			Meet("Level 1.3", "BossBarnMachine", 9f);
+			var shot = (GameObject)Object.Instantiate(GameObject.Find("BossBarnMachine").GetComponent<BossBarnMachine>().bullet, player.transform.position + new Vector3(4f, 0f, 0f), Quaternion.identity);
+			shot.SendMessage("DeleteScript");   // as the barn fires it
+			shot.AddComponent("BulletShootPlayer");
+			shot.GetComponent<BulletShootPlayer>().damagePower = 3;
+			Assert.True(Until(() => Life < 10, 2f));
+			Assert.Equal(7, Life);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
 		public void MoleApproachedDigsAwayToBesideTheFarWallAndShootsFromThere()
 		{
 			var mole = Meet("Level 1.3", "topo", 12f);
