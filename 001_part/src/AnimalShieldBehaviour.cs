@@ -186,7 +186,7 @@ control = false;
 		// below.
 		Destroy(gameObject);
 		Instantiate (explosion, gameObject.transform.position, Quaternion.identity);
-		Quaternion rotation = new Quaternion (0, -90, 45, 0);
+		Quaternion rotation = Quaternion.Euler (0, -90, 45);
 		
 		// Lifts the coin 0.2 units above the animal's position.
 		Vector3 offset = new Vector3 (0.0f, 0.2f, 0.0f);

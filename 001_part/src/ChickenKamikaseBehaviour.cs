@@ -235,11 +235,7 @@ public class ChickenKamikaseBehaviour : EnemyBehaviour
 		PlayerPhysics p = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerPhysics>();
 		p.regScore( scorePoints );
 		
-		Quaternion rot;
-		rot.x = 0f;
-		rot.y = -90f;
-		rot.z = 45f;
-		rot.w = 0f;
+		Quaternion rot = Quaternion.Euler(0f, -90f, 45f);
 		Destroy( gameObject );
 		// The explosion and coin still spawn this frame because Destroy only takes effect at the
 		// end of the frame.

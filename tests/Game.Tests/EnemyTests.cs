@@ -386,6 +386,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void KamikazePunchedDownDropsItsCoinTurnedByItsAngles()
+		{
+			var k = Meet("Level 1.2", "kamikase", 3f);
+			Assert.True(Attack(() => !k));
+			Assert.True(GameObject.Find("Coin(Clone)").transform.rotation * Vector3.up == Quaternion.Euler(0, -90, 45) * Vector3.up);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
 		public void MoleApproachedDigsAwayToBesideTheFarWallAndShootsFromThere()
 		{
 			var mole = Meet("Level 1.3", "topo", 12f);
