@@ -81,7 +81,8 @@ public class FlyRooster : EnemyBehaviour
 			// Font size is 1% of screen width, truncated; a 1280 pixel wide screen gives size 12.
 			float fontSize = Screen.width*.01f;
 			inst2.GetComponent<TextMesh>().fontSize = (int)fontSize;
-			if(enemyLife<=0) 
+			// Only the hit that takes its last life kills it; a second one in the same step does not.
+			if(enemyLife<=0 && enemyLife+damage>0) 
 			{
 				killFlyRooster();
 			}

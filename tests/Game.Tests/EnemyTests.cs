@@ -91,6 +91,15 @@ namespace Game.Tests
 			((FSMSystem)typeof(EnemyBehaviour).GetField("fsm", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
 				.GetValue(g.GetComponent<EnemyBehaviour>()))?.CurrentStateID ?? StateID.NullStateID;
 
+		/// <summary>A player's shot ("Bullet(Clone)") reaching the point.</summary>
+		public static void Shot(Vector3 at)
+		{
+			var shot = new GameObject("Bullet(Clone)") { tag = "Bullet" };
+			shot.AddComponent<SphereCollider>().isTrigger = true;
+			shot.AddComponent<Rigidbody>().isKinematic = true;
+			shot.transform.position = at;
+		}
+
 		public static string Clip(GameObject g) => g.GetComponentInChildren<tk2dSpriteAnimator>().CurrentClip.name;
 
 		/// <summary>Gone, with its score, its explosion and its coin.</summary>
@@ -336,14 +345,7 @@ namespace Game.Tests
 			var barn = Meet("Level 1.3", "MiniMachine", 6f, e => Of<MinibarnMachine>(e).lifeButton = 6);
 			var mini = Of<MinibarnMachine>(barn);
 			Assert.True(Until(() => Clip(barn) == "scare_basic_idle" && mini.button.activeSelf));
-			for (int i = 0; i < 2; i++)
-			{
-				var shot = new GameObject("Bullet(Clone)") { tag = "Bullet" };
-				shot.AddComponent<SphereCollider>().isTrigger = true;
-				shot.AddComponent<Rigidbody>().isKinematic = true;
-				shot.transform.position = mini.button.transform.position;
-				Engine.RunFrames(2);
-			}
+			for (int i = 0; i < 2; i++) { Shot(mini.button.transform.position); Engine.RunFrames(2); }
 			Assert.Equal(4, mini.lifeButton);
 			Assert.True(Until(() => Clip(barn) == "scare_basic_attack", 4f), "not stuck hurt");
 			Assert.Empty(Engine.Errors);
@@ -391,6 +393,17 @@ namespace Game.Tests
 			var k = Meet("Level 1.2", "kamikase", 3f);
 			Assert.True(Attack(() => !k));
 			Assert.True(GameObject.Find("Coin(Clone)").transform.rotation * Vector3.up == Quaternion.Euler(0, -90, 45) * Vector3.up);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void FlyRoosterShotTwiceInItsLastStepDiesOnce()
+		{
+			var rooster = Meet("Level 2.1", "FlyRooster", 6f, e => Of<FlyRooster>(e).enemyLife = 1);
+			Shot(rooster.transform.position);
+			Shot(rooster.transform.position);
+			Engine.RunFrames(2);
+			Killed(rooster, 500);
 			Assert.Empty(Engine.Errors);
 		}
 
