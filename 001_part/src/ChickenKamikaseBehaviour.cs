@@ -157,7 +157,7 @@ public class ChickenKamikaseBehaviour : EnemyBehaviour
 			//Color effect for when gets hit
 			StartCoroutine( "colorEffect");
 			
-			Vector3 Normal = collider.ClosestPointOnBounds(collider.transform.position);
+			Vector3 Normal = collider.ClosestPointOnBounds(obj.transform.position);
 
 			Normal.z = Normal.z - 0.2f;
 			GameObject hurt = Instantiate( hurtParticle, Normal, Quaternion.identity) as GameObject;

@@ -63,7 +63,7 @@ public class FlyRooster : EnemyBehaviour
 				Destroy(obj.gameObject);
 			}
 
-			Vector3 entryPoint = collider.ClosestPointOnBounds(collider.transform.position);
+			Vector3 entryPoint = collider.ClosestPointOnBounds(obj.transform.position);
 			entryPoint.z = entryPoint.z-.2f;
 			GameObject inst = Instantiate(hurtParticle,entryPoint,Quaternion.identity) as GameObject;
 			Destroy(inst,.15f);

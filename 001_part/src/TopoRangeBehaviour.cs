@@ -136,7 +136,7 @@ public class TopoRangeBehaviour : EnemyBehaviour {
 				StartCoroutine("colorEffect");
 			
 				//Get the first contact point
-				Vector3 v3Center = collider.ClosestPointOnBounds(collider.transform.position);
+				Vector3 v3Center = collider.ClosestPointOnBounds(obj.transform.position);
 				// The hurt particle is shifted 0.2 units along -z from the closest bounds point
 				// and lives for 0.15 s.
 				v3Center.z -= 0.2f;
