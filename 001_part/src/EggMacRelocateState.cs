@@ -53,9 +53,10 @@ public class EggMacRelocateState : FSMState
 				float newZ = Random.Range(-0.5f,3f);
 				float y = character.transform.position.y;
 				goalPosition = new Vector3(newX, y, newZ);             
-				aIAgent.CalculatePath(goalPosition, aIAgent.path);
+				NavMeshPath path = new NavMeshPath();
+				aIAgent.CalculatePath(goalPosition, path);
 				
-				aux = aIAgent.path.status == NavMeshPathStatus.PathComplete;
+				aux = path.status == NavMeshPathStatus.PathComplete;
 				
 				if(aux)
 				{
