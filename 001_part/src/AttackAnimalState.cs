@@ -171,7 +171,7 @@ public class AttackAnimalState : FSMState
 					offset = new Vector3(-0.9f, 0f, 0f);
 				}
 				
-				if (x > 0){
+				if (x * y < 0){
 					nPos = player.transform.position + offset;
 				} else {
 					nPos = player.transform.position - offset;

@@ -169,7 +169,7 @@ public class AttackState : FSMState
 				
 				// The side offset is applied toward the chicken's own side of the player, so it
 				// doesn't walk through the player to line up.
-				if( distanceAx > 0f )
+				if( distanceAx * distanceAz < 0f )
 				{
 					destinationPos = player.transform.position + z ;
 				}
