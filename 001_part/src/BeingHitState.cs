@@ -120,7 +120,7 @@ public class BeingHitState : FSMState
 		
 		//Animator stuff
 		tk2dSpriteAnimator animator 		= theChicken.GetComponentInChildren<tk2dSpriteAnimator>();
-		animator.Play("chicken_basic_attack");
+		animator.Play("chicken_basic_hurt");
 		
 		theChicken.SendMessage("particleGenerate");
 		
