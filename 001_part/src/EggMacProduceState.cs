@@ -110,9 +110,8 @@ public class EggMacProduceState : FSMState {
 			
             character.GetComponent<EggsMachineBehaviour>().mySprite.Play("machine_basic_prod");
 		}
-		// A fixed 9 is used here, not maxMachineCanMake, so a different inspector value does not
-		// change when the machine is removed.
-		if(totalChickenMade >= 9)
+		// The machine is removed once it has made maxMachineCanMake chickens.
+		if(totalChickenMade >= maxMachineCanMake)
         {
             character.GetComponent<EggsMachineBehaviour>().NoMoney();
         }
