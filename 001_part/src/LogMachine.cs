@@ -173,8 +173,9 @@ public class LogMachine : EnemyBehaviour {
 			t = Time.time-tlog;
 			if(t > time)
 			{
-				// Restarting the timer here means later waits also last the full TimeBeforeAttack.
-				tlog=Time.time;
+				// The timer restarts on the next idle's first Reason, so later waits also last the
+				// full TimeBeforeAttack after the throw.
+				resetTlog=false;
 				theMachine.GetComponent<LogMachine>().SetTransition(Transition.From1to2);
 			}
 		}
