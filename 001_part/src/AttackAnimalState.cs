@@ -129,7 +129,8 @@ public class AttackAnimalState : FSMState
 			if ((Time.time - timeRemaining) >= time2Wait2Attack){ 
 				if (!hasAttackAnimationStarted){
 					hasAttackAnimationStarted = true;
-					
+					// The blow's time counts from the swing's start, and again from its hit.
+					timeAttackRemains = Time.time;
 					attack = true;
 					AnimaAttack();
 					stop = false;
@@ -170,7 +171,7 @@ public class AttackAnimalState : FSMState
 					offset = new Vector3(-0.9f, 0f, 0f);
 				}
 				
-				if (x > 0){
+				if (x * y < 0){
 					nPos = player.transform.position + offset;
 				} else {
 					nPos = player.transform.position - offset;

@@ -124,15 +124,15 @@ public class AttackState : FSMState
 				if(!hasAttackAnimationStarted)
 				{	
 					hasAttackAnimationStarted = true;
+					timeAttackRemains = Time.time;
 					attack = true;
 					animator.GetClipByName("chicken_basic_attack");
 					animator.Play("chicken_basic_attack"); 
 
 					stop = false;
 				}
-				// timeAttackRemains is 0 until the hit spawns, so right after a swing starts this
-				// check already passes and resets the cycle early; the cycle is set by elapsed
-				// game time, not by the clip length.
+				// timeAttackRemains is the swing's start until the hit spawns, then the hit's time,
+				// so the cycle resets timeTheAttackLast after the hit.
 				if(Time.time - timeAttackRemains >= timeTheAttackLast)
 				{
 					timeRemaining = Time.time;
@@ -169,7 +169,7 @@ public class AttackState : FSMState
 				
 				// The side offset is applied toward the chicken's own side of the player, so it
 				// doesn't walk through the player to line up.
-				if( distanceAx > 0f )
+				if( distanceAx * distanceAz < 0f )
 				{
 					destinationPos = player.transform.position + z ;
 				}
