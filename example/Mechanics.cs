@@ -119,7 +119,7 @@ namespace Example
 			DestructibleObj d = Breakable(j, 1, 30);
 			j.collider.isTrigger = true;
 			d.isJail = true;
-			d.prisoner = new[] { Engine.Prefab("prisionero", p => { p.AddComponent<MeshRenderer>(); p.AddComponent<Prisoner>().runFactor = 0.05f; }) };
+			d.prisoner = new[] { Engine.Prefab("prisionero", p => { p.AddComponent<MeshRenderer>(); p.AddComponent<Prisoner>().runFactor = 2.5f; }) };
 		});
 
 		static DestructibleObj Breakable(GameObject c, int life, int score)

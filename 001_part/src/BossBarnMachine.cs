@@ -229,7 +229,7 @@ public class BossBarnMachine : EnemyBehaviour {
 		Instantiate (explosion, this.gameObject.transform.position, Quaternion.identity);
 
 		GameObject instance;
-		Quaternion coinangle = new Quaternion(0, -90, 45, 0);
+		Quaternion coinangle = Quaternion.Euler(0, -90, 45);
 		instance = Instantiate (coin, this.gameObject.transform.position, coinangle) as GameObject;
 
 		GameObject bar = GameObject.Find("carriotBar");

@@ -1893,7 +1893,7 @@ public class BossJake : EnemyBehaviour {
 			StartCoroutine("colorEffect");
 			// The particle is pushed 0.2 toward the camera on z so that it draws in front of the
 			// boss sprite.
-			Vector3 c = collider.ClosestPointOnBounds(GetComponent<Collider>().transform.position);
+			Vector3 c = collider.ClosestPointOnBounds(obj.transform.position);
 			c.z = c.z-0.2F;
 			GameObject hurtingParticle = Instantiate(hurtParticle,c, Quaternion.identity) as GameObject;
 			Destroy(hurtingParticle,0.15f);
@@ -1982,8 +1982,7 @@ public class BossJake : EnemyBehaviour {
 		// lines below.
 		Destroy(gameObject);
 		Instantiate(explosion,gameObject.transform.position, Quaternion.identity);
-		// These are raw quaternion components, not Euler angles in degrees.
-		Quaternion rotation = new Quaternion(0f, -90f, 45f, 0f);
+		Quaternion rotation = Quaternion.Euler(0f, -90f, 45f);
 		Vector3 desface = new Vector3(0f, 1.3f, 0f);
 		enemyDestroyer = Instantiate(coin, gameObject.transform.position-desface, rotation) as GameObject;
 		GameObject carriotBar = GameObject.Find("carriotBar");

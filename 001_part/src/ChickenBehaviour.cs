@@ -153,7 +153,7 @@ public class ChickenBehaviour : EnemyBehaviour
 
 			//particula de dolor
 
-			Vector3 closestPos = this.collider.ClosestPointOnBounds(this.collider.transform.position);
+			Vector3 closestPos = this.collider.ClosestPointOnBounds(obj.transform.position);
 			closestPos.z = closestPos.z - 0.2f;
 
 			GameObject hurt = Instantiate(hurtParticle, closestPos, Quaternion.identity) as GameObject;

@@ -66,10 +66,11 @@ public class EWChaseState : FSMState {
 						character.transform.localScale = new Vector3(-1.0f, 1.0f, 1.0f);
 					}
 
-					aIAgent.CalculatePath(goalPosition, aIAgent.path);
+					NavMeshPath path = new NavMeshPath();
+					aIAgent.CalculatePath(goalPosition, path);
 					// Only a complete path is accepted; a partial or invalid one is retried on a
 					// later step with a new random offset.
-					isValid = (aIAgent.path.status == NavMeshPathStatus.PathComplete);
+					isValid = (path.status == NavMeshPathStatus.PathComplete);
 				}
 				
 				if(isValid)

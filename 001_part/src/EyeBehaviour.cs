@@ -122,7 +122,7 @@ public class EyeBehaviour : EnemyBehaviour
 
             // The particle spawns on this enemy's own collider bounds, pulled 0.2 toward the
             // camera so it draws in front.
-            var hitPosition = collider.ClosestPointOnBounds(collider.transform.position); //Le daremos la posición al particle first en función del punto con el que el jugador colisione
+            var hitPosition = collider.ClosestPointOnBounds(obj.transform.position); //Le daremos la posición al particle first en función del punto con el que el jugador colisione
             hitPosition.z -= 0.2f;
             var firstPar = Instantiate(hurtParticle, hitPosition, Quaternion.identity) as GameObject;
             Destroy(firstPar, 0.15f);

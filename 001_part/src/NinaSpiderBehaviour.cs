@@ -191,7 +191,7 @@ public class NinaSpiderBehaviour : EnemyBehaviour
 				StartCoroutine ("colorEffect");
 				StartCoroutine ("colorEffect");
 				
-				Vector3 p = (collider.ClosestPointOnBounds(transform.position));
+				Vector3 p = (collider.ClosestPointOnBounds(obj.transform.position));
 				p.z = p.z - 0.2f;
 					
 				GameObject hurt = (GameObject)Instantiate (hurtParticle, p, Quaternion.identity);
@@ -339,9 +339,7 @@ public class NinaSpiderBehaviour : EnemyBehaviour
 		// object's position.
 		Destroy(gameObject);
 		Instantiate(explosion,gameObject.transform.position,Quaternion.identity);
-		// Quaternion takes raw components, not Euler angles, so (0,-90,45,0) is not a rotation of
-		// -90 and 45 degrees.
-		Quaternion rotation = new Quaternion(0,-90,45,0);
+		Quaternion rotation = Quaternion.Euler(0,-90,45);
 		Vector3 spawnPositionPickup = new Vector3(20f,-1f, 0);
 		go = (GameObject)Instantiate(coin,gameObject.transform.position + spawnPositionPickup,rotation);
 		

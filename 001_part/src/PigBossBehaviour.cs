@@ -176,7 +176,7 @@ public class PigBossBehaviour : EnemyBehaviour {
             // The sprite is set back to white 0.2 seconds after the hit tint.
             StartCoroutine("colorEffect");
 
-            Vector3 pos = collider.ClosestPointOnBounds(collider.transform.position);
+            Vector3 pos = collider.ClosestPointOnBounds(obj.transform.position);
             pos.z -= 0.2f;
 
             GameObject a = Instantiate(hurtParticle, pos, Quaternion.identity) as GameObject;

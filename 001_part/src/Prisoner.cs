@@ -15,9 +15,9 @@ public class Prisoner : MonoBehaviour
 
 	//Update
 	void Update () {
-		// runFactor is applied per frame, not per second; the timeScale check stops it moving
+		// runFactor is in units a second; the timeScale check stops it moving
 		// while the game is paused.
-		if(Time.timeScale>0) this.transform.Translate(runFactor,0,0);
+		if(Time.timeScale>0) this.transform.Translate(runFactor * Time.deltaTime,0,0);
 	}
 
 	//Metodo autoejecutable Muerte del prisionero

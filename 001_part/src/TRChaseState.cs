@@ -107,10 +107,11 @@ public class TRChaseState : FSMState
 					} else {
 						character.transform.localScale= new Vector3(-1,1,1);
 					}		
-					aIAgent.CalculatePath(goalPosition,aIAgent.path);
+					NavMeshPath path = new NavMeshPath();
+					aIAgent.CalculatePath(goalPosition,path);
 					// Only a complete path is accepted. A partial or invalid one leaves hasGoal
 					// false, and the next frame picks a new random goal.
-					movement=(aIAgent.path.status==NavMeshPathStatus.PathComplete);
+					movement=(path.status==NavMeshPathStatus.PathComplete);
 				}
 				//Check if the path is complete, if is the hasGoal bool became true
 				if (movement) {

@@ -128,7 +128,7 @@ public class WormBehaviour : EnemyBehaviour {
 				StartCoroutine("colorEffect");
 			
 				//Get the first contact point
-				Vector3 v3Center = collider.ClosestPointOnBounds(collider.transform.position);
+				Vector3 v3Center = collider.ClosestPointOnBounds(obj.transform.position);
 				// The particle is offset 0.2 along -z from the bounds point and is removed after
 				// 0.15 s.
 				v3Center.z -= 0.2f;

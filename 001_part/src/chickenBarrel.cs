@@ -155,7 +155,7 @@ public class chickenBarrel : EnemyBehaviour
 			
 			// The particle is placed slightly toward the camera (z - 0.2) so it draws in front of
 			// the sprite.
-			Vector3 hurtPosition = collider.ClosestPointOnBounds(collider.transform.position);
+			Vector3 hurtPosition = collider.ClosestPointOnBounds(obj.transform.position);
 			hurtPosition.z -= 0.2f;
 			GameObject particle = Instantiate(hurtParticle,hurtPosition,Quaternion.identity) as GameObject;
 			Destroy(particle, 0.15f);
