@@ -288,7 +288,6 @@ namespace Example
 				slot.idType = range ? 1 : 0;
 				slot.isImgSquare = true;
 				slot.sizePercentX = slot.sizePercentY = 5f;
-				slot.Lista = new GUITexture[3];
 			}
 
 			// ---- pause menu (levelGUI on the camera, menuicon buttons by name) and its sound settings

@@ -12,7 +12,7 @@ public class Casillas : MonoBehaviour {
 	/// Index 0 holds the original slot, indexes 1 and 2 hold spawned copies; copies are created
 	/// with Num so they write their own index here.
 	/// </summary>
-	public GUITexture[] Lista = new GUITexture[2];
+	public GUITexture[] Lista = new GUITexture[3];
 	public bool isRange;
 	public bool original;
 	public int idType;
