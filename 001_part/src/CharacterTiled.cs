@@ -74,16 +74,14 @@ PlayerInputs pi;
             {
                 auxRow = rowNumber;
                 index = 0;
-                auxRow = 0;
             }
             else
                 auxRow = auxRow + 1;
             
             sw = false;
-            // This runs after the branch above, so auxRow always ends at 0 here.
-            auxRow = 0;
         }
-        if (index == totalCells-1)
+        // sw stays false while this frame's cell is the one that turned the row (index may be 0 now).
+        if (vIndex * colCount + uIndex == totalCells-2)
         {
            
         }

@@ -73,13 +73,11 @@ public class PlayerSpriteManager : MonoBehaviour {
         if (auxRow == EndRow) {
             auxRow = rowNumber;
             index = 0;
-            auxRow = 0;
             
         } else {
             auxRow += 1; 
         }
         sw = false;
-        auxRow = 0;
     }
     // The last cell ends the clip. Attack-type names send stopAttack and "hurt" sends EndHurt, and
     // input is released in either case. The index stays on this cell for a whole 1/fps period, so
@@ -100,9 +98,9 @@ public class PlayerSpriteManager : MonoBehaviour {
       }
       im.isAnim = false;
     }
-    else
+    else if (vIndex * colCount + uIndex != totalCells - 2)
     {
-        // sw is re-armed once the index leaves the last cell.
+        // sw is re-armed once the cell that turned the row and the last cell are left.
         sw = true;
     }
   }

@@ -443,6 +443,13 @@ namespace Game.Tests
 			Assert.Equal(6, cells.Count);
 			Assert.Equal(2, cells.Count(c => Mathf.Abs(c.y - 0.25f) < 1e-3f));
 			Assert.Equal(new[] { 0f, 0.25f, 0.5f, 0.75f }, loop.Select(c => c.x).OrderBy(x => x));
+			// Five cells: the fourth turns the row once a pass, from rows 1 to EndRow 2 and back (never the top row)
+			GameObject.Find("character").GetComponent<CharacterTiled>().totalCells = 5;
+			var seen = new System.Collections.Generic.List<Vector2>();
+			for (int i = 0; i < 150; i++) { Engine.Step(); seen.Add(character.mainTextureOffset); }
+			Assert.DoesNotContain(seen, c => c.y > 0.6f);
+			Assert.Contains(seen, c => c.y < 0.1f);
+			Assert.InRange(seen.Zip(seen.Skip(1), (a, b) => !a.Equals(b)).Count(t => t), 30, 37);
 			Material still = GameObject.Find("still").renderer.material;
 			Assert.Equal(new Vector2(0.166f, 1f), still.mainTextureScale);
 			Assert.Equal(0.664f, still.mainTextureOffset.x);
