@@ -118,8 +118,8 @@ public class ClickCarrot : MonoBehaviour {
 						time = cam.GetCarrotTime();
 						activateCarrrot = false;
 						Debug.Log("comienza el poder");
-						// Cleared by DestroyZanahoria so TestCoroutine skips removing the weapon a
-						// second time.
+						// Cleared by DestroyZanahoria, which also stops TestCoroutine, so the power ends
+						// once.
 						validDestroy = true;
 						this.StartCoroutine("TestCoroutine");
 						activateCarrrot = false;	
@@ -147,7 +147,7 @@ public class ClickCarrot : MonoBehaviour {
 
 	public IEnumerator TestCoroutine(){
 		yield return new WaitForSeconds(time);
-		// When DestroyZanahoria ran first, this cleanup is skipped.
+		// DestroyZanahoria stops this coroutine when it ends the power first.
 		if(validDestroy){
 			cam.DestroyCarrot();
 			cam.secundaryCarrots.RemoveAt(0);
@@ -211,6 +211,7 @@ public class ClickCarrot : MonoBehaviour {
 	public void DestroyZanahoria(){
 
 		validDestroy = false;
+		this.StopCoroutine("TestCoroutine");
 		
 		cam.DestroyCarrot();
 		cam.secundaryCarrots.RemoveAt(0);

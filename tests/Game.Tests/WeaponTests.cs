@@ -334,6 +334,10 @@ namespace Game.Tests
 			Assert.Equal(new Color(0.09f, 0.278f, 0.015f, 1f), bar.guiTexture.color);
 			Engine.Step();
 			Assert.Equal("Hulk Carrot(Clone)", GameObject.Find("carrotIcon").guiTexture.texture.name);
+			bar.index = 19;   // the ended power's time runs out: the bar filled since stays full
+			Engine.Run(10f);
+			Assert.Equal(19, bar.index);
+			Assert.Equal("Hulk Carrot(Clone)", pi.carrots[0].name);
 			NoErrors();
 		}
 
