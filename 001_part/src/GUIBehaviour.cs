@@ -137,7 +137,9 @@ public class GUIBehaviour : MonoBehaviour {
 		// aux caches the last weapon name so the icon is loaded only when it changes, not on every
 		// OnGUI call.
 		if(aux != weaponNameGUI){
-			// The texture name must match a resource under GuiLevel.
+			// The texture name must match a resource under GuiLevel. The clone loaded for the last
+			// name is freed; the first load replaces the inspector's texture.
+			if(aux != "empty") Destroy(gunIcon.texture);
 			gunIcon.texture = Instantiate(Resources.Load("GuiLevel/"+weaponNameGUI)
 			                              ,gunIcon.transform.position,Quaternion.identity) as Texture2D;
 		}
@@ -146,14 +148,15 @@ public class GUIBehaviour : MonoBehaviour {
 		if(showRange){
 			if(auxRange != RangeweaponNameGUI){
 				backRangeAmmo.guiTexture.enabled = true;
+				if(auxRange != "empty") Destroy(gunRangeIcon.texture);
 				gunRangeIcon.texture = Instantiate(Resources.Load("GuiLevel/"+RangeweaponNameGUI)
 			                              ,gunRangeIcon.transform.position,Quaternion.identity) as Texture2D;
 			}
 			auxRange = RangeweaponNameGUI;
 		}else{
 			backRangeAmmo.guiTexture.enabled = false;
-			// Setting auxRange is skipped here, so after re-showing the range icon it reloads only
-			// if the name differs from the last one shown.
+			// Nothing is shown now, so re-showing the range icon reloads it even for the same name.
+			auxRange = "empty";
 			gunRangeIcon.texture = null;
 		}
 

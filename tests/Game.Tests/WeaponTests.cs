@@ -141,6 +141,12 @@ namespace Game.Tests
 			Assert.Equal("proyectil_0001", bullet.GetComponentInChildren<Renderer>().material.mainTexture.name);
 			Assert.Equal(49, Gun().weaponAmmo);
 			Assert.Equal(49, Hud().weaponAmmoGUI);
+			var gm = Camera.main.GetComponent<GameManager>();
+			gm.ShowRange(false);
+			Engine.Step();
+			gm.ShowRange(true);
+			Engine.Step();
+			Assert.Equal("Carrot Gun(Clone)", Hud().gunRangeIcon.texture.name);
 			StepUntil(() => bullet == null, 30);
 			Engine.Run(0.1f);
 			Assert.Equal(5 - 2, chicken.enemyLife);
