@@ -42,15 +42,16 @@ public class JoyPad : MonoBehaviour {
            currTouch = i;
 
            // Only touches over the texture are handled, so a finger sliding off stops moving the
-           // stick.
-           if (this.guiTexture.HitTest(Input.GetTouch(i).position))
+           // stick; the watched finger's end or cancel is handled wherever it lifts.
+           if (this.guiTexture.HitTest(Input.GetTouch(i).position) || (i == touch2Watch
+               && (Input.GetTouch(i).phase == TouchPhase.Ended || Input.GetTouch(i).phase == TouchPhase.Canceled)))
            {
                if (Input.GetTouch(i).phase == TouchPhase.Began)
                {
                    OnTouchBegan();
                    OnTouchMoveAnywhere();
                }
-               else if (Input.GetTouch(i).phase == TouchPhase.Ended)
+               else if (Input.GetTouch(i).phase == TouchPhase.Ended || Input.GetTouch(i).phase == TouchPhase.Canceled)
                {
                    OnTouchEndedAnywhere();
                }
@@ -100,9 +101,9 @@ public class JoyPad : MonoBehaviour {
     Vector3 MoveJoystick()
     {
 
-        // Only touch index 0 moves the knob. Any other watched index snaps the knob back to its
-        // start position and leaves the input unchanged.
-        if (touch2Watch < 1)
+        // Any watched touch index moves the knob. With none watched (64) the knob snaps back to its
+        // start position and the input is left unchanged.
+        if (touch2Watch < Input.touchCount)
         {
 
             float tempX = Input.GetTouch(touch2Watch).position.x / Screen.width;

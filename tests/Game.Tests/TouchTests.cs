@@ -97,7 +97,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheJoystickKnobIsClampedTheDirectionIsAUnitOneAndOnlyTheFirstFingerSteers()
+		public void TheJoystickKnobIsClampedTheDirectionIsAUnitOneAndAnyFingerOnItSteersUntilItLifts()
 		{
 			World.Fresh();
 			GameObject p = Spawn();
@@ -120,13 +120,26 @@ namespace Game.Tests
 			Assert.Equal(0f, pad.Inputx);
 			Assert.Equal(0f, p.rigidbody.velocity.x);
 
-			// A finger already down elsewhere makes the pad's finger the second touch: the knob stays home
-			Input.SetTouches(new Touch(0, new Vector2(900, 500), TouchPhase.Stationary), new Touch(1, at, TouchPhase.Began));
+			// The pad's finger slides off and lifts while another finger stays down: the stick goes home
+			Vector2 far = new Vector2(900, 500), off = at + new Vector2(300, 0);
+			Finger(at, TouchPhase.Began);
+			Finger(at + new Vector2(10, 0), TouchPhase.Moved);
+			Input.SetTouches(new Touch(0, off, TouchPhase.Moved), new Touch(1, far, TouchPhase.Began));
 			Engine.Step();
-			Input.SetTouches(new Touch(0, new Vector2(900, 500), TouchPhase.Stationary), new Touch(1, at + new Vector2(40, 0), TouchPhase.Moved));
+			Input.SetTouches(new Touch(0, off, TouchPhase.Ended), new Touch(1, far, TouchPhase.Stationary));
+			Engine.Step();
+			Input.SetTouches(new Touch(1, far, TouchPhase.Stationary));
 			Engine.Step();
 			Assert.Equal(rest, joy.transform.position);
 			Assert.Equal(0f, pad.Inputx);
+
+			// A finger already down elsewhere makes the pad's finger the second touch: it steers as well
+			Input.SetTouches(new Touch(0, far, TouchPhase.Stationary), new Touch(1, at, TouchPhase.Began));
+			Engine.Step();
+			Input.SetTouches(new Touch(0, far, TouchPhase.Stationary), new Touch(1, at + new Vector2(40, 0), TouchPhase.Moved));
+			Engine.Step();
+			Assert.True(joy.transform.position.x > rest.x);
+			Assert.Equal(1f, pad.Inputx);
 		}
 
 		[Fact]
