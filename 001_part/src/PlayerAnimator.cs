@@ -32,15 +32,14 @@ public class PlayerAnimator : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// left negates the current x scale each call, so calling twice flips back; right leaves scale
-	/// as it is.
+	/// left makes the x scale negative and right makes it positive, however often either is called.
 	/// </summary>
 	public void setAnimationCharacter (GameObject theChar, string name, string direction)
 	{
 		if (direction == "left") {
-			theChar.transform.localScale = new Vector3 (-theChar.transform.localScale.x, theChar.transform.localScale.y, theChar.transform.localScale.z);
+			theChar.transform.localScale = new Vector3 (-Mathf.Abs(theChar.transform.localScale.x), theChar.transform.localScale.y, theChar.transform.localScale.z);
 		} else if (direction == "right") {
-			theChar.transform.localScale = new Vector3 (theChar.transform.localScale.x, theChar.transform.localScale.y, theChar.transform.localScale.z);
+			theChar.transform.localScale = new Vector3 (Mathf.Abs(theChar.transform.localScale.x), theChar.transform.localScale.y, theChar.transform.localScale.z);
 		}
 		listAnim.SetAnimPlayer (theChar, name);
 	}
