@@ -141,6 +141,12 @@ namespace Game.Tests
 			Assert.Equal("proyectil_0001", bullet.GetComponentInChildren<Renderer>().material.mainTexture.name);
 			Assert.Equal(49, Gun().weaponAmmo);
 			Assert.Equal(49, Hud().weaponAmmoGUI);
+			var gm = Camera.main.GetComponent<GameManager>();
+			gm.ShowRange(false);
+			Engine.Step();
+			gm.ShowRange(true);
+			Engine.Step();
+			Assert.Equal("Carrot Gun(Clone)", Hud().gunRangeIcon.texture.name);
 			StepUntil(() => bullet == null, 30);
 			Engine.Run(0.1f);
 			Assert.Equal(5 - 2, chicken.enemyLife);
@@ -334,6 +340,10 @@ namespace Game.Tests
 			Assert.Equal(new Color(0.09f, 0.278f, 0.015f, 1f), bar.guiTexture.color);
 			Engine.Step();
 			Assert.Equal("Hulk Carrot(Clone)", GameObject.Find("carrotIcon").guiTexture.texture.name);
+			bar.index = 19;   // the ended power's time runs out: the bar filled since stays full
+			Engine.Run(10f);
+			Assert.Equal(19, bar.index);
+			Assert.Equal("Hulk Carrot(Clone)", pi.carrots[0].name);
 			NoErrors();
 		}
 
@@ -443,6 +453,13 @@ namespace Game.Tests
 			Assert.Equal(6, cells.Count);
 			Assert.Equal(2, cells.Count(c => Mathf.Abs(c.y - 0.25f) < 1e-3f));
 			Assert.Equal(new[] { 0f, 0.25f, 0.5f, 0.75f }, loop.Select(c => c.x).OrderBy(x => x));
+			// Five cells: the fourth turns the row once a pass, from rows 1 to EndRow 2 and back (never the top row)
+			GameObject.Find("character").GetComponent<CharacterTiled>().totalCells = 5;
+			var seen = new System.Collections.Generic.List<Vector2>();
+			for (int i = 0; i < 150; i++) { Engine.Step(); seen.Add(character.mainTextureOffset); }
+			Assert.DoesNotContain(seen, c => c.y > 0.6f);
+			Assert.Contains(seen, c => c.y < 0.1f);
+			Assert.InRange(seen.Zip(seen.Skip(1), (a, b) => !a.Equals(b)).Count(t => t), 30, 37);
 			Material still = GameObject.Find("still").renderer.material;
 			Assert.Equal(new Vector2(0.166f, 1f), still.mainTextureScale);
 			Assert.Equal(0.664f, still.mainTextureOffset.x);
