@@ -43,6 +43,7 @@ public class Joystick : MonoBehaviour
 					// watched index.
 					switch (Input.GetTouch(i).phase) {
 					case TouchPhase.Moved:		OnTouchMoveAnywhere();		break;
+					case TouchPhase.Canceled:
 					case TouchPhase.Ended: 		OnTouchEndedAnywhere(); break;
 					}
 				
