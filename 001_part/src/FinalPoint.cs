@@ -43,13 +43,13 @@ public class FinalPoint : MonoBehaviour
                 LoadScene.SetScene(NameNextLevel); 
                 object[] obj2 = FindObjectsOfType(typeof(GameObject));
                 Debug.Log("Obj " + obj2.Length);
-                // Keeps this object alive across the load that follows.
+                // Marks this object to outlive the load, yet the loop below destroys it: only "Main Camera" stays until the load.
                 DontDestroyOnLoad(this);
 
 
                 for (int i = 0; i < obj2.Length; i++)
                 {
-                    if (((GameObject)obj2[i]).name != "puntofinal" || ((GameObject)obj2[i]).name != "Main Camera")
+                    if (((GameObject)obj2[i]).name == "puntofinal" || ((GameObject)obj2[i]).name != "Main Camera")
                     {
                         Destroy(((GameObject)obj2[i]));
                     }

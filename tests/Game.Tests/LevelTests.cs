@@ -175,6 +175,7 @@ namespace Game.Tests
 			RunUntil(() => On("skipAllTutorials(Clone)"));
 			Click("skipAllTutorials(Clone)");
 			RunUntil(() => Application.loadedLevelName == "Store2", 1000);
+			Assert.Contains("label 3", GUI.Drawn);   // the end point's cleanup spares the camera: its HUD is up until the load
 			Input.SetKey(KeyCode.RightArrow, false);
 			Engine.Step();
 
@@ -187,6 +188,7 @@ namespace Game.Tests
 			RunUntil(() => Application.loadedLevelName == "Level 1.2" && Player());
 			Assert.Equal(1, Manager().levelnumber);
 			Assert.Equal(3, Player().GetComponent<PlayerPhysics>().ammountOfCoins);
+			Assert.Single(Object.FindObjectsOfType(typeof(FinalPoint)));   // Level 1.1's end point did not come along
 		}
 
 		[Fact]
