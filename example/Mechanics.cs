@@ -31,7 +31,7 @@ namespace Example
 		});
 
 		/// <summary>A falling bomb "Globo" (GlobeFall): it falls at a net 3 and, on the ground (layer 8), leaves its enemy box
-		/// as a touch bomb, which bursts at once into its enemies.</summary>
+		/// as a touch bomb, which bursts into its enemies when the player touches it.</summary>
 		public static GameObject Globe() => Engine.Prefab("Globo", g =>
 		{
 			g.AddComponent<SphereCollider>();

@@ -50,7 +50,7 @@ public class EnemyBomb : MonoBehaviour {
 			{
 				BombManager();
 			}
-			if(isTouchBomb == true)
+			if(isTouchBomb == true && activeBomb == true)
 			{
 				Explode();
 			}
@@ -73,7 +73,7 @@ public class EnemyBomb : MonoBehaviour {
 		}
 		if(obj.tag == "Player" && isTouchBomb == true && start == true)
 		{
-			Explode();
+			activeBomb = true;
 		}
 	}
 	

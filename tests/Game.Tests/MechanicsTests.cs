@@ -169,6 +169,10 @@ namespace Game.Tests
 			Engine.Run(0.5f);
 			Assert.True(globe.rigidbody.velocity.y < 0f);
 			Assert.True(Until(() => !globe));
+			var box = GameObject.Find("EnemyBox(Clone)");
+			Engine.Run(1f);
+			Assert.True(box, "a touch bomb waits for the player's touch");
+			Assert.True(Walk(box.transform.position.x > player.transform.position.x ? KeyCode.RightArrow : KeyCode.LeftArrow, () => !box));
 			Engine.Step();
 			var released = All<ChickenBehaviour>().Where(c => c.transform.parent == null).ToArray();
 			Assert.Equal(2, released.Length);
