@@ -17,6 +17,7 @@ public class DestructibleObj : MonoBehaviour
 	public int scorePoints;
 	public GameObject text;
 	SoundManager sm;
+	bool dead;
 
 	public void Start ()
 	{
@@ -64,8 +65,9 @@ public class DestructibleObj : MonoBehaviour
 		
 		// Checked on every contact, so a life set to 0 or below in the Inspector breaks on the
 		// first contact of any kind.
-		if( life <= 0 )
+		if( life <= 0 && !dead )
 		{ 		
+			dead = true;
 			GameObject goo = Instantiate(exp, transform.position , Quaternion.identity) as GameObject;
 			PlayerPhysics player = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerPhysics>() as PlayerPhysics;
 			player.regScore(scorePoints);

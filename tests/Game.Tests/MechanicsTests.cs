@@ -334,6 +334,20 @@ namespace Game.Tests
 			Assert.Empty(Engine.Errors);
 		}
 
+		[Fact]
+		public void BlowsLandingOnABoxInTheSameStepBreakItOnce()
+		{
+			Level("Level 2.1");
+			var crates = GameObject.Find("Cajas").GetComponent<BoxCount>();
+			var box = crates.GetComponentsInChildren<DestructibleObj>().First();
+			for (int i = 0; i < 3; i++) Object.Instantiate(Inputs.weapons[0].GetComponent<PunchBehaviour>().hitArea, box.transform.position, Quaternion.identity);
+			Engine.RunFrames(2);
+			Assert.False(box);
+			Assert.Equal(50, Body.ammountOfScore);
+			Assert.Equal("2", crates.num.text);
+			Assert.Empty(Engine.Errors);
+		}
+
 		// ---------------------------------------------------------------- J46 partner
 
 		[Fact]
