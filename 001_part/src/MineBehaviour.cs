@@ -161,8 +161,8 @@ public class MineBehaviour : EnemyBehaviour
     {
         if (obj.gameObject.tag == "Player")
         {
-            // Rebuilds the FSM, so the mine is back in Idle before the transition is applied.
-            InitiateFMS();
+            // Builds the FSM only if Start has not yet; a mine already in its arc keeps its state.
+            if (fsm == null) InitiateFMS();
             if (fsm.CurrentStateID == StateID.Idle)
             {
                 SetTransition(Transition.From0to1);

@@ -436,6 +436,10 @@ namespace Game.Tests
 			Vector3 at = mine.transform.position;
 			Engine.RunFrames(10);
 			Assert.True(mine.transform.position.x < at.x && mine.transform.position.y < at.y);
+			at = mine.transform.position;
+			player.transform.position = at;   // touched in its arc, it flies on
+			Engine.RunFrames(2);
+			Assert.True(mine.transform.position.y < at.y);
 			Assert.True(Until(() => !mine, 5f));
 			Assert.True(GameObject.Find("BOOM").audio.isPlaying);
 			Assert.NotNull(GameObject.Find("escombros(Clone)"));
