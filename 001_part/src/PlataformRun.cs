@@ -23,6 +23,7 @@ public class PlataformRun : MonoBehaviour {
 		if(player == null)
 		{
 			player = GameObject.FindWithTag ("Player");
+			if(player == null) return;
 		}
 		if(activate && !player.GetComponent<PlayerInputs>().isDie)
 		{	//Movimiento de la plataforma
@@ -63,16 +64,16 @@ public class PlataformRun : MonoBehaviour {
 
 	public void DestroyPlataform(){ //Destruir plataforma activa cuando deje de ser util.
 
-        GameObject wall1 = GameObject.Find("Wall(Clone)");
-        GameObject wall2 = GameObject.Find("Wall(Clone)2");
+        GameObject wall1 = transform.Find("Wall(Clone)").gameObject;
+        GameObject wall2 = transform.Find("Wall(Clone)2").gameObject;
 
         Destroy(wall1.gameObject);
 		Destroy(wall2.gameObject);
 
 		// Children (such as a riding player) are detached first so they survive the platform's
 		// destruction.
-		foreach (Transform hijo in gameObject.transform) {
-			hijo.parent = null;
+		for (int i = gameObject.transform.childCount - 1; i >= 0; i--) {
+			gameObject.transform.GetChild(i).parent = null;
 		}
 		Destroy (gameObject);
 	}
