@@ -19,8 +19,8 @@ public class PruebaCargar : MonoBehaviour
         if (!player)
         {
             player = GameObject.FindGameObjectWithTag("Player");
-            // Runs even when no player was found, so an enemy can spawn every frame until one
-            // exists.
+            // Nothing spawns until a player exists.
+            if (!player) return;
             GameObject enemy = Instantiate(Resources.Load("Enemys/"+enemyName, typeof(GameObject)), referencia.position, Quaternion.identity) as GameObject;
             enemy.transform.parent = mom.transform;
             enemy.GetComponent<EnemyBehaviour>().objective = GameObject.FindGameObjectWithTag("Player");
