@@ -127,12 +127,16 @@ public class RoosterMineBehaviour : EnemyBehaviour
             {
                 SetTransition(Transition.From1to2);
             }
+            else
+            {
+                all = false;
+            }
 
             // Hit tinting is turned red in BeingHitRMState.DoBeforeEntering; this resets it to
             // white 0.1 s later.
             StartCoroutine("colorEffect");
             
-            Vector3 particlePos = this.collider.ClosestPointOnBounds(collider.transform.position);
+            Vector3 particlePos = this.collider.ClosestPointOnBounds(obj.transform.position);
             // Pulled 0.2 toward the camera so the particle draws in front of the sprite.
             particlePos.z = particlePos.z - 0.2f;
             GameObject thisParticle = Instantiate(hurtParticle, particlePos, Quaternion.identity) as GameObject;
@@ -204,6 +208,7 @@ public class RoosterMineBehaviour : EnemyBehaviour
         uf.SendMessage("UnFreeze");
         PlayerPhysics physics = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerPhysics>();
         physics.regScore(scorePoints);
+        enabled = false;
         Destroy(this.gameObject);
         // Destroy is deferred to the end of the frame, so reading this transform afterwards still
         // works.
