@@ -85,6 +85,7 @@ public class PartnerLife : MonoBehaviour
 	}
 
 	public void characterDie() {
+		haveLife = false;
 		Instantiate(exp, gameObject.transform.position, Quaternion.identity);
 		Destroy(gameObject);
 	}
