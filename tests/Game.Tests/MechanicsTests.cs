@@ -169,6 +169,10 @@ namespace Game.Tests
 			Engine.Run(0.5f);
 			Assert.True(globe.rigidbody.velocity.y < 0f);
 			Assert.True(Until(() => !globe));
+			var box = GameObject.Find("EnemyBox(Clone)");
+			Engine.Run(1f);
+			Assert.True(box, "a touch bomb waits for the player's touch");
+			Assert.True(Walk(box.transform.position.x > player.transform.position.x ? KeyCode.RightArrow : KeyCode.LeftArrow, () => !box));
 			Engine.Step();
 			var released = All<ChickenBehaviour>().Where(c => c.transform.parent == null).ToArray();
 			Assert.Equal(2, released.Length);
@@ -330,6 +334,20 @@ namespace Game.Tests
 			Assert.Empty(Engine.Errors);
 		}
 
+		[Fact]
+		public void BlowsLandingOnABoxInTheSameStepBreakItOnce()
+		{
+			Level("Level 2.1");
+			var crates = GameObject.Find("Cajas").GetComponent<BoxCount>();
+			var box = crates.GetComponentsInChildren<DestructibleObj>().First();
+			for (int i = 0; i < 3; i++) Object.Instantiate(Inputs.weapons[0].GetComponent<PunchBehaviour>().hitArea, box.transform.position, Quaternion.identity);
+			Engine.RunFrames(2);
+			Assert.False(box);
+			Assert.Equal(50, Body.ammountOfScore);
+			Assert.Equal("2", crates.num.text);
+			Assert.Empty(Engine.Errors);
+		}
+
 		// ---------------------------------------------------------------- J46 partner
 
 		[Fact]
@@ -418,6 +436,10 @@ namespace Game.Tests
 			Vector3 at = mine.transform.position;
 			Engine.RunFrames(10);
 			Assert.True(mine.transform.position.x < at.x && mine.transform.position.y < at.y);
+			at = mine.transform.position;
+			player.transform.position = at;   // touched in its arc, it flies on
+			Engine.RunFrames(2);
+			Assert.True(mine.transform.position.y < at.y);
 			Assert.True(Until(() => !mine, 5f));
 			Assert.True(GameObject.Find("BOOM").audio.isPlaying);
 			Assert.NotNull(GameObject.Find("escombros(Clone)"));
