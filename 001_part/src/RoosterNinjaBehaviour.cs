@@ -103,20 +103,24 @@ public class RoosterNinjaBehaviour : EnemyBehaviour
 			}
 			// The current state has to be saved before the transition to BeingHit below, because
 			// BeingHit uses previousState to decide where to go back to once the hurt window has
-			// passed.
-			previousState = fsm.CurrentStateID;
+			// passed. A hit while already in BeingHit keeps the state saved before it.
+			if (fsm.CurrentStateID != StateID.BeingHit) {
+				previousState = fsm.CurrentStateID;
+			}
 			if (obj.gameObject.name == "Bullet(Clone)") {
 				Destroy (obj.gameObject);
 			}
 			// Only Idle, Attack and Chase have an edge into BeingHit. A second hit that lands
 			// while already in BeingHit leaves the state unchanged and does not apply damage
-			// again.
+			// again, its area damage included.
 			if (fsm.CurrentStateID == StateID.Idle) {
 				SetTransition (Transition.From0to3);
 			} else if (fsm.CurrentStateID == StateID.Attack) {
 				SetTransition (Transition.From2to3);
 			} else if (fsm.CurrentStateID == StateID.Chase) {
 				SetTransition (Transition.From1to3);
+			} else {
+				all = false;
 			}
 			StartCoroutine ("colorEffect");
 			StartCoroutine ("colorEffect");
@@ -289,10 +293,11 @@ public class RoosterNinjaBehaviour : EnemyBehaviour
 			float dist = Mathf.Abs (player.transform.position.x - animal.transform.position.x) 
 				+ Mathf.Abs (player.transform.position.z - animal.transform.position.z);
 
-			// The dash target is fixed once per run, 8 units past the player on +x. While resting
-			// the target is not recomputed, so the enemy keeps heading to the old target.
+			// The dash target is fixed once per run, 8 units past the player on -x, the side Idle
+			// sees him on. While resting the target is not recomputed, so the enemy keeps heading
+			// to the old target.
 			if (!ready && !s.rest) {
-				finpos = player.transform.position.x + 8.0f;
+				finpos = player.transform.position.x - 8.0f;
 				inipos = animal.transform.position;
 				if (player.transform.position.z != thisAnimal.transform.position.z) {
 					posZ = player.transform.position.z;
@@ -406,8 +411,9 @@ public class RoosterNinjaBehaviour : EnemyBehaviour
 
 					animal.GetComponent<RoosterNinjaBehaviour> ().SetTransition (Transition.From2to1);
 
+				} else {
+					counter++;
 				}
-				counter++;
 			}
 			// The strike hitbox is spawned once per attack, on animation frame 8, one unit to the
 			// left. It is parented to the enemy so it moves with it.

@@ -32,7 +32,7 @@ namespace Game.Tests
 			bool hurt = false;
 			for (int i = 0; i < 600 && ninja; i++)
 			{
-				Fight(ninja);
+				Fight(ninja, Life < 10);
 				hurt |= ninja && Clip(ninja) == "rooster_basic_hurt";
 			}
 			Assert.Empty(Engine.Errors);
@@ -212,19 +212,38 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void NinjaRoosterRestsSixClipsAfterItsStrikeThenSnapsBackToItsStart()
+		public void NinjaRoosterRestsSixClipsAfterItsStrikeThenRunsOnToItsMarkAndSnapsBackToItsStart()
 		{
 			float start = 0f;
 			var ninja = Meet("Level 2.1", "roosterNinja", 9f, e => start = e.transform.position.x);
-			int rested = -1, i = 0;
-			for (; i < 300 && (rested < 0 || ninja.transform.position.x != start); i++)
-			{
-				Engine.Step();
-				if (rested < 0 && Clip(ninja) == "rooster_basic_rest") rested = i;
-			}
+			Assert.True(Until(() => Clip(ninja) == "rooster_basic_rest", 5f));
+			float rested = Time.time;
+			Walk(start + 2f);   // on past it, out of the way of its run
+			Assert.True(Until(() => State(ninja) != StateID.Attack, 5f));
+			Assert.InRange(Time.time - rested, 2.37f, 2.45f);
+			Assert.True(Until(() => ninja.transform.position.x == start, 5f));
 			Assert.Equal(StateID.Idle, State(ninja));
 			Assert.False(ninja.GetComponent<RoosterNinjaBehaviour>().rest);
-			Assert.InRange(i - rested, 119, 122);
+			Assert.Equal(9, Life);
+		}
+
+		[Fact]
+		public void NinjaRoosterDashesAtAPlayerAFewStepsLeftAndGetsOverTheCornsBurstLandingInItsHurt()
+		{
+			float x = 0f;
+			var ninja = Meet("Level 2.1", "roosterNinja", 4f, e =>
+			{
+				x = e.transform.position.x;
+				foreach (var key in new[] { "NumberListWeapons", "SP", "NumberListWeapons2", "SSC" }) PlayerPrefs.SetInt(key, 1);
+				PlayerPrefs.SetInt("ammoSC", 3);
+			});
+			Assert.True(Until(() => Life < 10, 3f), "it strikes him");
+			Assert.True(ninja.transform.position.x < x);
+			Assert.True(Until(Ready, 3f));
+			Press("Fire2");
+			Assert.True(Until(() => State(ninja) == StateID.BeingHit, 1f));
+			Assert.True(Until(() => State(ninja) != StateID.BeingHit, 1f));
+			Assert.Equal(3, ninja.GetComponent<RoosterNinjaBehaviour>().enemyLife);
 		}
 
 		[Fact]
