@@ -313,7 +313,7 @@ public class ScareCrow2Behaviour : EnemyBehaviour
 							}
 							else
 							{
-								uniquePos = new Vector3(wall_1_lejos_x/2,0f,0f);
+								uniquePos = new Vector3(wall_1_lejos_x,0f,0f);
 								move = pos-uniquePos;
 								
 								move = new Vector3(move.x,move.y,posPla.z);
@@ -925,6 +925,11 @@ public class ScareCrow2Behaviour : EnemyBehaviour
 			else if(fsm.CurrentStateID  == StateID.Relocate)
 			{
 				SetTransition(Transition.From1to3);
+			}
+			// A hit during BeingHit takes no damage, so its area damage is dropped too.
+			else
+			{
+				all = false;
 			}
 			
 			// colorEffect resets the sprite to white after 0.1 seconds, ending the red flash set

@@ -145,6 +145,11 @@ public class ScareCrowBehaviour : EnemyBehaviour
 			{
 				SetTransition(Transition.From2to3);
 			}
+			// A hit while still hurt takes no damage, so its area damage is dropped too.
+			else
+			{
+				all = false;
+			}
 			
 			StartCoroutine("colorEffect");
 			StartCoroutine("colorEffect");
@@ -338,7 +343,7 @@ public class ScareCrowBehaviour : EnemyBehaviour
 			}
 			
 			// Within 3 units, the scarecrow fires from where it stands. After more than one shot
-			// at that range, it switches to Relocate.
+			// at that range, it switches to Relocate; a shot from farther starts that count afresh.
 			if(distance > 3)
 			{
 				if(vertical < height2React)
@@ -397,7 +402,7 @@ public class ScareCrowBehaviour : EnemyBehaviour
 								sonido.soundPlay("Sonido Scarecrow disparo", 0.4f, false);
 								Vector3 bulletPos = scarecrow.transform.position + posBullet;
 								GameObject shoot = Instantiate(bullets, bulletPos, Quaternion.identity) as GameObject;
-								count++;
+								count = 0;
 								shoot.SendMessage("SetDirection", directions);
 								timeBullets = Time.time;
 								// If the player is more than 0.5 away in z, the scarecrow keeps

@@ -266,6 +266,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ScarecrowThatShotTwiceFromAfarStillShootsTwiceUpCloseBeforeItRelocates()
+		{
+			var scarecrow = Meet("Level 2.2", "scarecrow", 12f);
+			Walk(scarecrow.transform.position.x - 6f);
+			Assert.True(Until(() => Life == 8, 8f), "two shots from afar");
+			Walk(scarecrow.transform.position.x - 2f);
+			Assert.True(Until(() => State(scarecrow) == StateID.Relocate, 10f));
+			Assert.Equal(6, Life);
+		}
+
+		[Fact]
 		public void SalamanderAmbushesAPlayerInItsLightAndTurnsOnOneLongInTheDark()
 		{
 			foreach (bool lit in new[] { false, true })
