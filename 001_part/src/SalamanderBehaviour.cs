@@ -196,6 +196,11 @@ public class SalamanderBehaviour : EnemyBehaviour {
                 }
                 SetTransition(Transition.From1to4);
             }
+            // A hit outside patrol deals no damage, so its area damage is dropped too.
+            else
+            {
+                all = false;
+            }
             // Each coroutine puts the sprite back to white 0.1 seconds after the hit, ending the
             // red tint the being-hit state applies.
             StartCoroutine("colorEffect");
@@ -680,9 +685,9 @@ public class SalamanderBehaviour : EnemyBehaviour {
                 }
             }
 
-            // This is an exact vector comparison. It fires only if the agent places the creature
-            // exactly on finPos.
-            if (salamander.transform.position == finPos)
+            // Arrival is within 0.1 of finPos in x plus z, since the agent stops near its goal and
+            // at its own height.
+            if (Mathf.Abs(salamander.transform.position.x - finPos.x) + Mathf.Abs(salamander.transform.position.z - finPos.z) < 0.1f)
             {
                 if (!s.decre)
                 {
@@ -927,13 +932,12 @@ public class SalamanderBehaviour : EnemyBehaviour {
                     {
                         float myX1 = l[i].transform.position.x - l[i].transform.localScale.x / 2 - 0.3f;
                         float myX2 = l[i].transform.position.x + l[i].transform.localScale.x / 2 + 0.3f;
-                        // On a hit inside a light's x band, this rerolls once and returns from
-                        // entry. The x and z flags stay false, so the next entry checks again.
+                        // On a hit inside a light's x band, this rerolls and checks every light
+                        // again.
                         if (ranX > myX1 && ranX < myX2)
                         {
                             RanX();
-                            i = 0;
-                            return;
+                            i = -1;
                         }
                     }
                     x = true;
@@ -947,8 +951,7 @@ public class SalamanderBehaviour : EnemyBehaviour {
                         if (ranZ > myZ1 && ranZ < myZ2)
                         {
                             RanZ();
-                            j = 0;
-                            return;
+                            j = -1;
                         }
                     }
                     z = true;
@@ -1075,7 +1078,7 @@ public class SalamanderBehaviour : EnemyBehaviour {
                     once = true;
                     if (surprise && s.normal)
                     {
-                        if (salamander.transform.position == s.posFinAmbush)
+                        if (Mathf.Abs(salamander.transform.position.x - s.posFinAmbush.x) + Mathf.Abs(salamander.transform.position.z - s.posFinAmbush.z) < 0.1f)
                         {
                             if (!s.decre)
                             {
@@ -1190,6 +1193,7 @@ public class SalamanderBehaviour : EnemyBehaviour {
                         surprise = false;
                         s.ambush = false;
                         one = false;
+                        agresive = false;
                         once = false;
                         again = false;
                         s.Desactivate();
