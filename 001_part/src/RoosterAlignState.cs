@@ -46,14 +46,21 @@ public class RoosterAlignState : FSMState
 		pos = new Vector3 (thisRooster.transform.position.x, 
 		                   thisRooster.transform.position.y,
 		                   aleatorio);
-		// A new marker object is created on every entry and is never destroyed here.
+		// One marker object stands at the target while aligning; the last one goes on re-entry
+		// and on leaving.
+		if(reference)
+		{
+			Object.Destroy(reference.gameObject);
+		}
 		GameObject le = new GameObject();
 		le.transform.position = pos;
 		le.name = "RoosterObj Align";
+		reference = le.transform;
 		aIAgent.SetDestination(pos);
 		aIAgent.Resume();
 	}
 	public override void DoBeforeLeaving()
 	{
+		Object.Destroy(reference.gameObject);
 	}
 }

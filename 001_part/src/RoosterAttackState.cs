@@ -26,6 +26,7 @@ public class RoosterAttackState : FSMState
 	private float timeTheAttackLast = 1.0f;
 	private bool attack;
 	private bool hasAttackAnimationStarted;
+	private GameObject pivot;
 
 
 	
@@ -192,7 +193,11 @@ public class RoosterAttackState : FSMState
 			newHit = (GameObject)Object.Instantiate(rhit,thisRooster.transform.position, Quaternion.identity);
 			newHit.transform.parent = thisRooster.transform;
 
-			GameObject pivot = new GameObject();
+			if(pivot)
+			{
+				Object.Destroy(pivot);
+			}
+			pivot = new GameObject();
 			pivot.transform.position = pos;
 			pivot.name = "RoosterObj";
 			aIAgent.SetDestination (pos);
@@ -219,6 +224,7 @@ public class RoosterAttackState : FSMState
 			{
 				newHit.SendMessage("destruir");
 			}
+			Object.Destroy(pivot);
 			aIAgent.SetDestination(thisPlayer.transform.position);
 			aIAgent.speed = 3;
 			aIAgent.acceleration = 3;

@@ -12,6 +12,7 @@ public class RoosterThinkState : FSMState
 	public GameObject thisRooster;
 
 	private RoosterBehaviour rb;
+	private bool thinking;
 	
 	public RoosterThinkState(float _distance2React, float _height2React, 
 	                         GameObject _thisRooster, float _distanceLimitAttack, float _distance2Attack)
@@ -39,14 +40,22 @@ public class RoosterThinkState : FSMState
 		}
 		else if(distanceD > distanceLimit && distanceD < distance2React && !rb.startDecision)
 		{
-			// StartCoroutine is called every frame here; each coroutine waits tThink, and
-			// startDecision is set when the first finishes.
-			rb.StartCoroutine("think");
+			// One think coroutine runs until its decision is taken; it waits tThink and then sets
+			// startDecision.
+			if(!thinking)
+			{
+				thinking = true;
+				rb.StartCoroutine("think");
+			}
 			rb.idAttack = 2;
 		}
 		else if(distanceD < distanceLimit && distanceD > distance2Attack && !rb.startDecision)
 		{
-			rb.StartCoroutine("think");
+			if(!thinking)
+			{
+				thinking = true;
+				rb.StartCoroutine("think");
+			}
 			rb.idAttack = 1;
 		}
 		// A dash decision only clears the flag; this state has no transition toward a dash.
@@ -54,11 +63,13 @@ public class RoosterThinkState : FSMState
 		{
 			Debug.Log ("Ataque Rango");
 			rb.startDecision = false;
+			thinking = false;
 		}	
 		else if(rb.startDecision && rb.idAttack == 1)
 		{
 			Debug.Log ("Ataque Cercano");
 			rb.startDecision = false;
+			thinking = false;
 			rooster.GetComponent<RoosterBehaviour>().SetTransition(Transition.From2to1);
 		}
 	}
@@ -71,6 +82,7 @@ public class RoosterThinkState : FSMState
 	{	
 		tk2dSpriteAnimator animator = thisRooster.GetComponentInChildren<tk2dSpriteAnimator>();
 		rb = thisRooster.GetComponent<RoosterBehaviour>();
+		thinking = false;
 		animator.Play("rooster_basic_idle");
 		
 	}
