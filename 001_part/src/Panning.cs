@@ -46,6 +46,10 @@ public class Panning : MonoBehaviour
 			player = GameObject.FindWithTag("Player");
 			if(images.Length > 0)
 			{
+				if(player != null && !isCredits)
+				{
+					player.GetComponent<PlayerInputs>().enabled = false;
+				}
 				nex = GameObject.Find("nextPanning");
 				befo = GameObject.Find("beforePanning");
 				Begin();
@@ -87,7 +91,10 @@ public class Panning : MonoBehaviour
 			if(!isCredits)
 			{
 				player = GameObject.FindWithTag("Player");
-				player.GetComponent<PlayerInputs>().enabled = false;
+				if(player != null)
+				{
+					player.GetComponent<PlayerInputs>().enabled = false;
+				}
 			}
 		}
 		if(start)

@@ -24,6 +24,12 @@ public class instancePanning : MonoBehaviour
 			scene.GetComponent<Panning>().images = new Texture2D[images.Length];
 			scene.GetComponent<Panning>().panningType = new int[panningType.Length];
 			scene.GetComponent<Panning>().panningSpeed = new float[panningSpeed.Length];
+			for(int i = 0; i < images.Length; i ++)
+			{
+				scene.GetComponent<Panning>().images[i] = images[i];
+				scene.GetComponent<Panning>().panningType[i] = panningType[i];
+				scene.GetComponent<Panning>().panningSpeed[i] = panningSpeed[i];
+			}
 			scene.GetComponent<Panning>().Begin();
 			Destroy(gameObject);
 		}

@@ -283,6 +283,11 @@ namespace Game.Tests
 			Assert.Equal("comic1.1_1", page.texture.name);
 			Click(Skip);
 
+			PlayerPrefs.DeleteKey("cut");
+			Engine.LoadNow("paneo");   // opened alone, before any player exists
+			Engine.RunFrames(3);
+			Assert.Empty(Engine.Errors);
+
 			Level();
 			Engine.RunFrames(4);
 			PlayerInputs inputs = GameObject.FindWithTag("Player").GetComponent<PlayerInputs>();
