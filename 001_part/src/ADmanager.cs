@@ -67,15 +67,17 @@ public class AdManager : MonoBehaviour
 
 	
 	/// <summary>
-	/// The first call creates and requests an interstitial. Later calls show the existing one
-	/// without requesting a new one.
+	/// The first call creates and requests an interstitial and shows it once it has loaded. Later
+	/// calls show the one requested when the last was closed.
 	/// </summary>
 	public static void ShowInterstitialAd(){
 		if (interstitial == null)
 		{
 			AdManager adMan = new AdManager();
 			adMan.RequestInterstitial();
-			interstitial.Show();
+			interstitial.AdLoaded += (sender, args) => ((InterstitialAd)sender).Show();
+			if (interstitial.IsLoaded())
+				interstitial.Show();
 		}
 		else{
 			interstitial.Show();
@@ -115,13 +117,14 @@ public class AdManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Each call creates a new BannerView and overwrites the static one. The previous view is not
-	/// destroyed here.
+	/// Each call destroys the previous BannerView and creates a new one in the static.
 	/// </summary>
 	private void RequestBanner()
 	{
 	    string adUnitId = "INSERT_ANDROID_BANNER_AD_UNIT_ID_HERE";
 		
+		if (bannerView != null)
+			bannerView.Destroy();
 
 		// Create a smart banner at the top of the screen.
 			bannerView = new BannerView(adUnitId, AdSize.SmartBanner, AdPosition.Top);
@@ -234,6 +237,8 @@ public class AdManager : MonoBehaviour
 	public void HandleInterstitialClosed(object sender, EventArgs args)
 	{
 		print("HandleInterstitialClosed event received");
+		// A shown ad is used up: the next one loads for the next call.
+		RequestInterstitial();
 	}
 
 	public void HandleInterstitialLeftApplication(object sender, EventArgs args)

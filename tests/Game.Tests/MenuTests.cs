@@ -196,6 +196,11 @@ namespace Game.Tests
 			Assert.False(Gui("continue").enabled);
 			Assert.Equal(1f, Time.timeScale);
 			ClickOn("pause");
+			ClickOn("pause");   // pause again resumes as continue does: the sound comes back
+			Assert.Equal(1f, Time.timeScale);
+			Assert.True(GameObject.FindWithTag("sound").audio.enabled);
+			Assert.False(GameObject.Find("Main Camera").audio.mute);
+			ClickOn("pause");
 			ClickOn("settings");
 			Assert.True(Gui("backgroundsettings").enabled);
 			ClickOn("quitsound");
@@ -250,6 +255,7 @@ namespace Game.Tests
 			AdManager.ShowBanner();
 			var banner = GoogleMobileAds.Api.BannerView.All.Last();
 			Assert.True(banner.OnScreen && AdManager.haveBanner());
+			Assert.True(preloaded.IsDestroyed);   // the banner it replaces
 			AdManager.DeleteBanner();
 			Assert.True(banner.IsDestroyed);
 			Assert.False(AdManager.haveBanner());
@@ -261,6 +267,8 @@ namespace Game.Tests
 			ad.Close();
 			AdManager.ShowInterstitialAd();
 			Assert.False(ad.IsShown);
+			Assert.True(GoogleMobileAds.Api.InterstitialAd.All.Last().IsShown);   // a new ad, requested when the last closed
+			GoogleMobileAds.Api.InterstitialAd.All.Last().Close();
 			AdManager.RequestInterstitialAd();
 			AdManager.ShowInterstitialAd();
 			Assert.True(GoogleMobileAds.Api.InterstitialAd.All.Last().IsShown);
