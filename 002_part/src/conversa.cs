@@ -73,7 +73,10 @@ public virtual IEnumerator Scrolling() {
 		yield break;
 		} 
 	}
-	textIsScrolling = false;	
+	// A coroutine left behind by a newer line leaves the flag to that line's coroutine.
+	if(positionLine == startLine){
+		textIsScrolling = false;
+	}
 }
 
 public virtual void OnTriggerEnter(Collider obj){

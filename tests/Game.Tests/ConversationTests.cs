@@ -261,6 +261,26 @@ namespace Game.Tests
 			Assert.Empty(Engine.Errors);
 		}
 
+		[Fact]
+		public void TwoQuickFire1PressesTypeTheFarmersShorterNextLineToItsEnd()
+		{
+			World.Fresh();
+			Engine.LoadNow("Level 1.2");
+			Engine.Step();
+			var talk = GameObject.Find("Granjero").GetComponent<conversa>();
+			talk.lines = new[] { "Good morning, Nice.", "Go." };
+			talk.speedText = 2;
+			Transform player = GameObject.Find("Player (Clone)").transform;
+			HoldUntil(KeyCode.RightArrow, () => player.position.x >= 13f);
+			HoldUntil(KeyCode.UpArrow, () => talk.talkText.text != "");
+			Engine.Run(2.2f);
+			Fire1();
+			Fire1();   // the first line's typing still waits on its next letter
+			Engine.Run(2f);
+			Assert.Equal("Go.", talk.talkText.text);
+			Assert.Empty(Engine.Errors);
+		}
+
 		static void Fire1()
 		{
 			Input.SetButton("Fire1", true);
