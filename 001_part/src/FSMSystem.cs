@@ -117,11 +117,11 @@ public class FSMSystem
         }
 
         // Update the currentStateID and currentState		
-        currentStateID = id;
         foreach (FSMState state in states)
         {
-            if (state.ID == currentStateID)
+            if (state.ID == id)
             {
+                currentStateID = id;
                 // Do the post processing of the state before setting the new one
                 currentState.DoBeforeLeaving();
 

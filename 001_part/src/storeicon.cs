@@ -216,10 +216,9 @@ public class storeicon : MonoBehaviour
         long resultado4 = pu & cuatro;
 
 
-        // A single value can never equal all four masked results at once unless idUpgradeNumber is
-        // 0 and pu is 0. So this branch is taken in practice whenever pu or idUpgradeNumber is
-        // nonzero.
-        if (resultado != idUpgradeNumber || resultado2 != idUpgradeNumber || resultado3 != idUpgradeNumber || resultado4 != idUpgradeNumber)
+        // Only an upgrade not bought (no masked result equals idUpgradeNumber, the opposite of
+        // ExitsUpgrade) goes back to normal and selectable.
+        if (resultado != idUpgradeNumber && resultado2 != idUpgradeNumber && resultado3 != idUpgradeNumber && resultado4 != idUpgradeNumber)
         {
             Debug.Log("result1" + resultado);
             Debug.Log("result1" + idUpgradeNumber);
