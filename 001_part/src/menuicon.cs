@@ -193,7 +193,7 @@ public class menuicon : MonoBehaviour {
 			soundoptions.activateslider=false;
 		}
 		
-		// Pause toggles; pausing stops audio and pressing it again brings it back, as continue and zbox do.
+		// Pause toggles; pausing stops audio and pressing it again brings it back below, as continue does.
 		if(guiTexture.name=="pause"){
 			
 			if(!GameManager.pausegame){
@@ -228,28 +228,13 @@ public class menuicon : MonoBehaviour {
 			
 				GameManager.pausegame = false;
 				levelGUI.pauselevel = false;
-
-				GameObject.FindGameObjectWithTag("sound").GetComponent<AudioSource>().enabled=true;
-
-				AudioSource[] playerAudio = GameObject.Find("Main Camera").GetComponents<AudioSource>();
-				for(int i=0; i < playerAudio.Length; i++){
-					if(i==playerAudio.Length-1){
-						playerAudio[i].mute=false;
-					}
-					playerAudio[i].Play();
-				}
-
-				if(GameObject.Find("Partes") != null && GameObject.Find("Partes").GetComponent<AudioSource>()) {
-					GameObject.Find("Partes").GetComponent<AudioSource>().enabled=true;
-				}
-
-				GameObject.Find("Main Camera").GetComponent<GameManager>().SetAudioEnemy(true);
 			}
 			
 		}
 		
 		
-		if(guiTexture.name=="continue"){
+		// Pause pressed again resumes here too, as continue does.
+		if(guiTexture.name=="continue" || (guiTexture.name=="pause" && !GameManager.pausegame)){
 			soundoptions.activateslider=false;
 
 			GameManager.pausegame = false;
