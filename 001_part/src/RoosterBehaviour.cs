@@ -246,7 +246,7 @@ public class RoosterBehaviour : EnemyBehaviour
 			StartCoroutine("colorEffect");
 
 			//Hurt effect on enemy
-			Vector3 explosionPos = collider.ClosestPointOnBounds( collider.transform.position );
+			Vector3 explosionPos = collider.ClosestPointOnBounds( obj.transform.position );
 			explosionPos.z = explosionPos.z - .2f;
 			GameObject hurtParticleFlash = (GameObject)Instantiate(hurtParticle, explosionPos, Quaternion.identity);
 			Destroy(hurtParticleFlash, .15f);

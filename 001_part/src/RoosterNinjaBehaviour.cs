@@ -126,7 +126,7 @@ public class RoosterNinjaBehaviour : EnemyBehaviour
 			StartCoroutine ("colorEffect");
 			// The particle is placed 0.2 units toward the camera in z so that it draws in front of
 			// the sprite.
-			Vector3 particlePlace = this.collider.ClosestPointOnBounds (this.collider.transform.position);
+			Vector3 particlePlace = this.collider.ClosestPointOnBounds (obj.transform.position);
 			particlePlace.z = particlePlace.z - 0.2f;
 			GameObject particle = (GameObject)Instantiate (hurtParticle, particlePlace, Quaternion.identity);
 			Destroy (particle, 0.15f);

@@ -206,9 +206,9 @@ public class SalamanderBehaviour : EnemyBehaviour {
             StartCoroutine("colorEffect");
             StartCoroutine("colorEffect");
 
-            // The point is taken on this enemy's own collider, not the hitting object's. It is
+            // The point is on this enemy's own collider, nearest the hitting object. It is
             // moved 0.2 units toward negative z, and the particle is destroyed after 0.15 seconds.
-            Vector3 particlePos = collider.ClosestPointOnBounds(collider.transform.position);
+            Vector3 particlePos = collider.ClosestPointOnBounds(obj.transform.position);
             particlePos.z -= 0.2f;
             GameObject hurtParticleToDestroy = Instantiate(hurtParticle, particlePos, Quaternion.identity) as GameObject;
             Destroy(hurtParticleToDestroy, 0.15f);

@@ -936,7 +936,7 @@ public class ScareCrow2Behaviour : EnemyBehaviour
 			// in BeingHit.
 			StartCoroutine("colorEffect");
 			StartCoroutine("colorEffect");
-			Vector3 posicion = collider.ClosestPointOnBounds(collider.transform.position);
+			Vector3 posicion = collider.ClosestPointOnBounds(obj.transform.position);
 			posicion.z = posicion.z -0.2f;
 			GameObject hurtParticleInst = (GameObject)Instantiate(hurtParticle, posicion, Quaternion.identity);
 			Destroy(hurtParticleInst,0.15f);

@@ -154,7 +154,7 @@ public class ScareCrowBehaviour : EnemyBehaviour
 			StartCoroutine("colorEffect");
 			StartCoroutine("colorEffect");
 			
-			Vector3 pos = collider.ClosestPointOnBounds(collider.transform.position);
+			Vector3 pos = collider.ClosestPointOnBounds(obj.transform.position);
 			// The particle is nudged 0.2 towards negative z so it is drawn in front of the
 			// scarecrow. It is removed after 0.15 s.
 			pos.z = pos.z - 0.2f;
