@@ -113,6 +113,8 @@ if (obj.gameObject.name == "Bullet(Clone)") {
 				fsm.CurrentState.DoBeforeEntering ();
 			}
 }
+			else
+				all=false;
 			StartCoroutine("colorEffect");
 		}
 		tk2dSpriteAnimator spriteAnimator = this.gameObject.GetComponentInChildren<tk2dSpriteAnimator>();

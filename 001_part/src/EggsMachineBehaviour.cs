@@ -177,13 +177,16 @@ public class EggsMachineBehaviour : EnemyBehaviour {
 				previousState = fsm.CurrentStateID;
 			}
 			
-			// When already in BeingHit no transition is made, so that hit's damage is not applied.
+			// When already in BeingHit no transition is made, so that hit's damage is not applied,
+			// nor kept for a later hit.
 			if(fsm.CurrentStateID == StateID.Produce)
 				SetTransition(Transition.From1to3);
 			else if(fsm.CurrentStateID == StateID.Relocate)
 				SetTransition(Transition.From2to3);
 			else if(fsm.CurrentStateID == StateID.Idle)
 				SetTransition(Transition.From0to3);
+			else
+				all = false;
             SoundManager audios = gameObject.GetComponent<SoundManager>();
             audios.soundPlay("atacada sin helice", 1, false);
 		}

@@ -115,6 +115,10 @@ public class EyeBehaviour : EnemyBehaviour
             {
                 SetTransition(Transition.From1to2);
             }
+            else
+            {
+                all = false;
+            }
             StartCoroutine("colorEffect");
 
             //Efecto partículas

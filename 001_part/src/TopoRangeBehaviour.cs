@@ -132,6 +132,10 @@ public class TopoRangeBehaviour : EnemyBehaviour {
 				{
 					SetTransition(Transition.From2to3);
 				}
+				else
+				{
+					all=false;
+				}
 				//Start the corrutina color effect
 				StartCoroutine("colorEffect");
 			

@@ -124,6 +124,10 @@ public class WormBehaviour : EnemyBehaviour {
 				{
 					SetTransition(Transition.From2to3);
 				}
+				else
+				{
+					all=false;
+				}
 				//Start the corrutina color effect
 				StartCoroutine("colorEffect");
 			
