@@ -161,7 +161,9 @@ public class RoosterBehaviour : EnemyBehaviour
 			StartCoroutine("Unfreeze");
 			aIAgent.Stop();
 			// A DamageAll object carries its power either on a BulletBehaviour or on an
-			// EnemyBehaviour; exactly one of these two branches applies.
+			// EnemyBehaviour; exactly one of these two branches applies. A hit that makes no hit
+			// reaction keeps no area damage for a later one.
+			all = false;
 			if(obj.gameObject.tag == "DamageAll" && obj.GetComponent<BulletBehaviour>() != null)
 			{
 				all = true;
