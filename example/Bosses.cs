@@ -4,7 +4,7 @@ using K = Example.EnemyKit;
 
 namespace Example
 {
-	/// <summary>The bosses' prefabs (J37-J40), built as a level holds them: only the components, fields, clips and
+	/// <summary>The bosses' prefabs, built as a level holds them: only the components, fields, clips and
 	/// sounds their scripts read. The scene objects they look up by name ("enemyLife", markers, the runner's wall)
 	/// belong to the level that holds the boss.</summary>
 	public static partial class Prefabs

@@ -3,7 +3,7 @@ using Loop = tk2dSpriteAnimationClip.WrapMode;
 
 namespace Example
 {
-	/// <summary>The enemies' prefabs (J19-J29), built as a level holds them: only the components, fields, clips and
+	/// <summary>The enemies' prefabs, built as a level holds them: only the components, fields, clips and
 	/// sounds their scripts read. Enemies have no target of their own: a level puts them under an ERSpawner (or
 	/// sets startObjAttack). Kamikaze, barrel and armadillo sounds play on the level's "sound"-tagged AudioSource.</summary>
 	public static partial class Prefabs

@@ -3,7 +3,7 @@ using Loop = tk2dSpriteAnimationClip.WrapMode;
 
 namespace Example
 {
-	/// <summary>The rooster family, the scarecrows, the salamander and the saw (J30-J36), built as a level holds them: only
+	/// <summary>The rooster family, the scarecrows, the salamander and the saw, built as a level holds them: only
 	/// the components, fields, clips and sounds their scripts read. Like the other enemies they have no target of their
 	/// own: a level puts them under an ERSpawner or sets startObjAttack.</summary>
 	public static partial class Prefabs

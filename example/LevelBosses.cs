@@ -5,7 +5,7 @@ namespace Example
 {
 	public static partial class Scenes
 	{
-		/// <summary>The bosses (J37-J40), each in the last room of its level with the scene objects its scripts look up
+		/// <summary>The bosses, each in the last room of its level with the scene objects its scripts look up
 		/// by name: the barn machine ends Level 1.3, the pig Level 2.4, Nina chases the player through the runner
 		/// section that ends Level 3.2, Jake (his talk, intro and Miss Nice) ends Level 3.3.</summary>
 		static partial void Bosses(int levelnumber)

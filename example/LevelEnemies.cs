@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Example
 {
-	/// <summary>The enemies of Levels 1.2-2.3 (J20-J30, J32-J36), each in its own room along x and in an ERSpawner group
+	/// <summary>The enemies of Levels 1.2-2.3, each in its own room along x and in an ERSpawner group
 	/// listed in GameManager.enemy (the game hands them the player), with what their scripts look up by name. An arena's
 	/// walls close at the screen's edges around the player at its trigger: its enemies stand within 8 of the trigger.</summary>
 	public static partial class Scenes

@@ -4,7 +4,7 @@ namespace Example
 {
 	public static partial class Scenes
 	{
-		/// <summary>The mechanics each level holds (J41-J46), in rooms after its enemies: 1.2 an arena of waves, 1.3 an arena
+		/// <summary>The mechanics each level holds, in rooms after its enemies: 1.2 an arena of waves, 1.3 an arena
 		/// a bomb falls into, 2.1 the hay section and boxes to break, 2.2 an arena with a surprise enemy and the enemy
 		/// boxes and shots, 2.3 the teleporters, 2.4 the conveyor of jails and the partner, 3.1 the runner section. The
 		/// levels with arenas show the go signal.</summary>

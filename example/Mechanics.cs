@@ -3,7 +3,7 @@ using Loop = tk2dSpriteAnimationClip.WrapMode;
 
 namespace Example
 {
-	/// <summary>The prefabs of the levels' mechanics (J41-J46), built as the levels hold them: only the components,
+	/// <summary>The prefabs of the levels' mechanics, built as the levels hold them: only the components,
 	/// fields and clips their scripts read. What the engine needs for contacts is there: a box, jail or partner that
 	/// blows and shots must reach has a (kinematic) Rigidbody, since trigger events need one on a side.</summary>
 	public static partial class Prefabs

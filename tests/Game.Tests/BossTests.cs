@@ -8,7 +8,7 @@ using P = Example.Prefabs;
 
 namespace Game.Tests
 {
-	/// <summary>J37-J40: the bosses, each in the last room of its level (example/LevelBosses.cs), fought with the
+	/// <summary>The bosses, each in the last room of its level (example/LevelBosses.cs), fought with the
 	/// player's own controls.</summary>
 	public class BossTests
 	{
@@ -66,10 +66,10 @@ namespace Game.Tests
 			Engine.RunFrames(2);
 		}
 
-		// ------------------------------------------------------------------ one test a job
+		// ------------------------------------------------------------------ each in its level
 
 		[Fact]
-		public void J37_BarnBossBreaksOnItsPulleysThenTakesBlowsOnItsEyeAndShootsBack()
+		public void BarnBossBreaksOnItsPulleysThenTakesBlowsOnItsEyeAndShootsBack()
 		{
 			var bar = Level("Level 1.3", "BossBarnMachine", 9);
 			var boss = GameObject.Find("BossBarnMachine");
@@ -102,7 +102,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J38_AfterTheTalkJakeComesInFightsThroughHisAttacksAndLeavesMissNiceToBeFreedWhichEndsTheGame()
+		public void AfterTheTalkJakeComesInFightsThroughHisAttacksAndLeavesMissNiceToBeFreedWhichEndsTheGame()
 		{
 			var bar = Level("Level 3.3", "talkJake", 3);
 			GameObject jake = GameObject.Find("jake"), tube = GameObject.Find("Tubo Ms Nice(des)"), obstacle = GameObject.Find("1Obstaculo");
@@ -167,7 +167,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J39_PigPacesItsLanesSlamsWavesRestsAndLeavesTheBaconThatHoldsThePlayerBriefly()
+		public void PigPacesItsLanesSlamsWavesRestsAndLeavesTheBaconThatHoldsThePlayerBriefly()
 		{
 			var bar = Level("Level 2.4", "refA", 8);
 			var pig = GameObject.Find("pigBoss");
@@ -201,7 +201,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J40_NinaFollowsTheRunnerIsExposedByAKickedMineAndDiesOfShotsWhileExposed()
+		public void NinaFollowsTheRunnerIsExposedByAKickedMineAndDiesOfShotsWhileExposed()
 		{
 			var bar = Level("Level 3.2", "RunnerStart", 3);
 			var nina = GameObject.Find("ninaSpider");
@@ -234,7 +234,7 @@ namespace Game.Tests
 			Assert.Empty(Engine.Errors);
 		}
 
-		// ------------------------------------------------------------------ the rules the jobs rest on
+		// ------------------------------------------------------------------ rules
 
 		[Fact]
 		public void Barn_APulleyAloneGrowsBackBothOpenTheEyeForAWhileAndItShootsOnlyBelow70Percent()

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>J47 the rabbit's talk in Level 2.4 (the "Dialogue" scene), J48 the farmer who talks in Level 1.2.</summary>
+	/// <summary>The rabbit's talk in Level 2.4 (the "Dialogue" scene) and the farmer who talks in Level 1.2.</summary>
 	public class ConversationTests
 	{
 		static GameObject player, cam;
@@ -85,7 +85,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J47_WalkingIntoTheTalkOpensTheDialogueTypesItsLinesAndItsButtonsLeadThroughToTheEnd()
+		public void WalkingIntoTheTalkOpensTheDialogueTypesItsLinesAndItsButtonsLeadThroughToTheEnd()
 		{
 			World.Fresh();
 			Level();
@@ -232,7 +232,7 @@ namespace Game.Tests
 		/// collider entering starts his talk over, the player's punch too), and Fire1 leads through the lines.
 		/// </summary>
 		[Fact]
-		public void J48_WalkingIntoTheFarmerTypesHisLinesAndFire1LeadsThrough()
+		public void WalkingIntoTheFarmerTypesHisLinesAndFire1LeadsThrough()
 		{
 			World.Fresh();
 			Engine.LoadNow("Level 1.2");

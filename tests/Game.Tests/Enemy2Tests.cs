@@ -4,12 +4,12 @@ using static Game.Tests.Encounter;
 
 namespace Game.Tests
 {
-	/// <summary>J30, J32-J36: the rooster and the ninja rooster of Level 2.1, the scarecrows and the saw of Level 2.2, the
+	/// <summary>The rooster and the ninja rooster of Level 2.1, the scarecrows and the saw of Level 2.2, the
 	/// salamander of Level 2.3, met in their levels and fought with the player's own punch (Fire1).</summary>
 	public class Enemy2Tests
 	{
 		[Fact]
-		public void J30_RoosterPecksThePlayerShowsHisPunchesAndDiesOfThemWithScoreAndCoin()
+		public void RoosterPecksThePlayerShowsHisPunchesAndDiesOfThemWithScoreAndCoin()
 		{
 			var rooster = Meet("Level 2.1", "rooster", 4f);
 			bool hurt = false;
@@ -26,7 +26,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J32_NinjaRoosterDashesAheadOfTheComingPlayerStrikesAndDiesOfHisPunches()
+		public void NinjaRoosterDashesAheadOfTheComingPlayerStrikesAndDiesOfHisPunches()
 		{
 			var ninja = Meet("Level 2.1", "roosterNinja", 9f);
 			bool hurt = false;
@@ -42,7 +42,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J33_ScarecrowInItsArenaShootsThePlayerAndDiesOfHisPunches()
+		public void ScarecrowInItsArenaShootsThePlayerAndDiesOfHisPunches()
 		{
 			var scarecrow = Meet("Level 2.2", "scarecrow", 12f);
 			Walk(scarecrow.transform.position.x - 7f);
@@ -59,7 +59,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J34_WhipScarecrowPopsUpFromItsSpawnerWhipsThePlayerAndDiesOfHisPunches()
+		public void WhipScarecrowPopsUpFromItsSpawnerWhipsThePlayerAndDiesOfHisPunches()
 		{
 			var spawner = Meet("Level 2.2", "scareSpawn", 9f);
 			Engine.RunFrames(38);
@@ -81,7 +81,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J35_SalamanderFadesOutInItsDarkArenaPatrolsItsLightAndDiesOfPunchesFromTheDark()
+		public void SalamanderFadesOutInItsDarkArenaPatrolsItsLightAndDiesOfPunchesFromTheDark()
 		{
 			var salamander = Meet("Level 2.3", "salamander", 10f);
 			var light = salamander.GetComponent<SalamanderBehaviour>().lights[0];
@@ -104,7 +104,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J36_SawRisesToItsStartHeightAndRunsBetweenItsMarksThroughThePlayer()
+		public void SawRisesToItsStartHeightAndRunsBetweenItsMarksThroughThePlayer()
 		{
 			var saw = Meet("Level 2.2", "Saw", -4f);
 			var blade = saw.transform.GetChild(0);
@@ -126,7 +126,7 @@ namespace Game.Tests
 			Assert.Empty(Engine.Errors);
 		}
 
-		// ------------------------------------------------------------------ the rules the jobs rest on
+		// ------------------------------------------------------------------ rules
 
 		[Fact]
 		public void RoosterAlignsAndDashesAtAPlayerBeyondItsLimitThenRests()

@@ -112,16 +112,16 @@ namespace Game.Tests
 		}
 	}
 
-	/// <summary>J19-J29: the chicken of Level 1.1, the enemies of Levels 1.2 (kamikaze, barrel, armadillo, egg machine),
+	/// <summary>The chicken of Level 1.1, the enemies of Levels 1.2 (kamikaze, barrel, armadillo, egg machine),
 	/// 1.3 (worm, mole, eye, log door, mini barn) and 2.1 (flying rooster), met in their levels.</summary>
 	public class EnemyTests
 	{
 		static T Of<T>(GameObject e) where T : Component => e.GetComponent<T>();
 
-		// ------------------------------------------------------------------ one test a job
+		// ------------------------------------------------------------------ each in its level
 
 		[Fact]
-		public void J19_TheLevelsChickenChasesBitesAndDiesToPunchesGivingScoreCoinAndBarTick()
+		public void TheLevelsChickenChasesBitesAndDiesToPunchesGivingScoreCoinAndBarTick()
 		{
 			var chicken = Meet("Level 1.1", "chicken", 7f);
 			Assert.True(Until(() => Clip(chicken) == "chicken_basic_walk"));
@@ -135,7 +135,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J20_KamikazeChasesTurnsRedAndExplodesOnThePlayerWithoutScore()
+		public void KamikazeChasesTurnsRedAndExplodesOnThePlayerWithoutScore()
 		{
 			var k = Meet("Level 1.2", "kamikase", 7f);
 			Assert.True(Until(() => Clip(k) == "kamikase_basic_lrun"));
@@ -148,7 +148,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J21_BarrelRollsAtThePlayerAndBurstsOnTouch()
+		public void BarrelRollsAtThePlayerAndBurstsOnTouch()
 		{
 			var barrel = Meet("Level 1.2", "barril", 7f);
 			float x = barrel.transform.position.x;
@@ -161,7 +161,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J22_ArmadilloShrugsOffBlowsWhileImmuneAndDiesToThemOtherwise()
+		public void ArmadilloShrugsOffBlowsWhileImmuneAndDiesToThemOtherwise()
 		{
 			var a = Meet("Level 1.2", "armadillo", 5f);
 			var shield = Of<AnimalShieldBehaviour>(a);
@@ -177,7 +177,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J23_WormDigsToThePlayerSurfacesHurtingAndDiesToPunches()
+		public void WormDigsToThePlayerSurfacesHurtingAndDiesToPunches()
 		{
 			var worm = Meet("Level 1.3", "oruga", 5f);
 			Assert.True(Until(() => !worm.collider.enabled), "underground");
@@ -196,7 +196,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J24_MoleInItsArenaSurfacesAtMiddleRangeAndLobsABulletThatBurstsOnThePlayer()
+		public void MoleInItsArenaSurfacesAtMiddleRangeAndLobsABulletThatBurstsOnThePlayer()
 		{
 			var mole = Meet("Level 1.3", "topo", 12f);
 			Walk(mole.transform.position.x - 7f);
@@ -211,7 +211,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J25_EggMachineHatchesKamikazesRelocatesAndReleasesThemWhenShotDown()
+		public void EggMachineHatchesKamikazesRelocatesAndReleasesThemWhenShotDown()
 		{
 			var m = Meet("Level 1.2", "EggsMachine", 6f);
 			Assert.True(Until(() => m.transform.position.z != 0, 15f), "relocates after a batch of three");
@@ -228,7 +228,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J26_EyeRisesShowsTheBossBarShootsAndDiesToShotsFromAJumpDroppingItsCoinOnTheGround()
+		public void EyeRisesShowsTheBossBarShootsAndDiesToShotsFromAJumpDroppingItsCoinOnTheGround()
 		{
 			var eye = Meet("Level 1.3", "eye", 6f);
 			var bar = GameObject.Find("enemyLife").guiTexture;
@@ -247,7 +247,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J27_LogDoorOpensAndThrowsALogEveryFewSeconds()
+		public void LogDoorOpensAndThrowsALogEveryFewSeconds()
 		{
 			var door = Meet("Level 1.3", "LogMachine", 9f);
 			Assert.Equal("door_basic_close", Clip(door));
@@ -259,7 +259,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J28_MiniBarnsShieldButtonGivesWayToItsEyeWhichTakesTheShots()
+		public void MiniBarnsShieldButtonGivesWayToItsEyeWhichTakesTheShots()
 		{
 			var barn = Meet("Level 1.3", "MiniMachine", 6f);
 			var mini = Of<MinibarnMachine>(barn);
@@ -277,7 +277,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J29_FlyRoosterLaunchesPlanesThatDiveAtThePlayerAndTakesItsDoorsWithIt()
+		public void FlyRoosterLaunchesPlanesThatDiveAtThePlayerAndTakesItsDoorsWithIt()
 		{
 			var rooster = Meet("Level 2.1", "FlyRooster", 6f);
 			var doors = Of<FlyRooster>(rooster).doors;
@@ -290,7 +290,7 @@ namespace Game.Tests
 			Assert.Empty(Engine.Errors);
 		}
 
-		// ------------------------------------------------------------------ the rules the jobs rest on
+		// ------------------------------------------------------------------ rules
 
 		[Fact]
 		public void AnAirbornePlayerWhoseBlowLandsIsHeldForAFifthOfASecond()

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>J9 level core, J10 checkpoints and saving, J11 finishing a level, J18 coins and score, J56-J58 scenery,
+	/// <summary>Level core, checkpoints and saving, finishing a level, coins and score, scenery,
 	/// developer spawner and debug helpers: played in the example's level scene.</summary>
 	public class LevelTests
 	{
@@ -70,7 +70,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J9_LevelSpawnsThePlayerAtTheStartTheCameraFollowsAndTheHudShowsLifeCoinsScoreAmmoWeapon()
+		public void LevelSpawnsThePlayerAtTheStartTheCameraFollowsAndTheHudShowsLifeCoinsScoreAmmoWeapon()
 		{
 			World.Fresh();
 			Level();
@@ -101,7 +101,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J9_TheHudStartsFromTheSavedCoinsAndScoreGameManagerLoadsBeforeItsFirstFrame()
+		public void TheHudStartsFromTheSavedCoinsAndScoreGameManagerLoadsBeforeItsFirstFrame()
 		{
 			World.Fresh();
 			PlayerPrefs.SetInt("coins", 7);
@@ -114,7 +114,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J10_ACheckpointSavesAndARestartAfterDeathComesBackThereWithTheSavedCoins()
+		public void ACheckpointSavesAndARestartAfterDeathComesBackThereWithTheSavedCoins()
 		{
 			World.Fresh();
 			Level();
@@ -148,7 +148,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J10_EnteringFromTheLevelSelectClearsTheCheckpointOnceSoTheLevelStartsAnew()
+		public void EnteringFromTheLevelSelectClearsTheCheckpointOnceSoTheLevelStartsAnew()
 		{
 			World.Fresh();
 			PlayerPrefs.SetFloat("positionplayerx", 12f);
@@ -167,7 +167,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J11_TheEndPointUnlocksTheNextLevelOpensTheStoreAndItsExitGoesOnToTheNextLevel()
+		public void TheEndPointUnlocksTheNextLevelOpensTheStoreAndItsExitGoesOnToTheNextLevel()
 		{
 			World.Fresh();
 			Level();
@@ -192,7 +192,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J11_ReplayingAnEarlierLevelUnlocksNothingAndTheStoreOpenedFromTheMenuExitsToTheMenu()
+		public void ReplayingAnEarlierLevelUnlocksNothingAndTheStoreOpenedFromTheMenuExitsToTheMenu()
 		{
 			World.Fresh();
 			PlayerPrefs.SetInt("nextLevel", 3);
@@ -212,7 +212,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J18_ADefeatedChickenGivesScoreFillsTheCarrotBarAndDropsACoinThePlayerPicksUp()
+		public void ADefeatedChickenGivesScoreFillsTheCarrotBarAndDropsACoinThePlayerPicksUp()
 		{
 			World.Fresh();
 			Level();
@@ -239,7 +239,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J18_EffectsRiseStopEmittingAndGoAwayOnTime()
+		public void EffectsRiseStopEmittingAndGoAwayOnTime()
 		{
 			World.Fresh();
 			var marker = Object.Instantiate(Engine.Prefab("text", t => { t.AddComponent<MeshRenderer>(); t.AddComponent<CombatScript>(); }),
@@ -268,7 +268,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J56_PickupsBobTheShaderIsPickedEffectsTakeTheirVolumeAndThePlayerWakesEnemyAudio()
+		public void PickupsBobTheShaderIsPickedEffectsTakeTheirVolumeAndThePlayerWakesEnemyAudio()
 		{
 			World.Fresh();
 			PlayerPrefs.SetInt("primeraVez", 1);
@@ -300,7 +300,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J57_TheDeveloperSpawnerSpawnsTheNamedEnemyOnceThePlayerIsThereAndItAttacksHim()
+		public void TheDeveloperSpawnerSpawnsTheNamedEnemyOnceThePlayerIsThereAndItAttacksHim()
 		{
 			World.Fresh();
 			Level();
@@ -320,7 +320,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J58_DebugHelpersLogCollisionsAndStepsAndThePrototypeStoreClosesByItsButton()
+		public void DebugHelpersLogCollisionsAndStepsAndThePrototypeStoreClosesByItsButton()
 		{
 			World.Fresh();
 			Level("Level 3.2");

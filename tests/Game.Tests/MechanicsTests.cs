@@ -6,7 +6,7 @@ using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
-	/// <summary>J41-J46 and the mine rooster (J31) in the levels that hold them, played with the player's real controls
+	/// <summary>The levels' mechanics and the mine rooster in the levels that hold them, played with the player's real controls
 	/// from just before each part (the levels' enemies come first).</summary>
 	public class MechanicsTests
 	{
@@ -79,10 +79,10 @@ namespace Game.Tests
 
 		static GameObject[] Chickens() => All<ChickenBehaviour>().Select(c => c.gameObject).ToArray();
 
-		// ---------------------------------------------------------------- J41 arenas, waves, go signal, hay
+		// ---------------------------------------------------------------- arenas, waves, go signal, hay
 
 		[Fact]
-		public void J41_TheArenaClosesAtTheScreenEdgesSendsItsWavesAndSignalsGoOnceCleared()
+		public void TheArenaClosesAtTheScreenEdgesSendsItsWavesAndSignalsGoOnceCleared()
 		{
 			Level("Level 1.2");
 			var area = Find<GroupSurprise>().GetComponent<InvisibleAreaBehaviour>();
@@ -156,10 +156,10 @@ namespace Game.Tests
 			Assert.Empty(Engine.Errors);
 		}
 
-		// ---------------------------------------------------------------- J44 hazards
+		// ---------------------------------------------------------------- hazards
 
 		[Fact]
-		public void J44_ABombFallsIntoTheArenaLandsAndBurstsIntoItsEnemies()
+		public void ABombFallsIntoTheArenaLandsAndBurstsIntoItsEnemies()
 		{
 			Level("Level 1.3");
 			var area = Find<GroupSurprise>().GetComponent<InvisibleAreaBehaviour>();
@@ -220,10 +220,10 @@ namespace Game.Tests
 			Assert.Null(GameObject.Find("estallido(Clone)"));
 		}
 
-		// ---------------------------------------------------------------- J43 teleporters
+		// ---------------------------------------------------------------- teleporters
 
 		[Fact]
-		public void J43_ATeleporterFadesOutMovesThePlayerToItsPairAndFadesInAndTheDoorMovesEverySecondEntry()
+		public void ATeleporterFadesOutMovesThePlayerToItsPairAndFadesInAndTheDoorMovesEverySecondEntry()
 		{
 			Level("Level 2.3");
 			var fade = Cam.GetComponent<CameraFade>();
@@ -258,7 +258,7 @@ namespace Game.Tests
 			Assert.Empty(Engine.Errors);
 		}
 
-		// ---------------------------------------------------------------- J45 boxes, jails, box count, conveyors
+		// ---------------------------------------------------------------- boxes, jails, box count, conveyors
 
 		/// <summary>Level 2.4 with the player walked in past the switch of its conveyor line.</summary>
 		static (BoxCount count, TransporLine line) Conveyor()
@@ -274,7 +274,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J45_JailsOnTheConveyorAreBrokenFreeingTheirPrisonersAndCountedUntilTheWallOpens()
+		public void JailsOnTheConveyorAreBrokenFreeingTheirPrisonersAndCountedUntilTheWallOpens()
 		{
 			var (count, line) = Conveyor();
 			GameObject wall = count.boxWalls[0];
@@ -348,10 +348,10 @@ namespace Game.Tests
 			Assert.Empty(Engine.Errors);
 		}
 
-		// ---------------------------------------------------------------- J46 partner
+		// ---------------------------------------------------------------- partner
 
 		[Fact]
-		public void J46_WhenThePartnersGuardFallsItsGroupComesOutForThePartnerWhoLosesLifeToTheirBlowsAndBursts()
+		public void WhenThePartnersGuardFallsItsGroupComesOutForThePartnerWhoLosesLifeToTheirBlowsAndBursts()
 		{
 			Level("Level 2.4");
 			var partner = Find<PartnerLife>();
@@ -369,10 +369,10 @@ namespace Game.Tests
 			Assert.Empty(Engine.Errors);
 		}
 
-		// ---------------------------------------------------------------- J42 runner section, J31 mine rooster
+		// ---------------------------------------------------------------- runner section, mine rooster
 
 		[Fact]
-		public void J42_TheRunnerCarriesThePlayerPastItsStripsWaterAndMineCheckpointUntilItsStop()
+		public void TheRunnerCarriesThePlayerPastItsStripsWaterAndMineCheckpointUntilItsStop()
 		{
 			Level("Level 3.1");
 			GameObject plat = GameObject.Find("Plataform 2"), strip = GameObject.Find("Tira"), water = GameObject.Find("agua");
@@ -415,7 +415,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J31_TheMineRoosterRidesThePlatformBetweenItsLanesAndDiesLeavingItsRunnerMineToBurst()
+		public void TheMineRoosterRidesThePlatformBetweenItsLanesAndDiesLeavingItsRunnerMineToBurst()
 		{
 			Level("Level 3.1");
 			var rooster = Find<RoosterMineBehaviour>();

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Main menu, level select, loading screen, sound options, credits, comic, pause, tutorial, ads (J1-J8, J54).</summary>
+	/// <summary>Main menu, level select, loading screen, sound options, credits, comic, pause, tutorial and ads.</summary>
 	public class MenuTests
 	{
 		// Button points on the 1280x720 screen (mouse y from the bottom), as Example.Scenes places them.
@@ -43,7 +43,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J1_MainMenuButtonsOpenLevelSelectCreditsStoreAndQuit()
+		public void MainMenuButtonsOpenLevelSelectCreditsStoreAndQuit()
 		{
 			World.Fresh();
 			Menu();
@@ -63,7 +63,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J2_UnlockedLevelButtonGoesThroughTheLoadingScreen()
+		public void UnlockedLevelButtonGoesThroughTheLoadingScreen()
 		{
 			World.Fresh();
 			PlayerPrefs.SetInt("nextLevel", 1);
@@ -79,7 +79,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J3_LoadingScreenShowsProgressThenLoadsTheSceneAndRemovesTheBanner()
+		public void LoadingScreenShowsProgressThenLoadsTheSceneAndRemovesTheBanner()
 		{
 			World.Fresh();
 			AdManager.ShowBanner();
@@ -104,7 +104,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J4_SettingsSlidersSaveTheVolumesAndSoundsPlayAtThem()
+		public void SettingsSlidersSaveTheVolumesAndSoundsPlayAtThem()
 		{
 			World.Fresh();
 			Menu();
@@ -136,7 +136,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J5_CreditsScrollAndCloseBackToTheMenu()
+		public void CreditsScrollAndCloseBackToTheMenu()
 		{
 			World.Fresh();
 			Menu();
@@ -163,7 +163,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J6_IntroComicPagesOnWithNextAndSkipGivesTheControlsBack()
+		public void IntroComicPagesOnWithNextAndSkipGivesTheControlsBack()
 		{
 			World.Fresh();
 			PlayerInputs inputs = LevelWithIntro();
@@ -183,7 +183,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J7_PauseStopsTimeAndContinueSettingsAndQuitToMenuWork()
+		public void PauseStopsTimeAndContinueSettingsAndQuitToMenuWork()
 		{
 			World.Fresh();
 			Level();
@@ -225,7 +225,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J8_TutorialTriggerPausesWithItsScreenAndSkipClosesIt()
+		public void TutorialTriggerPausesWithItsScreenAndSkipClosesIt()
 		{
 			World.Fresh();
 			GameObject overlay = Tutorials();
@@ -246,7 +246,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J54_BannerAndInterstitialGoThroughTheAdService()
+		public void BannerAndInterstitialGoThroughTheAdService()
 		{
 			World.Fresh();
 			AdManager.RequestBannerAd();

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>J12: the hero by keyboard (PlayerInputs, PlayerPhysics, InputManager), spawned by GameManager in Level 1.1.</summary>
+	/// <summary>The hero by keyboard (PlayerInputs, PlayerPhysics, InputManager), spawned by GameManager in Level 1.1.</summary>
 	public class PlayerTests
 	{
 		/// <summary>Level 1.1's hero, started `at` (as a checkpoint would: 3 on, the first chicken sees him).</summary>
@@ -34,7 +34,7 @@ namespace Game.Tests
 		static string Clip(GameObject p) => p.GetComponentInChildren<tk2dSpriteAnimator>().CurrentClip.name;
 
 		[Fact]
-		public void J12_TheHeroWalksTurnsJumpsAndLandsOnTheGround()
+		public void TheHeroWalksTurnsJumpsAndLandsOnTheGround()
 		{
 			World.Fresh();
 			GameObject p = Spawn();
@@ -140,7 +140,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J12_TheHeroClimbsTheStairsFacingTheirWayAndTheStopAtTheTopHoldsHimThreeSeconds()
+		public void TheHeroClimbsTheStairsFacingTheirWayAndTheStopAtTheTopHoldsHimThreeSeconds()
 		{
 			World.Fresh();
 			Engine.LoadNow("Level 3.1");

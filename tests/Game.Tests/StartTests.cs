@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Issue 6, the start: the host's scenes and commands take a player from the menu into a level.</summary>
+	/// <summary>The start: the host's scenes and commands take a player from the menu into a level.</summary>
 	public class StartTests
 	{
 		/// <summary>Clicks the middle of a GUITexture as the host's "click X Y" does; returns the scenes loaded meanwhile.</summary>

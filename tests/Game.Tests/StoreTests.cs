@@ -33,7 +33,7 @@ namespace Game.Tests
 		static Texture Icon(int u) => GameObject.Find("upgrade" + u).transform.GetChild(0).GetComponent<GUITexture>().texture;
 
 		[Fact]
-		public void J49_TabStoreBrowsesAWeaponBuysItsUpgradeWithCoinsShowsItSoldAndRefusesOneItCannotPay()
+		public void TabStoreBrowsesAWeaponBuysItsUpgradeWithCoinsShowsItSoldAndRefusesOneItCannotPay()
 		{
 			World.Fresh();
 			OpenTabStore(300);
@@ -73,7 +73,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J50_GlassStorePagesToAnUpgradeShowsItsPriceBuysItWithCoinsAndShowsItSoldAfterReload()
+		public void GlassStorePagesToAnUpgradeShowsItsPriceBuysItWithCoinsAndShowsItSoldAfterReload()
 		{
 			OpenGlassStore(500);
 			Click(GameObject.Find("downArrow"));
@@ -184,7 +184,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J53_InAppPurchaseOfACoinPackOnTheCoinsTabIsAnsweredUnpaidAndGivesNoCoins()
+		public void InAppPurchaseOfACoinPackOnTheCoinsTabIsAnsweredUnpaidAndGivesNoCoins()
 		{
 			OpenGlassStore(10);
 			Assert.Contains("onBillerReady:SUCCESS", Engine.Log);
@@ -264,7 +264,7 @@ namespace Game.Tests
 		static bool[] Rendered(GameObject items) => items.transform.Cast<Transform>().Select(t => t.renderer.enabled).ToArray();
 
 		[Fact]
-		public void J51_ScrollStoreArrowsScrollTheFrameToItsNextPointAndTheMaskShowsOnlyTheItemsInside()
+		public void ScrollStoreArrowsScrollTheFrameToItsNextPointAndTheMaskShowsOnlyTheItemsInside()
 		{
 			var items = OpenScrollStore();
 			Click(GameObject.Find("up"));

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>J13: the hero by touch on a phone (InputManager, JoyPad, DirectionalButtons, GestureManager on
+	/// <summary>The hero by touch on a phone (InputManager, JoyPad, DirectionalButtons, GestureManager on
 	/// "TapGestures"), and the super nova by a long press or a long hold of fire, in Level 1.1.</summary>
 	public class TouchTests
 	{
@@ -63,7 +63,7 @@ namespace Game.Tests
 		static string Clip(GameObject p) => p.GetComponentInChildren<tk2dSpriteAnimator>().CurrentClip.name;
 
 		[Fact]
-		public void J13_OnAPhoneTheJoystickWalksATapPunchesAndAnUpDiagonalSwipeJumpsLeavingATrail()
+		public void OnAPhoneTheJoystickWalksATapPunchesAndAnUpDiagonalSwipeJumpsLeavingATrail()
 		{
 			World.Fresh();
 			GameObject p = Spawn();
@@ -196,7 +196,7 @@ namespace Game.Tests
 			Assert.Equal(49, gun.weaponAmmo);
 		}
 
-		/// <summary>The fire carrot in use (a full bar and a tap on its icon, J17: on a phone the finger is the mouse) with
+		/// <summary>The fire carrot in use (a full bar and a tap on its icon; on a phone the finger is the mouse) with
 		/// its bought Supernova upgrade.</summary>
 		static FireCarrotBehaviour FireCarrotInUse()
 		{

@@ -4,8 +4,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>J14 melee, J15 ranged, J16 weapon slots, J17 carrot powers, J52 store upgrades in the level (the hero of
-	/// Level 1.1 and his weapon prefabs); J55 the sprite sheets and Nice's clips of the "Animations" scene.</summary>
+	/// <summary>Melee, ranged, weapon slots, carrot powers, store upgrades in the level (the hero of
+	/// Level 1.1 and his weapon prefabs); the sprite sheets and Nice's clips of the "Animations" scene.</summary>
 	public class WeaponTests
 	{
 		static PlayerInputs pi;
@@ -77,7 +77,7 @@ namespace Game.Tests
 		static GUIBehaviour Hud() => Camera.main.GetComponent<GUIBehaviour>();
 
 		[Fact]
-		public void J14_ThePunchSpawnsItsHitBoxOnAnAttackFrameAndTheBlowHurtsTheChicken()
+		public void ThePunchSpawnsItsHitBoxOnAnAttackFrameAndTheBlowHurtsTheChicken()
 		{
 			World.Fresh();
 			GameObject p = Spawn();
@@ -129,7 +129,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J15_TheCarrotGunShootsOnItsFrameSpendsAmmoAndTheBulletHitsTheChicken()
+		public void TheCarrotGunShootsOnItsFrameSpendsAmmoAndTheBulletHitsTheChicken()
 		{
 			World.Fresh();
 			Spawn();
@@ -205,7 +205,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J16_AHudSlotOpensTheCarriedWeaponsAndPutsTheChosenOneInHand()
+		public void AHudSlotOpensTheCarriedWeaponsAndPutsTheChosenOneInHand()
 		{
 			World.Fresh();
 			Spawn(("upgradeBox0", 1), ("upgradeBox1", 3));
@@ -267,7 +267,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J17_TwoKillsFillTheCarrotBarAndATapOnTheIconGivesTheHeroTheFireCarrotForItsTime()
+		public void TwoKillsFillTheCarrotBarAndATapOnTheIconGivesTheHeroTheFireCarrotForItsTime()
 		{
 			World.Fresh();
 			GameObject p = Spawn();
@@ -396,7 +396,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J52_UpgradesBoughtInTheStoreChangeTheWeaponsAndTheCarrotInTheNextLevel()
+		public void UpgradesBoughtInTheStoreChangeTheWeaponsAndTheCarrotInTheNextLevel()
 		{
 			World.Fresh();
 			var flags = Enumerable.Range(0, 5).Select(i => ("upgradeW" + i, 3)).Append(("upgradeC0", 7));
@@ -442,7 +442,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J55_TheSheetsOfTheAnimationsSceneRunByThemselvesAndNicePlaysHerClipsByKeys()
+		public void TheSheetsOfTheAnimationsSceneRunByThemselvesAndNicePlaysHerClipsByKeys()
 		{
 			World.Fresh();
 			Engine.LoadNow("Animations");
