@@ -70,31 +70,31 @@ public class TRChaseState : FSMState
 				
 				//Set three float with the value of the worm position X Y Z (before only have a value x and z, the trick is to add more randomness when the worm chase)
 				float newPosX=0f;
-				float newPosY=0f;
+				float newPosZ=0f;
 				// This holds the character's y, and it becomes the y of goalPosition below.
 				// goalPosition is (wall x ± 2..4, own y, random z in -1..1).
-				float newPosZ=character.transform.position.y;
+				float newPosY=character.transform.position.y;
 				
 				//Calculus to know if the distance between the worm and the rightWall are too short, in this case get a random x number between right and left wall
 				if(dist>dist2)
 				{
 					// if the distance between wall and worm are short, the worm will take the left position of the right wall
 					newPosX=wall.transform.position.x+Random.Range(2f, 4f);
-					//Now setting the new position Y of the worm between the a certain distance
+					//Now setting the new position Z of the worm between the a certain distance
 					
-					newPosY=Random.Range(-1f, 1f);
+					newPosZ=Random.Range(-1f, 1f);
 				}
 				else
 				{
 					//if the distance between wall and worm are short, the worm will take the right position of the left wall
 					newPosX=wall2.transform.position.x-Random.Range(2f, 4f);
 				
-					//Now setting the new position Y of the worm between the a certain distance
-					newPosY=Random.Range(-1f, 1f);
+					//Now setting the new position Z of the worm between the a certain distance
+					newPosZ=Random.Range(-1f, 1f);
 				}
 				
 				//Set it to join toguether
-				goalPosition=new Vector3(newPosX,newPosZ,newPosY);
+				goalPosition=new Vector3(newPosX,newPosY,newPosZ);
 				
 				tk2dSpriteAnimator animator = character.GetComponentInChildren<tk2dSpriteAnimator>();
 				// A path is only calculated while the move clip is not playing. During the move
