@@ -155,8 +155,8 @@ public class TRChaseState : FSMState
 		// The ground sound plays once per visit, after the first clip ends. The flag is reset in
 		// DoBeforeLeaving.
 		if (!animator.Playing && !sound){
-			SoundManager soundpag= thisCharacter.GetComponent<SoundManager>();
-			soundpag.soundPlay("mole tierra",1f, false);
+			SoundManager soundManager= thisCharacter.GetComponent<SoundManager>();
+			soundManager.soundPlay("mole tierra",1f, false);
 			sound=true;
 		}
 		
@@ -174,16 +174,16 @@ public class TRChaseState : FSMState
 		tk2dSpriteAnimator animator = thisCharacter.GetComponentInChildren<tk2dSpriteAnimator>();
 		animator.GetClipByName("topo_basic_chase");
 		animator.Play("topo_basic_chase");
-		SoundManager soundpag= thisCharacter.GetComponent<SoundManager>();
+		SoundManager soundManager= thisCharacter.GetComponent<SoundManager>();
 		thisCharacter.audio.Stop();
-		soundpag.soundPlay("mole salta a la tierra",0.5f, false);			
+		soundManager.soundPlay("mole salta a la tierra",0.5f, false);			
 	}
 
 	public override void DoBeforeLeaving()
 	{
 		thisCharacter.audio.Stop();
-		SoundManager soundpag= thisCharacter.GetComponent<SoundManager>();
-		soundpag.soundPlay("mole sale tierra",1f, false);
+		SoundManager soundManager= thisCharacter.GetComponent<SoundManager>();
+		soundManager.soundPlay("mole sale tierra",1f, false);
 		
 		// Clearing velocity and hasGoal makes the next Chase entry start without a target.
 		aIAgent.velocity = Vector3.zero;
