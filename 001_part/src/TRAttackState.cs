@@ -9,7 +9,7 @@ public class TRAttackState : FSMState
 	private GameObject thisCharacter;
 	GameObject bullet;
 	Transform reference;
-	float timeLeft;
+	float entryTime;
 	
 	bool wormAlreadyOut;
 	float timeOutOfEarth;
@@ -37,9 +37,9 @@ public class TRAttackState : FSMState
 	}
 	public override void Reason(GameObject player, GameObject character)
 	{	
-		// timeLeft holds the entry time, so the mole stays surfaced at least timeOutOfEarth
+		// entryTime holds the entry time, so the mole stays surfaced at least timeOutOfEarth
 		// seconds. With 3 s, entering at t=10 allows leaving from t=13.
-		if(Time.time-timeLeft>=timeOutOfEarth){
+		if(Time.time-entryTime>=timeOutOfEarth){
 			//Get the two dimensional distance form target to the character, only want to measure the height
 			float height=Mathf.Abs(player.transform.position.y-character.transform.position.y);
 					
@@ -113,7 +113,7 @@ public class TRAttackState : FSMState
 		shoot=false;
 		targetPos=Vector3.zero;
 		// Reset on every entry; Reason measures the time out of the earth from here.
-		timeLeft= Time.time;	
+		entryTime= Time.time;	
 		
 		player = GameObject.FindGameObjectWithTag ("Player");
 		float height=Mathf.Abs(player.transform.position.y-thisCharacter.transform.position.y);
