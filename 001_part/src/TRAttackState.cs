@@ -15,7 +15,7 @@ public class TRAttackState : FSMState
 	float timeOutOfEarth;
 	
 	bool shoot;
-	Vector3 shootPos;
+	Vector3 shootForce;
 	GameObject myBullet;
 	
 	Vector3 targetPos;
@@ -85,9 +85,8 @@ public class TRAttackState : FSMState
 			myBullet=Instantiate(bullet,reference.position,Quaternion.identity) as GameObject;
 			//Name the instance 
 			myBullet.name="TopoBullet";
-			// shootPos is used as a force, not a position. It is chosen in DoBeforeEntering from
-			// the player's side and distance.
-			myBullet.rigidbody.AddForce(shootPos);
+			// shootForce is chosen in DoBeforeEntering from the player's side and distance.
+			myBullet.rigidbody.AddForce(shootForce);
 		
 			//Remember that the bullet was shooted
 			shoot=true;
@@ -100,7 +99,7 @@ public class TRAttackState : FSMState
 			myBullet=Instantiate(bullet,reference.position,Quaternion.identity) as GameObject;
 			//Name the instance 
 			myBullet.name="TopoBullet";
-			myBullet.rigidbody.AddForce(shootPos);
+			myBullet.rigidbody.AddForce(shootForce);
 			//Remember that the bullet was shooted
 			shoot=true;
 		}
@@ -127,21 +126,21 @@ public class TRAttackState : FSMState
 			thisCharacter.transform.localScale= new Vector3(1,1,1);
 			// The force's x sign follows the player's side, and its magnitude roughly doubles when
 			// the player is outside distance2React: -90 near and -180 far on the left.
-			shootPos=new Vector3(-90,700,0);
+			shootForce=new Vector3(-90,700,0);
 			}
 			else {
 				thisCharacter.transform.localScale=new Vector3(1,1,1);
-				shootPos= new Vector3(-180,700,0);
+				shootForce= new Vector3(-180,700,0);
 			}
 		}		
 		else {
 			if(distance<=distance2React){
 				thisCharacter.transform.localScale=new Vector3(1,1,1);
-				shootPos=new Vector3(80,700,0);
+				shootForce=new Vector3(80,700,0);
 			}	
 			else{
 				thisCharacter.transform.localScale=new Vector3(1,1,1);
-				shootPos= new Vector3(150,700,0);
+				shootForce= new Vector3(150,700,0);
 			}				
 		}
 		
