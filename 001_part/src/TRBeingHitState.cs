@@ -13,7 +13,7 @@ public class TRBeingHitState : FSMState
 	bool isDead;	
 	float actualTimeOfAnimation;
 	float timeTheAnimationLast=0.5f;
-	PlayerInputs pla;
+	PlayerInputs playerInputs;
 	
 	bool damageAll;
 	int otherDamage;
@@ -80,9 +80,9 @@ public class TRBeingHitState : FSMState
 		if(damageAll==false)
 		{
 			// A plain bullet or melee hit takes the damage from the player's current weapon.
-			pla=GameObject.FindWithTag("Player").GetComponent<PlayerInputs>();
+			playerInputs=GameObject.FindWithTag("Player").GetComponent<PlayerInputs>();
 			//Calculate the damage to make
-			weaponDamage=pla.getWeaponDamage();
+			weaponDamage=playerInputs.getWeaponDamage();
 		}
 		else
 		{
