@@ -96,8 +96,8 @@ public class TRBeingHitState : FSMState
 		GameObject texObject=Instantiate(tex, thisCharacter.transform.position+pos, Quaternion.identity) as GameObject;
 		texObject.GetComponent<TextMesh>().text =weaponDamage.ToString();
 		// The font is 1% of the screen width, so 1000 px gives size 10.
-		float fonst=Screen.width*0.01f;
-		texObject.GetComponent<TextMesh>().fontSize =(int)fonst;
+		float fontSize=Screen.width*0.01f;
+		texObject.GetComponent<TextMesh>().fontSize =(int)fontSize;
 		//Get the reference of the animator
 		tk2dSpriteAnimator animator= thisCharacter.GetComponentInChildren< tk2dSpriteAnimator>();
 		
