@@ -46,17 +46,17 @@ public class TRIdleState : FSMState
 	}
 	
 	//While idle, play the idle animation and enable the audio when the character is visible
-	public override void Act(GameObject player, GameObject chicken)
+	public override void Act(GameObject player, GameObject character)
 	{
-		tk2dSpriteAnimator animator = chicken.GetComponentInChildren<tk2dSpriteAnimator>();
+		tk2dSpriteAnimator animator = character.GetComponentInChildren<tk2dSpriteAnimator>();
 		// The idle clip is played again every frame.
 		animator.GetClipByName("topo_basic_idle");
 		animator.Play("topo_basic_idle");
 		
-		Renderer rend= chicken.GetComponentInChildren<Renderer>();
+		Renderer rend= character.GetComponentInChildren<Renderer>();
 		// Audio is enabled once the sprite is seen by a camera; nothing here disables it again.
 		if(rend.isVisible){
-			chicken.audio.enabled=true;
+			character.audio.enabled=true;
 		}
 	}
 	
