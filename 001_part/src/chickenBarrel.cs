@@ -219,7 +219,7 @@ public class chickenBarrel : EnemyBehaviour
 	{
 		GameObject.FindGameObjectWithTag("Player").SendMessage("UnFreeze");
 		
-		GameObject particle;
+		GameObject coinObj;
 		
 		PlayerPhysics thePlayerPhy = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerPhysics>();
 		thePlayerPhy.regScore(scorePoints);
@@ -237,7 +237,7 @@ public class chickenBarrel : EnemyBehaviour
 		                                   gameObject.transform.position.y - coinDistance,
 		                                   gameObject.transform.position.z);
 		
-		particle = Instantiate(coin,coinPosition,coinRotation) as GameObject;
+		coinObj = Instantiate(coin,coinPosition,coinRotation) as GameObject;
 		
 		//Buscamos el objeto carriotBar
 		GameObject carriotBar = GameObject.Find("carriotBar");
