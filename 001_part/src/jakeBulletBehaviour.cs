@@ -10,7 +10,7 @@ public class jakeBulletBehaviour : EnemyBehaviour
 	private Vector3 lastPosition;
 	private Vector3 firstPosition;
 	public string direction = "right";
-	bool aux = false;
+	bool firstPositionSet = false;
 	public int distanceBullet = 4;
 
 	private GameManager _gameManager;
@@ -34,10 +34,10 @@ public class jakeBulletBehaviour : EnemyBehaviour
     void Update () 
 	{
 		// First Update records the start point; movement begins on the next frame.
-		if (aux == false)
+		if (firstPositionSet == false)
 		{
 			firstPosition = gameObject.transform.position;
-			aux = true;
+			firstPositionSet = true;
 		}
 
 		else	{
@@ -54,7 +54,7 @@ public class jakeBulletBehaviour : EnemyBehaviour
 			}
 			else	{
 				Destroy (gameObject);
-				aux = false;
+				firstPositionSet = false;
 			}
 		}
     }
