@@ -12,7 +12,7 @@ public class creditos : MonoBehaviour {
 	private bool once;
 	private float finPos;
 	
-	private GameObject pannig;
+	private GameObject panningBackground;
 
 	// Use this for initialization
 	void Start () {
@@ -25,10 +25,10 @@ public class creditos : MonoBehaviour {
 		Size ();
 
 
-		pannig = GameObject.Find("panningBackground2");
+		panningBackground = GameObject.Find("panningBackground2");
 		// Without the panning background the credits start scrolling at once; with it they wait
 		// until its texture is cleared.
-		if (pannig == null) {
+		if (panningBackground == null) {
 			transform.localPosition = new Vector3 (15.97f, -7.41f, 16f);
 			start = true;
 		} else {
@@ -41,7 +41,7 @@ public class creditos : MonoBehaviour {
 	void Update () {
 	
 		// once keeps the delay coroutine from starting again every frame.
-		if (pannig != null && pannig.guiTexture.texture == null && !once) {
+		if (panningBackground != null && panningBackground.guiTexture.texture == null && !once) {
 			StartCoroutine ("Nextt");
 			once= true;
 		}
