@@ -73,8 +73,7 @@ public class creditos : MonoBehaviour {
 	
 		transform.Translate (0, 0.005f, 0);
 		
-		float vY = transform.localPosition.y;
-		if(vY >= finPos){
+		if(transform.localPosition.y >= finPos){
 		start= false;
 		}
 	}
