@@ -8,7 +8,7 @@ using System.Collections;
 public class ini : MonoBehaviour {
     
     private float checkX;
-    private GameObject pla;
+    private GameObject player;
     private tk2dSpriteAnimator animator;
     private tk2dSpriteAnimator animator2;
     [HideInInspector]
@@ -28,20 +28,20 @@ public class ini : MonoBehaviour {
         
 	    // activateAnimation is set elsewhere; nothing happens until it is true and a player
 	    // exists.
-	    if(pla == null)
+	    if(player == null)
         {
-            pla = GameObject.FindWithTag("Player");
+            player = GameObject.FindWithTag("Player");
         }
 
-        else if(pla != null && activateAnimation)
+        else if(player != null && activateAnimation)
         {
-            checkX = Mathf.Abs(pla.transform.position.x - gameObject.transform.position.x);
+            checkX = Mathf.Abs(player.transform.position.x - gameObject.transform.position.x);
 
             // Needing grounded avoids freezing the player mid-jump.
-            if(checkX < 3f && !once && pla.GetComponent<PlayerPhysics>().grounded)
+            if(checkX < 3f && !once && player.GetComponent<PlayerPhysics>().grounded)
             {
-                pla.GetComponentInChildren<tk2dSpriteAnimator>().Play("nice_basic_idle");
-                pla.GetComponent<PlayerInputs>().enabled = false;
+                player.GetComponentInChildren<tk2dSpriteAnimator>().Play("nice_basic_idle");
+                player.GetComponent<PlayerInputs>().enabled = false;
                
                 animator.Play("jake_ini");
                 once = true;
@@ -103,8 +103,8 @@ public class ini : MonoBehaviour {
     IEnumerator ToDestroy()
     {
         yield return new WaitForSeconds(3f);
-        pla.GetComponentInChildren<tk2dSpriteAnimator>().Play("nice_basic_run");
-        pla.GetComponent<PlayerInputs>().enabled = true;
+        player.GetComponentInChildren<tk2dSpriteAnimator>().Play("nice_basic_run");
+        player.GetComponent<PlayerInputs>().enabled = true;
         Debug.Log("kabooommmmmmmmmm");
          
         Destroy(this);
