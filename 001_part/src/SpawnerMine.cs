@@ -8,7 +8,7 @@ using System.Collections;
     /// </summary>
     public class SpawnerMine : MonoBehaviour
     {
-        private bool at;
+        private bool spawnDue;
         private bool active;
         private bool once;
 
@@ -23,7 +23,7 @@ using System.Collections;
         void FixedUpdate()
         {
             if (active) {
-                if (!at)
+                if (!spawnDue)
                 {
                     // once keeps a second Attack coroutine from starting while the first is still
                     // waiting.
@@ -43,12 +43,12 @@ using System.Collections;
 
         public IEnumerator Attack()
         {
-            if (!at)
+            if (!spawnDue)
             {
                 yield return new WaitForSeconds(spawnerTime);
-                // A Desactivate during the wait leaves at false, so no spawn follows it.
+                // A Desactivate during the wait leaves spawnDue false, so no spawn follows it.
                 if (active) {
-                    at = true;
+                    spawnDue = true;
                 }
             }
         }
@@ -56,7 +56,7 @@ using System.Collections;
 
         void Instance()
         {
-            if (at && active)
+            if (spawnDue && active)
             {
                 // Random.Range with ints excludes the upper bound, so a is 0 or 1 and a mine
                 // appears about half the time.
@@ -65,7 +65,7 @@ using System.Collections;
                 {
                     GameObject m = Instantiate(waterMine, transform.position, Quaternion.identity) as GameObject;
                 }
-                at = false;
+                spawnDue = false;
                 once = false;
             }
         }
@@ -78,7 +78,7 @@ using System.Collections;
         public void Desactivate()
         {
             active = false;
-            at = false;
+            spawnDue = false;
             once = false;
             StopCoroutine("Attack");
         }
