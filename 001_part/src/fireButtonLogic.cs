@@ -9,7 +9,7 @@ public class fireButtonLogic : MonoBehaviour {
 	/// wins.
 	/// </summary>
 	public bool FireButton () {
-        bool newBoolean = false;
+        bool pressed = false;
         if (Input.touches.Length > 0)
         {
             for (int i=0; i<Input.touchCount; i++)
@@ -18,18 +18,18 @@ public class fireButtonLogic : MonoBehaviour {
                 {
                     if (Input.GetTouch(i).phase == TouchPhase.Began)
                     {
-                        newBoolean = true;
+                        pressed = true;
                         
                     }
                     if (Input.GetTouch(i).phase == TouchPhase.Ended)
                     {
-                        newBoolean = false;
+                        pressed = false;
                         
                     }
                    
                 }
             }
         }
-        return (newBoolean);
+        return (pressed);
     }
 }
