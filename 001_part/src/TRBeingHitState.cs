@@ -13,7 +13,7 @@ public class TRBeingHitState : FSMState
 	bool isDead;	
 	float actualTimeOfAnimation;
 	float timeTheAnimationLast=0.5f;
-	PlayerInputs pla;
+	PlayerInputs playerInputs;
 	
 	bool damageAll;
 	int otherDamage;
@@ -80,9 +80,9 @@ public class TRBeingHitState : FSMState
 		if(damageAll==false)
 		{
 			// A plain bullet or melee hit takes the damage from the player's current weapon.
-			pla=GameObject.FindWithTag("Player").GetComponent<PlayerInputs>();
+			playerInputs=GameObject.FindWithTag("Player").GetComponent<PlayerInputs>();
 			//Calculate the damage to make
-			weaponDamage=pla.getWeaponDamage();
+			weaponDamage=playerInputs.getWeaponDamage();
 		}
 		else
 		{
@@ -96,8 +96,8 @@ public class TRBeingHitState : FSMState
 		GameObject texObject=Instantiate(tex, thisCharacter.transform.position+pos, Quaternion.identity) as GameObject;
 		texObject.GetComponent<TextMesh>().text =weaponDamage.ToString();
 		// The font is 1% of the screen width, so 1000 px gives size 10.
-		float fonst=Screen.width*0.01f;
-		texObject.GetComponent<TextMesh>().fontSize =(int)fonst;
+		float fontSize=Screen.width*0.01f;
+		texObject.GetComponent<TextMesh>().fontSize =(int)fontSize;
 		//Get the reference of the animator
 		tk2dSpriteAnimator animator= thisCharacter.GetComponentInChildren< tk2dSpriteAnimator>();
 		

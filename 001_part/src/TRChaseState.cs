@@ -70,31 +70,31 @@ public class TRChaseState : FSMState
 				
 				//Set three float with the value of the worm position X Y Z (before only have a value x and z, the trick is to add more randomness when the worm chase)
 				float newPosX=0f;
-				float newPosY=0f;
+				float newPosZ=0f;
 				// This holds the character's y, and it becomes the y of goalPosition below.
 				// goalPosition is (wall x ± 2..4, own y, random z in -1..1).
-				float newPosZ=character.transform.position.y;
+				float newPosY=character.transform.position.y;
 				
 				//Calculus to know if the distance between the worm and the rightWall are too short, in this case get a random x number between right and left wall
 				if(dist>dist2)
 				{
 					// if the distance between wall and worm are short, the worm will take the left position of the right wall
 					newPosX=wall.transform.position.x+Random.Range(2f, 4f);
-					//Now setting the new position Y of the worm between the a certain distance
+					//Now setting the new position Z of the worm between the a certain distance
 					
-					newPosY=Random.Range(-1f, 1f);
+					newPosZ=Random.Range(-1f, 1f);
 				}
 				else
 				{
 					//if the distance between wall and worm are short, the worm will take the right position of the left wall
 					newPosX=wall2.transform.position.x-Random.Range(2f, 4f);
 				
-					//Now setting the new position Y of the worm between the a certain distance
-					newPosY=Random.Range(-1f, 1f);
+					//Now setting the new position Z of the worm between the a certain distance
+					newPosZ=Random.Range(-1f, 1f);
 				}
 				
 				//Set it to join toguether
-				goalPosition=new Vector3(newPosX,newPosZ,newPosY);
+				goalPosition=new Vector3(newPosX,newPosY,newPosZ);
 				
 				tk2dSpriteAnimator animator = character.GetComponentInChildren<tk2dSpriteAnimator>();
 				// A path is only calculated while the move clip is not playing. During the move
@@ -155,8 +155,8 @@ public class TRChaseState : FSMState
 		// The ground sound plays once per visit, after the first clip ends. The flag is reset in
 		// DoBeforeLeaving.
 		if (!animator.Playing && !sound){
-			SoundManager soundpag= thisCharacter.GetComponent<SoundManager>();
-			soundpag.soundPlay("mole tierra",1f, false);
+			SoundManager soundManager= thisCharacter.GetComponent<SoundManager>();
+			soundManager.soundPlay("mole tierra",1f, false);
 			sound=true;
 		}
 		
@@ -174,16 +174,16 @@ public class TRChaseState : FSMState
 		tk2dSpriteAnimator animator = thisCharacter.GetComponentInChildren<tk2dSpriteAnimator>();
 		animator.GetClipByName("topo_basic_chase");
 		animator.Play("topo_basic_chase");
-		SoundManager soundpag= thisCharacter.GetComponent<SoundManager>();
+		SoundManager soundManager= thisCharacter.GetComponent<SoundManager>();
 		thisCharacter.audio.Stop();
-		soundpag.soundPlay("mole salta a la tierra",0.5f, false);			
+		soundManager.soundPlay("mole salta a la tierra",0.5f, false);			
 	}
 
 	public override void DoBeforeLeaving()
 	{
 		thisCharacter.audio.Stop();
-		SoundManager soundpag= thisCharacter.GetComponent<SoundManager>();
-		soundpag.soundPlay("mole sale tierra",1f, false);
+		SoundManager soundManager= thisCharacter.GetComponent<SoundManager>();
+		soundManager.soundPlay("mole sale tierra",1f, false);
 		
 		// Clearing velocity and hasGoal makes the next Chase entry start without a target.
 		aIAgent.velocity = Vector3.zero;
