@@ -31,8 +31,7 @@ public class ERSpawner : MonoBehaviour {
 
     public void SetAudio(bool active)
     {
-        bool active2 = active;
-        SetAudioChild(active2);
+        SetAudioChild(active);
     }
 
     //Call children the message to enable/disable audio component
