@@ -34,16 +34,16 @@ public class ActiveGO : MonoBehaviour {
 			float TextureSize = 0;
 			float MeshSize = 0;
 
-			Object[] oAudio = Resources.FindObjectsOfTypeAll(typeof(Texture));
-			Object[] oTextures = Resources.FindObjectsOfTypeAll(typeof(AudioClip));
+			Object[] oTextures = Resources.FindObjectsOfTypeAll(typeof(Texture));
+			Object[] oAudio = Resources.FindObjectsOfTypeAll(typeof(AudioClip));
 			Object[] oMeshes = Resources.FindObjectsOfTypeAll(typeof(Mesh));
 
 		
 			
-			for (int i = 0; i < oAudio.Length; i++)
-				TextureSize += Profiler.GetRuntimeMemorySize(oAudio[i]);
 			for (int i = 0; i < oTextures.Length; i++)
-				SoundSize += Profiler.GetRuntimeMemorySize(oTextures[i]);
+				TextureSize += Profiler.GetRuntimeMemorySize(oTextures[i]);
+			for (int i = 0; i < oAudio.Length; i++)
+				SoundSize += Profiler.GetRuntimeMemorySize(oAudio[i]);
 			for (int i = 0; i < oMeshes.Length; i++)
 				MeshSize += Profiler.GetRuntimeMemorySize(oMeshes[i]);
 
