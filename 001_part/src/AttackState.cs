@@ -18,7 +18,7 @@ public class AttackState : FSMState
 	GameObject theBait;
 	GameObject chickenHit;
 	bool attack;
-	Vector3 z = Vector3.zero;
+	Vector3 sideOffset = Vector3.zero;
 	bool stop;
 	NavMeshAgent aIAgent;
 	
@@ -160,22 +160,22 @@ public class AttackState : FSMState
 			{
 				if( distanceAz > 0)
 				{
-					z = new Vector3(0.9f, 0.0f, 0.0f);
+					sideOffset = new Vector3(0.9f, 0.0f, 0.0f);
 				}
 				else
 				{
-					z = new Vector3(-0.9f, 0.0f, 0.0f);
+					sideOffset = new Vector3(-0.9f, 0.0f, 0.0f);
 				}
 				
 				// The side offset is applied toward the chicken's own side of the player, so it
 				// doesn't walk through the player to line up.
 				if( distanceAx * distanceAz < 0f )
 				{
-					destinationPos = player.transform.position + z ;
+					destinationPos = player.transform.position + sideOffset ;
 				}
 				else
 				{
-					destinationPos = player.transform.position - z ;
+					destinationPos = player.transform.position - sideOffset ;
 				}
 				aIAgent.SetDestination( destinationPos);
 				animator.Play("chicken_basic_walk");
