@@ -8,7 +8,7 @@ public class EWAttackState : FSMState {
 	
 	private GameObject thisCharacter;
 	private float timeOutOfEarth;
-	private float timeLeft;
+	private float timeEntered;
 	bool wormAlreadyOut;
 	bool activate;
 
@@ -23,9 +23,9 @@ public class EWAttackState : FSMState {
 	
 	public override void Reason(GameObject player, GameObject character)
 	{
-		// timeLeft holds the time of entry, set in DoBeforeEntering, so this measures time spent
+		// timeEntered holds the time of entry, set in DoBeforeEntering, so this measures time spent
 		// above ground.
-		if((Time.time - timeLeft) >= timeOutOfEarth)
+		if((Time.time - timeEntered) >= timeOutOfEarth)
 		{	
 			activate = false;
 			character.GetComponent<WormBehaviour>().SetTransition(Transition.From2to1);
@@ -47,12 +47,12 @@ public class EWAttackState : FSMState {
 
 			SoundManager soundManager = thisCharacter.GetComponent<SoundManager>();
 		}
-		float timeNow = Time.time - timeLeft;
+		float timeNow = Time.time - timeEntered;
 	}
 	
 	public override void DoBeforeEntering()
 	{
-		timeLeft = Time.time;
+		timeEntered = Time.time;
 		if(!activate)
 		{
 			// While tagged EnemyHurt the enemy harms the player on contact.
