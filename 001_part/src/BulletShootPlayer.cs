@@ -13,7 +13,7 @@ public class BulletShootPlayer : MonoBehaviour
     private Vector3 firstPosition;
     public int damagePower = 2;
     private Vector3 target;
-    private float sum;
+    private float distanceToTarget;
     
 
 
@@ -40,9 +40,9 @@ public class BulletShootPlayer : MonoBehaviour
         
         transform.position += bulletSpeed * Time.deltaTime * transform.forward;
         // The bullet is destroyed once it gets within 0.1 of the target.
-        sum = Vector3.Distance(transform.position, target);
+        distanceToTarget = Vector3.Distance(transform.position, target);
 
-        if (sum < 0.1f)
+        if (distanceToTarget < 0.1f)
         {
             Destroy(gameObject);
             
