@@ -86,7 +86,7 @@ private bool isDead;
 			// are chosen from this value, not from the value after damage.
 			int enemyLife = thisAnimal.GetComponent<AnimalShieldBehaviour>().enemyLife;
 					//calcular daño que a recibido.
-					int walletDamageR;
+					int damage;
 					
 					aIAgent.velocity = new Vector3(0f, 0f,0f);
 					aIAgent.Stop();	
@@ -99,16 +99,16 @@ private bool isDead;
 					// this one hit only.
 					if (!damageAll){					
 						pla = GameObject.FindWithTag("Player").GetComponent<PlayerInputs>();
-						walletDamageR = pla.getWeaponDamage();
+						damage = pla.getWeaponDamage();
 					} else {
-						walletDamageR = otherDamage;
+						damage = otherDamage;
 						thisAnimal.GetComponent<AnimalShieldBehaviour>().all = false;
 					}
 								
 					tk2dSpriteAnimator animator = thisAnimal.GetComponentInChildren<tk2dSpriteAnimator>();							
 					float m75 = shieldBehaviour.referenceLife * 0.75f;
 					float m50 = shieldBehaviour.referenceLife * 0.5f;
-					float m256 = shieldBehaviour.referenceLife * 0.25f;
+					float m25 = shieldBehaviour.referenceLife * 0.25f;
 					SoundManager sm  = thisAnimal.GetComponent<SoundManager>();
 					if(shieldBehaviour.enemyLife > m75){
 			///primera
@@ -122,12 +122,12 @@ private bool isDead;
 					animator.Play("armadillo_basic_hurt2");		
 					sm.soundPlay("armadillo armadura atacado sin motor", 0.5f, true);
 				//tercera
-				}else if(shieldBehaviour.enemyLife < m50 && shieldBehaviour.enemyLife > m256){
+				}else if(shieldBehaviour.enemyLife < m50 && shieldBehaviour.enemyLife > m25){
 					animator.GetClipByName("armadillo_basic_hurt3");
 					animator.Play("armadillo_basic_hurt3");		
 				//cuadrta
 					sm.soundPlay("armadillo armadura atacado sin motor", 0.5f, true);
-				}else if(shieldBehaviour.enemyLife <= m256){
+				}else if(shieldBehaviour.enemyLife <= m25){
 					
 					animator.GetClipByName("armadillo_basic_n_Hurt");
 					animator.Play("armadillo_basic_nHurt");					
@@ -145,11 +145,11 @@ private bool isDead;
 				// wide the offset is 1.5 upward and the font size is 10.
 				Vector3 posi = new Vector3(-Screen.width * 0.0001f, Screen.width * 0.0015f,-1.0E-09f);
 				GameObject texd = Object.Instantiate(tex, thisAnimal.transform.position+ posi, Quaternion.identity) as GameObject;				
-				texd.GetComponent<TextMesh>().text = walletDamageR.ToString();		
-				float an = Screen.width *0.01f;
-				texd.GetComponent<TextMesh>().fontSize =(int) an;
+				texd.GetComponent<TextMesh>().text = damage.ToString();		
+				float fontSize = Screen.width *0.01f;
+				texd.GetComponent<TextMesh>().fontSize =(int) fontSize;
 				
-				enemyLife =  enemyLife - walletDamageR;
+				enemyLife =  enemyLife - damage;
 				tk2dSprite sl = thisAnimal.GetComponentInChildren<tk2dSprite>();
 				sl.color = Color.red;
 			}
