@@ -157,10 +157,10 @@ public class ChickenKamikaseBehaviour : EnemyBehaviour
 			//Color effect for when gets hit
 			StartCoroutine( "colorEffect");
 			
-			Vector3 Normal = collider.ClosestPointOnBounds(obj.transform.position);
+			Vector3 closestPos = collider.ClosestPointOnBounds(obj.transform.position);
 
-			Normal.z = Normal.z - 0.2f;
-			GameObject hurt = Instantiate( hurtParticle, Normal, Quaternion.identity) as GameObject;
+			closestPos.z = closestPos.z - 0.2f;
+			GameObject hurt = Instantiate( hurtParticle, closestPos, Quaternion.identity) as GameObject;
 			Destroy( hurt, 0.15f);
 		}
 		
