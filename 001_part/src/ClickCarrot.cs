@@ -18,7 +18,7 @@ public class ClickCarrot : MonoBehaviour {
 	private bool active = false;
 
 	private GameObject player;
-	private PlayerInputs cam;
+	private PlayerInputs playerInputs;
 
 	private float time;
 
@@ -94,12 +94,12 @@ public class ClickCarrot : MonoBehaviour {
 		if(guiTexture.texture!=null){
 			Debug.Log("es "+bar);
 			if(bar == 19){
-				cam = GameObject.FindWithTag("Player").GetComponent<PlayerInputs>();
+				playerInputs = GameObject.FindWithTag("Player").GetComponent<PlayerInputs>();
 				if(guiTexture.name == "carrotIcon"){
 					// activateCarrrot blocks a second activation until TestCoroutine or
 					// DestroyZanahoria re-arms it.
 					if(activateCarrrot){
-						cam.RemoveWeapon();
+						playerInputs.RemoveWeapon();
 						player = GameObject.FindGameObjectWithTag("Player");
 						
 						isFire = true;
@@ -113,9 +113,9 @@ public class ClickCarrot : MonoBehaviour {
 						
 						// Throws if carrots is empty; a carrot is assumed to be held whenever the
 						// bar is full.
-						cam.carrots.RemoveAt(0);
+						playerInputs.carrots.RemoveAt(0);
 						
-						time = cam.GetCarrotTime();
+						time = playerInputs.GetCarrotTime();
 						activateCarrrot = false;
 						Debug.Log("comienza el poder");
 						// Cleared by DestroyZanahoria, which also stops TestCoroutine, so the power ends
@@ -149,20 +149,20 @@ public class ClickCarrot : MonoBehaviour {
 		yield return new WaitForSeconds(time);
 		// DestroyZanahoria stops this coroutine when it ends the power first.
 		if(validDestroy){
-			cam.DestroyCarrot();
-			cam.secundaryCarrots.RemoveAt(0);
-			cam.AssingWeapon();
+			playerInputs.DestroyCarrot();
+			playerInputs.secundaryCarrots.RemoveAt(0);
+			playerInputs.AssingWeapon();
 		}
 
 		activateCarrrot = true;
 
-		int listCount = cam.carrots.Count;
+		int listCount = playerInputs.carrots.Count;
 		alfa = 1.0f;
 
 		// With more carrots left the next one is loaded; otherwise the carrot display and bar are
 		// hidden.
 		if(listCount>0){
-			cam.GetBasicCarrot();
+			playerInputs.GetBasicCarrot();
 
 			if(isAnim){
 				Debug.Log("Inactivo la anim");
@@ -181,16 +181,15 @@ public class ClickCarrot : MonoBehaviour {
 				GameObject.Find("carriotBar").SendMessage("Deanimate");
 				isAnim = false;
 			}
-			cam._gameManager.ShowCarrot(false);
+			playerInputs._gameManager.ShowCarrot(false);
 			carrotBar = GameObject.Find("carriotBar");
 			carrotBar.SendMessage("InactiveBar");
 			Debug.Log("No tengo nada en la lista");
 		}
 		OnceAnim = false;
 		GameObject.Find("carrotAnimLoop").guiTexture.enabled = false;
-		int refresh = 0;
 		// Resetting the index to 0 stops the ready state, since Update tests for 19.
-		GameObject.Find("carriotBar").GetComponent<BarSpriteAnimator>().index = refresh;
+		GameObject.Find("carriotBar").GetComponent<BarSpriteAnimator>().index = 0;
 
 		Debug.Log("termina el poder");
 		Destroy(currentSprite);
@@ -213,17 +212,17 @@ public class ClickCarrot : MonoBehaviour {
 		validDestroy = false;
 		this.StopCoroutine("TestCoroutine");
 		
-		cam.DestroyCarrot();
-		cam.secundaryCarrots.RemoveAt(0);
-		cam.AssingWeapon();
+		playerInputs.DestroyCarrot();
+		playerInputs.secundaryCarrots.RemoveAt(0);
+		playerInputs.AssingWeapon();
 
 		activateCarrrot = true;
 		
-		int listCount = cam.carrots.Count;
+		int listCount = playerInputs.carrots.Count;
 		alfa = 1.0f;
 		
 		if(listCount>0){
-			cam.GetBasicCarrot();
+			playerInputs.GetBasicCarrot();
 			
 			if(isAnim){
 				Debug.Log("Inactivo la anim");
@@ -242,15 +241,14 @@ public class ClickCarrot : MonoBehaviour {
 				GameObject.Find("carriotBar").SendMessage("Deanimate");
 				isAnim = false;
 			}
-			cam._gameManager.ShowCarrot(false);
+			playerInputs._gameManager.ShowCarrot(false);
 			carrotBar = GameObject.Find("carriotBar");
 			carrotBar.SendMessage("InactiveBar");
 			Debug.Log("No tengo nada en la lista");
 		}
 		OnceAnim = false;
 		GameObject.Find("carrotAnimLoop").guiTexture.enabled = false;
-		int refresh = 0;
-		GameObject.Find("carriotBar").GetComponent<BarSpriteAnimator>().index = refresh;
+		GameObject.Find("carriotBar").GetComponent<BarSpriteAnimator>().index = 0;
 		
 		Debug.Log("termina el poder");
 		Destroy(currentSprite);
