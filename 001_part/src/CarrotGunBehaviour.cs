@@ -152,8 +152,8 @@ public class CarrotGunBehaviour : BasicWeaponBehaviour {
         if (weaponAmmo != amountMunition)
         {
             // This fills the ammo to exactly amountMunition. For example, 30 of 50 adds 20.
-            int reference = amountMunition - weaponAmmo;
-            weaponAmmo += reference;
+            int missingAmmo = amountMunition - weaponAmmo;
+            weaponAmmo += missingAmmo;
         }
         isEmpty = false;
 
