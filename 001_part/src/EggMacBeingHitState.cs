@@ -63,7 +63,7 @@ public class EggMacBeingHitState : FSMState {
 		otherDamage = thisCharacter.GetComponent<EggsMachineBehaviour>().otherDamage;
 		
 		if(damageAll == false){
-			pla = (PlayerInputs)GameObject.FindWithTag ("Player").GetComponent<PlayerInputs>();
+			pla = GameObject.FindWithTag ("Player").GetComponent<PlayerInputs>();
 			damageTaken = pla.getWeaponDamage();
 		}
 		else
