@@ -83,7 +83,7 @@ public class BeingHitKamikaseState : FSMState
 		}
 		else
 		{
-            tk2dSpriteAnimator anim = (tk2dSpriteAnimator)thisChicken.GetComponentInChildren<tk2dSpriteAnimator>();
+            tk2dSpriteAnimator anim = thisChicken.GetComponentInChildren<tk2dSpriteAnimator>();
             anim.Play("kamikase_basic_hurt");
 		}
 	}
@@ -103,7 +103,7 @@ public class BeingHitKamikaseState : FSMState
 		if(damageAll == false)
 		{
 			//Get and decrease the chiken life in the value of player's weapon damage
-			pla = (PlayerInputs)GameObject.FindWithTag ("Player").GetComponent<PlayerInputs>();
+			pla = GameObject.FindWithTag ("Player").GetComponent<PlayerInputs>();
 			damageTaken = pla.getWeaponDamage();
 		}
 		else
