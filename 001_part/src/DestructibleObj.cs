@@ -69,7 +69,7 @@ public class DestructibleObj : MonoBehaviour
 		{ 		
 			dead = true;
 			GameObject goo = Instantiate(exp, transform.position , Quaternion.identity) as GameObject;
-			PlayerPhysics player = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerPhysics>() as PlayerPhysics;
+			PlayerPhysics player = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerPhysics>();
 			player.regScore(scorePoints);
 			if(isWeapon)
 			{	
@@ -83,7 +83,7 @@ public class DestructibleObj : MonoBehaviour
 			{
 				// The integer overload of Random.Range excludes the maximum, so the index stays
 				// within 0..Length-1. An empty prisoner array would fail at the index.
-				int randomPriso = (int)Random.Range(0,prisoner.Length);
+				int randomPriso = Random.Range(0,prisoner.Length);
 								
 				Debug.Log("Num en box " + randomPriso);
 				Instantiate(prisoner[randomPriso] , transform.position , Quaternion.identity);
