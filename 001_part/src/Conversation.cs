@@ -61,8 +61,8 @@ public class Conversation : MonoBehaviour
 	private void Start()
 	{
 		// The integer division happens first: Screen.width 1280 gives 12*-3 = -36 px.
-		sizex = (int)(Screen.width/100*-3);
-		sizey = (int)(Screen.height/100*43);
+		sizex = Screen.width/100*-3;
+		sizey = Screen.height/100*43;
 		fsize = Screen.width*0.032f;
 		
 		talkText.pixelOffset = new Vector2(sizex,sizey);
