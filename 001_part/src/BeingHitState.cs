@@ -133,8 +133,7 @@ public class BeingHitState : FSMState
 		Vector3 vec = new Vector3( ((-(Screen.width)) * 0.00005f),  (Screen.width) * 0.0015f, -( 0.000000001f ) );
 		
 		GameObject text = Object.Instantiate( tex, theChicken.transform.position + vec, Quaternion.identity) as GameObject;
-		int textCount = damage;
-		text.GetComponent<TextMesh>().text = textCount.ToString();
+		text.GetComponent<TextMesh>().text = damage.ToString();
 		 
 		float finalFontSize = Screen.width * 0.01f;
 		
