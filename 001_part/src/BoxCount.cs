@@ -61,8 +61,7 @@ public class BoxCount : MonoBehaviour {
             {
                 // Shows the boxes still needed. For example, with stages {5,3}, index 0 and
                 // childCount 2, it shows 3.
-                int c = stages[index] - childCount;
-                num.text = c.ToString();
+                num.text = (stages[index] - childCount).ToString();
             }
             else
             {
