@@ -92,8 +92,8 @@ public class AirPlane : MonoBehaviour {
 			Vector3 newPos = new Vector3 (-Screen.width*0.00005f,Screen.width*0.0015f,-0.000000001f);
 			GameObject newObj= Instantiate(text,this.gameObject.transform.position+newPos, Quaternion.identity) as GameObject;
 			newObj.GetComponent<TextMesh>().text = targetDamage.ToString();
-			float test = Screen.width*0.01f;
-			newObj.GetComponent<TextMesh>().fontSize = (int)test;
+			float fontSize = Screen.width*0.01f;
+			newObj.GetComponent<TextMesh>().fontSize = (int)fontSize;
 			/*****************************/
 			
 			Instantiate(exp, transform.position, Quaternion.identity);
