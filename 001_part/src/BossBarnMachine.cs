@@ -130,8 +130,8 @@ public class BossBarnMachine : EnemyBehaviour {
 			GameObject un = Instantiate(this.texto, transform.position+pos, Quaternion.identity) as GameObject;
 			un.GetComponent<TextMesh>().text = damage.ToString();
 			
-			float change = Screen.width * 0.01f;
-			un.GetComponent<TextMesh>().fontSize = (int)change;
+			float fontSize = Screen.width * 0.01f;
+			un.GetComponent<TextMesh>().fontSize = (int)fontSize;
 		}
 		else if (id ==2 && lifePulley2>0)
 		{
@@ -140,8 +140,8 @@ public class BossBarnMachine : EnemyBehaviour {
 			GameObject dos = Instantiate(this.texto, transform.position+pos, Quaternion.identity) as GameObject;
 			dos.GetComponent<TextMesh>().text = damage.ToString();
 
-			float change = Screen.width * 0.01f;
-			dos.GetComponent<TextMesh>().fontSize = (int)change;
+			float fontSize = Screen.width * 0.01f;
+			dos.GetComponent<TextMesh>().fontSize = (int)fontSize;
 		}
 
 		//Reactivo las pulleys despues de un tiempo si no lo he rellenado
@@ -673,8 +673,8 @@ public class BossBarnMachine : EnemyBehaviour {
 			
 			dos.GetComponent<TextMesh>().text = damage.ToString();
 			
-			float change = Screen.width * 0.01f;
-			dos.GetComponent<TextMesh>().fontSize = (int)change;
+			float fontSize = Screen.width * 0.01f;
+			dos.GetComponent<TextMesh>().fontSize = (int)fontSize;
 			
 			
 			tk2dSprite sprite = thisMachine.GetComponentInChildren<tk2dSprite>();
