@@ -1545,8 +1545,8 @@ public class BossJake : EnemyBehaviour {
 				Vector3 desface = new Vector3(-Screen.width*0.00005f, Screen.width*0.0015f , -0.000000001f);
 				GameObject texto = Instantiate(tex,thisAnimal.transform.position + desface, Quaternion.identity) as GameObject;
 				texto.GetComponent<TextMesh>().text = damagepoints.ToString();
-				float fonSie = Screen.width *0.01f;
-				texto.GetComponent<TextMesh>().fontSize = (int) fonSie;
+				float fontSize = Screen.width *0.01f;
+				texto.GetComponent<TextMesh>().fontSize = (int) fontSize;
 				
 				
 				
@@ -1568,10 +1568,10 @@ public class BossJake : EnemyBehaviour {
 				// Integer division happens before rounding, so the percentage truncates: 37 life
 				// left of 120 gives 3700/120 = 30, not 31. RoundToInt only receives an
 				// already-whole value.
-				int perecentageEnemy = Mathf.RoundToInt(finalPoints*100/b.referenceLife);
+				int lifePercentage = Mathf.RoundToInt(finalPoints*100/b.referenceLife);
 				// The bar is told how much is lost, not how much remains. With 30% left it
 				// receives 70.
-				int reducedLife = 100-perecentageEnemy;
+				int reducedLife = 100-lifePercentage;
 				enemyBar.GetComponent<BarSpriteAnimator>().OtherBar(reducedLife);
 				GameObject ca = GameObject.Find("carriotBar");
 				if(ca){
@@ -1858,33 +1858,33 @@ public class BossJake : EnemyBehaviour {
 			
 			if(fsm.CurrentStateID == StateID.Idle)
 				{
-					Sou();
+					PlayHitSound();
 					SetTransition(Transition.From0to7);
 				}
 				else if(fsm.CurrentStateID == StateID.Align)
 				{
-					Sou();
+					PlayHitSound();
 					SetTransition(Transition.From2to7);
 				}
 				else if(fsm.CurrentStateID == StateID.Relocate)
 				{
-					Sou();
+					PlayHitSound();
 					SetTransition(Transition.From3to7);
 				}
 			else if(fsm.CurrentStateID == StateID.Chase)
-				{								Sou();
+				{								PlayHitSound();
 					SetTransition(Transition.From4to7);
 				}
 			else if(fsm.CurrentStateID == StateID.Rest){
 					if(obj.gameObject.tag == "DamageAll"){
-						Sou();
+						PlayHitSound();
 						SetTransition(Transition.From5to7);
 					}
 				}
 				else if(fsm.CurrentStateID == StateID.Attack && animator.CurrentClip.name != "jake_basic_prepareRockets")
 				{
 					
-					Sou();
+					PlayHitSound();
 					SetTransition(Transition.From6to7);
 				}
 
@@ -1899,7 +1899,7 @@ public class BossJake : EnemyBehaviour {
 			Destroy(hurtingParticle,0.15f);
 		}
 	}
-	void Sou(){
+	void PlayHitSound(){
 		SoundManager so = gameObject.GetComponent<SoundManager>();
 		so.soundPlay("jake atacado",0.8f,false);
 	}
@@ -1974,7 +1974,7 @@ public class BossJake : EnemyBehaviour {
 		GameObject.FindGameObjectWithTag("Player").SendMessage("UnFreeze");
 
 		
-		GameObject enemyDestroyer;
+		GameObject coinInstance;
 		PlayerPhysics player = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerPhysics>();
 		player.regScore(scorePoints);
 
@@ -1984,7 +1984,7 @@ public class BossJake : EnemyBehaviour {
 		Instantiate(explosion,gameObject.transform.position, Quaternion.identity);
 		Quaternion rotation = Quaternion.Euler(0f, -90f, 45f);
 		Vector3 desface = new Vector3(0f, 1.3f, 0f);
-		enemyDestroyer = Instantiate(coin, gameObject.transform.position-desface, rotation) as GameObject;
+		coinInstance = Instantiate(coin, gameObject.transform.position-desface, rotation) as GameObject;
 		GameObject carriotBar = GameObject.Find("carriotBar");
 		if(carriotBar){
 			carriotBar.SendMessage("addCarriotValue");
@@ -1993,8 +1993,8 @@ public class BossJake : EnemyBehaviour {
 
 		// Raises the obstacle by the same 10 units that Idle lowered it when leaving, which
 		// reopens the way on.
-		GameObject caca = GameObject.Find("1Obstaculo");
-		caca.transform.position = new Vector3(caca.transform.position.x, caca.transform.position.y + 10F, caca.transform.position.z);
+		GameObject obstacle = GameObject.Find("1Obstaculo");
+		obstacle.transform.position = new Vector3(obstacle.transform.position.x, obstacle.transform.position.y + 10F, obstacle.transform.position.z);
 		
 	}
 }
