@@ -95,8 +95,8 @@ public class Casillas : MonoBehaviour {
 		Debug.Log("ya");
 	}
 
-	public void TheGrand(Transform fat){
-		transform.parent = fat.transform;
+	public void TheGrand(Transform newParent){
+		transform.parent = newParent.transform;
 	}
 
 	/// <summary>
