@@ -43,8 +43,8 @@ public class Conversation : MonoBehaviour
 	
 	private string display = string.Empty;
 	private string display2 = string.Empty;
-	private string auxLines = string.Empty;
-	private string auxL = string.Empty;
+	private string secondRowText = string.Empty;
+	private string firstRowText = string.Empty;
 	
 	private bool wait = true;
 	private bool fast = true;
@@ -111,20 +111,20 @@ public class Conversation : MonoBehaviour
 							if(!talkText2.enabled)
 							{
 								evaluate(limit);
-								auxLines = lines[positionLine].Remove(0,limit);
+								secondRowText = lines[positionLine].Remove(0,limit);
 								// Splits at the adjusted limit: row 1 gets characters 0..limit-1
 								// and row 2 gets the rest.
-								auxL = lines[positionLine].Remove(limit,lines[positionLine].Length-limit);
-								talkText.text = auxL;
+								firstRowText = lines[positionLine].Remove(limit,lines[positionLine].Length-limit);
+								talkText.text = firstRowText;
 								if(!talkText2.enabled){talkText2.enabled = true;}
-								talkText2.text = auxLines;
+								talkText2.text = secondRowText;
 								limit = limit-counter;
 							}
 							else
 							{
-								auxLines = lines[positionLine].Remove(0,limit);
+								secondRowText = lines[positionLine].Remove(0,limit);
 								if(!talkText2.enabled){talkText2.enabled = true;}
-								talkText2.text = auxLines;
+								talkText2.text = secondRowText;
 							}
 						}
 							EnabledOrDisabled();
@@ -195,11 +195,11 @@ public class Conversation : MonoBehaviour
 							else
 							{
 								evaluate(limit);
-								auxLines = lines[positionLine].Remove(0,limit);
-								auxL = lines[positionLine].Remove(limit,lines[positionLine].Length-limit);
-								talkText.text = auxL;
+								secondRowText = lines[positionLine].Remove(0,limit);
+								firstRowText = lines[positionLine].Remove(limit,lines[positionLine].Length-limit);
+								talkText.text = firstRowText;
 								if(!talkText2.enabled){talkText2.enabled = true;}
-								talkText2.text = auxLines;
+								talkText2.text = secondRowText;
 								limit = limit-counter;
 							}
 
