@@ -73,10 +73,10 @@ public class AttackAnimalState : FSMState
 		tk2dSpriteAnimator animatorA = animal.GetComponentInChildren<tk2dSpriteAnimator>();
 		float dist = Mathf.Abs(player.transform.position.x - animal.transform.position.x) + Mathf.Abs(player.transform.position.z - animal.transform.position.z);
 		float x = player.transform.position.x - animal.transform.position.x;
-		float y = player.transform.position.z - animal.transform.position.z;
+		float dz = player.transform.position.z - animal.transform.position.z;
 		
 		//si esta atacando
-		float y1 = Mathf.Abs(player.transform.position.z - animal.transform.position.z);
+		float absDz = Mathf.Abs(player.transform.position.z - animal.transform.position.z);
 		if (animatorA.CurrentClip.name == "armadillo_basic_nAttack" && attack){
 			// The hit is spawned once, on frame 8 of this clip. Clearing attack afterwards stops a
 			// second spawn while the frame is still showing.
@@ -104,7 +104,7 @@ public class AttackAnimalState : FSMState
 		}
 		
 		
-		if (y1 < 0.4f){		
+		if (absDz < 0.4f){		
 			if ( stop ){
 				aIAgent.velocity = new Vector3(0f,0f,0f);
 			};
@@ -154,7 +154,7 @@ public class AttackAnimalState : FSMState
 				
 			}
 			
-		}else if (y1 >= 0.4f){
+		}else if (absDz >= 0.4f){
 			
 			Vector3 nPos = Vector3.zero;
 			// When farther than 1.49 away, it heads straight for the player. When closer, it aims
@@ -165,13 +165,13 @@ public class AttackAnimalState : FSMState
 				AnimalRun();
 			} else {
 				
-				if (y > 0){
+				if (dz > 0){
 					offset = new Vector3(0.9f, 0f, 0f);			
 				} else {
 					offset = new Vector3(-0.9f, 0f, 0f);
 				}
 				
-				if (x * y < 0){
+				if (x * dz < 0){
 					nPos = player.transform.position + offset;
 				} else {
 					nPos = player.transform.position - offset;
