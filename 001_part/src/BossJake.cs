@@ -1105,7 +1105,7 @@ public class BossJake : EnemyBehaviour {
 			
 	        private float dist2React = 10;
 	        private float height2React = 3;
-			Vector3 z = Vector3.zero;
+			Vector3 sideOffset = Vector3.zero;
 			string directions = "right";
 			SoundManager soundManager;
 			float vel;
@@ -1335,18 +1335,18 @@ public class BossJake : EnemyBehaviour {
 							
 
 						if(distancez >0){
-							z =  new Vector3(0.9f, 0, 0);
+							sideOffset =  new Vector3(0.9f, 0, 0);
 						}else{
-							z = new Vector3(-0.9f, 0, 0);
+							sideOffset = new Vector3(-0.9f, 0, 0);
 						}
 
 						
 
 						
 						if(distancex>0){
-							c1 = player.transform.position+ z;
+							c1 = player.transform.position+ sideOffset;
 						}else{
-							c1 = player.transform.position - z;
+							c1 = player.transform.position - sideOffset;
 						}
 						
 						
