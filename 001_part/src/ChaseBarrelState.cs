@@ -12,7 +12,7 @@ public class ChaseBarrelState : FSMState {
 	private float height2React= 3.0f;
 	private NavMeshAgent aIAgent;
 	
-	bool pos;
+	bool endSet;
 
 	chickenBarrel c;
 	Vector3 ini;
@@ -38,13 +38,13 @@ public class ChaseBarrelState : FSMState {
 		
 		// The end point is fixed once, so the run length stays distanceToDestroy even after a hit
 		// and resume.
-		if(!pos){
+		if(!endSet){
 			// Not left rolls toward -x; left rolls toward +x and flips a negative scale so the
 			// sprite faces that way.
 			if(!c.left){
 			ini = chicken.transform.position;
 			fin = new Vector3(chicken.transform.position.x - c.distanceToDestroy, chicken.transform.position.y, chicken.transform.position.z);
-			pos = true;
+			endSet = true;
 			}
 			else{
 				if (chicken.transform.localScale.x < 0)
@@ -53,7 +53,7 @@ public class ChaseBarrelState : FSMState {
 		}
 				ini = chicken.transform.position;
 				fin = new Vector3(chicken.transform.position.x + c.distanceToDestroy, chicken.transform.position.y, chicken.transform.position.z);
-				pos = true;
+				endSet = true;
 			}
 		}
 		
