@@ -20,7 +20,7 @@ public class AirPlane : MonoBehaviour {
 
 	private bool isStart;
 	private bool isAttack;
-	private bool aux;
+	private bool attackScheduled;
 
 	// Use this for initialization
 	void Start () {
@@ -38,11 +38,11 @@ public class AirPlane : MonoBehaviour {
 				isStart = false;
 				isAttack = true;
 			}
-			// aux makes ReadyAttack and the player lookup run only once.
-			if(!aux){
+			// attackScheduled makes ReadyAttack and the player lookup run only once.
+			if(!attackScheduled){
 				StartCoroutine("ReadyAttack");
 				objective = GameObject.FindGameObjectWithTag("Player");
-				aux = true;
+				attackScheduled = true;
 			}
 		}else if(!isAttack){
 			// Before circling, moves 0.15 units per frame, so speed depends on frame rate.
