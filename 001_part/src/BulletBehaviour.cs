@@ -11,7 +11,7 @@ public class BulletBehaviour : MonoBehaviour
     private Vector3 lastPosition;
     [HideInInspector] public GameObject onda;
     private Vector3 firstPosition;
-    private bool aux;
+    private bool firstPositionSet;
     [HideInInspector] public bool expansivo;
 
     private GameManager _gameManager;
@@ -37,10 +37,10 @@ public class BulletBehaviour : MonoBehaviour
     {
         // The first Update only records where the bullet started. Movement begins on the next
         // frame.
-        if (aux == false)
+        if (firstPositionSet == false)
         {
             firstPosition = gameObject.transform.position;
-            aux = true;
+            firstPositionSet = true;
         }
         else if (dist < distanceBullet)
         {
@@ -52,7 +52,7 @@ public class BulletBehaviour : MonoBehaviour
         else
         {
             Destroy(gameObject);
-            aux = false;
+            firstPositionSet = false;
         }
 
         
