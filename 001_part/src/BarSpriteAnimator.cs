@@ -140,9 +140,8 @@ public class BarSpriteAnimator : MonoBehaviour {
 			else
 			{
 				carriotCount++;
-				int a = enemys - carriotCount;
 
-				if(a == 0)
+				if(enemys - carriotCount == 0)
 				{
 					int factor = numberImgs - index - 1;
 					index+=factor;
