@@ -20,7 +20,7 @@ public class AirPlane : MonoBehaviour {
 
 	private bool isStart;
 	private bool isAttack;
-	private bool aux;
+	private bool attackScheduled;
 
 	// Use this for initialization
 	void Start () {
@@ -38,11 +38,11 @@ public class AirPlane : MonoBehaviour {
 				isStart = false;
 				isAttack = true;
 			}
-			// aux makes ReadyAttack and the player lookup run only once.
-			if(!aux){
+			// attackScheduled makes ReadyAttack and the player lookup run only once.
+			if(!attackScheduled){
 				StartCoroutine("ReadyAttack");
 				objective = GameObject.FindGameObjectWithTag("Player");
-				aux = true;
+				attackScheduled = true;
 			}
 		}else if(!isAttack){
 			// Before circling, moves 0.15 units per frame, so speed depends on frame rate.
@@ -92,8 +92,8 @@ public class AirPlane : MonoBehaviour {
 			Vector3 newPos = new Vector3 (-Screen.width*0.00005f,Screen.width*0.0015f,-0.000000001f);
 			GameObject newObj= Instantiate(text,this.gameObject.transform.position+newPos, Quaternion.identity) as GameObject;
 			newObj.GetComponent<TextMesh>().text = targetDamage.ToString();
-			float test = Screen.width*0.01f;
-			newObj.GetComponent<TextMesh>().fontSize = (int)test;
+			float fontSize = Screen.width*0.01f;
+			newObj.GetComponent<TextMesh>().fontSize = (int)fontSize;
 			/*****************************/
 			
 			Instantiate(exp, transform.position, Quaternion.identity);
