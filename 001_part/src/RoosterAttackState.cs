@@ -117,7 +117,7 @@ public class RoosterAttackState : FSMState
 
 		if(rb.idAttack == 1)
 		{
-			if(((float)animator.CurrentFrame) == 8 && (animator.CurrentClip.name == "rooster_basic_attackNear") && 
+			if(animator.CurrentFrame == 8 && (animator.CurrentClip.name == "rooster_basic_attackNear") && 
 			   attack == true)
 			{
 				GameObject objectSpawn = Object.Instantiate(hit, rooster.transform.position, Quaternion.identity) as GameObject;
