@@ -19,15 +19,7 @@ public class PlayerAnimator : MonoBehaviour
 	{
 		listAnim = GetComponent<ListSprite> ();
 		for(int i=0; i<(names.Length); i++){
-			Texture2D theImage = img[i];
-			int theRow = Row[i];
-			string name = names[i];
-			int numImg = numImgs[i];
-			int fps1 = fps[i];
-			int endRow1 = endRow[i];
-			int cols1 = cols[i];
-			int rows1 = rows[i];
-			listAnim.SetListSpritePlayer(theImage, theRow, name, numImg, fps1, endRow1, cols1, rows1);
+			listAnim.SetListSpritePlayer(img[i], Row[i], names[i], numImgs[i], fps[i], endRow[i], cols[i], rows[i]);
 		}
 	}
 	
