@@ -52,10 +52,10 @@ public class RoosterAlignState : FSMState
 		{
 			Object.Destroy(reference.gameObject);
 		}
-		GameObject le = new GameObject();
-		le.transform.position = pos;
-		le.name = "RoosterObj Align";
-		reference = le.transform;
+		GameObject marker = new GameObject();
+		marker.transform.position = pos;
+		marker.name = "RoosterObj Align";
+		reference = marker.transform;
 		aIAgent.SetDestination(pos);
 		aIAgent.Resume();
 	}
