@@ -204,8 +204,7 @@ public class RoosterMineBehaviour : EnemyBehaviour
         }
         else
         { Debug.Log("mierdaaaaaaaa");}
-        GameObject uf = GameObject.FindGameObjectWithTag("Player");
-        uf.SendMessage("UnFreeze");
+        GameObject.FindGameObjectWithTag("Player").SendMessage("UnFreeze");
         PlayerPhysics physics = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerPhysics>();
         physics.regScore(scorePoints);
         enabled = false;
@@ -531,13 +530,13 @@ public class RoosterMineBehaviour : EnemyBehaviour
 
             tk2dSprite cas = s.casco.GetComponentInChildren<tk2dSprite>();
             tk2dSprite min = s.mina.GetComponentInChildren<tk2dSprite>();
-            MeshRenderer renT = s.casco.GetComponentInChildren<MeshRenderer>();
-            MeshRenderer gas = s.mina.GetComponentInChildren<MeshRenderer>();
+            MeshRenderer cascoRenderer = s.casco.GetComponentInChildren<MeshRenderer>();
+            MeshRenderer minaRenderer = s.mina.GetComponentInChildren<MeshRenderer>();
 
             // Helmet and mine overlays are visible only while being hit; DoBeforeLeaving hides
             // them again.
-            renT.enabled = true;
-            gas.enabled = true;
+            cascoRenderer.enabled = true;
+            minaRenderer.enabled = true;
 
             cas.color = Color.red;
             min.color = Color.red;
@@ -576,9 +575,9 @@ public class RoosterMineBehaviour : EnemyBehaviour
                 GameObject damageText = Instantiate(tex, thisAnimal.transform.position + textPos, Quaternion.identity) as GameObject;
 
                 damageText.GetComponent<TextMesh>().text = damage.ToString();
-                float scaledHeight2 = Screen.width * 0.010f;
+                float fontSize = Screen.width * 0.010f;
 
-                damageText.GetComponent<TextMesh>().fontSize = (int)scaledHeight2;
+                damageText.GetComponent<TextMesh>().fontSize = (int)fontSize;
             
             if (health <= 0)
             {
@@ -599,11 +598,11 @@ public class RoosterMineBehaviour : EnemyBehaviour
 
         public override void DoBeforeLeaving()
         {
-            MeshRenderer renT = s.casco.GetComponentInChildren<MeshRenderer>();
-            MeshRenderer gas = s.mina.GetComponentInChildren<MeshRenderer>();
+            MeshRenderer cascoRenderer = s.casco.GetComponentInChildren<MeshRenderer>();
+            MeshRenderer minaRenderer = s.mina.GetComponentInChildren<MeshRenderer>();
 
-            renT.enabled = false;
-            gas.enabled = false;
+            cascoRenderer.enabled = false;
+            minaRenderer.enabled = false;
         }
         #endregion
     }
