@@ -136,9 +136,9 @@ public class RoosterBeingHitState : FSMState
         GameObject damageText = Object.Instantiate(texto, thisRooster.transform.position + textPos, Quaternion.identity) as GameObject;
 
         damageText.GetComponent<TextMesh>().text = damage.ToString();
-        float scaledHeight2 = Screen.width * 0.010f;
+        float fontSize = Screen.width * 0.010f;
 
-        damageText.GetComponent<TextMesh>().fontSize = (int)scaledHeight2;
+        damageText.GetComponent<TextMesh>().fontSize = (int)fontSize;
 
         if (health <= 0)
         {
