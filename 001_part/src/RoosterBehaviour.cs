@@ -327,8 +327,8 @@ public class RoosterBehaviour : EnemyBehaviour
 	{
 		GameObject.FindGameObjectWithTag("Player").SendMessage("UnFreeze");
 		GameObject coinInstance;
-		PlayerPhysics carriot = GameObject.FindGameObjectWithTag ("Player").GetComponent <PlayerPhysics>();
-		carriot.regScore(scorePoints);
+		PlayerPhysics playerPhysics = GameObject.FindGameObjectWithTag ("Player").GetComponent <PlayerPhysics>();
+		playerPhysics.regScore(scorePoints);
 		Destroy (gameObject);
 		Instantiate(explosion, gameObject.transform.position, Quaternion.identity);
 		// The quaternion constructor values are discarded; only the euler angles on the next line
