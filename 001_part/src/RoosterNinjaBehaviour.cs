@@ -175,7 +175,7 @@ public class RoosterNinjaBehaviour : EnemyBehaviour
 		GameObject.FindGameObjectWithTag ("Player").SendMessage ("UnFreeze");
 
 		PlayerPhysics pp = GameObject.FindGameObjectWithTag ("Player").GetComponent<PlayerPhysics> ();
-		GameObject chick;
+		GameObject coinInstance;
 		
 		pp.regScore (scorePoints);
 		Destroy (this.gameObject);
@@ -188,7 +188,7 @@ public class RoosterNinjaBehaviour : EnemyBehaviour
 		Vector3 coinplace = new Vector3 (this.gameObject.transform.position.x, 
 		                                 this.gameObject.transform.position.y - coinDistance, 
 		                                 this.gameObject.transform.position.z);
-		chick = (GameObject)Instantiate (coin, coinplace, coinRotation);
+		coinInstance = (GameObject)Instantiate (coin, coinplace, coinRotation);
 
 		GameObject carriotobj = GameObject.Find ("carriotBar");
 		if (carriotobj) {
@@ -536,11 +536,11 @@ public class RoosterNinjaBehaviour : EnemyBehaviour
 			sprite.color = Color.red;
 			// The text offset and font size scale with Screen.width. For example, at 1000 px wide
 			// the text sits 1.5 units up and uses size 10.
-			Vector3 texto = new Vector3 ((-Screen.width) * 0.00005f, (Screen.width) * 0.0015f, -1e-9f);
-			GameObject textoo = (GameObject)GameObject.Instantiate (tex, thisAnimal.transform.position + texto, Quaternion.identity);
-			textoo.GetComponent<TextMesh> ().text = damage.ToString ();
-			float s = (Screen.width) * 0.01f;
-			textoo.GetComponent<TextMesh> ().fontSize = (int)s;
+			Vector3 textPos = new Vector3 ((-Screen.width) * 0.00005f, (Screen.width) * 0.0015f, -1e-9f);
+			GameObject damageText = (GameObject)GameObject.Instantiate (tex, thisAnimal.transform.position + textPos, Quaternion.identity);
+			damageText.GetComponent<TextMesh> ().text = damage.ToString ();
+			float fontSize = (Screen.width) * 0.01f;
+			damageText.GetComponent<TextMesh> ().fontSize = (int)fontSize;
 			
 			
 			// The collider is disabled at zero life so that no further hits re-enter this state
