@@ -356,7 +356,7 @@ public class SalamanderBehaviour : EnemyBehaviour {
             Destroy(lights[i].gameObject);
         }
         GameObject.FindGameObjectWithTag("Player").SendMessage("UnFreeze");
-        GameObject CoinToDestroy;
+        GameObject coinInstance;
         PlayerPhysics p = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerPhysics>();
         p.regScore(scorePoints);
         // Destroy is deferred to the end of the frame, so this object's transform is still valid
@@ -367,7 +367,7 @@ public class SalamanderBehaviour : EnemyBehaviour {
         newRot.eulerAngles = new Vector3(90, 180, 0);
         // The coin spawns half a unit below the creature, laid flat by the 90 degree x rotation.
         Vector3 offset = new Vector3(0, -0.5f, 0);
-        CoinToDestroy = Instantiate(coin, gameObject.transform.position + offset, newRot) as GameObject;
+        coinInstance = Instantiate(coin, gameObject.transform.position + offset, newRot) as GameObject;
         // The bar is optional; if no object with this name exists, nothing is sent.
         GameObject carriot = GameObject.Find("carriotBar");
         if (carriot)
@@ -493,7 +493,7 @@ public class SalamanderBehaviour : EnemyBehaviour {
         public tk2dSpriteAnimator animator;
         private bool normal;
         private bool agresive;
-        private bool walkBicth;
+        private bool walkToFinPos;
         private SoundManager soundManager;
         private float dist2React = 8;
         private float height2React = 3;
@@ -552,7 +552,7 @@ public class SalamanderBehaviour : EnemyBehaviour {
                                     Debug.Log("player cerca");
                                     normal = true;
                                     agresive = false;
-                                    walkBicth = false;
+                                    walkToFinPos = false;
 
                                 }
 
@@ -564,12 +564,12 @@ public class SalamanderBehaviour : EnemyBehaviour {
                                     {
                                         Debug.Log("player agresivooooo");
                                         agresive = true;
-                                        walkBicth = false;
+                                        walkToFinPos = false;
                                     }
                                     else
                                     {
                                         Debug.Log("player esta lejos");
-                                        walkBicth = true;
+                                        walkToFinPos = true;
                                     }
 
                                 }
@@ -582,12 +582,12 @@ public class SalamanderBehaviour : EnemyBehaviour {
                                 {
                                     Debug.Log("player agresivooooo");
                                     agresive = true;
-                                    walkBicth = false;
+                                    walkToFinPos = false;
                                 }
                                 else
                                 {
                                     Debug.Log("player esta lejos");
-                                    walkBicth = true;
+                                    walkToFinPos = true;
                                 }
                             }
                         }
@@ -599,12 +599,12 @@ public class SalamanderBehaviour : EnemyBehaviour {
                             {
                                 Debug.Log("player agresivooooo");
                                 agresive = true;
-                                walkBicth = false;
+                                walkToFinPos = false;
                             }
                             else
                             {
                                 Debug.Log("player esta lejos");
-                                walkBicth = true;
+                                walkToFinPos = true;
                             }
                         }
                     }
@@ -617,12 +617,12 @@ public class SalamanderBehaviour : EnemyBehaviour {
                         {
                             Debug.Log("player agresivooooo");
                             agresive = true;
-                            walkBicth = false;
+                            walkToFinPos = false;
                         }
                         else
                         {
                             Debug.Log("player esta lejos");
-                            walkBicth = true;
+                            walkToFinPos = true;
                         }
 
                     }
@@ -633,7 +633,7 @@ public class SalamanderBehaviour : EnemyBehaviour {
                     other = true;
                 }
                 // The walk toward finPos starts only after the look animation has finished.
-                if (!animator.Playing && !normal && walkBicth)
+                if (!animator.Playing && !normal && walkToFinPos)
                 {
                     thissalamander.GetComponent<CapsuleCollider>().enabled = true;
                     animator.Play("salamander_basic_walk");
@@ -1364,13 +1364,13 @@ public class SalamanderBehaviour : EnemyBehaviour {
             GameObject text = Instantiate(tex, thissalamander.transform.position + offset, Quaternion.identity) as GameObject;
             text.GetComponent<TextMesh>().text = damage.ToString();
             // The font size is 1% of the screen width, so 1920 pixels gives size 19.
-            float travelSize = Screen.width * 0.01f;
-            text.GetComponent<TextMesh>().fontSize = (int)travelSize;
+            float fontSize = Screen.width * 0.01f;
+            text.GetComponent<TextMesh>().fontSize = (int)fontSize;
             // Life can go below zero. Any value at or below zero counts as dead, and the kill
             // happens in Reason.
             life -= damage;
-            tk2dSprite tempColor = thissalamander.GetComponentInChildren<tk2dSprite>();
-            tempColor.color = Color.red;
+            tk2dSprite sprite = thissalamander.GetComponentInChildren<tk2dSprite>();
+            sprite.color = Color.red;
             thissalamander.SendMessage("particleGenerate", SendMessageOptions.DontRequireReceiver);
 
             if (life <= 0)
@@ -1379,8 +1379,8 @@ public class SalamanderBehaviour : EnemyBehaviour {
             }
             else
             {
-                tk2dSpriteAnimator sprite = thissalamander.GetComponentInChildren<tk2dSpriteAnimator>();
-                sprite.Play("salamander_basic_hurt");
+                tk2dSpriteAnimator animator = thissalamander.GetComponentInChildren<tk2dSpriteAnimator>();
+                animator.Play("salamander_basic_hurt");
             }
             isAnimationRunning = true;
             // The new life is written back, because life is an int copy of enemyLife.
