@@ -32,11 +32,11 @@ public class ScareCrow2Behaviour : EnemyBehaviour
 		public override void Reason(GameObject player, GameObject scarecrow)
 		{
 			
-			float dist_null = Mathf.Abs(player.transform.position.y - scarecrow.transform.position.y);
+			float disty = Mathf.Abs(player.transform.position.y - scarecrow.transform.position.y);
 			
 			float dist = Mathf.Abs(player.transform.position.x - scarecrow.transform.position.x) + 
 				Mathf.Abs(player.transform.position.z - scarecrow.transform.position.z);
-			if(dist <= dist2React && dist_null < height2React)
+			if(dist <= dist2React && disty < height2React)
 			{
 				scarecrow.GetComponent<ScareCrow2Behaviour>().SetTransition(Transition.From0to1);
 			}
@@ -168,15 +168,15 @@ public class ScareCrow2Behaviour : EnemyBehaviour
 							active1 = true;
 							// Near a wall the step is cut to half the wall gap. For example, a
 							// wall 3 units away gives a 1.5 step instead of 5.5.
-							float wallSu = 1;
+							float step = 1;
 							if(wall_2_x>5.5)
 							{
-								wallSu = 5.5f;
+								step = 5.5f;
 							}
 							else{
-								wallSu = wall_2_x/2;
+								step = wall_2_x/2;
 							}
-							uniquePos = new Vector3(wallSu,0f,0f);
+							uniquePos = new Vector3(step,0f,0f);
 							move = pos+uniquePos;
 							
 							move = new Vector3(move.x,move.y,posPla.z);
@@ -184,15 +184,15 @@ public class ScareCrow2Behaviour : EnemyBehaviour
 						else if(distaX<=0 && !active1)
 						{
 							active2= true;
-							float wallSu = 1;
+							float step = 1;
 							if(wall_1_x>5.5)
 							{
-								wallSu = 5.5f;
+								step = 5.5f;
 							}
 							else{
-								wallSu = wall_1_x/2;
+								step = wall_1_x/2;
 							}
-							uniquePos = new Vector3(wallSu,0f,0f);
+							uniquePos = new Vector3(step,0f,0f);
 							move = pos-uniquePos;
 							
 							move = new Vector3(move.x,move.y,posPla.z);
@@ -236,8 +236,8 @@ public class ScareCrow2Behaviour : EnemyBehaviour
 						if(distaX>0 && !active2)
 						{
 							active1 = true;
-							float wallSu = 5.5f;
-							uniquePos = new Vector3(wallSu,0f,0f);
+							float step = 5.5f;
+							uniquePos = new Vector3(step,0f,0f);
 							move = pos-uniquePos;
 							
 							move = new Vector3(move.x,move.y,posPla.z);
@@ -245,8 +245,8 @@ public class ScareCrow2Behaviour : EnemyBehaviour
 						else if(distaX<=0 && !active1)
 						{
 							active2= true;
-							float wallSu = 5.5f;
-							uniquePos = new Vector3(wallSu,0f,0f);
+							float step = 5.5f;
+							uniquePos = new Vector3(step,0f,0f);
 							move = pos+uniquePos;
 							
 							move = new Vector3(move.x,move.y,posPla.z);
@@ -555,7 +555,7 @@ public class ScareCrow2Behaviour : EnemyBehaviour
 		
 		public override void Reason(GameObject player, GameObject scarecrow)
 		{
-			float dist_null = Mathf.Abs(player.transform.position.y - scarecrow.transform.position.y);
+			float disty = Mathf.Abs(player.transform.position.y - scarecrow.transform.position.y);
 			
 			float dist = Mathf.Abs(player.transform.position.x - scarecrow.transform.position.x) 
 				+ Mathf.Abs(player.transform.position.z - scarecrow.transform.position.z);
@@ -728,7 +728,7 @@ public class ScareCrow2Behaviour : EnemyBehaviour
 		/// </summary>
 		public override void DoBeforeEntering()
 		{
-			int distDamage;
+			int damage;
 			int scareLife = theScareCrow.GetComponent<ScareCrow2Behaviour>().enemyLife;
 			damageAll = theScareCrow.GetComponent<ScareCrow2Behaviour>().all;
 			otherDamage = theScareCrow.GetComponent<ScareCrow2Behaviour>().otherDamage;
@@ -738,29 +738,29 @@ public class ScareCrow2Behaviour : EnemyBehaviour
 			if(!damageAll)
 			{
 				pla = GameObject.FindWithTag("Player").GetComponent<PlayerInputs>();
-				distDamage = pla.getWeaponDamage();
+				damage = pla.getWeaponDamage();
 			}
 			else
 			{
-				distDamage = otherDamage;
+				damage = otherDamage;
 				theScareCrow.GetComponent<ScareCrow2Behaviour>().all = false;
 			}
 			
 			// The damage text offset and font size scale with screen width. For example, a width
 			// of 1000 gives a font size of 10 and a vertical offset of 1.5.
 			Vector3 texPos = new Vector3(-(Screen.width * 0.00005f),Screen.width * 0.0015f,-0.000000001f);
-			GameObject texo = (GameObject)Instantiate(tex,theScareCrow.transform.position+texPos,Quaternion.identity);
-			texo.GetComponent<TextMesh>().text = distDamage.ToString();
+			GameObject damageText = (GameObject)Instantiate(tex,theScareCrow.transform.position+texPos,Quaternion.identity);
+			damageText.GetComponent<TextMesh>().text = damage.ToString();
 			float tam = Screen.width * 0.01f;
-			texo.GetComponent<TextMesh>().fontSize = (int)tam;
+			damageText.GetComponent<TextMesh>().fontSize = (int)tam;
 			
 			
 			
-			scareLife = scareLife - distDamage;
+			scareLife = scareLife - damage;
 			
 			
-			tk2dSprite uwu = theScareCrow.GetComponentInChildren<tk2dSprite>();
-			uwu.color = Color.red;
+			tk2dSprite sprite = theScareCrow.GetComponentInChildren<tk2dSprite>();
+			sprite.color = Color.red;
 			
 			theScareCrow.SendMessage("particleGenerate", SendMessageOptions.DontRequireReceiver);
 			
@@ -772,8 +772,8 @@ public class ScareCrow2Behaviour : EnemyBehaviour
 			}
 			else
 			{
-				tk2dSpriteAnimator babybat = theScareCrow.GetComponentInChildren<tk2dSpriteAnimator>();
-				babybat.Play("scareL_basic_hurt");
+				tk2dSpriteAnimator animator = theScareCrow.GetComponentInChildren<tk2dSpriteAnimator>();
+				animator.Play("scareL_basic_hurt");
 			}
 			isAnimationRunning = true;
 			theScareCrow.GetComponent<ScareCrow2Behaviour>().enemyLife = scareLife;
@@ -970,8 +970,8 @@ public class ScareCrow2Behaviour : EnemyBehaviour
 	IEnumerator colorEffect()
 	{
 		yield return new WaitForSeconds(0.1f);
-		tk2dSprite uwu = gameObject.GetComponentInChildren<tk2dSprite>();
-		uwu.color = Color.white;
+		tk2dSprite sprite = gameObject.GetComponentInChildren<tk2dSprite>();
+		sprite.color = Color.white;
 	}
 	
 	public override void ReactionWhenHitsPlayer()
@@ -982,11 +982,11 @@ public class ScareCrow2Behaviour : EnemyBehaviour
 	public void killScareCrow()
 	{
 		GameObject.FindGameObjectWithTag("Player").SendMessage("UnFreeze");
-		GameObject carriotCount;
-		PlayerPhysics play= GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerPhysics>();
+		GameObject coinInstance;
+		PlayerPhysics playerPhysics= GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerPhysics>();
 		// The score is registered before the object is destroyed. Destroy takes effect at the end
 		// of the frame, so the position reads below are still valid.
-		play.regScore(scorePoints);
+		playerPhysics.regScore(scorePoints);
 		Destroy(this.gameObject);
 		Instantiate(explosion,gameObject.transform.position, Quaternion.identity);
 		
@@ -995,11 +995,11 @@ public class ScareCrow2Behaviour : EnemyBehaviour
 		// rotated by (90, 180, 0) and dropped coinDistance below the scarecrow.
 		rot.eulerAngles = new Vector3(90f,180f,0f);
 		Vector3 fallPoint = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y - coinDistance, gameObject.transform.position.z);
-		carriotCount = (GameObject)Instantiate(coin,fallPoint,rot); 
-		GameObject items = GameObject.Find("carriotBar");
-		if(items)
+		coinInstance = (GameObject)Instantiate(coin,fallPoint,rot); 
+		GameObject carriotBar = GameObject.Find("carriotBar");
+		if(carriotBar)
 		{
-			items.SendMessage("addCarriotValue");    
+			carriotBar.SendMessage("addCarriotValue");    
 		}
 	}
 }
