@@ -193,7 +193,7 @@ public class ScareCrowBehaviour : EnemyBehaviour
 	public void killScareCrow()
 	{
 		GameObject.FindGameObjectWithTag("Player").SendMessage("UnFreeze");
-		GameObject enem;
+		GameObject coinInstance;
 		PlayerPhysics player = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerPhysics>();
 		player.regScore(scorePoints);
 		// Destroy takes effect at the end of the frame, so the transform is still valid for the
@@ -208,11 +208,11 @@ public class ScareCrowBehaviour : EnemyBehaviour
 
 		// The coin drops coinDistance below the scarecrow's position.
 		Vector3 posicion = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y - coinDistance, gameObject.transform.position.z);
-		enem = Instantiate(coin, posicion, rotacion) as GameObject;	
-		GameObject copetin = GameObject.Find("carriotBar");
-		if(copetin)
+		coinInstance = Instantiate(coin, posicion, rotacion) as GameObject;	
+		GameObject carriotBar = GameObject.Find("carriotBar");
+		if(carriotBar)
 		{
-			copetin.SendMessage("addCarriotValue");
+			carriotBar.SendMessage("addCarriotValue");
 		}
 	}
 	
@@ -385,19 +385,19 @@ public class ScareCrowBehaviour : EnemyBehaviour
 									}				
 								}
 							
-								float posY = 0f;
+								float offsetX = 0f;
 								if(directions == "left")
 								{
 									// The bullet starts 1.8 units to the side the scarecrow faces,
 									// so it does not spawn inside the scarecrow's own collider.
-									posY = -1.8f;
+									offsetX = -1.8f;
 								}
 								else
 								{
-									posY = 1.8f;
+									offsetX = 1.8f;
 								}
 								
-								Vector3 posBullet = new Vector3(posY, 0, 0);
+								Vector3 posBullet = new Vector3(offsetX, 0, 0);
 					
 								sonido.soundPlay("Sonido Scarecrow disparo", 0.4f, false);
 								Vector3 bulletPos = scarecrow.transform.position + posBullet;
@@ -436,15 +436,15 @@ public class ScareCrowBehaviour : EnemyBehaviour
 				if(times >= delays)
 				{
 					animator.Play("scare_basic_attack");
-					float posY = 0f;
+					float offsetX = 0f;
 					
 					if(directions == "left")
 					{
-						posY = -1.8f;
+						offsetX = -1.8f;
 					}
 					else
 					{
-						posY = 1.8f;
+						offsetX = 1.8f;
 					}
 					if(animator.CurrentFrame == 1)
 					{
@@ -454,7 +454,7 @@ public class ScareCrowBehaviour : EnemyBehaviour
 					if(animator.CurrentFrame == 9)
 					{
 										
-						Vector3 posBullet = new Vector3(posY, 0, 0);
+						Vector3 posBullet = new Vector3(offsetX, 0, 0);
 			
 						sonido.soundPlay("scare_attack", 0.4f, false);
 						Vector3 bulletPos = scarecrow.transform.position + posBullet;
