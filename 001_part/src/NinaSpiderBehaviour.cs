@@ -147,17 +147,17 @@ public class NinaSpiderBehaviour : EnemyBehaviour
 		if (exp) {
 			if (	obj.gameObject.tag == "Bullet" || obj.gameObject.tag == "DamageAll") {
 					//se obtiene a el jugador
-					GameObject plays = GameObject.FindGameObjectWithTag ("Player"); 
+					GameObject player = GameObject.FindGameObjectWithTag ("Player"); 
 					
 					if(startObjAttack){
-						objective = plays;
+						objective = player;
 					}
-					PlayerPhysics check = plays.GetComponent<PlayerPhysics> ();
+					PlayerPhysics physics = player.GetComponent<PlayerPhysics> ();
 					
 					// The player is frozen only when airborne, yet Unfreeze is always started, so
 					// a grounded player also gets an UnFreeze 0.2 s later.
-					if (!check.grounded) {
-						plays.SendMessage ("Freeze");
+					if (!physics.grounded) {
+						player.SendMessage ("Freeze");
 					}
 						
 					StartCoroutine ("Unfreeze");
@@ -333,8 +333,8 @@ public class NinaSpiderBehaviour : EnemyBehaviour
 		Final.transform.position = spawnerGoodMine.transform.position;
 		GameObject.FindGameObjectWithTag ("Player").SendMessage ("UnFreeze");
 		GameObject go;
-		PlayerPhysics plys = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerPhysics>();
-		plys.regScore(scorePoints);
+		PlayerPhysics playerPhysics = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerPhysics>();
+		playerPhysics.regScore(scorePoints);
 		// Destroy waits until the end of the frame, so the lines below can still read this
 		// object's position.
 		Destroy(gameObject);
@@ -562,7 +562,7 @@ public class NinaSpiderBehaviour : EnemyBehaviour
 		private tk2dSpriteAnimator min;
 		private bool timeToObstacles;
 		private GameObject m;
-		private bool o;
+		private bool obstacleTimerOn;
 		private SoundManager soundmanager;
 		
 		public AttackNinaState (NavMeshAgent AI,GameObject anina)
@@ -576,7 +576,7 @@ public class NinaSpiderBehaviour : EnemyBehaviour
 		{		
 			// Horizontal distance to the wall; in ambush the boss moves toward wall.x + 4 while
 			// closer than 10, and past that it slows and the ambush ends.
-			float test = Mathf.Abs(nina.transform.position.x - wall.transform.position.x);
+			float distToWall = Mathf.Abs(nina.transform.position.x - wall.transform.position.x);
 
 			if(!n.ambush) {
 				pos = new Vector3(
@@ -584,7 +584,7 @@ public class NinaSpiderBehaviour : EnemyBehaviour
 					nina.transform.position.y,
 					nina.transform.position.z);
 				vel = 0.2f;
-			}else if(test < 10){
+			}else if(distToWall < 10){
 				
 				pos = new Vector3(
 					wall.transform.position.x + 4,
@@ -654,17 +654,17 @@ public class NinaSpiderBehaviour : EnemyBehaviour
 			}else{
 				if(timeToObstacles){
 
-					// o keeps only one SpawnerObstacle timer running; each time it fires, one
+					// obstacleTimerOn keeps only one SpawnerObstacle timer running; each time it fires, one
 					// obstacle is made and the timer is re-armed.
-					if(!n.obs && !o){
+					if(!n.obs && !obstacleTimerOn){
 						n.StartCoroutine("SpawnerObstacle");
-						o = true;
+						obstacleTimerOn = true;
 					}
 					if(n.obs){
 						
 						GameObject obs = (GameObject)Object.Instantiate(n.obstacle, n.spawnerObstacle.transform.position, Quaternion.identity);
 						n.obs = false;
-						o = false;
+						obstacleTimerOn = false;
 					}
 				}
 			}
@@ -790,7 +790,7 @@ public class NinaSpiderBehaviour : EnemyBehaviour
 		private bool ready;
 		private bool once;
 		private GameObject chispas;
-		private tk2dSpriteAnimator ch;
+		private tk2dSpriteAnimator chispasAnimator;
 		private SoundManager soundmanager;
 		
 		public ExposedNinaState (GameObject anina)
@@ -808,7 +808,7 @@ public class NinaSpiderBehaviour : EnemyBehaviour
 			nina.transform.position = (Vector3.MoveTowards(nina.transform.position, pos, 0.2f));
 
 			if(n.exp){
-				ch.Play();
+				chispasAnimator.Play();
 				if(!nina.GetComponent<NinaSpiderBehaviour>().playSound){
 					SoundManager sound=nina.GetComponent<SoundManager>();
 					sound.audio.loop = true;
@@ -875,8 +875,8 @@ public class NinaSpiderBehaviour : EnemyBehaviour
 					ready = true;
 				}
 			chispas.GetComponent<MeshRenderer>().enabled = true;
-			ch= chispas.GetComponent<tk2dSpriteAnimator>();
-			ch.Play();
+			chispasAnimator= chispas.GetComponent<tk2dSpriteAnimator>();
+			chispasAnimator.Play();
 			// Untagged while exposed and tagged EnemyHurt again on leaving, so other code keyed on
 			// that tag skips the boss during the window.
 			thisNina.gameObject.tag = "Untagged";
@@ -984,16 +984,16 @@ public class NinaSpiderBehaviour : EnemyBehaviour
 			
 			GameObject txt = (GameObject)Object.Instantiate(tex,thisNina.transform.position+desplazamiento,Quaternion.identity);
 			txt.GetComponent<TextMesh>().text = dano.ToString();
-			float calc = Screen.width*0.01f;
-			txt.GetComponent<TextMesh>().fontSize = (int)calc;
+			float fontSize = Screen.width*0.01f;
+			txt.GetComponent<TextMesh>().fontSize = (int)fontSize;
 			
 			vida -= dano;
 			
 			// Remaining life as a percentage of the starting life; e.g. 30 of 120 gives 25, so the
 			// bar is told 75 percent lost. Life may go below zero here.
 			int resultado = Mathf.RoundToInt((vida*100)/referenceLife);
-			int test = 100 - resultado;
-			enemyBar.GetComponent<BarSpriteAnimator>().OtherBar(test);
+			int lostPercent = 100 - resultado;
+			enemyBar.GetComponent<BarSpriteAnimator>().OtherBar(lostPercent);
 			
 			//Pintar a inverso para que quede cuando te ilumina en el spritegun
 			tk2dSprite sprite = thisNina.GetComponentInChildren<tk2dSprite>();
