@@ -179,8 +179,8 @@ public class PigBossBehaviour : EnemyBehaviour {
             Vector3 pos = collider.ClosestPointOnBounds(obj.transform.position);
             pos.z -= 0.2f;
 
-            GameObject a = Instantiate(hurtParticle, pos, Quaternion.identity) as GameObject;
-            Destroy(a, 0.15f);
+            GameObject hurt = Instantiate(hurtParticle, pos, Quaternion.identity) as GameObject;
+            Destroy(hurt, 0.15f);
         }
         // The hit sound plays for any matching collider name, even when the damage branch above
         // was skipped.
@@ -748,14 +748,14 @@ public class PigBossBehaviour : EnemyBehaviour {
         PigBossBehaviour b;
         private float timeAnimationStarted = 0;
         private float timeRunningAnimation = 2.0f;
-        public PigBossBeingHitState(GameObject _player, GameObject _pigBoss, NavMeshAgent _aIAgent,GameObject _text,int _reference,GameObject _b)
+        public PigBossBeingHitState(GameObject _player, GameObject _pigBoss, NavMeshAgent _aIAgent,GameObject _text,int _reference,GameObject _bar)
         {
             pig = _pigBoss;
             player = _player;
             aIAgent = _aIAgent;
             text = _text;
             referenceLife = _reference;
-            bar = _b;
+            bar = _bar;
 
             stateID = StateID.BeingHit;
         }
@@ -819,7 +819,7 @@ public class PigBossBehaviour : EnemyBehaviour {
         public override void DoBeforeEntering()
         {
 
-            int ret;
+            int damage;
             b = pig.GetComponent<PigBossBehaviour>();
             pbb = pig.GetComponent<PigBossBehaviour>();
             int enemyLife = pig.GetComponent<PigBossBehaviour>().enemyLife;
@@ -827,18 +827,18 @@ public class PigBossBehaviour : EnemyBehaviour {
             aIAgent.velocity = new Vector3(0, 0, 0);
             aIAgent.Stop();
             pla = GameObject.FindWithTag("Player").GetComponent<PlayerInputs>();
-            ret = pla.getWeaponDamage();
+            damage = pla.getWeaponDamage();
 
             // The damage is applied here on entry, so each re-entry into BeingHit (OnTriggerEnter
             // calls DoBeforeEntering again while already in this state) costs one more weapon hit.
-            enemyLife = enemyLife - ret;
+            enemyLife = enemyLife - damage;
 
             // Health bar gets percent of life lost: referenceLife 200, life after hit 150 gives
-            // num 75, fin 25. Integer division runs before rounding, so RoundToInt never sees a
+            // lifePercent 75, lostPercent 25. Integer division runs before rounding, so RoundToInt never sees a
             // fraction.
-            int num = Mathf.RoundToInt((enemyLife * 100) / referenceLife);
-            int fin = 100 - num;
-            bar.GetComponent<BarSpriteAnimator>().OtherBar(fin);
+            int lifePercent = Mathf.RoundToInt((enemyLife * 100) / referenceLife);
+            int lostPercent = 100 - lifePercent;
+            bar.GetComponent<BarSpriteAnimator>().OtherBar(lostPercent);
             tk2dSpriteAnimator animatorHurt = pig.GetComponentInChildren<tk2dSpriteAnimator>();
             animatorHurt.Play("pigBoss_basic_hurt");
             pig.SendMessage("particleGenerate");
@@ -847,7 +847,7 @@ public class PigBossBehaviour : EnemyBehaviour {
 
             Vector3 pos = new Vector3(-Screen.width * 0.00005f, Screen.width * 0.0055f, -0.000000001f);
             GameObject received = Instantiate(text, pig.transform.position+pos, Quaternion.identity) as GameObject;
-            received.GetComponent<TextMesh>().text = ret.ToString();
+            received.GetComponent<TextMesh>().text = damage.ToString();
             float numberfont = Screen.width * 0.01f;
             received.GetComponent<TextMesh>().fontSize =(int) numberfont;
 
