@@ -575,17 +575,17 @@ public class MinibarnMachine : EnemyBehaviour
 		#region DoBeforeEntering
 		public override void DoBeforeEntering()
 		{
-			int free=thisMachine.GetComponent<MinibarnMachine>().enemyLife;
-			int lf=thisMachine.GetComponent<MinibarnMachine>().lifeButton;
+			int bodyLife=thisMachine.GetComponent<MinibarnMachine>().enemyLife;
+			int buttonLife=thisMachine.GetComponent<MinibarnMachine>().lifeButton;
 			int dam;
 			pla=GameObject.FindWithTag("Player").GetComponent<PlayerInputs>();
 			dam=pla.getWeaponDamage();
 			
 			// While the shield point still has life, damage goes only to lifeButton. Body damage
 			// and the floating damage number appear only once lifeButton is at or below zero.
-			if(lf<=0)
+			if(buttonLife<=0)
 			{
-				free-=dam;	
+				bodyLife-=dam;	
 				// Offset and font size scale with Screen.width, so the damage number keeps a
 				// similar on-screen size across resolutions.
 				Vector3 offset= new Vector3(-Screen.width*0.00005f,(Screen.width*0.0045f),  -0.000000001f);
@@ -597,18 +597,18 @@ public class MinibarnMachine : EnemyBehaviour
 			}
 			else
 			{
-				lf-=dam;
+				buttonLife-=dam;
 			}
 			
-			if(free<=0)
+			if(bodyLife<=0)
 			{
 				isDead=true;
 			}
 			
 			tk2dSprite sprite= thisMachine.GetComponentInChildren<tk2dSprite>();
 			sprite.color=Color.red;
-			thisMachine.GetComponent<MinibarnMachine>().enemyLife=free;
-			thisMachine.GetComponent<MinibarnMachine>().lifeButton=lf;
+			thisMachine.GetComponent<MinibarnMachine>().enemyLife=bodyLife;
+			thisMachine.GetComponent<MinibarnMachine>().lifeButton=buttonLife;
 			isAnimationRunning=true;
 			// The hit flash and lockout last 0.1 s. This overrides the 0.5 s field initializer on
 			// every entry.
