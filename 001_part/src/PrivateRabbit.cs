@@ -40,9 +40,9 @@ public class PrivateRabbit : MonoBehaviour
             player = GameObject.FindGameObjectWithTag("Player");
         }
 
-        float Px = player.transform.position.x;
-        float ChildX = gameObject.transform.position.x;
-        if (Px < ChildX && ready)
+        float playerX = player.transform.position.x;
+        float rabbitX = gameObject.transform.position.x;
+        if (playerX < rabbitX && ready)
         {
             // Facing is the sign of scale.x; using Abs keeps the magnitude and means repeated
             // frames do not toggle the flip.
@@ -50,7 +50,7 @@ public class PrivateRabbit : MonoBehaviour
             sprite.scale = new Vector3(aux, sprite.scale.y, sprite.scale.z);
             direction = "left";
         }
-        else if (Px > ChildX && ready)
+        else if (playerX > rabbitX && ready)
         {
             sprite.scale = new Vector3(Mathf.Abs(sprite.scale.x), sprite.scale.y, sprite.scale.z);
             direction = "right";
