@@ -113,8 +113,8 @@ public class MineBehaviour : EnemyBehaviour
         public override void Act(GameObject player, GameObject theMachine)
         {
             // The launch speed is sqrt(speed): with speed 1 and 45°, Vx = Vy ≈ 0.707.
-            Vx = Mathf.Sqrt(speed) * (float)Mathf.Cos(angle * Mathf.Deg2Rad);    //Velocidad sobre el eje X
-            Vy = Mathf.Sqrt(speed) * (float)Mathf.Sin(angle * Mathf.Deg2Rad);
+            Vx = Mathf.Sqrt(speed) * Mathf.Cos(angle * Mathf.Deg2Rad);    //Velocidad sobre el eje X
+            Vy = Mathf.Sqrt(speed) * Mathf.Sin(angle * Mathf.Deg2Rad);
 
             // Moves in negative x; the vertical speed falls linearly with elapsed time, giving a
             // parabola.
