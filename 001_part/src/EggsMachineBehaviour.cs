@@ -41,7 +41,7 @@ public class EggsMachineBehaviour : EnemyBehaviour {
 	//**starts the machine**//
 	void Start () {
 		
-        mySprite = (tk2dSpriteAnimator)gameObject.GetComponentInChildren<tk2dSpriteAnimator>();
+        mySprite = gameObject.GetComponentInChildren<tk2dSpriteAnimator>();
 		aIAgent = GetComponent<NavMeshAgent>();
 		InitiateFMS();
 		actualLife = enemyLife;
@@ -103,7 +103,7 @@ public class EggsMachineBehaviour : EnemyBehaviour {
 		// Ends any air freeze from the hit, since the Unfreeze coroutine dies with this object.
 		playe.SendMessage("UnFreeze");
         GameObject thisCoin;
-        PlayerPhysics p = (PlayerPhysics)GameObject.FindGameObjectWithTag ("Player").GetComponent<PlayerPhysics>();
+        PlayerPhysics p = GameObject.FindGameObjectWithTag ("Player").GetComponent<PlayerPhysics>();
         p.regScore(scorePoints); //Add score   
         Destroy(sprite);
         Destroy(gameObject);
