@@ -80,7 +80,7 @@ public class EggMacProduceState : FSMState {
 				totalChickenMade += 1;		//how much this machine has produced in total
 				initialTime = Time.time;
 				GameObject chicken = (GameObject)GameObject.Instantiate(
-							 chickenToInstate, character.transform.position, Quaternion.identity) as GameObject;
+							 chickenToInstate, character.transform.position, Quaternion.identity);
 				chicken.GetComponent<EnemyBehaviour>().SetObjective(player); //see what happen with the next update
 				// Parenting is what lets the count above track live chickens and lets
 				// killCharacter release them.

@@ -31,7 +31,7 @@ public class EnemySurprise : MonoBehaviour {
             {
 				player= GameObject.FindWithTag("Player");
 
-				GameObject enemy =(GameObject)Instantiate(instanceEnemy[count], positionToInstantiate[count].transform.position,Quaternion.identity) as GameObject;
+				GameObject enemy =(GameObject)Instantiate(instanceEnemy[count], positionToInstantiate[count].transform.position,Quaternion.identity);
 				enemy.transform.parent = positionToInstantiate[count].transform.parent;
 				// The marker is destroyed at the end of the frame, after its position and parent
 				// are read.
