@@ -52,16 +52,16 @@ public class FlyDoor : MonoBehaviour {
 		}
 
 		// Measured before Move, so the switch uses last frame's position.
-		float distance = Vector3.Distance (gameObject.transform.position, target.transform.position);
+		float distanceToTarget = Vector3.Distance (gameObject.transform.position, target.transform.position);
 
 		Move ();
 		
 		// Within 0.1 the door turns around, so speed must stay under 0.1 or it can overshoot and
 		// get stuck.
-		if (distance < 0.1f && right) {
+		if (distanceToTarget < 0.1f && right) {
 			target = two.transform;
 			right = false;
-		} else if (distance < 0.1f && !right) {
+		} else if (distanceToTarget < 0.1f && !right) {
 			target = one.transform;
 			right = true;
 		}
