@@ -379,7 +379,7 @@ public class EyeBehaviour : EnemyBehaviour
         private bool now;
         private EyeBehaviour e;
         private Quaternion rotF;
-        private float copy;
+        private float lastGap;
         private bool ya;
         private float checkingDistance;
         private Vector3 force;
@@ -400,12 +400,12 @@ public class EyeBehaviour : EnemyBehaviour
         {
             // Only the horizontal gap is used for push and aiming.
             checkingDistance = Mathf.Abs(player.transform.position.x - animal.transform.position.x);
-            // On first entry, copy is seeded with the current gap so aiming waits until the gap
+            // On first entry, lastGap is seeded with the current gap so aiming waits until the gap
             // changes.
             if (e == null)
             {
                 e = animal.GetComponent<EyeBehaviour>();
-                copy = checkingDistance;
+                lastGap = checkingDistance;
             }
             // The attack timer is armed once per shot; now is cleared after firing to re-arm it.
             if (!now)
@@ -465,7 +465,7 @@ public class EyeBehaviour : EnemyBehaviour
                     // frame, and only after the horizontal gap has changed.
                     if (animal.transform.rotation.eulerAngles.z > 341f && animal.transform.rotation.eulerAngles.z < 359f)
                     {
-                        if (copy != checkingDistance)
+                        if (lastGap != checkingDistance)
                         {
                             ya = false;
                         }
@@ -474,7 +474,7 @@ public class EyeBehaviour : EnemyBehaviour
                             if (player.GetComponentInChildren<tk2dSprite>().scale.x < 0) //player está a la izquierda
                             {
                                 ya = true;
-                                copy = checkingDistance;
+                                lastGap = checkingDistance;
                                 animal.transform.rotation = Quaternion.Euler(
                                     new Vector3(
                                         animal.transform.rotation.eulerAngles.x,
@@ -486,7 +486,7 @@ public class EyeBehaviour : EnemyBehaviour
                             else //player está a la derecha
                             {
                                 ya = true;
-                                copy = checkingDistance;
+                                lastGap = checkingDistance;
                                 animal.transform.rotation = Quaternion.Euler(
                                     new Vector3(
                                         animal.transform.rotation.eulerAngles.x,
