@@ -377,7 +377,7 @@ public class EyeBehaviour : EnemyBehaviour
         private GameObject bullet;
         private int damage;
         private bool now;
-        private EyeBehaviour e;
+        private EyeBehaviour eye;
         private Quaternion rotF;
         private float lastGap;
         private bool ya;
@@ -402,19 +402,19 @@ public class EyeBehaviour : EnemyBehaviour
             checkingDistance = Mathf.Abs(player.transform.position.x - animal.transform.position.x);
             // On first entry, lastGap is seeded with the current gap so aiming waits until the gap
             // changes.
-            if (e == null)
+            if (eye == null)
             {
-                e = animal.GetComponent<EyeBehaviour>();
+                eye = animal.GetComponent<EyeBehaviour>();
                 lastGap = checkingDistance;
             }
             // The attack timer is armed once per shot; now is cleared after firing to re-arm it.
             if (!now)
             {
-                e.StartCoroutine("TestCoroutine");
+                eye.StartCoroutine("TestCoroutine");
                 now = true;
                 once = false;
             }
-            if (e.ready) //Si es el momento de atacar....
+            if (eye.ready) //Si es el momento de atacar....
             {
 
                 if (!once)
@@ -430,7 +430,7 @@ public class EyeBehaviour : EnemyBehaviour
                     animator.Play("eye_basic_idle");
                     //Instanciamos el prefab de la bala
                     GameObject bulletO;
-                    bulletO = Instantiate(bullet, e.spa.transform.position, new Quaternion(0, 0, 0, 1)) as GameObject;
+                    bulletO = Instantiate(bullet, eye.spa.transform.position, new Quaternion(0, 0, 0, 1)) as GameObject;
                     // The spawned bullet has its own script replaced by BulletShootPlayer, which
                     // carries this enemy's damage.
                     bulletO.SendMessage("DeleteScript");
@@ -451,7 +451,7 @@ public class EyeBehaviour : EnemyBehaviour
                     }
 
                     //Finaliza el ataque y reseteamos todo
-                    e.ready = false;
+                    eye.ready = false;
                     now = false;
             }
             }
