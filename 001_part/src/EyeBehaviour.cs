@@ -197,8 +197,8 @@ public class EyeBehaviour : EnemyBehaviour
         // bar.
         lifeBar.GetComponent<BarSpriteAnimator>().ResetBar();
         lifeBar.GetComponent<GUITexture>().enabled = false;
-        PlayerPhysics lvl = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerPhysics>();
-        lvl.regScore(scorePoints);
+        PlayerPhysics playerPhysics = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerPhysics>();
+        playerPhysics.regScore(scorePoints);
         Destroy(this.gameObject);
         Destroy(cajon.gameObject);
         Instantiate(explosion, this.gameObject.transform.position, Quaternion.identity);
@@ -207,8 +207,8 @@ public class EyeBehaviour : EnemyBehaviour
         Quaternion rot = new Quaternion(0, -90, 45, 0);
         rot.eulerAngles = new Vector3(90, 180, 0);
         // The coin drops 2.8 units below the eye's position.
-        Vector3 newPost = new Vector3(0, -2.8f, 0);
-        coinO = Instantiate(coin, this.gameObject.transform.position + newPost, rot) as GameObject;
+        Vector3 coinOffset = new Vector3(0, -2.8f, 0);
+        coinO = Instantiate(coin, this.gameObject.transform.position + coinOffset, rot) as GameObject;
         // The carriot bar is optional; it is only notified when present in the scene.
         GameObject carriotBar = GameObject.Find("carriotBar");
         if (carriotBar)
