@@ -106,13 +106,13 @@ public class FlyRooster : EnemyBehaviour
 		Vector3 coinPosition = new Vector3(this.gameObject.transform.position.x,this.gameObject.transform.position.y-coinDistance,this.gameObject.transform.position.z);
 		coinInstan = Instantiate(coin,coinPosition,coinRotation) as GameObject;
 		
-		GameObject car = GameObject.Find("carriotBar");
+		GameObject carriotBar = GameObject.Find("carriotBar");
 		
 		for (int i = 0; i < doors.Length; i++) {
 			doors[i].SendMessage("DestroyCom");
 		}
-		if(car)
-			car.SendMessage("addCarriotValue");
+		if(carriotBar)
+			carriotBar.SendMessage("addCarriotValue");
 		Destroy (this.gameObject);
 	}
 	
