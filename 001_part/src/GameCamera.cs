@@ -59,9 +59,8 @@ public class GameCamera : MonoBehaviour {
             if (player)
             {
 			player.GetComponent<InputManager>().ValidarPlataforma();
-			bool b = player.GetComponent<InputManager>().isIphone;
 			
-			if(b){
+			if(player.GetComponent<InputManager>().isIphone){
 				cameraHigh = 2.3f;
 				Debug.Log("Camera High 2.3");
 			}else
