@@ -138,9 +138,8 @@ public class GameManager : MonoBehaviour {
 			Save = 2;
 			PlayerPrefs.SetInt("security", Save);
 		}
-		int temp = enemy.Length;
 		// Must be sized before load(), which writes activo[i] for every enemy.
-		activo = new int[temp];
+		activo = new int[enemy.Length];
         // load() runs before SpawnPlayer so the spawn point already holds the saved checkpoint
         // position.
         load() ;
