@@ -551,23 +551,23 @@ public class GameManager : MonoBehaviour {
 	/// </summary>
 	public void SetColorCarrot(string otherCarrot )  //Set other color of the bar for debuff icon
 	{
-		GameObject carriotCool = GameObject.Find("carriotBar");
+		GameObject carriotBar = GameObject.Find("carriotBar");
 		GameObject.Find("carrotBackground").guiTexture.enabled = true;
-		carriotCool.SendMessage("activeBar");
+		carriotBar.SendMessage("activeBar");
 		if(otherCarrot == "Fire Carrot" || otherCarrot == "Fire Carrot(Clone)"){
-			carriotCool.guiTexture.color = new Color(0.482f, 0.207f, 0.102f, 1f);
+			carriotBar.guiTexture.color = new Color(0.482f, 0.207f, 0.102f, 1f);
 		}
 		else if(otherCarrot == "Ice Carrot" || otherCarrot == "Ice Carrot(Clone)")
 		{
-			carriotCool.guiTexture.color = new Color(0f, 0.3294f, 1f, 1f);
+			carriotBar.guiTexture.color = new Color(0f, 0.3294f, 1f, 1f);
 		}
 		else if(otherCarrot == "Hulk Carrot" || otherCarrot == "Hulk Carrot(Clone)")
 		{
-			carriotCool.guiTexture.color = new Color(0.09f, 0.278f, 0.015f, 1f);
+			carriotBar.guiTexture.color = new Color(0.09f, 0.278f, 0.015f, 1f);
 		}
 		else if(otherCarrot == "Electric Carrot" || otherCarrot == "Electric Carrot(Clone)")
 		{
-			carriotCool.guiTexture.color = new Color(0.454f, 0.396f, 0.059f, 1f);
+			carriotBar.guiTexture.color = new Color(0.454f, 0.396f, 0.059f, 1f);
 		}
 	}
 
