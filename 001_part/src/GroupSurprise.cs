@@ -50,10 +50,10 @@ public class GroupSurprise : MonoBehaviour {
 				inst.SendMessage("SetObjective",player,SendMessageOptions.DontRequireReceiver);
 				// Spawned prefabs may arrive with components disabled; every behaviour, agent,
 				// audio, renderer and projector is switched on.
-				MonoBehaviour[] enemies = inst.GetComponents<MonoBehaviour>();
-				foreach(MonoBehaviour enemy in enemies)
+				MonoBehaviour[] behaviours = inst.GetComponents<MonoBehaviour>();
+				foreach(MonoBehaviour behaviour in behaviours)
 				{
-					enemy.enabled = true;
+					behaviour.enabled = true;
 				}
 				if(inst.GetComponent<NavMeshAgent>())
 				{
