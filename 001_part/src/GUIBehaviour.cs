@@ -109,9 +109,9 @@ public class GUIBehaviour : MonoBehaviour {
 
 	PlayerPhysics pla;
 
-	private string aux = "empty",
-		aux2 = "empty",
-		auxRange = "empty";
+	private string lastWeaponName = "empty",
+		lastCarrotName = "empty",
+		lastRangeWeaponName = "empty";
 
 	private float size;
 
@@ -134,29 +134,29 @@ public class GUIBehaviour : MonoBehaviour {
 		string monedas = string.Empty + ammountOfCoins;
 		string score = string.Empty + ammountOfScore;
 		string lifes = string.Empty + ammountOfLifes;
-		// aux caches the last weapon name so the icon is loaded only when it changes, not on every
+		// lastWeaponName caches the last weapon name so the icon is loaded only when it changes, not on every
 		// OnGUI call.
-		if(aux != weaponNameGUI){
+		if(lastWeaponName != weaponNameGUI){
 			// The texture name must match a resource under GuiLevel. The clone loaded for the last
 			// name is freed; the first load replaces the inspector's texture.
-			if(aux != "empty") Destroy(gunIcon.texture);
+			if(lastWeaponName != "empty") Destroy(gunIcon.texture);
 			gunIcon.texture = Instantiate(Resources.Load("GuiLevel/"+weaponNameGUI)
 			                              ,gunIcon.transform.position,Quaternion.identity) as Texture2D;
 		}
-		aux = weaponNameGUI;
+		lastWeaponName = weaponNameGUI;
 
 		if(showRange){
-			if(auxRange != RangeweaponNameGUI){
+			if(lastRangeWeaponName != RangeweaponNameGUI){
 				backRangeAmmo.guiTexture.enabled = true;
-				if(auxRange != "empty") Destroy(gunRangeIcon.texture);
+				if(lastRangeWeaponName != "empty") Destroy(gunRangeIcon.texture);
 				gunRangeIcon.texture = Instantiate(Resources.Load("GuiLevel/"+RangeweaponNameGUI)
 			                              ,gunRangeIcon.transform.position,Quaternion.identity) as Texture2D;
 			}
-			auxRange = RangeweaponNameGUI;
+			lastRangeWeaponName = RangeweaponNameGUI;
 		}else{
 			backRangeAmmo.guiTexture.enabled = false;
 			// Nothing is shown now, so re-showing the range icon reloads it even for the same name.
-			auxRange = "empty";
+			lastRangeWeaponName = "empty";
 			gunRangeIcon.texture = null;
 		}
 
@@ -171,11 +171,11 @@ public class GUIBehaviour : MonoBehaviour {
 			GUI.Label(new Rect((Screen.width-Screen.width*0.2f)*0.45f,Screen.height*0.039f,Screen.width*0.5f, Screen.height*0.5f), score);
 		}
 		if(showCarrotInGUI){
-			if(aux2 != carrotNameGUI){
+			if(lastCarrotName != carrotNameGUI){
 				carrotIcon.texture = Instantiate(Resources.Load("GuiLevel/"+carrotNameGUI)
 				                              ,carrotIcon.transform.position,Quaternion.identity) as Texture2D;
 			}
-			aux2 = carrotNameGUI;
+			lastCarrotName = carrotNameGUI;
 		}else{
 			carrotIcon.texture = null;
 		}
@@ -200,6 +200,6 @@ public class GUIBehaviour : MonoBehaviour {
 
 	public void ChangeName(){
 		// Forces the carrot icon to reload on the next OnGUI even if the name is unchanged.
-		aux2 = "Empty";
+		lastCarrotName = "Empty";
 	}
 }
