@@ -8,7 +8,7 @@ public class FinalPoint : MonoBehaviour
 {
 
 
-    GameManager search;
+    GameManager gameManager;
 
     public string NameNextLevel = "name"; 
 
@@ -33,25 +33,25 @@ public class FinalPoint : MonoBehaviour
         if (obj.gameObject.name == "Player (Clone)")
         {
             // A GameManager must be on the object named Main Camera.
-            search = GameObject.Find("Main Camera").GetComponent<GameManager>();
-            search.checkPointUpdate();
-            search.UnlockLevel();
+            gameManager = GameObject.Find("Main Camera").GetComponent<GameManager>();
+            gameManager.checkPointUpdate();
+            gameManager.UnlockLevel();
             if (obj.gameObject.tag == "Player")
             {
 
-                search.ResetLevel();
+                gameManager.ResetLevel();
                 LoadScene.SetScene(NameNextLevel); 
-                object[] obj2 = FindObjectsOfType(typeof(GameObject));
-                Debug.Log("Obj " + obj2.Length);
+                object[] allObjects = FindObjectsOfType(typeof(GameObject));
+                Debug.Log("Obj " + allObjects.Length);
                 // Marks this object to outlive the load, yet the loop below destroys it: only "Main Camera" stays until the load.
                 DontDestroyOnLoad(this);
 
 
-                for (int i = 0; i < obj2.Length; i++)
+                for (int i = 0; i < allObjects.Length; i++)
                 {
-                    if (((GameObject)obj2[i]).name == "puntofinal" || ((GameObject)obj2[i]).name != "Main Camera")
+                    if (((GameObject)allObjects[i]).name == "puntofinal" || ((GameObject)allObjects[i]).name != "Main Camera")
                     {
-                        Destroy(((GameObject)obj2[i]));
+                        Destroy(((GameObject)allObjects[i]));
                     }
                 }
                 System.GC.Collect();
