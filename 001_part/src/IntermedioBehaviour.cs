@@ -36,7 +36,7 @@ public class IntermedioBehaviour : MonoBehaviour {
 
     public GUITexture loadTexture;
 
-	GameObject gen;
+	GameObject animatedSprite;
 
     void OnGUI()
     {
@@ -81,7 +81,7 @@ public class IntermedioBehaviour : MonoBehaviour {
     {
 		//Alway true
         Application.runInBackground = true;
-        gen = GameObject.Find("AnimatedSprite");
+        animatedSprite = GameObject.Find("AnimatedSprite");
 
 
         loadScene = Application.LoadLevelAsync(LoadScene.GetScene());
@@ -95,7 +95,7 @@ public class IntermedioBehaviour : MonoBehaviour {
     IEnumerator Animations()
     {
         yield return new WaitForSeconds(0.1f);
-        gen.GetComponent<tk2dSpriteAnimator>().Play("nice_basic_attack1");
+        animatedSprite.GetComponent<tk2dSpriteAnimator>().Play("nice_basic_attack1");
     }
 
     IEnumerator Delay()
