@@ -18,7 +18,7 @@ public class GroupSurprise : MonoBehaviour {
 	int ammountOfEnemy;
 	int ammountOfPositions;
 	InvisibleAreaBehaviour search;
-	int child;
+	int childCounter;
 	bool end;
 	int count;
 	int counterRounds;
@@ -32,10 +32,10 @@ public class GroupSurprise : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		child = GetComponent<InvisibleAreaBehaviour>().childCounter;
+		childCounter = GetComponent<InvisibleAreaBehaviour>().childCounter;
 		// Spawns only when the area's childCounter equals the number of spawn positions; each
 		// Update runs at most one full round.
-		if(child==positionToInstantiate.Length && counterRounds<rounds.Length && !end)
+		if(childCounter==positionToInstantiate.Length && counterRounds<rounds.Length && !end)
 		{
 			while(count<rounds[counterRounds])
 			{
@@ -86,7 +86,7 @@ public class GroupSurprise : MonoBehaviour {
 						Destroy(positionToInstantiate[i].gameObject);
 					}
 				}
-				child = GetComponent<InvisibleAreaBehaviour>().childCounter;
+				childCounter = GetComponent<InvisibleAreaBehaviour>().childCounter;
 			}
 			count =0;
 			counterRounds ++;
