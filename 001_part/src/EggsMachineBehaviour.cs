@@ -99,9 +99,9 @@ public class EggsMachineBehaviour : EnemyBehaviour {
 		{
 				child.parent = null;
 		}
-		GameObject playe = GameObject.FindGameObjectWithTag ("Player");
+		GameObject player = GameObject.FindGameObjectWithTag ("Player");
 		// Ends any air freeze from the hit, since the Unfreeze coroutine dies with this object.
-		playe.SendMessage("UnFreeze");
+		player.SendMessage("UnFreeze");
         GameObject thisCoin;
         PlayerPhysics p = GameObject.FindGameObjectWithTag ("Player").GetComponent<PlayerPhysics>();
         p.regScore(scorePoints); //Add score   
@@ -142,19 +142,19 @@ public class EggsMachineBehaviour : EnemyBehaviour {
     }
 	IEnumerator Unfreeze(){
         yield return new WaitForSeconds(0.2f);
-		GameObject playe = GameObject.FindGameObjectWithTag ("Player");
-		playe.SendMessage("UnFreeze");
+		GameObject player = GameObject.FindGameObjectWithTag ("Player");
+		player.SendMessage("UnFreeze");
 	}
 	public void OnTriggerEnter(Collider obj)
 	{
         if (obj.gameObject.tag == "Bullet" || obj.gameObject.tag == "DamageAll")
 		{
-			GameObject playe = GameObject.FindGameObjectWithTag ("Player");
-			PlayerPhysics p = playe.GetComponent<PlayerPhysics>();
+			GameObject player = GameObject.FindGameObjectWithTag ("Player");
+			PlayerPhysics p = player.GetComponent<PlayerPhysics>();
 			// The player is only frozen in mid-air; Unfreeze lifts it after 0.2 seconds.
 			if(p.grounded == false)
 			{
-				playe.SendMessage("Freeze");
+				player.SendMessage("Freeze");
 			}
 			StartCoroutine("Unfreeze");
 			// DamageAll damage comes from BulletBehaviour if present, otherwise from
