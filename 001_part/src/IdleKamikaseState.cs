@@ -10,7 +10,7 @@ public class IdleKamikaseState : FSMState
 	Ray ray;
 	bool come;
 	GameObject thisChicken;
-	ChickenKamikaseBehaviour c;
+	ChickenKamikaseBehaviour kamikase;
 	bool once;
 	tk2dSpriteAnimator animator;
 	
@@ -25,9 +25,9 @@ public class IdleKamikaseState : FSMState
 	//Check if the player is visible or Not
 	public override void Reason( GameObject player, GameObject chicken)
     {	
-		if(c == null)
+		if(kamikase == null)
 		{
-			c			 = thisChicken.GetComponent<ChickenKamikaseBehaviour>();
+			kamikase			 = thisChicken.GetComponent<ChickenKamikaseBehaviour>();
 		}
 		float playerHeight = Mathf.Abs (player.transform.position.y - chicken.transform.position.y);
 		float distance	   = Mathf.Abs (player.transform.position.x - chicken.transform.position.x) +
@@ -36,16 +36,16 @@ public class IdleKamikaseState : FSMState
 		// countdown from idle.
 		if( distance < dist2React && distance > 2.0f && playerHeight < height2React )
 		{
-			if(!c.ready && !come &&!c.pre)
+			if(!kamikase.ready && !come &&!kamikase.pre)
 			{
-				c.StartCoroutine("Prepare");
+				kamikase.StartCoroutine("Prepare");
 				come	 = true;
 				
 			}
 			chicken.GetComponent<ChickenKamikaseBehaviour>().SetTransition( Transition.From0to1 );
 		}
 		// once keeps the "pre" clip from restarting each frame.
-		if(c.pre && !once)
+		if(kamikase.pre && !once)
 		{
 			animator.GetClipByName("kamikase_basic_hidle");
 			animator.Play("kamikase_basic_hidle");
@@ -53,9 +53,9 @@ public class IdleKamikaseState : FSMState
 		}
 		// Setting life to 0 before going to Attack means the explosion ends with the chicken
 		// counted as dead.
-		if(c.ready)
+		if(kamikase.ready)
 		{
-			c.enemyLife	 = 0;
+			kamikase.enemyLife	 = 0;
 			chicken.GetComponent<ChickenKamikaseBehaviour>().SetTransition( Transition.From0to2 );
 		}
 	}
@@ -69,9 +69,9 @@ public class IdleKamikaseState : FSMState
 	public override void DoBeforeEntering()
 	{
 		animator = thisChicken.GetComponentInChildren<tk2dSpriteAnimator>();
-		// c is set in Reason, so this needs Reason to have run at least once before Idle is
+		// kamikase is set in Reason, so this needs Reason to have run at least once before Idle is
 		// entered again.
-		if(!c.pre)
+		if(!kamikase.pre)
 		{	
 		animator.GetClipByName("kamikase_basic_lidle");
 		animator.Play("kamikase_basic_lidle");
