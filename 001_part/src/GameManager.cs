@@ -170,9 +170,7 @@ public class GameManager : MonoBehaviour {
             // When PArrive is enemy.Length or more, no enemy is notified.
             if (PArrive < enemy.Length)
             {
-                int temp2 = 0;
-                temp2 = (PArrive - i);
-                if (temp2 <= 0)
+                if (PArrive - i <= 0)
                 {
                     enemy[i].SendMessage("SetSpawnObjective", tempPlayer, SendMessageOptions.DontRequireReceiver);
                 }
@@ -186,9 +184,7 @@ public class GameManager : MonoBehaviour {
         {
             if (PArrive < enemy.Length)
             {
-                int temp2 = 0;
-                temp2 = (PArrive - i);
-                if (temp2 <= 0)
+                if (PArrive - i <= 0)
                 {
                     enemy[i].SendMessage("SetAudio", active);
                 }
