@@ -197,8 +197,8 @@ public class EyeBehaviour : EnemyBehaviour
         // bar.
         lifeBar.GetComponent<BarSpriteAnimator>().ResetBar();
         lifeBar.GetComponent<GUITexture>().enabled = false;
-        PlayerPhysics lvl = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerPhysics>();
-        lvl.regScore(scorePoints);
+        PlayerPhysics playerPhysics = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerPhysics>();
+        playerPhysics.regScore(scorePoints);
         Destroy(this.gameObject);
         Destroy(cajon.gameObject);
         Instantiate(explosion, this.gameObject.transform.position, Quaternion.identity);
@@ -207,8 +207,8 @@ public class EyeBehaviour : EnemyBehaviour
         Quaternion rot = new Quaternion(0, -90, 45, 0);
         rot.eulerAngles = new Vector3(90, 180, 0);
         // The coin drops 2.8 units below the eye's position.
-        Vector3 newPost = new Vector3(0, -2.8f, 0);
-        coinO = Instantiate(coin, this.gameObject.transform.position + newPost, rot) as GameObject;
+        Vector3 coinOffset = new Vector3(0, -2.8f, 0);
+        coinO = Instantiate(coin, this.gameObject.transform.position + coinOffset, rot) as GameObject;
         // The carriot bar is optional; it is only notified when present in the scene.
         GameObject carriotBar = GameObject.Find("carriotBar");
         if (carriotBar)
@@ -377,9 +377,9 @@ public class EyeBehaviour : EnemyBehaviour
         private GameObject bullet;
         private int damage;
         private bool now;
-        private EyeBehaviour e;
+        private EyeBehaviour eye;
         private Quaternion rotF;
-        private float copy;
+        private float lastGap;
         private bool ya;
         private float checkingDistance;
         private Vector3 force;
@@ -400,21 +400,21 @@ public class EyeBehaviour : EnemyBehaviour
         {
             // Only the horizontal gap is used for push and aiming.
             checkingDistance = Mathf.Abs(player.transform.position.x - animal.transform.position.x);
-            // On first entry, copy is seeded with the current gap so aiming waits until the gap
+            // On first entry, lastGap is seeded with the current gap so aiming waits until the gap
             // changes.
-            if (e == null)
+            if (eye == null)
             {
-                e = animal.GetComponent<EyeBehaviour>();
-                copy = checkingDistance;
+                eye = animal.GetComponent<EyeBehaviour>();
+                lastGap = checkingDistance;
             }
             // The attack timer is armed once per shot; now is cleared after firing to re-arm it.
             if (!now)
             {
-                e.StartCoroutine("TestCoroutine");
+                eye.StartCoroutine("TestCoroutine");
                 now = true;
                 once = false;
             }
-            if (e.ready) //Si es el momento de atacar....
+            if (eye.ready) //Si es el momento de atacar....
             {
 
                 if (!once)
@@ -430,7 +430,7 @@ public class EyeBehaviour : EnemyBehaviour
                     animator.Play("eye_basic_idle");
                     //Instanciamos el prefab de la bala
                     GameObject bulletO;
-                    bulletO = Instantiate(bullet, e.spa.transform.position, new Quaternion(0, 0, 0, 1)) as GameObject;
+                    bulletO = Instantiate(bullet, eye.spa.transform.position, new Quaternion(0, 0, 0, 1)) as GameObject;
                     // The spawned bullet has its own script replaced by BulletShootPlayer, which
                     // carries this enemy's damage.
                     bulletO.SendMessage("DeleteScript");
@@ -451,7 +451,7 @@ public class EyeBehaviour : EnemyBehaviour
                     }
 
                     //Finaliza el ataque y reseteamos todo
-                    e.ready = false;
+                    eye.ready = false;
                     now = false;
             }
             }
@@ -465,7 +465,7 @@ public class EyeBehaviour : EnemyBehaviour
                     // frame, and only after the horizontal gap has changed.
                     if (animal.transform.rotation.eulerAngles.z > 341f && animal.transform.rotation.eulerAngles.z < 359f)
                     {
-                        if (copy != checkingDistance)
+                        if (lastGap != checkingDistance)
                         {
                             ya = false;
                         }
@@ -474,7 +474,7 @@ public class EyeBehaviour : EnemyBehaviour
                             if (player.GetComponentInChildren<tk2dSprite>().scale.x < 0) //player está a la izquierda
                             {
                                 ya = true;
-                                copy = checkingDistance;
+                                lastGap = checkingDistance;
                                 animal.transform.rotation = Quaternion.Euler(
                                     new Vector3(
                                         animal.transform.rotation.eulerAngles.x,
@@ -486,7 +486,7 @@ public class EyeBehaviour : EnemyBehaviour
                             else //player está a la derecha
                             {
                                 ya = true;
-                                copy = checkingDistance;
+                                lastGap = checkingDistance;
                                 animal.transform.rotation = Quaternion.Euler(
                                     new Vector3(
                                         animal.transform.rotation.eulerAngles.x,

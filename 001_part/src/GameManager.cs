@@ -138,9 +138,8 @@ public class GameManager : MonoBehaviour {
 			Save = 2;
 			PlayerPrefs.SetInt("security", Save);
 		}
-		int temp = enemy.Length;
 		// Must be sized before load(), which writes activo[i] for every enemy.
-		activo = new int[temp];
+		activo = new int[enemy.Length];
         // load() runs before SpawnPlayer so the spawn point already holds the saved checkpoint
         // position.
         load() ;
@@ -171,9 +170,7 @@ public class GameManager : MonoBehaviour {
             // When PArrive is enemy.Length or more, no enemy is notified.
             if (PArrive < enemy.Length)
             {
-                int temp2 = 0;
-                temp2 = (PArrive - i);
-                if (temp2 <= 0)
+                if (PArrive - i <= 0)
                 {
                     enemy[i].SendMessage("SetSpawnObjective", tempPlayer, SendMessageOptions.DontRequireReceiver);
                 }
@@ -187,9 +184,7 @@ public class GameManager : MonoBehaviour {
         {
             if (PArrive < enemy.Length)
             {
-                int temp2 = 0;
-                temp2 = (PArrive - i);
-                if (temp2 <= 0)
+                if (PArrive - i <= 0)
                 {
                     enemy[i].SendMessage("SetAudio", active);
                 }
@@ -552,23 +547,23 @@ public class GameManager : MonoBehaviour {
 	/// </summary>
 	public void SetColorCarrot(string otherCarrot )  //Set other color of the bar for debuff icon
 	{
-		GameObject carriotCool = GameObject.Find("carriotBar");
+		GameObject carriotBar = GameObject.Find("carriotBar");
 		GameObject.Find("carrotBackground").guiTexture.enabled = true;
-		carriotCool.SendMessage("activeBar");
+		carriotBar.SendMessage("activeBar");
 		if(otherCarrot == "Fire Carrot" || otherCarrot == "Fire Carrot(Clone)"){
-			carriotCool.guiTexture.color = new Color(0.482f, 0.207f, 0.102f, 1f);
+			carriotBar.guiTexture.color = new Color(0.482f, 0.207f, 0.102f, 1f);
 		}
 		else if(otherCarrot == "Ice Carrot" || otherCarrot == "Ice Carrot(Clone)")
 		{
-			carriotCool.guiTexture.color = new Color(0f, 0.3294f, 1f, 1f);
+			carriotBar.guiTexture.color = new Color(0f, 0.3294f, 1f, 1f);
 		}
 		else if(otherCarrot == "Hulk Carrot" || otherCarrot == "Hulk Carrot(Clone)")
 		{
-			carriotCool.guiTexture.color = new Color(0.09f, 0.278f, 0.015f, 1f);
+			carriotBar.guiTexture.color = new Color(0.09f, 0.278f, 0.015f, 1f);
 		}
 		else if(otherCarrot == "Electric Carrot" || otherCarrot == "Electric Carrot(Clone)")
 		{
-			carriotCool.guiTexture.color = new Color(0.454f, 0.396f, 0.059f, 1f);
+			carriotBar.guiTexture.color = new Color(0.454f, 0.396f, 0.059f, 1f);
 		}
 	}
 
