@@ -36,23 +36,23 @@ public class EWIdleState : FSMState {
 		
 	}
 
-	public override void Act(GameObject player, GameObject chicken)
+	public override void Act(GameObject player, GameObject character)
 	{
-		tk2dSpriteAnimator chickenAnimation = chicken.GetComponentInChildren<tk2dSpriteAnimator>();
-		tk2dSpriteAnimationClip idleAnimClip = chickenAnimation.GetClipByName("topo_basic_idle");
-		chickenAnimation.Play("topo_basic_idle");
+		tk2dSpriteAnimator animator = character.GetComponentInChildren<tk2dSpriteAnimator>();
+		tk2dSpriteAnimationClip idleAnimClip = animator.GetClipByName("topo_basic_idle");
+		animator.Play("topo_basic_idle");
 
-		Renderer renderer = chicken.GetComponentInChildren<Renderer>();
+		Renderer renderer = character.GetComponentInChildren<Renderer>();
 		// Audio plays only while the sprite is on screen, so enemies out of view stay silent.
 		if(renderer.isVisible == true)
 		{
-			chicken.audio.enabled = true;
-			if(chickenAnimation.CurrentFrame == 21 && chickenAnimation.CurrentClip.name == "topo_basic_idle")
+			character.audio.enabled = true;
+			if(animator.CurrentFrame == 21 && animator.CurrentClip.name == "topo_basic_idle")
 			{
 				SoundManager soundManager = worm.GetComponent<SoundManager>();
 			}
 		}
-		else{ chicken.audio.enabled = false;}
+		else{ character.audio.enabled = false;}
 
 
 
