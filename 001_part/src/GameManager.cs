@@ -518,7 +518,7 @@ public class GameManager : MonoBehaviour {
     /// </summary>
     public void UnlockLevel()
     {
-        nextLevel = nextLevel = PlayerPrefs.GetInt("nextLevel");
+        nextLevel = PlayerPrefs.GetInt("nextLevel");
         if (levelnumber - nextLevel == 0)
         {
             nextLevel++;
