@@ -123,7 +123,6 @@ public class MinibarnMachine : EnemyBehaviour
 		{ 
 			SetTransition(Transition.From2to3);
 		}
-		tk2dSpriteAnimator animator =gameObject.GetComponentInChildren<tk2dSpriteAnimator>();
 		// Resets the sprite to white 0.1 s after the hit state tints it red.
 		StartCoroutine("colorEffect");
 		StartCoroutine("colorEffect");

@@ -332,7 +332,6 @@ public class NinaSpiderBehaviour : EnemyBehaviour
 		Final = GameObject.Find ("puntofinal");
 		Final.transform.position = spawnerGoodMine.transform.position;
 		GameObject.FindGameObjectWithTag ("Player").SendMessage ("UnFreeze");
-		GameObject go;
 		PlayerPhysics playerPhysics = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerPhysics>();
 		playerPhysics.regScore(scorePoints);
 		// Destroy waits until the end of the frame, so the lines below can still read this
@@ -341,7 +340,7 @@ public class NinaSpiderBehaviour : EnemyBehaviour
 		Instantiate(explosion,gameObject.transform.position,Quaternion.identity);
 		Quaternion rotation = Quaternion.Euler(0,-90,45);
 		Vector3 spawnPositionPickup = new Vector3(20f,-1f, 0);
-		go = (GameObject)Instantiate(coin,gameObject.transform.position + spawnPositionPickup,rotation);
+		Instantiate(coin,gameObject.transform.position + spawnPositionPickup,rotation);
 		
 		GameObject barraCarroñas = GameObject.Find ("carriotBar");
 		if(barraCarroñas) {

@@ -393,12 +393,6 @@ public class PigBossBehaviour : EnemyBehaviour {
 
         public override void Reason(GameObject player, GameObject pigBoss)
         {
-
-
-            float distY = Mathf.Abs(player.transform.position.y - pigBoss.transform.position.y);
-            float distX = Mathf.Abs(player.transform.position.x - pigBoss.transform.position.x) + Mathf.Abs(player.transform.position.z - pigBoss.transform.position.z);
-            float life = pbb.enemyLife;
-
         }
 
         public override void Act(GameObject player, GameObject pigBoss)
@@ -770,7 +764,6 @@ public class PigBossBehaviour : EnemyBehaviour {
                 if (isDead)
                 {
                     pigBoss.GetComponent<PigBossBehaviour>().killPigBoss();
-                    tk2dSpriteAnimator animDead = pig.GetComponentInChildren<tk2dSpriteAnimator>();
                 }
                 else
                 {

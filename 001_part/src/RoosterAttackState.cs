@@ -80,16 +80,8 @@ public class RoosterAttackState : FSMState
 			SoundManager sMan = rooster.GetComponent<SoundManager>();
 			sMan.soundPlay("Sonido Gallo golpe",0.2f,false);
 		}
-		float distanceD = Mathf.Abs (player.transform.position.x - 
-		                             rooster.transform.position.x) + Mathf.Abs(player.transform.position.z - 
-		                                                                       rooster.transform.position.z);
-
 		float alength = player.transform.position.x - 
 			rooster.transform.position.x;
-		float vlength = player.transform.position.z - 
-			rooster.transform.position.z;
-		float aTest = Mathf.Abs (player.transform.position.z - 
-			 	rooster.transform.position.z);
 
 		// Facing is frozen during the strike and wind-up clips so the sprite does not flip
 		// mid-attack.
@@ -97,7 +89,6 @@ public class RoosterAttackState : FSMState
 		{
 			if (alength <= 0)
 			{
-				AnimDirection x = AnimDirection.right;
 				if(rooster.transform.localScale.x > 0)
 				{
 					rooster.transform.localScale = new Vector3(-rooster.transform.localScale.x,rooster.transform.localScale.y,
@@ -106,7 +97,6 @@ public class RoosterAttackState : FSMState
 			}
 			else
 			{
-				AnimDirection x = AnimDirection.left;
 				if(rooster.transform.localScale.x < 0)
 				{
 					rooster.transform.localScale = new Vector3(-rooster.transform.localScale.x,rooster.transform.localScale.y,

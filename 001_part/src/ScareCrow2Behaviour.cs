@@ -45,7 +45,6 @@ public class ScareCrow2Behaviour : EnemyBehaviour
 		
 		public override void Act(GameObject player, GameObject scarecrow)
 		{
-			Renderer atributos = scarecrow.GetComponentInChildren<Renderer>();
 			
 		}
 		
@@ -560,9 +559,6 @@ public class ScareCrow2Behaviour : EnemyBehaviour
 			float dist = Mathf.Abs(player.transform.position.x - scarecrow.transform.position.x) 
 				+ Mathf.Abs(player.transform.position.z - scarecrow.transform.position.z);
 			float distaX = player.transform.position.x - scarecrow.transform.position.x;
-			// This component is looked up on the bullet prefab, and the result is not used
-			// afterwards.
-			ScareCrow2Behaviour behaviourOfScarecrow = bullets.GetComponent<ScareCrow2Behaviour>();
 			float distz = Mathf.Abs(player.transform.position.z - scarecrow.transform.position.z);
 			
 			// The attack animation starts and the facing is fixed only on the first frame. After

@@ -63,7 +63,7 @@ using System.Collections;
                 int a = Random.Range(0, 2);
                 if (a > 0)
                 {
-                    GameObject m = Instantiate(waterMine, transform.position, Quaternion.identity) as GameObject;
+                    Instantiate(waterMine, transform.position, Quaternion.identity);
                 }
                 spawnDue = false;
                 once = false;

@@ -18,7 +18,6 @@ public class Teletransport : MonoBehaviour {
 		if(obj.gameObject.tag == "Player")
 				if(!inUse){
 						
-						Teletransport t = obj.GetComponent<Teletransport>();
 						obj.transform.position = receiver.transform.position;
 			
 					

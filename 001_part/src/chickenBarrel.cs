@@ -191,7 +191,6 @@ public class chickenBarrel : EnemyBehaviour
 			}
 		}
 		
-		tk2dSpriteAnimator chickenAnimation = gameObject.GetComponentInChildren<tk2dSpriteAnimator>();
 	}
 	
 	
