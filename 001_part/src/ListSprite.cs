@@ -52,9 +52,9 @@ public class ListSprite: MonoBehaviour {
 	public void printVal()
 	{
 		foreach(var  obj in lista) {
-			ArrayList vall = obj as ArrayList;
-			foreach (var  objj in vall) {
-				MonoBehaviour.print(objj.ToString());
+			ArrayList entry = obj as ArrayList;
+			foreach (var  field in entry) {
+				MonoBehaviour.print(field.ToString());
 			}
 		}
 	}
@@ -67,44 +67,44 @@ public class ListSprite: MonoBehaviour {
 	
 		clean (player);
 		foreach(var  obj in lista) {
-			ArrayList vall = obj as ArrayList;
-			foreach (var  objj in vall) {
-				if(objj.ToString() == name)
+			ArrayList entry = obj as ArrayList;
+			foreach (var  field in entry) {
+				if(field.ToString() == name)
 				{
 					// Walks the fields from index 7 down to 1; index 0 is the name and is skipped.
 					for (int z = 8; z > 0; z--) {
 						if(z==1)
 						{
-							Texture2D sprite = (Texture2D)vall[z];
+							Texture2D sprite = (Texture2D)entry[z];
 							// sharedMaterial changes the texture for every object using this
 							// material.
 							player.renderer.sharedMaterial.SetTexture("_MainTex",sprite);
 						}
 						if(z==2)
 						{
-							int val = (int) vall[z];
+							int val = (int) entry[z];
 							ct.rowNumber = val;
 							ct.auxRow = val;
 						}
 						if(z==3)
 						{
-							ct.totalCells = (int) vall[z];
+							ct.totalCells = (int) entry[z];
 						}
 						if(z==4)
 						{
-							ct.fps = (int) vall[z];
+							ct.fps = (int) entry[z];
 						}
 						if(z==5)
 						{
-							ct.EndRow = (int) vall[z];
+							ct.EndRow = (int) entry[z];
 						}
 						if(z==6)
 						{
-							ct.colCount = (int) vall[z];
+							ct.colCount = (int) entry[z];
 						}
 						if(z==7)
 						{
-							ct.rowCount = (int) vall[z];
+							ct.rowCount = (int) entry[z];
 						}
 					}
 				}
@@ -124,41 +124,41 @@ public class ListSprite: MonoBehaviour {
 		
 		cleanPlayer (player);
 		foreach(var  obj in listaPlayer) {
-			ArrayList vall = obj as ArrayList;
-			foreach (var  objj in vall) {
-				if(objj.ToString() == name)
+			ArrayList entry = obj as ArrayList;
+			foreach (var  field in entry) {
+				if(field.ToString() == name)
 				{
 					for (int z = 8; z > 0; z--) {
 						if(z==1)
 						{
-							Texture2D sprite = (Texture2D)vall[z];
+							Texture2D sprite = (Texture2D)entry[z];
 							player.renderer.sharedMaterial.SetTexture("_MainTex",sprite);
 						}
 						if(z==2)
 						{
-							int val = (int) vall[z];
+							int val = (int) entry[z];
 							psm.rowNumber = val;
 							psm.auxRow = val;
 						}
 						if(z==3)
 						{
-							psm.totalCells = (int) vall[z];
+							psm.totalCells = (int) entry[z];
 						}
 						if(z==4)
 						{
-							psm.fps = (int) vall[z];
+							psm.fps = (int) entry[z];
 						}
 						if(z==5)
 						{
-							psm.EndRow = (int) vall[z];
+							psm.EndRow = (int) entry[z];
 						}
 						if(z==6)
 						{
-							psm.colCount = (int) vall[z];
+							psm.colCount = (int) entry[z];
 						}
 						if(z==7)
 						{
-							psm.rowCount = (int) vall[z];
+							psm.rowCount = (int) entry[z];
 						}
 					}
 					// Set after all fields so AnimName names the animation just applied.
