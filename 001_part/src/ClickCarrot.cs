@@ -14,7 +14,7 @@ public class ClickCarrot : MonoBehaviour {
 	private GameObject currentFire;
 	private bool isFire = false;
 
-	private bool activateCarrrot = true;
+	private bool activateCarrot = true;
 	private bool active = false;
 
 	private GameObject player;
@@ -96,9 +96,9 @@ public class ClickCarrot : MonoBehaviour {
 			if(bar == 19){
 				playerInputs = GameObject.FindWithTag("Player").GetComponent<PlayerInputs>();
 				if(guiTexture.name == "carrotIcon"){
-					// activateCarrrot blocks a second activation until TestCoroutine or
+					// activateCarrot blocks a second activation until TestCoroutine or
 					// DestroyZanahoria re-arms it.
-					if(activateCarrrot){
+					if(activateCarrot){
 						playerInputs.RemoveWeapon();
 						player = GameObject.FindGameObjectWithTag("Player");
 						
@@ -116,13 +116,13 @@ public class ClickCarrot : MonoBehaviour {
 						playerInputs.carrots.RemoveAt(0);
 						
 						time = playerInputs.GetCarrotTime();
-						activateCarrrot = false;
+						activateCarrot = false;
 						Debug.Log("comienza el poder");
 						// Cleared by DestroyZanahoria, which also stops TestCoroutine, so the power ends
 						// once.
 						validDestroy = true;
 						this.StartCoroutine("TestCoroutine");
-						activateCarrrot = false;	
+						activateCarrot = false;	
 					}
 				}
 			}
@@ -154,7 +154,7 @@ public class ClickCarrot : MonoBehaviour {
 			playerInputs.AssingWeapon();
 		}
 
-		activateCarrrot = true;
+		activateCarrot = true;
 
 		int listCount = playerInputs.carrots.Count;
 		alfa = 1.0f;
@@ -216,7 +216,7 @@ public class ClickCarrot : MonoBehaviour {
 		playerInputs.secundaryCarrots.RemoveAt(0);
 		playerInputs.AssingWeapon();
 
-		activateCarrrot = true;
+		activateCarrot = true;
 		
 		int listCount = playerInputs.carrots.Count;
 		alfa = 1.0f;

@@ -46,12 +46,12 @@ public class PlataformRun : MonoBehaviour {
 	{
 		// Walls sit one unit beyond each viewport edge, at the platform's height.
 		float wallLeft = Camera.main.ViewportToWorldPoint(new Vector3(0,0,0)).x -1;
-		float wallRigth = Camera.main.ViewportToWorldPoint(new Vector3(1,0,0)).x +1;
+		float wallRight = Camera.main.ViewportToWorldPoint(new Vector3(1,0,0)).x +1;
 		
 		GameObject wall1,wall2;
 		
 		wall1 = Instantiate(wall, new Vector3(wallLeft, transform.position.y, transform.position.z), Quaternion.identity) as GameObject;
-		wall2 = Instantiate(wall, new Vector3(wallRigth, transform.position.y, transform.position.z), Quaternion.identity) as GameObject;
+		wall2 = Instantiate(wall, new Vector3(wallRight, transform.position.y, transform.position.z), Quaternion.identity) as GameObject;
 
 		// Renamed so DestroyPlataform can find each wall by name.
 		wall2.name = wall2.name+"2";
