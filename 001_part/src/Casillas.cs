@@ -89,7 +89,7 @@ public class Casillas : MonoBehaviour {
 		
 	}
 
-	IEnumerator lala(){
+	IEnumerator AgainAfterTenSeconds(){
 		yield return new WaitForSeconds(10);
 		again = true;
 		Debug.Log("ya");
