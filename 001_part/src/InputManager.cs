@@ -138,10 +138,7 @@ public class InputManager : MonoBehaviour {
 	
 	public bool ChekGeneration()
 	{
-		bool	booly = false;
-		
-		
-		return booly;
+		return false;
 	}
 	
 	
