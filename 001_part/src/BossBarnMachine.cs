@@ -472,7 +472,7 @@ public class BossBarnMachine : EnemyBehaviour {
 		public float newTime;
 		bool savePos;
 	
-		private BossBarnMachine m;
+		private BossBarnMachine machine;
 		tk2dSpriteAnimator animator;
 		private Vector3 ammountToMove;
 
@@ -496,13 +496,13 @@ public class BossBarnMachine : EnemyBehaviour {
 
 			// ready is set by TestCoroutine once the exposure time has passed; the eye is then put
 			// back, both pulleys refilled and their colliders turned back on.
-			if (m.ready)
+			if (machine.ready)
 			{
 				thisEye.transform.position = firstEyePos;
 				savePos = false;
 				thisMachine.GetComponent<BossBarnMachine>().lifePulley = thisMachine.GetComponent<BossBarnMachine>().lifebuttonAssing;
 				thisMachine.GetComponent<BossBarnMachine>().lifePulley2 = thisMachine.GetComponent<BossBarnMachine>().lifebuttonAssing;
-				m.ready = false;
+				machine.ready = false;
 				one = false;
 
 				BossBarnMachine boss = thisMachine.GetComponent<BossBarnMachine>();
@@ -531,7 +531,7 @@ public class BossBarnMachine : EnemyBehaviour {
 			// starting another timer.
 			if(savePos==false)
 			{
-				m = thisMachine.GetComponent<BossBarnMachine>();
+				machine = thisMachine.GetComponent<BossBarnMachine>();
 				firstEyePos = thisEye.transform.position;
 				float nuLife = thisMachine.GetComponent<BossBarnMachine>().enemyLife;
 				
@@ -556,7 +556,7 @@ public class BossBarnMachine : EnemyBehaviour {
 				// TestCoroutine waits on maximunTimeExposedEye, so the computed time is written
 				// back before the coroutine starts.
 				thisMachine.GetComponent<BossBarnMachine>().maximunTimeExposedEye = newTime;
-				m.StartCoroutine("TestCoroutine");
+				machine.StartCoroutine("TestCoroutine");
 				savePos = true;
 			}
 
