@@ -15,8 +15,8 @@ public class RandomParticles : MonoBehaviour
 		for (int i = 0; i < numParticles; i++) {
 			// The int overload of Random.Range excludes the max, so every index is valid while the
 			// array is not empty.
-			int tam = Random.Range(0, particles.Length);
-			GameObject go = Instantiate (particles [tam], transform.position, Quaternion.identity) as GameObject; 
+			int index = Random.Range(0, particles.Length);
+			GameObject go = Instantiate (particles [index], transform.position, Quaternion.identity) as GameObject; 
 			StartCoroutine ("destroyParticle", go);
 		}
 	}

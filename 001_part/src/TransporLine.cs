@@ -252,8 +252,8 @@ public class TransporLine : MonoBehaviour
 				{
 					//Producimos sin parar el objeto que hay en la lista
 					if(prod == true) {
-						int tam = Random.Range(0, objects.Length);
-						GameObject go = Instantiate(objects[tam],setObj.transform.position,Quaternion.identity) as GameObject;
+						int index = Random.Range(0, objects.Length);
+						GameObject go = Instantiate(objects[index],setObj.transform.position,Quaternion.identity) as GameObject;
 						go.tag = "LineaProduccion";
 						cont++;
 						// prod lets only one item out per delayProduce seconds.
@@ -290,8 +290,8 @@ public class TransporLine : MonoBehaviour
 				{
 					//Producimos sin parar el array objetos
 					if(prod == true) {
-						int tam = Random.Range(0, objects.Length);
-						GameObject go = Instantiate(objects[tam],setObj.transform.position,Quaternion.identity) as GameObject;
+						int index = Random.Range(0, objects.Length);
+						GameObject go = Instantiate(objects[index],setObj.transform.position,Quaternion.identity) as GameObject;
 						go.tag = "LineaProduccion";
 						cont++;
 						prod = false;
