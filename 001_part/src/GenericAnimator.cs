@@ -21,15 +21,7 @@ public class GenericAnimator : MonoBehaviour {
 		listAnim = GetComponent<ListSprite> ();
 		// Every array is indexed by the names index, so each must be at least as long as names.
 		for (int i = 0; i < names.Length; i++) {
-			Texture2D tempSprite = Sprites[i];
-			int rowTemp = Row[i];
-			string tempName = names[i];
-			int tempNumImgs = numImgs[i];
-			int tempFPS = fps[i];
-			int tempEndRow = endRow[i];
-			int tempCols = cols[i];
-			int tempRows = rows[i];
-			listAnim.SetListSprite(tempSprite,rowTemp,tempName,tempNumImgs,tempFPS,tempEndRow,tempCols,tempRows);
+			listAnim.SetListSprite(Sprites[i],Row[i],names[i],numImgs[i],fps[i],endRow[i],cols[i],rows[i]);
 		}
 	}
 	
