@@ -46,7 +46,7 @@ public class EggMacRelocateState : FSMState
 		{
 			if(hasGoal == false)
 			{
-				bool aux = false;
+				bool isValid = false;
 				float newX = character.transform.position.x;
 				// Only paths that fully reach the goal are used; otherwise a new random z is tried
 				// next frame.
@@ -56,9 +56,9 @@ public class EggMacRelocateState : FSMState
 				NavMeshPath path = new NavMeshPath();
 				aIAgent.CalculatePath(goalPosition, path);
 				
-				aux = path.status == NavMeshPathStatus.PathComplete;
+				isValid = path.status == NavMeshPathStatus.PathComplete;
 				
-				if(aux)
+				if(isValid)
 				{
 					aIAgent.SetDestination(goalPosition);
 					hasGoal = true;
