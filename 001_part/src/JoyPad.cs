@@ -75,8 +75,7 @@ public class JoyPad : MonoBehaviour {
            }
        }
 
-       Vector2 sendVector = new Vector2(Inputx, Inputy);
-       return sendVector;
+       return new Vector2(Inputx, Inputy);
 
    }
 

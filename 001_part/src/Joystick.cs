@@ -50,8 +50,7 @@ public class Joystick : MonoBehaviour
 			}
 		}
 		
-		Vector2 sendVector = new Vector2 (Inputx, Inputy);
-		return sendVector;
+		return new Vector2 (Inputx, Inputy);
 	
 	}
 	
